@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Parallax
+{
+    public enum Type
+    {
+        Detail,
+        Near,
+        Mid,
+        Far,
+        Background,
+        Front
+    };
+}

@@ -1,0 +1,90 @@
+using UnityEngine;
+public class TutorialStepTouchScreen : TutorialStep
+{
+	public enum OffsetHorizontalType
+	{
+		ScreenLeft,
+		ScreenRight
+	}
+
+	public Transform touching;
+
+	public Transform notTouching;
+
+	public Transform buoyPrefab;
+
+	public OffsetHorizontalType horizontalOffsetType;
+
+	public float offsetX;
+
+	public bool isTouchOk = true;
+
+	private bool _deltaDNASent;
+
+	private void Start()
+	{
+		float num = 0f;
+		// The buoy's y is the full view height plus 3, e.g. orthographic size 5 gives 13.
+		float num2 = GameCamera.instance.GetCamera().orthographicSize * 2f + 3f;
+		switch (horizontalOffsetType)
+		{
+		case OffsetHorizontalType.ScreenLeft:
+			num = offsetX;
+			break;
+		case OffsetHorizontalType.ScreenRight:
+			// ScreenRight measures back from twice the width value, e.g. 8 and offsetX 2 give 14.
+			num = GameCamera.instance.GetCamera().GetOrtographicSizeWidth() * 2f - offsetX;
+			break;
+		}
+		Transform transform = UnityEngine.Object.Instantiate<Transform>(buoyPrefab);
+		transform.transform.position = new Vector3(num, num2, 0f);
+	}
+
+	private void Update()
+	{
+		bool flag = ScreenTouchManager.instance.IsTouchingScreen();
+		// With isTouchOk the prompt mirrors the touch. Otherwise the prompts swap, so the lesson
+		// is to let go.
+		if (isTouchOk)
+		{
+			((Component)touching).gameObject.SetActive(flag);
+			((Component)notTouching).gameObject.SetActive(!flag);
+			// Sent on the first frame whatever the touch state, and only in the accelerate
+			// variant.
+			if (!_deltaDNASent)
+			{
+				DeltaDNAManager.SendFTUE("Tutorial_Accelerate");
+				_deltaDNASent = true;
+			}
+		}
+		else
+		{
+			((Component)touching).gameObject.SetActive(!flag);
+			((Component)notTouching).gameObject.SetActive(flag);
+		}
+	}
+
+	private void OnEnable()
+	{
+		EventManager.instance.onBuoyPick.AddListener(OnBuoyPicked);
+	}
+
+	private void OnDisable()
+	{
+		EventManager.instance.onBuoyPick.RemoveListener(OnBuoyPicked);
+	}
+
+	private void OnBuoyPicked()
+	{
+		// Picking the buoy advances; the event name tells which variant was passed.
+		if (isTouchOk)
+		{
+			DeltaDNAManager.SendFTUE("Tutorial_Accelerate_OK");
+		}
+		else
+		{
+			DeltaDNAManager.SendFTUE("Tutorial_Deccelerate_OK");
+		}
+		NextStep();
+	}
+}
