@@ -48,6 +48,7 @@ public class Enemy : MonoBehaviour
 
     public enum Type
     {
+        Unknown = 0,
         // BOSS
         BossTank = 50,
         BossHelicopter = 51,
@@ -340,7 +341,7 @@ public class Enemy : MonoBehaviour
                     bool goodToSpawnMoney = true;
                     // For a ground vehicle, coins are not dropped if the enemy point is below the
                     // terrain surface.
-                    if (_player.vehicle.navigation == VehicleNavigation.Ground)
+                    if (_player.vehicle.navigation == MamboVehicle.Navigation.Terrain)
                     {
                         var terrain = Terrain2D.GetTerrain2D();
                         float value = terrain.GetHeight(tintCameraPosition.x);

@@ -37,7 +37,7 @@ public class EnemyHelicopterAim : StateMachineBehaviour {
 
         Vector2 lookAtV = Vector2.right.Rotate(_helicopter.laserRoot.eulerAngles.z);
 
-        float angleDiff = Vector2.AngleSigned(lookAtV, pToP);
+        float angleDiff = Vector2Extension.AngleSigned(lookAtV, pToP);
 
         bool letGo = false;
         bool letCome = false;

@@ -115,7 +115,7 @@ public class EnemyManager : MonoBehaviour
         return _spawner.GetNumRemainingEnemies();
     }
 
-    public Transform InstantiateEnemy(Enemy.Type type, Enemy.ExtraData extraData)
+    public Transform InstantiateEnemy(Enemy.Type type, Enemy.ExtraData extraData = null)
     {
         var enemyData = InventoryData.instance.GetEnemyByType(type);
         if (enemyData != null && enemyData.prefabs.Length > 0)

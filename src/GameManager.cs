@@ -492,7 +492,7 @@ public class GameManager : MonoBehaviour {
 
 			if (playEffects) {
 				AudioManager.instance.guiSource.PlayOneShot(AudioManager.instance.audioClipBulletTime);
-				EventManager.instance.onBulletTimeEffects();
+				EventManager.instance.onBulletTimeEffects.Invoke();
 			}
 		}
 	}
@@ -523,7 +523,7 @@ public class GameManager : MonoBehaviour {
 	// FSM states ––––––––––––––––––––––––––––––––––––––––––––––––––––––––––––
 
 	public void StartTutorial() {
-		EventManager.instance.onTutorialStart();
+		EventManager.instance.onTutorialStart.Invoke();
 		_fsm.ChangeState(State.Tutorial);
 		DeltaDNAManager.SendFTUE("Tutorial_Start");
 	}
@@ -533,7 +533,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void StartGame() {
-		EventManager.instance.onGameStart();
+		EventManager.instance.onGameStart.Invoke();
 		_fsm.ChangeState(State.Play);
 
 		if (stage.IsCampaign() && stage.campaign.region == 1) {
@@ -580,7 +580,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void Victory() {
-		EventManager.instance.onGameVictory();
+		EventManager.instance.onGameVictory.Invoke();
 		_fsm.ChangeState(State.Victory);
 
 		if (stage.IsCampaign() && stage.campaign.region == 1) {
@@ -741,7 +741,7 @@ public class GameManager : MonoBehaviour {
 
 			// The >0 guard makes this fire once, on the frame the timer reaches 0.
 			if (_missionRemainingTime == 0.0f) {
-				EventManager.instance.onMissionTimeExpired();
+				EventManager.instance.onMissionTimeExpired.Invoke();
 
 				if (mainMission.data.mission.Type == typeof(MissionCompleteStageOnTime)) {
 					EnemyManager.instance.InstantiateEnemy(Enemy.Type.PlaneDoomsday);

@@ -191,8 +191,8 @@ public class InventoryData : ScriptableObject
 		
 		//default items need to be at the beginning
 		ret.Sort(delegate(PlayerItemData a, PlayerItemData b) { 
-			PlayerItemStats aStatus = a.GetDefaultStats();
-			PlayerItemStats bStatus = b.GetDefaultStats();
+			PlayerItemData.PlayerItemLevelStats aStatus = a.GetDefaultStats();
+			PlayerItemData.PlayerItemLevelStats bStatus = b.GetDefaultStats();
 
 			// Items whose default stats need zero blueprints count as defaults and go first;
 			// otherwise items sort by unlock level, ties broken by rarity. For example level 3

@@ -147,7 +147,7 @@ public class UIBlueprintRewardPanel : MonoBehaviour
                     uiBlueprint.blueprint = Blueprint.CreateCurrencyBlueprint(reward.currencyType, reward.quantity);
                     uiBlueprint.transform.SetParent(scroll.content, false);
                 }
-                else if (reward.type == PlayerStats.PendingReward.Type.PlayerItemBlueprint)
+                else if (reward.type == PlayerStats.PendingReward.Type.Blueprint)
                 {
                     PlayerItemData item = InventoryData.instance.GetItemByIdent(reward.itemIdent);
                     if (item != null)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using SmartLocalization;
-using Facebook.Unity;
 
 /// <summary>
 /// Detail form for one market offer. blackMarketBlueprint must be set before it is enabled.

@@ -39,7 +39,7 @@ public class UIButtonPlay : MonoBehaviour, ICurrencySpender
 			AudioManager.instance.guiSource.PlayOneShot(AudioManager.instance.audioClipUIButtonOpen);
 			EventManager.instance.onStagePlayNotMetRestrictions.Invoke(stage);
 		}
-		else if(showDpsPanel && (dpsDiff.type == StageData.Difficulty.NotRecommended || dpsDiff.type == StageData.Difficulty.ExtremelyHard))
+		else if(showDpsPanel && (dpsDiff.type == StageData.DPSDifficultyType.Hard || dpsDiff.type == StageData.DPSDifficultyType.Extreme))
 		{
 			AudioManager.instance.guiSource.PlayOneShot(AudioManager.instance.audioClipUIButtonOpen);
 			EventManager.instance.onStagePlayNotEnoughDPS.Invoke(stage);

@@ -54,7 +54,7 @@ public class UICraftingPanel : UIForm
 			// Below the total, the button is disabled and styled off.
 			bool enoughCurrency = price.quantity <= CurrencyManager.instance.GetCurrency(CurrencyData.Type.Scrap);
 			buttonBuy.button.interactable = enoughCurrency;
-			buttonBuy.type = enoughCurrency ? UIFormButton.ButtonType.Full : UIFormButton.ButtonType.FullOff;
+			buttonBuy.type = enoughCurrency ? UIFormButton.ButtonType.TextAndPriceHorizontalFeatured : UIFormButton.ButtonType.TextAndPriceHorizontal;
 		}
 	}
 

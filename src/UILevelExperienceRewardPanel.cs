@@ -248,7 +248,7 @@ public class UILevelExperienceRewardPanel : MonoBehaviour
         if (GameManager.instance != null)
         {
             StageData stage = GameManager.instance.stage;
-            if (stage.IsCampaign() && stage.campaign.region == CampaignData.Region.One)
+            if (stage.IsCampaign() && stage.campaign.region == 1)
             {
                 DeltaDNAManager.SendFTUELevelProgress(stage.campaign.order);
             }

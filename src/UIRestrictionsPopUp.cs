@@ -90,7 +90,7 @@ public class UIRestrictionsPopUp : UIForm
 		if (_itemToEquip != null)
 		{
 			// equip
-			PlayerStats.instance.Equip(_itemToEquip);
+			PlayerStats.instance.Equip(_itemToEquip, null);
 			// Equip is saved before the event and listeners run, so they see persisted state.
 			PlayerStats.instance.Save();
 

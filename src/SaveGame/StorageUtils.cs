@@ -203,7 +203,7 @@ public class StorageUtils
 			{
 				
 				// Get the existing extramem
-				byte[] existing = localStorage.ReadAllBytes(file);
+				byte[] existing = localStorage.ReadAllBytes(EXTRAMEMO_FILE);
 				// Delete it, we will change its size
 				localStorage.Delete(EXTRAMEMO_FILE);
 			
@@ -235,7 +235,7 @@ public class StorageUtils
 			if (written < 0)
 			{
 				// Get the existing extramem
-				byte[] existing = localStorage.ReadAllBytes(file);
+				byte[] existing = localStorage.ReadAllBytes(EXTRAMEMO_FILE);
 				// Delete it, we will change its size
 				localStorage.Delete(EXTRAMEMO_FILE);
 			

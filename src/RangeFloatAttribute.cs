@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Inspector marker for a RangeFloat field.
+/// </summary>
+public class RangeFloatAttribute : PropertyAttribute
+{
+}

@@ -1,0 +1,8 @@
+// Stands in for Unity IAP's ProductType.
+namespace UnityEngine.Purchasing
+{
+	public enum ProductType
+	{
+		Consumable = 0
+	}
+}
