@@ -3,8 +3,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The start: plays the Unity player's part. Registers the scenes, loads the first one, runs frames
-/// until the game has run for a few seconds or quits, and ends. The log goes to the console.
+/// The start: plays the Unity player's part. Registers the game's assets and scenes, loads the
+/// first scene, runs frames until the menu has run for a few seconds (or the game quits), and ends.
+/// The game's log goes to the console.
 /// </summary>
 public static class Program
 {
@@ -12,17 +13,15 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		SceneManager.RegisterScene("Start", () => new GameObject("Start"));
+		GameWorld.Register();
 		SceneManager.LoadScene("Start");
-		float sceneTime = 0f;
-		string scene = SceneManager.GetActiveScene().name;
-		while (!Engine.QuitRequested && sceneTime < 3f)
+		float menuTime = 0f;
+		while (!Engine.QuitRequested && menuTime < 3f && Time.frameCount < 3000)
 		{
 			Engine.Frame(FRAME);
-			sceneTime = SceneManager.GetActiveScene().name == scene ? sceneTime + FRAME : 0f;
-			scene = SceneManager.GetActiveScene().name;
+			menuTime = SceneManager.GetActiveScene().name == "Menu" ? menuTime + FRAME : 0f;
 		}
-		Console.WriteLine("Host: ended in scene " + scene + " after " + Time.frameCount + " frames.");
-		return 0;
+		Console.WriteLine("Host: scene " + SceneManager.GetActiveScene().name + " after " + Time.frameCount + " frames; data in " + Application.persistentDataPath);
+		return SceneManager.GetActiveScene().name == "Menu" ? 0 : 1;
 	}
 }
