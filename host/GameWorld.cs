@@ -10,16 +10,10 @@ using UnityEngine.UI;
 /// </summary>
 public static class GameWorld
 {
-	static InventoryData _inventory;
-
 	/// <summary>Registers the assets and the scenes; call again after Engine.Reset.</summary>
 	public static void Register()
 	{
-		if (_inventory == null)
-		{
-			_inventory = CreateInventory();
-		}
-		Resources.Register("Data/Inventory", _inventory);
+		Resources.Register("Data/Inventory", CreateInventory());
 		SceneManager.RegisterScene("Start", BuildStartScene);
 		SceneManager.RegisterScene("Loading", () => new GameObject("Loading").AddComponent<Loading>());
 		SceneManager.RegisterScene("Menu", BuildMenuScene);
