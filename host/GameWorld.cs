@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// What the Unity player would load from the game's scenes and assets, made in code: the asset
-/// "Data/Inventory" and the scenes "Start", "Loading" and "Menu" with the objects they hold.
+/// "Data/Inventory" and the scenes "Start", "Loading", "Menu" and "Game" (GameScene) with the objects they hold.
 /// </summary>
 public static class GameWorld
 {
@@ -17,6 +17,7 @@ public static class GameWorld
 		SceneManager.RegisterScene("Start", BuildStartScene);
 		SceneManager.RegisterScene("Loading", () => new GameObject("Loading").AddComponent<Loading>());
 		SceneManager.RegisterScene("Menu", BuildMenuScene);
+		SceneManager.RegisterScene("Game", GameScene.Build);
 	}
 
 	// Assets ------------------------------------------------------------------------------------
@@ -41,6 +42,13 @@ public static class GameWorld
 		inv.weaponPowerUps = new List<WeaponPowerUpData>();
 		inv.enemies = new List<EnemyData>();
 		inv.specialEvents = new List<SpecialEventData>();
+		SpecialEventData specialEvent = ScriptableObject.CreateInstance<SpecialEventData>();
+		specialEvent.ident = "Event1";
+		specialEvent.keyName = "Event1";
+		specialEvent.playerLevelToUnlock = 3;
+		specialEvent.preview = Engine.CreatePrefab("Event1Preview").transform;
+		specialEvent.restrictions = new List<RestrictionData>();
+		inv.specialEvents.Add(specialEvent);
 		inv.rarities = new List<RarityData>();
 		foreach (RarityData.Type type in new[] { RarityData.Type.Common, RarityData.Type.Rare, RarityData.Type.Epic, RarityData.Type.Legendary })
 		{
@@ -59,6 +67,10 @@ public static class GameWorld
 			crate.numBlueprints = 3;
 			crate.price = new CurrencyPrice(CurrencyData.Type.Gold, 100);
 			crate.conveyorBeltPrice = new CurrencyPrice(CurrencyData.Type.Gold, 10);
+			crate.opening = Engine.CreatePrefab("CrateOpening" + type).transform;
+			crate.sprite = Sprite.Create(new Texture2D(64, 64), new Rect(0f, 0f, 64f, 64f), new Vector2(0.5f, 0.5f));
+			crate.freeCrateIntervalInMinutes = 240;
+			crate.freeCrateKey = "FreeCrate" + type;
 			inv.crates.Add(crate);
 		}
 		inv.cratesConveyorBeltFirstSequence = new List<CrateData.CrateConveyorBeltTimeSequence>();
@@ -84,6 +96,7 @@ public static class GameWorld
 		RegionData region = ScriptableObject.CreateInstance<RegionData>();
 		region.keyName = "Region1";
 		region.order = 1;
+		region.preview = Engine.CreatePrefab("Region1Preview").transform;
 		region.stages = new List<StageData>();
 		for (int order = 1; order <= 2; order++)
 		{
@@ -91,9 +104,11 @@ public static class GameWorld
 			stage.name = "Stage1-" + order;
 			stage.campaign.region = 1;
 			stage.campaign.order = order;
+			stage.campaign.mission1 = GameScene.CreateMission(typeof(MissionCompleteStage), MissionData.MissionCategory.Standard, "MissionCompleteStage", 0, new CurrencyPrice(CurrencyData.Type.Money, 100));
 			region.stages.Add(stage);
 		}
 		inv.regions = new List<RegionData> { region };
+		GameScene.AddToInventory(inv);
 		return inv;
 	}
 
@@ -172,7 +187,19 @@ public static class GameWorld
 		save.SetActive(false);
 		SaveGameManager saveManager = save.AddComponent<SaveGameManager>();
 		saveManager.uiSaveGameSync = Child(save, "SaveGameSync").gameObject.AddComponent<UISaveGameSync>();
-		saveManager.uiSaveGameConflict = Child(save, "SaveGameConflict").gameObject.AddComponent<UISaveGameConflict>();
+		saveManager.uiSaveGameSync.ok = Child(saveManager.uiSaveGameSync.gameObject, "Ok");
+		saveManager.uiSaveGameSync.error = Child(saveManager.uiSaveGameSync.gameObject, "Error");
+		saveManager.uiSaveGameSync.spinner = Child(saveManager.uiSaveGameSync.gameObject, "Spinner");
+		UISaveGameConflict conflict = Child(save, "SaveGameConflict").gameObject.AddComponent<UISaveGameConflict>();
+		conflict.textLocalCampaign = ChildText(conflict.gameObject, "LocalCampaign");
+		conflict.textLocalLevel = ChildText(conflict.gameObject, "LocalLevel");
+		conflict.textLocalMoney = ChildText(conflict.gameObject, "LocalMoney");
+		conflict.textLocalGold = ChildText(conflict.gameObject, "LocalGold");
+		conflict.textRemoteCampaign = ChildText(conflict.gameObject, "RemoteCampaign");
+		conflict.textRemoteLevel = ChildText(conflict.gameObject, "RemoteLevel");
+		conflict.textRemoteMoney = ChildText(conflict.gameObject, "RemoteMoney");
+		conflict.textRemoteGold = ChildText(conflict.gameObject, "RemoteGold");
+		saveManager.uiSaveGameConflict = conflict;
 		saveManager.uiPrompt = Child(save, "Prompt").gameObject.AddComponent<UIPrompt>();
 		saveManager.uiPrompt.textHeader = Child(saveManager.uiPrompt.gameObject, "Header").gameObject.AddComponent<Text>();
 		saveManager.uiPrompt.textDescription = Child(saveManager.uiPrompt.gameObject, "Description").gameObject.AddComponent<Text>();
@@ -186,7 +213,7 @@ public static class GameWorld
 
 	static void BuildMenuScene()
 	{
-		new GameObject("CurrencyManager").AddComponent<CurrencyManager>();
+		MenuScene.Build();
 	}
 
 	static Transform Child(GameObject parent, string name)
@@ -194,5 +221,10 @@ public static class GameWorld
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(parent.transform, false);
 		return child.transform;
+	}
+
+	static Text ChildText(GameObject parent, string name)
+	{
+		return Child(parent, name).gameObject.AddComponent<Text>();
 	}
 }

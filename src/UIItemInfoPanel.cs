@@ -110,7 +110,7 @@ public class UIItemInfoPanel : MonoBehaviour
 		if(_item != null)
 		{
 			// Equips, saves, reports, then notifies listeners before the buttons are refreshed.
-			PlayerStats.instance.Equip(_item, null);
+			PlayerStats.instance.Equip(_item, _skin);
 			PlayerStats.instance.Save(false);
 			DeltaDNAManager.SendEquipItemEvent(_item);
 			EventManager.instance.onItemEquipped.Invoke(_item);

@@ -221,8 +221,6 @@ public class VictoryCampaignHUD : MonoBehaviour {
 
 		yield return new WaitForSeconds (0.5f);
 
-		//Refresh last pendingrewards
-		PlayerStats.instance.Save (false);
 		// Scraps are only reported here, not granted.
 		int scraps = PlayerStats.instance.CalcScrapsFromBlueprintPendingRewards ();
 
@@ -234,6 +232,8 @@ public class VictoryCampaignHUD : MonoBehaviour {
 		// amounts again.
 		CurrencyManager.instance.AddCurrency (CurrencyData.Type.Money, _totalMoney);
 		CurrencyManager.instance.AddCurrency (CurrencyData.Type.Gold, _totalGold);
+		//Refresh last pendingrewards, and the money and gold just granted
+		PlayerStats.instance.Save (false);
 
 		// The doubling offer appears only when there is money or gold to double.
 		videoButton.gameObject.SetActive (_totalMoney > 0 || _totalGold > 0);

@@ -46,8 +46,19 @@ public abstract class GameTest : IDisposable
 	protected void Restart()
 	{
 		Engine.Reset();
+		// What scenes hand on to the next one (the stage to play, the menu screen to open).
+		GameManager.loadingStage = null;
+		MenuManager.welcomeMenu = MenuManager.Type.Home;
+		UICampaign.welcomeStage = null;
+		UICampaign.welcomeRegion = null;
+		UIArmory.restrictions.Clear();
+		// Objects switched off by the reset may ask EventManager.instance and make a new one the engine no longer runs.
+		ResetStatic(typeof(EventManager), "_instance");
 		ResetStatic(typeof(PlayerStats), "_instance");
 		ResetStatic(typeof(InventoryData), "_instance");
+		ResetStatic(typeof(InventoryData), "_allItems");
+		ResetStatic(typeof(SaveGame.StorageUtils), "remoteStorage");
+		ResetStatic(typeof(SaveGame.StorageUtils), "_isRemoteStorageInitialized");
 		GameWorld.Register();
 	}
 
@@ -56,7 +67,8 @@ public abstract class GameTest : IDisposable
 		type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 	}
 
-	/// <summary>Runs frames of 1/30 s until the condition holds; fails after the given seconds.</summary>
+	/// <summary>Runs frames of 1/30 s until the condition holds; fails after the given seconds. Each frame
+	/// also gives a millisecond of real time to the game's worker threads (the save's cipher).</summary>
 	protected void RunUntil(Func<bool> condition, float seconds = 30f)
 	{
 		for (float t = 0f; !condition(); t += 1f / 30f)
@@ -64,6 +76,7 @@ public abstract class GameTest : IDisposable
 			Assert.True(t < seconds, "timed out");
 			Engine.Frame(1f / 30f);
 			Assert.Empty(_exceptions);
+			System.Threading.Thread.Sleep(1);
 		}
 	}
 

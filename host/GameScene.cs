@@ -1,0 +1,808 @@
+// The level scene "Game" and the stage data it plays, made in code as Unity would load them; AnimatorGraph and HUDAnimation stand in for animator controllers.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The level scene as the game's "Game" scene holds it: the camera, the managers, the HUD, the
+/// GameManager (which brings in the stage's parallax and base goal) and the player on foot. The
+/// stage it plays is GameManager.loadingStage, set by the menu before Loading.LoadNextScene("Game").
+/// AddToInventory gives the inventory what the level needs: the campaign's first stage with its
+/// missions, parallax, tutorial and enemies, and the prefabs the code instantiates.
+/// </summary>
+public static class GameScene
+{
+	/// <summary>Half the view's height in world units; the view's lower left corner is the origin.</summary>
+	public const float ORTHOGRAPHIC_SIZE = 5f;
+
+	// Inventory -----------------------------------------------------------------------------------
+
+	/// <summary>Adds the vehicle, the enemies, the player's stats and stage 1-1's contents.</summary>
+	public static void AddToInventory(InventoryData inv)
+	{
+		VehicleData onFoot = ScriptableObject.CreateInstance<VehicleData>();
+		onFoot.ident = "OnFoot";
+		onFoot.type = VehicleData.Type.OnFoot;
+		onFoot.keyName = "VehicleOnFoot";
+		inv.vehicles.Add(onFoot);
+
+		inv.enemies.Add(CreateEnemyData(Enemy.Type.Jeep, Enemy.GroupType.EarthStay, CreateJeepPrefab()));
+
+		// The equipped outfit's stats: health from the armor, speed from the boots, range from the weapon.
+		inv.defaultArmor.stats[0].health.value = 100;
+		inv.defaultBoots.stats[0].speed.value = 30;
+		inv.defaultWeapon.stats[0].fireRange.value = 80;
+		inv.defaultGrenade.stats[0].numGrenades.value = 3;
+		inv.defaultGrenade.stats[0].grenadePower.value = 100;
+		inv.defaultGrenade.gun = CreateGunPrefab("Grenade", 1.5f).GetComponent<Gun>();
+
+		SetUpStage(inv.GetRegionByOrder(1).GetStageByOrder(1));
+	}
+
+	/// <summary>
+	/// Stage 1-1: complete the stage (main), kill 2 enemies, finish within 60 s; a tutorial; two
+	/// squadrons of jeeps.
+	/// </summary>
+	public static void SetUpStage(StageData stage)
+	{
+		stage.type = StageData.StageType.Campaign;
+		stage.spawnType = StageData.SpawnType.StaticSquadron;
+		stage.startVehicle = VehicleData.Type.OnFoot;
+		stage.startOffset = 5;
+		stage.dpsRequired = 40;
+		stage.campaign.mission1 = CreateMission(typeof(MissionCompleteStage), MissionData.MissionCategory.Standard, "MissionCompleteStage", 0, new CurrencyPrice(CurrencyData.Type.Money, 100));
+		stage.campaign.mission2 = CreateMission(typeof(MissionKillEnemies), MissionData.MissionCategory.KillEnemies, "MissionKillEnemies", 2, new CurrencyPrice(CurrencyData.Type.Gold, 5));
+		stage.campaign.mission3 = CreateMission(typeof(MissionTimeAttack), MissionData.MissionCategory.Time, "MissionTimeAttack", 60, new CurrencyPrice(CurrencyData.Type.Money, 50));
+		stage.parallax = CreateParallaxData();
+		stage.tutorial = CreateTutorialPrefab();
+		stage.enemies = new List<StageEnemyGroup>
+		{
+			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 2, length = 10, isNewSquadron = true },
+			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 1, length = 5, isNewSquadron = true }
+		};
+	}
+
+	/// <summary>A mission of the given class whose text is the language key, with a prize and 50 experience.</summary>
+	public static StageMission CreateMission(Type missionClass, MissionData.MissionCategory category, string keyText, int arg1, CurrencyPrice prize)
+	{
+		MissionData data = ScriptableObject.CreateInstance<MissionData>();
+		data.mission = new TypeReferences.ClassTypeReference();
+		data.mission.classRef = missionClass.AssemblyQualifiedName;
+		data.category = category;
+		data.keyText = keyText;
+		data.arg1Type = arg1 > 0 ? MissionData.MissionArgType.Quantity : MissionData.MissionArgType.None;
+		data.icon = BlankSprite();
+
+		StageMission mission = new StageMission();
+		mission.data = data;
+		mission.arg1 = arg1;
+		mission.prize = prize;
+		mission.experience = 50;
+		return mission;
+	}
+
+	public static EnemyData CreateEnemyData(Enemy.Type type, Enemy.GroupType group, Transform prefab)
+	{
+		EnemyData data = ScriptableObject.CreateInstance<EnemyData>();
+		data.type = type;
+		data.group = group;
+		data.keyName = "Enemy" + type;
+		data.coins = 2;
+		data.prefabs = new[] { prefab };
+		prefab.GetComponent<Enemy>().data = data;
+		return data;
+	}
+
+	/// <summary>
+	/// A ground enemy that drives in from the right, stays a moment and drives out again.
+	/// </summary>
+	public static Transform CreateJeepPrefab()
+	{
+		GameObject jeep = Engine.CreatePrefab("Jeep");
+		jeep.tag = "Enemy";
+		jeep.layer = LayerMask.NameToLayer("Enemy");
+		jeep.transform.position = new Vector3(0f, 4f, 0f);
+		jeep.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		BoxCollider2D collider = jeep.AddComponent<BoxCollider2D>();
+		collider.size = new Vector2(2f, 1f);
+		collider.offset = new Vector2(0f, 0.5f);
+		Enemy enemy = jeep.AddComponent<Enemy>();
+		enemy.destroyExplosionType = Enemy.DestroyExplosionType.TerrainSmall;
+		enemy.autoHealthBarOffset = new Vector2(0f, 1.5f);
+		HorizontalStayMovement movement = jeep.AddComponent<HorizontalStayMovement>();
+		movement.marginX = 3f;
+		movement.movementX = 14f;
+		movement.speed = 8f;
+		movement.stayTime = new RangeFloat(1f, 1.5f);
+		return jeep.transform;
+	}
+
+	/// <summary>The scenery: parallax layers, the terrain and the water, and the base goal.</summary>
+	public static ParallaxData CreateParallaxData()
+	{
+		ParallaxData data = ScriptableObject.CreateInstance<ParallaxData>();
+		data.terrainTexture = new Texture2D(256, 256);
+		data.terrainColor = new Color(0.5f, 0.35f, 0.2f);
+		data.waterColor = new Color(0.05f, 0.54f, 0.76f);
+
+		GameObject parallax = Engine.CreatePrefab("Parallax");
+		parallax.tag = "Parallax";
+		Transform far = Child(parallax, "Far");
+		Child(far.gameObject, "Hills").gameObject.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		far.gameObject.AddComponent<ParallaxHorizontal>().type = Parallax.Type.Far;
+
+		GameObject terrain = Child(parallax, "Terrain").gameObject;
+		terrain.tag = "Terrain";
+		terrain.layer = LayerMask.NameToLayer("Terrain");
+		terrain.AddComponent<MeshRenderer>();
+		Terrain2D terrain2D = terrain.AddComponent<Terrain2D>();
+		terrain2D.terrainMeshFilter = terrain.AddComponent<MeshFilter>();
+		terrain2D.polygonCollider = terrain.AddComponent<PolygonCollider2D>();
+		terrain2D.edgeCollider = terrain.AddComponent<EdgeCollider2D>();
+
+		GameObject water = Child(parallax, "Water").gameObject;
+		water.tag = "Water";
+		water.layer = LayerMask.NameToLayer("Water");
+		Water2D water2D = water.AddComponent<Water2D>();
+		water2D.waterCollider = water.AddComponent<PolygonCollider2D>();
+		water2D.waterMeshFilter = water.AddComponent<MeshFilter>();
+		water2D.waterMeshRenderer = water.AddComponent<MeshRenderer>();
+		water2D.waterLineRenderer = water.AddComponent<LineRenderer>();
+
+		parallax.AddComponent<ParallaxContainer>();
+		data.parallax = parallax.transform;
+
+		GameObject goal = Engine.CreatePrefab("BaseGoal");
+		goal.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		BoxCollider2D trigger = goal.AddComponent<BoxCollider2D>();
+		trigger.isTrigger = true;
+		trigger.size = new Vector2(2f, 10f);
+		goal.AddComponent<BaseGoal>().victoryTrigger = trigger;
+		data.baseGoal = goal.transform;
+		return data;
+	}
+
+	/// <summary>The first stage's tutorial: the runner is let run, jump and roll, then the tutorial finishes.</summary>
+	public static TutorialHUD CreateTutorialPrefab()
+	{
+		GameObject tutorial = Engine.CreatePrefab("Tutorial");
+		tutorial.AddComponent<RectTransform>();
+		Transform enableRunner = Child(tutorial, "EnableRunner");
+		Transform finish = Child(tutorial, "Finish");
+		finish.gameObject.SetActive(false);
+		TutorialStepEnableOnFootVehicleParams enable = enableRunner.gameObject.AddComponent<TutorialStepEnableOnFootVehicleParams>();
+		enable.nextStepDelay = 1f;
+		enable.nextStep = finish.gameObject.AddComponent<TutorialStepFinish>();
+		return tutorial.AddComponent<TutorialHUD>();
+	}
+
+	// Scene ---------------------------------------------------------------------------------------
+
+	/// <summary>
+	/// Builds the scene's objects inactive, wires them as the inspector would, then activates them
+	/// in the order the game's Awakes rely on (the camera before the terrain GameManager brings in).
+	/// </summary>
+	public static void Build()
+	{
+		GameObject camera = BuildCamera();
+		GameObject managers = BuildManagers();
+		CanvasHUD hud = BuildHUD();
+		GameObject enemyManager = BuildEnemyManager();
+		GameObject gameManager = BuildGameManager(hud);
+		GameObject player = BuildPlayer(hud);
+
+		foreach (GameObject root in new[] { camera, managers, hud.gameObject, enemyManager, gameManager, player })
+		{
+			root.SetActive(true);
+		}
+	}
+
+	public static GameObject BuildCamera()
+	{
+		GameObject go = Inactive("GameCamera");
+		go.tag = "MainCamera";
+		Camera camera = go.AddComponent<Camera>();
+		camera.orthographicSize = ORTHOGRAPHIC_SIZE;
+		go.transform.position = new Vector3(ORTHOGRAPHIC_SIZE * camera.aspect, ORTHOGRAPHIC_SIZE, -10f);
+		go.AddComponent<GameCamera>();
+		return go;
+	}
+
+	/// <summary>The managers holding the prefabs the level spawns, the touch reader and the currencies.</summary>
+	public static GameObject BuildManagers()
+	{
+		GameObject go = Inactive("Managers");
+		go.AddComponent<ScreenTouchManager>();
+		go.AddComponent<CurrencyManager>();
+
+		SfxManager sfx = go.AddComponent<SfxManager>();
+		foreach (FieldInfo field in typeof(SfxManager).GetFields())
+		{
+			if (field.FieldType == typeof(Transform))
+			{
+				field.SetValue(sfx, Engine.CreatePrefab(field.Name).transform);
+			}
+		}
+		sfx.materialEnemyDestroyed = new Material(Shader.Find("Sprites/Default"));
+
+		GunManager guns = go.AddComponent<GunManager>();
+		guns.gunDummy = CreateGunPrefab("GunDummy", 0f);
+		guns.gunExplosionBig = CreateGunPrefab("GunExplosionBig", 2f);
+		guns.gunExplosionWholeScreen = CreateGunPrefab("GunExplosionWholeScreen", 20f);
+
+		EntityManager entities = go.AddComponent<EntityManager>();
+		entities.itemCoin = CreateCoinPrefab();
+		return go;
+	}
+
+	/// <summary>A player's explosion that hits what its circle touches (radius 0: only what it is sent to).</summary>
+	public static Transform CreateGunPrefab(string name, float radius)
+	{
+		GameObject gun = Engine.CreatePrefab(name);
+		CircleCollider2D collider = gun.AddComponent<CircleCollider2D>();
+		collider.isTrigger = true;
+		collider.radius = radius;
+		gun.AddComponent<Gun>();
+		return gun.transform;
+	}
+
+	public static ItemCoin CreateCoinPrefab()
+	{
+		GameObject coin = Engine.CreatePrefab("ItemCoin");
+		coin.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		coin.AddComponent<CircleCollider2D>().isTrigger = true;
+		Transform terrainCollider = Child(coin, "TerrainCollider");
+		Transform waterCollider = Child(coin, "WaterCollider");
+		Transform shadow = Child(coin, "Shadow");
+		ItemCoin item = coin.AddComponent<ItemCoin>();
+		item.rigidBody = coin.AddComponent<Rigidbody2D>();
+		item.terrainCollider = terrainCollider;
+		item.waterCollider = waterCollider;
+		item.shadow = shadow;
+		item.audioClipsPicked = new List<AudioClip>();
+		return item;
+	}
+
+	/// <summary>
+	/// The HUD: containers for labels and health bars, the message entry, the grenade button, the
+	/// player's health bar, the mission start panel, the pause panel and the victory screen.
+	/// </summary>
+	public static CanvasHUD BuildHUD()
+	{
+		GameObject go = Inactive("CanvasHUD");
+		go.AddComponent<RectTransform>();
+		go.AddComponent<Canvas>();
+		CanvasHUD hud = go.AddComponent<CanvasHUD>();
+		hud.inGameHUDContainer = Child(go, "InGameHUD");
+		hud.healthBarContainer = Child(go, "HealthBars");
+
+		GameObject message = Child(go, "MessageEntry").gameObject;
+		hud.messageEntry = message.AddComponent<MessageEntryHUD>();
+		hud.messageEntry.container = Child(message, "Container");
+		hud.messageEntry.container.gameObject.SetActive(false);
+		hud.messageEntry.labelDescription = Child(hud.messageEntry.container.gameObject, "Description").gameObject.AddComponent<Text>();
+		hud.messageEntry.icon = Child(hud.messageEntry.container.gameObject, "Icon").gameObject.AddComponent<Image>();
+
+		GameObject grenade = Child(go, "GrenadeButton").gameObject;
+		hud.grenadeButton = grenade.AddComponent<GrenadeButtonHUD>();
+		hud.grenadeButton.button = grenade.AddComponent<Button>();
+		hud.grenadeButton.tutorial = Child(grenade, "Tutorial");
+		hud.grenadeButton.tutorial.gameObject.SetActive(false);
+
+		HealthBar playerHealth = Child(go, "PlayerHealthBar").gameObject.AddComponent<HealthBar>();
+		playerHealth.fill = Child(playerHealth.gameObject, "Fill");
+
+		BuildMissionStartPanel(go);
+
+		GameObject pause = Child(go, "PauseHUD").gameObject;
+		pause.SetActive(false);
+		PauseHUD pauseHUD = pause.AddComponent<PauseHUD>();
+		pauseHUD.homeButton = Child(pause, "Home").gameObject.AddComponent<Button>();
+		pauseHUD.hideUIButton = Child(pause, "HideUI").gameObject.AddComponent<Button>();
+		pauseHUD.hideUIButton.onClick.AddPersistentListener(pauseHUD.OnHideUIButtonClicked);
+		Child(pause, "Resume").gameObject.AddComponent<Button>();
+
+		go.AddComponent<HUDAnimation>().victoryHUD = BuildVictoryHUD(go);
+		return hud;
+	}
+
+	/// <summary>
+	/// The start panel with the stage's missions; the whole screen is its start button.
+	/// </summary>
+	public static MissionStartPanelHUD BuildMissionStartPanel(GameObject hud)
+	{
+		GameObject go = Child(hud, "MissionStartPanel").gameObject;
+		MissionStartPanelHUD start = go.AddComponent<MissionStartPanelHUD>();
+		start.panel = Child(go, "Panel");
+		start.imageStageIcon = Child(start.panel.gameObject, "StageIcon").gameObject.AddComponent<Image>();
+		start.textRegion = Child(start.panel.gameObject, "Region").gameObject.AddComponent<Text>();
+		start.textStage = Child(start.panel.gameObject, "Stage").gameObject.AddComponent<Text>();
+		UICurrencyPrice rewardPrefab = CreateCurrencyPricePrefab();
+		start.missionRow1 = BuildMissionRow(start.panel.gameObject, "Mission1", rewardPrefab);
+		start.missionRow2 = BuildMissionRow(start.panel.gameObject, "Mission2", rewardPrefab);
+		start.missionRow3 = BuildMissionRow(start.panel.gameObject, "Mission3", rewardPrefab);
+		go.AddComponent<Button>().onClick.AddPersistentListener(start.OnMissionStartButtonClick);
+		return start;
+	}
+
+	static UIMissionRow BuildMissionRow(GameObject parent, string name, UICurrencyPrice rewardPrefab)
+	{
+		GameObject go = Child(parent, name).gameObject;
+		UIMissionRow row = go.AddComponent<UIMissionRow>();
+		row.starImage = Child(go, "Star").gameObject.AddComponent<Image>();
+		row.missionText = Child(go, "Text").gameObject.AddComponent<Text>();
+		row.rewardsContainer = Child(go, "Rewards");
+		row.background = Child(go, "Background");
+		row.missionRewardPrefab = rewardPrefab;
+		return row;
+	}
+
+	public static UICurrencyPrice CreateCurrencyPricePrefab()
+	{
+		GameObject go = Engine.CreatePrefab("CurrencyPrice");
+		go.AddComponent<RectTransform>();
+		Text quantity = Child(go, "Quantity").gameObject.AddComponent<Text>();
+		Image icon = Child(go, "Icon").gameObject.AddComponent<Image>();
+		UICurrencyPrice price = go.AddComponent<UICurrencyPrice>();
+		price.quantityText = quantity;
+		price.icon = icon;
+		return price;
+	}
+
+	/// <summary>
+	/// The victory screen, off until the HUD's animation shows it: the flash, then the campaign
+	/// screen with the missions' marks, the reward rows, the totals and the pending rewards.
+	/// </summary>
+	public static VictoryHUD BuildVictoryHUD(GameObject hud)
+	{
+		GameObject go = Child(hud, "VictoryHUD").gameObject;
+		go.SetActive(false);
+		VictoryHUD victory = go.AddComponent<VictoryHUD>();
+		victory.victoryBackground = Child(go, "Background");
+		victory.victoryFlash = Child(go, "Flash");
+		victory.victorySpecialEventHUD = Child(go, "SpecialEvent");
+
+		GameObject campaign = Child(go, "Campaign").gameObject;
+		victory.victoryCampaignHUD = campaign.transform;
+		VictoryCampaignHUD screen = campaign.AddComponent<VictoryCampaignHUD>();
+		screen.regionLabel = Child(campaign, "Region").gameObject.AddComponent<Text>();
+		screen.stageLabel = Child(campaign, "Stage").gameObject.AddComponent<Text>();
+		screen.missionHUD1 = BuildSecondaryMission(campaign, "Mission1");
+		screen.missionHUD2 = BuildSecondaryMission(campaign, "Mission2");
+		screen.missionHUD3 = BuildSecondaryMission(campaign, "Mission3");
+		screen.rewardsContainer = Child(campaign, "Rewards");
+		screen.rewardRowPrefab = CreateRewardRowPrefab();
+		screen.totalRewardRoot = Child(campaign, "Total");
+		screen.totalCurrency1 = BuildCurrencyPrice(screen.totalRewardRoot.gameObject, "Total1");
+		screen.totalCurrency2 = BuildCurrencyPrice(screen.totalRewardRoot.gameObject, "Total2");
+		screen.totalCurrency3 = BuildCurrencyPrice(screen.totalRewardRoot.gameObject, "Total3");
+		screen.nextButton = Child(campaign, "Next").gameObject.AddComponent<Button>();
+		screen.nextButton.onClick.AddPersistentListener(screen.OnClickButtonContinue);
+		screen.videoButton = Child(campaign, "Video").gameObject.AddComponent<Button>();
+		screen.videoButton.onClick.AddPersistentListener(screen.OnVideoButtonClicked);
+		screen.nextButton.gameObject.SetActive(false);
+		screen.videoButton.gameObject.SetActive(false);
+		campaign.SetActive(false);
+
+		screen.pendingRewards = BuildPendingRewards(go);
+		return victory;
+	}
+
+	/// <summary>
+	/// The reward panels shown after the victory screen; the level experience one is the panel
+	/// the missions' experience opens.
+	/// </summary>
+	public static UIPendingRewards BuildPendingRewards(GameObject parent)
+	{
+		GameObject go = Child(parent, "PendingRewards").gameObject;
+		go.SetActive(false);
+		UIPendingRewards pending = go.AddComponent<UIPendingRewards>();
+		pending.hideAnimation = go.AddComponent<CanvasAnimation>();
+		pending.hideAnimation.enabled = false;
+		pending.hideAnimation.deactivateOnFinish = true;
+
+		GameObject panel = Child(go, "LevelExperience").gameObject;
+		panel.SetActive(false);
+		UILevelExperienceRewardPanel experience = panel.AddComponent<UILevelExperienceRewardPanel>();
+		experience.rangeImage = Child(panel, "Range").gameObject.AddComponent<Image>();
+		experience.rangeLevelText = Child(panel, "Level").gameObject.AddComponent<Text>();
+		experience.rangeNameText = Child(panel, "Name").gameObject.AddComponent<Text>();
+		experience.rangeNextText = Child(panel, "Next").gameObject.AddComponent<Text>();
+		experience.rangeSlider = Child(panel, "Slider").gameObject.AddComponent<Slider>();
+		experience.rangeGlow = Child(panel, "Glow").gameObject.AddComponent<Image>();
+		experience.buttonClose = Child(panel, "Close").gameObject.AddComponent<Button>();
+		experience.buttonClose.onClick.AddPersistentListener(experience.OnButtonContinueClick);
+		experience.buttonContinue = Child(panel, "Continue").gameObject.AddComponent<Button>();
+		experience.buttonContinue.onClick.AddPersistentListener(experience.OnButtonContinueClick);
+		experience.levelUpContainer = Child(panel, "LevelUp");
+		experience.levelUpContainer.gameObject.SetActive(false);
+		experience.levelUpRangeImage = Child(experience.levelUpContainer.gameObject, "Range").gameObject.AddComponent<Image>();
+		experience.levelUpRangeText = Child(experience.levelUpContainer.gameObject, "Name").gameObject.AddComponent<Text>();
+		experience.levelUpAnimation = experience.levelUpContainer.gameObject.AddComponent<CanvasAnimation>();
+		experience.levelUpAnimation.enabled = false;
+		experience.audioSourceUpgrade = panel.AddComponent<AudioSource>();
+		pending.levelExperienceRewardPanel = experience;
+		return pending;
+	}
+
+	static SecondaryMissionHUD BuildSecondaryMission(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name).gameObject;
+		SecondaryMissionHUD mission = go.AddComponent<SecondaryMissionHUD>();
+		mission.completeMark = Child(go, "Complete");
+		mission.failMark = Child(go, "Fail");
+		mission.rewardedMark = Child(go, "Rewarded");
+		return mission;
+	}
+
+	static UICurrencyPrice BuildCurrencyPrice(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name).gameObject;
+		UICurrencyPrice price = go.AddComponent<UICurrencyPrice>();
+		price.quantityText = Child(go, "Quantity").gameObject.AddComponent<Text>();
+		price.icon = Child(go, "Icon").gameObject.AddComponent<Image>();
+		return price;
+	}
+
+	public static Transform CreateRewardRowPrefab()
+	{
+		GameObject go = Engine.CreatePrefab("RewardRow");
+		go.AddComponent<RectTransform>();
+		Text title = Child(go, "Title").gameObject.AddComponent<Text>();
+		Image glow1 = Child(go, "Glow1").gameObject.AddComponent<Image>();
+		Image glow2 = Child(go, "Glow2").gameObject.AddComponent<Image>();
+		Transform prize = Child(go, "Prize");
+		Text quantity = Child(prize.gameObject, "Quantity").gameObject.AddComponent<Text>();
+		Image icon = Child(prize.gameObject, "Icon").gameObject.AddComponent<Image>();
+		UICurrencyPrice price = prize.gameObject.AddComponent<UICurrencyPrice>();
+		price.quantityText = quantity;
+		price.icon = icon;
+		RewardRow row = go.AddComponent<RewardRow>();
+		row.title = title;
+		row.prize = price;
+		row.glow1 = glow1;
+		row.glow2 = glow2;
+		return go.transform;
+	}
+
+	/// <summary>The enemy manager with the health bar and target prefabs enemies instantiate.</summary>
+	public static GameObject BuildEnemyManager()
+	{
+		GameObject go = Inactive("EnemyManager");
+		EnemyManager manager = go.AddComponent<EnemyManager>();
+
+		GameObject basic = Engine.CreatePrefab("HealthBarBasic");
+		Transform basicFill = Child(basic, "Fill");
+		manager.healthBarBasic = basic.AddComponent<HealthBar>();
+		manager.healthBarBasic.fill = basicFill;
+
+		GameObject boss = Engine.CreatePrefab("HealthBarBoss");
+		boss.AddComponent<RectTransform>();
+		Slider slider = Child(boss, "Slider").gameObject.AddComponent<Slider>();
+		Text text = Child(boss, "Text").gameObject.AddComponent<Text>();
+		HealthBarSlider bossBar = boss.AddComponent<HealthBarSlider>();
+		bossBar.slider = slider;
+		bossBar.text = text;
+		manager.healthBarBoss = bossBar;
+
+		GameObject target = Engine.CreatePrefab("InGameTarget");
+		target.AddComponent<RectTransform>();
+		manager.inGameTargetHUD = target.AddComponent<InGameTargetHUD>();
+		return go;
+	}
+
+	/// <summary>
+	/// The GameManager, its stage the first campaign stage unless the menu set loadingStage, and
+	/// the pause panel's buttons that call it.
+	/// </summary>
+	public static GameObject BuildGameManager(CanvasHUD hud)
+	{
+		GameObject go = Inactive("GameManager");
+		GameManager manager = go.AddComponent<GameManager>();
+		manager.stage = InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(1);
+
+		PauseHUD pause = hud.GetComponentInChildren<PauseHUD>(true);
+		manager.pauseHUD = pause.transform;
+		pause.homeButton.onClick.AddPersistentListener(manager.GoHome);
+		Button resume = pause.transform.Find("Resume").GetComponent<Button>();
+		resume.onClick.AddPersistentListener(manager.ResumeGame);
+		resume.onClick.AddPersistentListener(() => pause.gameObject.SetActive(false));
+		return go;
+	}
+
+	/// <summary>
+	/// The player: Mambo with the body built from the equipped items and the on-foot vehicle,
+	/// whose animator runs the parachute, run, pre-die and die states, and whose upper body's
+	/// animator stands, waits and throws grenades.
+	/// </summary>
+	public static GameObject BuildPlayer(CanvasHUD hud)
+	{
+		GameObject go = Inactive("Mambo");
+		go.tag = "Player";
+		go.layer = LayerMask.NameToLayer("Player");
+		go.transform.position = new Vector3(-4f, 9f, 0f);
+		Mambo mambo = go.AddComponent<Mambo>();
+		mambo.rigidBody = go.AddComponent<Rigidbody2D>();
+		mambo.rigidBody.isKinematic = true;
+		mambo.magnetEffect = Child(go, "MagnetEffect");
+		mambo.aimLaser = Child(go, "AimLaser");
+		mambo.body = BuildBody(go);
+		mambo.vehicleContainer = Child(go, "Vehicles");
+		mambo.vehicle = BuildOnFoot(mambo, hud.GetComponentInChildren<HealthBar>(true));
+
+		GameObject hitEffect = Child(go, "HitEffect").gameObject;
+		mambo.hitEffect = hitEffect.AddComponent<PlayerHitEffect>();
+		mambo.hitEffect.spriteRenderer = hitEffect.AddComponent<SpriteRenderer>();
+		mambo.hitEffect.spriteRenderer.sprite = BlankSprite();
+		return go;
+	}
+
+	static MamboBody BuildBody(GameObject player)
+	{
+		GameObject go = Child(player, "Body").gameObject;
+		MamboBody body = go.AddComponent<MamboBody>();
+		body.animationHelper = go.AddComponent<MamboAnimationHelper>();
+		body.head = Part(go, "Head");
+		body.glasses = Part(go, "Glasses");
+		body.trunkBody = Part(go, "TrunkBody");
+		body.trunk = Part(go, "Trunk");
+		body.armor = Part(go, "Armor");
+		body.bandana = Part(go, "Bandana");
+		body.ribbon = Part(go, "Ribbon");
+		body.legs = Part(go, "Legs");
+		body.boots = Part(go, "Boots");
+		body.weapon = Part(go, "Weapon");
+		body.grenadeGunSource = Child(go, "GrenadeGunSource");
+		body.pumpSource = Child(go, "PumpSource");
+		return body;
+	}
+
+	static SpriteAnimationManager Part(GameObject body, string name)
+	{
+		GameObject go = Child(body, name).gameObject;
+		go.AddComponent<SpriteRenderer>();
+		return go.AddComponent<SpriteAnimationManager>();
+	}
+
+	static MamboVehicleOnFoot BuildOnFoot(Mambo mambo, HealthBar healthBar)
+	{
+		GameObject go = Child(mambo.vehicleContainer.gameObject, "OnFoot").gameObject;
+		MamboVehicleOnFoot onFoot = go.AddComponent<MamboVehicleOnFoot>();
+		onFoot.data = InventoryData.instance.GetVehicleByType(VehicleData.Type.OnFoot);
+		onFoot.player = mambo;
+		onFoot.healthBar = healthBar;
+		onFoot.isAutoParallaxEnabled = true;
+		onFoot.autoParallaxMinSpeed = 3f;
+		onFoot.autoParallaxMaxSpeed = 7f;
+		onFoot.acceleration = 8f;
+		onFoot.decceleration = -4f;
+		onFoot.jumpVelocityY = 10f;
+		onFoot.audioSourceSteps = go.AddComponent<AudioSource>();
+		onFoot.parachute = Child(go, "Parachute").gameObject.AddComponent<SpriteRenderer>();
+		onFoot.runningDust1 = Child(go, "RunningDust1").gameObject.AddComponent<SpriteRenderer>();
+		onFoot.runningDust2 = Child(go, "RunningDust2").gameObject.AddComponent<SpriteRenderer>();
+
+		GameObject gunCollider = Child(go, "GunCollider").gameObject;
+		gunCollider.layer = LayerMask.NameToLayer("Player");
+		BoxCollider2D box = gunCollider.AddComponent<BoxCollider2D>();
+		box.isTrigger = true;
+		box.size = new Vector2(1f, 2f);
+		box.offset = new Vector2(0f, 1f);
+		onFoot.gunCollider = box;
+
+		GameObject feet = Child(go, "TerrainCollider").gameObject;
+		feet.layer = LayerMask.NameToLayer("TerrainCollider");
+		feet.AddComponent<CircleCollider2D>().isTrigger = true;
+		onFoot.terrainCollider = feet.AddComponent<MamboTerrainCollider>();
+		onFoot.terrainCollider.rigidBody = mambo.rigidBody;
+
+		GameObject trunk = Child(go, "Trunk").gameObject;
+		onFoot.trunkAnimator = trunk.AddComponent<MamboTrunkAnimator>();
+		onFoot.trunkAnimator.animator = trunk.AddComponent<Animator>();
+		AnimatorGraph trunkGraph = trunk.AddComponent<AnimatorGraph>();
+		trunkGraph.animator = onFoot.trunkAnimator.animator;
+		trunkGraph.AddState("Stand", typeof(MamboStateTrunkStand));
+		trunkGraph.AddState("Wait", typeof(MamboStateTrunkWait));
+		trunkGraph.AddState("ThrowGrenadeBegin", typeof(MamboStateTrunkThrowGrenadeBegin));
+		trunkGraph.AddState("ThrowGrenadeEnd", typeof(MamboStateTrunkThrowGrenadeEnd));
+		trunkGraph.AddBool(AnimatorGraph.ANY_STATE, "pause", true, "Wait");
+		trunkGraph.AddBool("Wait", "pause", false, "Stand");
+		trunkGraph.AddBool("Stand", "throwGrenade", true, "ThrowGrenadeBegin");
+		trunkGraph.AddTrigger("ThrowGrenadeBegin", "animationEnd", "ThrowGrenadeEnd");
+		trunkGraph.AddTrigger("ThrowGrenadeEnd", "animationEnd", "Stand");
+
+		onFoot.animator = go.AddComponent<Animator>();
+		AnimatorGraph graph = go.AddComponent<AnimatorGraph>();
+		graph.animator = onFoot.animator;
+		graph.AddState("Idle");
+		graph.AddState("Parachute", typeof(MamboStateOnFootParachute));
+		graph.AddState("Run", typeof(MamboStateOnFootRun));
+		graph.AddState("PreDie");
+		graph.AddState("Die", typeof(MamboStateOnFootDie));
+		graph.AddTrigger("Idle", "parachute", "Parachute");
+		graph.AddTrigger("Parachute", "land", "Run");
+		graph.AddTrigger("Run", "preDie", "PreDie");
+		graph.AddTrigger("PreDie", "die", "Die");
+		graph.AddTrigger("PreDie", "reborn", "Run");
+		return onFoot;
+	}
+
+	// Helpers -------------------------------------------------------------------------------------
+
+	/// <summary>A root object built inactive, so its Awakes wait until the scene is wired.</summary>
+	public static GameObject Inactive(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go;
+	}
+
+	public static Transform Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.SetParent(parent.transform, false);
+		return child.transform;
+	}
+
+	/// <summary>Missing art: a blank 100 x 100 sprite (one unit) with its pivot in the middle.</summary>
+	public static Sprite BlankSprite()
+	{
+		return Sprite.Create(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f));
+	}
+}
+
+/// <summary>
+/// Stands in for an animator controller on the Animator beside it: its states with their
+/// StateMachineBehaviours (one instance each, as Unity makes them per Animator) and the
+/// transitions taken when their trigger is set (using it up) or their bool has the value. Like
+/// Unity's animation update it runs after Update; it starts again from the first state when
+/// enabled again.
+/// </summary>
+public class AnimatorGraph : MonoBehaviour
+{
+	/// <summary>A transition's from state that stands for any state.</summary>
+	public const string ANY_STATE = "Any State";
+
+	[Serializable]
+	public class State
+	{
+		public string name;
+		public List<string> behaviours = new List<string>();
+	}
+
+	[Serializable]
+	public class Transition
+	{
+		public string from;
+		public string to;
+		public string parameter;
+		public bool isTrigger;
+		public bool value;
+	}
+
+	public Animator animator;
+	public List<State> states = new List<State>();
+	public List<Transition> transitions = new List<Transition>();
+
+	private State _current;
+	private Dictionary<string, List<StateMachineBehaviour>> _behaviours;
+
+	/// <summary>The state playing, or null before the first frame.</summary>
+	public string currentState
+	{
+		get { return _current != null ? _current.name : null; }
+	}
+
+	public void AddState(string name, params Type[] behaviours)
+	{
+		State state = new State();
+		state.name = name;
+		foreach (Type type in behaviours)
+		{
+			state.behaviours.Add(type.AssemblyQualifiedName);
+		}
+		states.Add(state);
+	}
+
+	public void AddTrigger(string from, string trigger, string to)
+	{
+		transitions.Add(new Transition { from = from, to = to, parameter = trigger, isTrigger = true, value = true });
+	}
+
+	public void AddBool(string from, string parameter, bool value, string to)
+	{
+		transitions.Add(new Transition { from = from, to = to, parameter = parameter, value = value });
+	}
+
+	private void OnDisable()
+	{
+		_current = null;
+	}
+
+	private void LateUpdate()
+	{
+		if (_current == null)
+		{
+			Enter(states[0]);
+			return;
+		}
+
+		Transition transition = transitions.Find(t => (t.from == _current.name || t.from == ANY_STATE) && t.to != _current.name && animator.GetBool(t.parameter) == t.value);
+		if (transition != null)
+		{
+			if (transition.isTrigger)
+			{
+				animator.ResetTrigger(transition.parameter);
+			}
+			foreach (StateMachineBehaviour behaviour in Behaviours(_current))
+			{
+				behaviour.OnStateExit(animator, new AnimatorStateInfo(_current.name), 0);
+			}
+			Enter(states.Find(s => s.name == transition.to));
+			return;
+		}
+
+		foreach (StateMachineBehaviour behaviour in Behaviours(_current))
+		{
+			behaviour.OnStateUpdate(animator, new AnimatorStateInfo(_current.name), 0);
+		}
+	}
+
+	private void Enter(State state)
+	{
+		_current = state;
+		animator.Play(state.name);
+		foreach (StateMachineBehaviour behaviour in Behaviours(state))
+		{
+			behaviour.OnStateEnter(animator, new AnimatorStateInfo(state.name), 0);
+		}
+	}
+
+	private List<StateMachineBehaviour> Behaviours(State state)
+	{
+		if (_behaviours == null)
+		{
+			_behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
+			foreach (State s in states)
+			{
+				_behaviours[s.name] = s.behaviours.ConvertAll(name => (StateMachineBehaviour)ScriptableObject.CreateInstance(Type.GetType(name)));
+			}
+		}
+		return _behaviours[state.name];
+	}
+}
+
+/// <summary>
+/// Stands in for the HUD's animator controller: on victory it shows the victory screen, whose
+/// flash ends with the animation event VictoryHUD.OnFlashFinished.
+/// </summary>
+public class HUDAnimation : MonoBehaviour
+{
+	public VictoryHUD victoryHUD;
+	public float flashDuration = 0.5f;
+
+	private void OnEnable()
+	{
+		EventManager.instance.onGameVictory.AddListener(OnGameVictory);
+	}
+
+	private void OnDisable()
+	{
+		EventManager.instance.onGameVictory.RemoveListener(OnGameVictory);
+	}
+
+	private void OnGameVictory()
+	{
+		victoryHUD.gameObject.SetActive(true);
+		StartCoroutine(Flash());
+	}
+
+	private IEnumerator Flash()
+	{
+		yield return new WaitForSeconds(flashDuration);
+		victoryHUD.OnFlashFinished();
+	}
+}

@@ -1,0 +1,292 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The level: the campaign's first stage played in the "Game" scene, reached from the menu as the
+/// campaign screen does it. Contacts the physics engine would raise are sent as its messages.
+/// </summary>
+public class LevelTest : GameTest
+{
+	static StageData Stage()
+	{
+		return InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(1);
+	}
+
+	/// <summary>Starts the program and, from the menu, loads the stage as UICampaign does on a bought play.</summary>
+	void EnterLevel()
+	{
+		SceneManager.LoadScene("Start");
+		RunUntil(() => InScene("Menu"));
+		GameManager.loadingStage = Stage();
+		Loading.LoadNextScene("Game");
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+	}
+
+	/// <summary>Taps the start panel once it takes taps, then runs until the level plays.</summary>
+	void StartLevel()
+	{
+		EnterLevel();
+		Run(0.6f);
+		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
+	}
+
+	static MamboVehicleOnFoot Runner()
+	{
+		return (MamboVehicleOnFoot)Mambo.GetPlayer().vehicle;
+	}
+
+	/// <summary>The runner's feet touch the terrain.</summary>
+	static void Land()
+	{
+		Runner().terrainCollider.gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
+	}
+
+	/// <summary>An enemy's shot of that power touches the runner.</summary>
+	static void ShootPlayer(int firePower)
+	{
+		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
+		shot.enemyGun = true;
+		shot.firePower = firePower;
+		shot.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+	}
+
+	/// <summary>The player's explosion touches the enemy.</summary>
+	static void Blast(Gun blast, GameObject enemy)
+	{
+		blast.gameObject.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+	}
+
+	static GameObject[] ShootableEnemies()
+	{
+		return System.Array.FindAll(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Enemy>().CanBeShot());
+	}
+
+	/// <summary>A finger held on the screen: the runner speeds up.</summary>
+	static void HoldScreen()
+	{
+		Input.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), true);
+	}
+
+	[Fact]
+	public void LevelStartsWithTheTutorialAndPlaysWhenItFinishes()
+	{
+		EnterLevel();
+		Assert.Equal(GameManager.State.Init, GameManager.instance.GetCurrentState());
+		Run(0.6f);
+		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		Assert.True(GameManager.instance.IsPlayingTutorial());
+		Run(1f);
+		Assert.False(EnemyManager.instance.enabled);
+		Assert.Equal("Parachute", Runner().GetComponent<AnimatorGraph>().currentState);
+		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play, 10f);
+		Assert.True(EnemyManager.instance.enabled);
+		Assert.Equal("Run", Runner().GetComponent<AnimatorGraph>().currentState);
+	}
+
+	[Fact]
+	public void ReachingTheBaseGoalWinsAndTheRewardsAreKept()
+	{
+		StartLevel();
+		Land();
+		HoldScreen();
+		int money = PlayerStats.instance.currencyMoney;
+		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
+		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
+		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		Assert.True(GameManager.instance.IsGameFinishedWithVictory());
+
+		VictoryCampaignHUD victory = null;
+		RunUntil(() => (victory = Object.FindObjectOfType<VictoryCampaignHUD>()) != null && victory.nextButton.gameObject.activeInHierarchy);
+		Assert.Equal(money + 150, PlayerStats.instance.currencyMoney);
+		victory.nextButton.onClick.Invoke();
+		UILevelExperienceRewardPanel experience = null;
+		RunUntil(() => (experience = Object.FindObjectOfType<UILevelExperienceRewardPanel>()) != null && experience.buttonContinue.gameObject.activeInHierarchy);
+		experience.buttonContinue.onClick.Invoke();
+		RunUntil(() => InScene("Menu"));
+		Assert.Equal(1, PlayerStats.instance.playerStatistics.gamesVictory);
+
+		Restart();
+		SceneManager.LoadScene("Start");
+		RunUntil(() => InScene("Menu"));
+		PlayerStats.StageCampaignProgress progress = Stage().GetCampaignProgress();
+		Assert.True(progress.mission1Completed);
+		Assert.False(progress.mission2Completed);
+		Assert.True(progress.mission3Completed);
+		Assert.Equal(money + 150, PlayerStats.instance.currencyMoney);
+	}
+
+	[Fact]
+	public void DyingAndRefusingTheSecondChanceGoesBackToTheMenu()
+	{
+		StartLevel();
+		Land();
+		Run(1f);
+		ShootPlayer(1000);
+		Run(0.2f);
+		Assert.Equal("PreDie", Runner().GetComponent<AnimatorGraph>().currentState);
+		// The second chance panel is not in the game's code: its refusal is what it would raise.
+		EventManager.instance.onSecondChanceRefused.Invoke();
+		RunUntil(() => GameManager.instance.IsPlayerDead(), 1f);
+		RunUntil(() => InScene("Loading"), 10f);
+		Assert.Equal(MenuManager.Type.Campaign, MenuManager.welcomeMenu);
+		Assert.Same(Stage(), UICampaign.welcomeStage);
+		RunUntil(() => InScene("Menu"));
+		Assert.Equal(1, PlayerStats.instance.playerStatistics.gamesPlayed);
+		Assert.Equal(0, PlayerStats.instance.playerStatistics.gamesVictory);
+	}
+
+	[Fact]
+	public void KillingEnemiesCompletesTheKillMissionAndTheTimeMissionFailsWhenTimeIsOut()
+	{
+		Stage().campaign.mission3.arg1 = 5;
+		StartLevel();
+		RunUntil(() => ShootableEnemies().Length == 2);
+		CanvasHUD.GetHUD().grenadeButton.button.onClick.Invoke();
+		Gun grenade = null;
+		RunUntil(() => (grenade = System.Array.Find(Object.FindObjectsOfType<Gun>(), g => g.isGrenadeGun)) != null, 1f);
+		foreach (GameObject enemy in ShootableEnemies())
+		{
+			Blast(grenade, enemy);
+		}
+		Run(0.1f);
+		Assert.Equal(2, GameManager.instance.GetNumKillsByGrenade());
+		Assert.True(GameManager.instance.subMission1.isComplete);
+		Assert.False(GameManager.instance.subMission2.isFailed);
+		RunUntil(() => GameManager.instance.subMission2.isFailed, 6f);
+		Assert.False(GameManager.instance.subMission2.isComplete);
+	}
+
+	// Rules the level rests on ----------------------------------------------------------------
+
+	[Fact]
+	public void TheStartPanelTakesOneTapAfterItsDelayAndAReplaySkipsTheTutorial()
+	{
+		EnterLevel();
+		Button start = Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>();
+		start.onClick.Invoke();
+		Assert.Equal(GameManager.State.Init, GameManager.instance.GetCurrentState());
+		Run(0.6f);
+		start.onClick.Invoke();
+		Assert.Equal(GameManager.State.Tutorial, GameManager.instance.GetCurrentState());
+		Assert.False(start.gameObject.activeInHierarchy);
+
+		// A player who has completed the stage's main mission sees the panel and plays at once.
+		Stage().GetCampaignProgress().mission1Completed = true;
+		GameManager.instance.GoHome();
+		RunUntil(() => InScene("Menu"));
+		Loading.LoadNextScene("Game");
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		MissionStartPanelHUD panel = Object.FindObjectOfType<MissionStartPanelHUD>();
+		Run(0.6f);
+		Assert.True(panel.panel.gameObject.activeSelf);
+		panel.GetComponent<Button>().onClick.Invoke();
+		Assert.Equal(GameManager.State.Play, GameManager.instance.GetCurrentState());
+		Assert.Null(Object.FindObjectOfType<TutorialHUD>());
+	}
+
+	[Fact]
+	public void ARollDodgesShotsAndAHitLeavesTheRunnerUnhurtForAMoment()
+	{
+		StartLevel();
+		Land();
+		Run(1f);
+		HealthBar health = Runner().healthBar;
+		int full = health.health;
+
+		// A swipe down rolls: the shot is dodged.
+		Input.SetMouse(new Vector3(960f, 540f, 0f), true);
+		Run(0.1f);
+		Input.SetMouse(new Vector3(960f, 400f, 0f), true);
+		Run(0.1f);
+		Input.SetMouse(new Vector3(960f, 400f, 0f), false);
+		Assert.True(Mambo.GetPlayer().isDodging);
+		ShootPlayer(10);
+		Assert.Equal(full, health.health);
+		Assert.Equal(1, Mambo.GetPlayer().dodges);
+		Assert.Equal(1, Mambo.GetPlayer().rolls);
+
+		RunUntil(() => !Mambo.GetPlayer().isDodging, 1f);
+		Run(1f);
+		ShootPlayer(10);
+		ShootPlayer(10);
+		Assert.Equal(full - 10, health.health);
+		Run(1f);
+		ShootPlayer(10);
+		Assert.Equal(full - 20, health.health);
+	}
+
+	[Fact]
+	public void AReplayPaysOnlyTheMissionsNotRewardedBeforeAndKeepsTheCollectedMoney()
+	{
+		SceneManager.LoadScene("Start");
+		RunUntil(() => InScene("Menu"));
+		PlayerStats.StageCampaignProgress progress = Stage().GetCampaignProgress();
+		progress.mission1Completed = true;
+		progress.mission3Completed = true;
+		int money = PlayerStats.instance.currencyMoney;
+		int gold = PlayerStats.instance.currencyGold;
+		GameManager.loadingStage = Stage();
+		Loading.LoadNextScene("Game");
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		Run(0.6f);
+		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		Land();
+		HoldScreen();
+
+		// One jeep destroyed drops its two coins; the kill mission (two) stays undone.
+		RunUntil(() => ShootableEnemies().Length > 0);
+		Gun blast = Object.Instantiate(GunManager.instance.gunExplosionBig).GetComponent<Gun>();
+		blast.firePower = 1000;
+		Blast(blast, ShootableEnemies()[0]);
+		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
+		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
+		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+
+		VictoryCampaignHUD victory = null;
+		RunUntil(() => (victory = Object.FindObjectOfType<VictoryCampaignHUD>()) != null && victory.nextButton.gameObject.activeInHierarchy);
+		Assert.True(victory.missionHUD1.rewardedMark.gameObject.activeSelf);
+		Assert.True(victory.missionHUD2.failMark.gameObject.activeSelf);
+		Assert.True(victory.missionHUD3.rewardedMark.gameObject.activeSelf);
+		Assert.Equal(money + 2, PlayerStats.instance.currencyMoney);
+		Assert.Equal(gold, PlayerStats.instance.currencyGold);
+		victory.nextButton.onClick.Invoke();
+		RunUntil(() => InScene("Menu"));
+
+		Restart();
+		SceneManager.LoadScene("Start");
+		RunUntil(() => InScene("Menu"));
+		Assert.Equal(money + 2, PlayerStats.instance.currencyMoney);
+	}
+
+	[Fact]
+	public void GoingToTheBackgroundPausesOnlyAPlayingLevelAndResumingKeepsItsBulletTime()
+	{
+		EnterLevel();
+		Run(0.6f);
+		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		Engine.ApplicationPause(true);
+		Assert.True(GameManager.instance.IsPlayingTutorial());
+		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
+
+		GameManager.instance.EnableBulletTime(3f);
+		Engine.ApplicationPause(true);
+		Assert.Equal(GameManager.State.Pause, GameManager.instance.GetCurrentState());
+		Assert.Equal(0f, Time.timeScale);
+		Run(0.5f);
+		PauseHUD pause = Object.FindObjectOfType<PauseHUD>();
+		Assert.False(pause.homeButton.gameObject.activeSelf);
+		float played = GameManager.instance.elapsedPlayedTime;
+		Run(5f);
+		Assert.Equal(played, GameManager.instance.elapsedPlayedTime);
+
+		pause.transform.Find("Resume").GetComponent<Button>().onClick.Invoke();
+		Assert.False(pause.gameObject.activeSelf);
+		Assert.Equal(GameManager.State.Play, GameManager.instance.GetCurrentState());
+		Assert.Equal(GameManager.instance.GetBulletTimeScale(), Time.timeScale);
+		RunUntil(() => !GameManager.instance.IsBulletTimeEnabled(), 4f);
+		Assert.Equal(1f, Time.timeScale);
+	}
+}

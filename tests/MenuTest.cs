@@ -1,0 +1,282 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The menu as the program reaches it (Start, then Menu): moving between its screens, the armory's
+/// categories and equipping, the warehouse's crates, and the stack rules they rest on.
+/// </summary>
+public class MenuTest : GameTest
+{
+	static MenuManager Menu => MenuManager.instance;
+
+	static UIArmory Armory => (UIArmory)Menu.armory;
+
+	/// <summary>Starts the program and runs until the menu shows its first screen.</summary>
+	void EnterMenu()
+	{
+		SceneManager.LoadScene("Start");
+		RunUntil(() => InScene("Menu") && Menu != null);
+		Run(1.5f);
+	}
+
+	/// <summary>A tap on a button: it must be on screen and interactable.</summary>
+	void Click(Button button)
+	{
+		Assert.True(button.gameObject.activeInHierarchy && button.IsInteractable(), button.name + " cannot be tapped");
+		button.onClick.Invoke();
+		Run(0.5f);
+	}
+
+	void Click(Transform parent, string buttonName)
+	{
+		Click(parent.Find(buttonName).GetComponent<Button>());
+	}
+
+	/// <summary>The Android back key, pressed and released.</summary>
+	void BackKey()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		Run(0.5f);
+		Input.SetKey(KeyCode.Escape, false);
+	}
+
+	/// <summary>The items the armory's list shows (its active cards), top to bottom.</summary>
+	static PlayerItemData[] ListedItems()
+	{
+		return Armory.itemsScroll.scroll.content.Cast<Transform>()
+			.Where(card => card.gameObject.activeSelf)
+			.Select(card => card.GetComponent<UIScrollItem>().item).ToArray();
+	}
+
+	static void AssertShowing(MenuManager.Type type, UIMenu screen)
+	{
+		Assert.Equal(type, Menu.GetCurrentMenu());
+		Assert.True(screen.gameObject.activeSelf);
+		Assert.Equal(screen == Menu.home, !Menu.header.backButton.gameObject.activeSelf);
+	}
+
+	// Jobs ---------------------------------------------------------------------------------------
+
+	[Fact]
+	public void HomeButtonsPushTheirScreensAndTheBackButtonPopsToHome()
+	{
+		EnterMenu();
+		AssertShowing(MenuManager.Type.Home, Menu.home);
+
+		UIMenu[] screens = { Menu.campaign, Menu.events, Menu.armory, Menu.warehouse, Menu.blackMarket, Menu.shop };
+		string[] buttons = { "ButtonCampaign", "ButtonEvents", "ButtonArmory", "ButtonWarehouse", "ButtonBlackMarket", "ButtonShop" };
+		MenuManager.Type[] types = { MenuManager.Type.Campaign, MenuManager.Type.Events, MenuManager.Type.Armory, MenuManager.Type.Warehouse, MenuManager.Type.BlackMarket, MenuManager.Type.Shop };
+		for (int i = 0; i < screens.Length; i++)
+		{
+			Click(Menu.home.transform, buttons[i]);
+			AssertShowing(types[i], screens[i]);
+			Assert.False(Menu.home.gameObject.activeSelf);
+
+			Click(Menu.header.backButton);
+			AssertShowing(MenuManager.Type.Home, Menu.home);
+			Assert.False(screens[i].gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void TheBackKeyPopsAScreenButNotWhileAnInhibitorShows()
+	{
+		EnterMenu();
+		Click(Menu.home.transform, "ButtonCampaign");
+
+		// The touch blocker, as MenuManager shows it before an offer, holds the back key.
+		Menu.touchBlocker.gameObject.SetActive(true);
+		BackKey();
+		AssertShowing(MenuManager.Type.Campaign, Menu.campaign);
+
+		Menu.touchBlocker.gameObject.SetActive(false);
+		BackKey();
+		AssertShowing(MenuManager.Type.Home, Menu.home);
+	}
+
+	[Fact]
+	public void ACategoryLoadsItsItemsIntoTheArmoryListAndTheRestrictionsAreShown()
+	{
+		EnterMenu();
+		// A stage that asks for the second weapon, as the stage panel hands it on before the armory.
+		RestrictionData restriction = ScriptableObject.CreateInstance<RestrictionData>();
+		restriction.restrictionType = RestrictionData.RestrictionType.Weapon;
+		restriction.weapon = (WeaponData)InventoryData.instance.GetItemByIdent("WeaponSecond");
+		UIArmory.restrictions.Add(restriction);
+
+		Click(Menu.home.transform, "ButtonArmory");
+		Assert.True(Armory.categoriesRoot.gameObject.activeSelf);
+		Click(Armory.categoriesRoot, "CategoryTrunk");
+
+		AssertShowing(MenuManager.Type.ArmoryTrunk, Armory);
+		Assert.False(Armory.categoriesRoot.gameObject.activeSelf);
+		Assert.Equal(InventoryData.instance.trunks.ToArray(), ListedItems());
+		UIRestrictionRow row = Assert.Single(Armory.armoryRestrictions.restrictionsContainer.GetComponentsInChildren<UIRestrictionRow>());
+		Assert.Same(restriction, row.restriction);
+		Assert.True(row.crossIcon.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void PickingAnItemInTheListAndTappingEquipEquipsAndSavesIt()
+	{
+		PlayerItemData second = InventoryData.instance.GetItemByIdent("TrunkSecond");
+		second.stats[0].blueprints = 0;
+		EnterMenu();
+		Click(Menu.home.transform, "ButtonArmory");
+		Click(Armory.categoriesRoot, "CategoryTrunk");
+		UIItemInfoPanel info = Armory.itemsRoot.GetComponentInChildren<UIItemInfoPanel>();
+		Assert.False(info.equipButton.gameObject.activeSelf);
+
+		Transform card = Armory.itemsScroll.scroll.content.GetChild(1);
+		Assert.Same(second, card.GetComponent<UIScrollItem>().item);
+		Click(card.GetComponent<Button>());
+		Click(info.equipButton.button);
+
+		Assert.Same(second, PlayerStats.instance.equippedTrunk.item);
+		Assert.False(info.equipButton.gameObject.activeSelf);
+		Assert.True(info.equippedButton.gameObject.activeSelf);
+		Assert.True(card.GetComponent<UIScrollItem>().imageEquiped.gameObject.activeSelf);
+		Run(1f);
+		Restart();
+		EnterMenu();
+		Assert.Equal("TrunkSecond", PlayerStats.instance.equippedTrunk.item.ident);
+	}
+
+	[Fact]
+	public void TheWarehouseShowsTheCrateAskedFor()
+	{
+		EnterMenu();
+		UIWarehouse warehouse = (UIWarehouse)Menu.warehouse;
+		Click(Menu.home.transform, "ButtonWarehouse");
+		Assert.True(warehouse.crateSelect.gameObject.activeSelf);
+		Click(warehouse.crateSelect.transform, "Epic");
+		AssertShowing(MenuManager.Type.WarehouseCrateShowroom, warehouse);
+		Assert.Same(InventoryData.instance.GetCrateByType(CrateData.Type.Epic).sprite, warehouse.crateShowroom.cratePreview.sprite);
+		Click(Menu.header.homeButton);
+
+		// The typed showrooms, where the upgrade panel's "find blueprints" links go, choose the crate themselves.
+		MenuManager.Type[] types = { MenuManager.Type.WarehouseCrateShowroomClassic, MenuManager.Type.WarehouseCrateShowroomPremium, MenuManager.Type.WarehouseCrateShowroomEpic };
+		CrateData.Type[] crates = { CrateData.Type.Classic, CrateData.Type.Premium, CrateData.Type.Epic };
+		for (int i = 0; i < types.Length; i++)
+		{
+			Menu.Push(types[i]);
+			Run(0.5f);
+
+			AssertShowing(types[i], warehouse);
+			Assert.True(warehouse.crateShowroom.gameObject.activeSelf);
+			Assert.False(warehouse.crateSelect.gameObject.activeSelf);
+			Assert.Equal(crates[i], warehouse.crateShowroom.crateType);
+			Assert.Same(InventoryData.instance.GetCrateByType(crates[i]).sprite, warehouse.crateShowroom.cratePreview.sprite);
+			Menu.Pop();
+			Run(0.5f);
+		}
+	}
+
+	// Rules the jobs rest on ---------------------------------------------------------------------
+
+	[Fact]
+	public void HomeStaysAtTheBottomOfTheStack()
+	{
+		EnterMenu();
+		Menu.Pop();
+		Run(0.5f);
+		AssertShowing(MenuManager.Type.Home, Menu.home);
+
+		// A second tap on a screen's button stacks nothing: one back leads home.
+		Click(Menu.home.transform, "ButtonArmory");
+		Menu.Push(MenuManager.Type.Armory);
+		Run(0.5f);
+		Click(Menu.header.backButton);
+		AssertShowing(MenuManager.Type.Home, Menu.home);
+
+		// A header message jumps there with Home kept under it; the home button leaves Home alone on the stack.
+		Click(Menu.home.transform, "ButtonArmory");
+		Click(Armory.categoriesRoot, "CategoryWeapon");
+		Menu.ReplaceAll(MenuManager.Type.Shop);
+		Run(0.5f);
+		AssertShowing(MenuManager.Type.Shop, Menu.shop);
+		Click(Menu.header.homeButton);
+		AssertShowing(MenuManager.Type.Home, Menu.home);
+		Menu.Pop();
+		Run(0.5f);
+		AssertShowing(MenuManager.Type.Home, Menu.home);
+	}
+
+	[Fact]
+	public void TheBackKeyTapsTheNewestShownBackButton()
+	{
+		EnterMenu();
+		// On Home it asks whether to leave the game.
+		BackKey();
+		AssertShowing(MenuManager.Type.Home, Menu.home);
+		Assert.True(((UIHome)Menu.home).androidExitGamePrompt.gameObject.activeSelf);
+
+		// Over a screen, a form shown there is closed first.
+		Click(Menu.home.transform, "ButtonShop");
+		Menu.ShowPrompt("Header", "Description");
+		BackKey();
+		Assert.False(Menu.prompt.gameObject.activeSelf);
+		AssertShowing(MenuManager.Type.Shop, Menu.shop);
+		BackKey();
+		AssertShowing(MenuManager.Type.Home, Menu.home);
+	}
+
+	[Fact]
+	public void AFormStaysWithItsScreenAndGoesWhenTheScreenIsPopped()
+	{
+		EnterMenu();
+		Menu.ShowPrompt("Header", "Description");
+		Click(Menu.home.transform, "ButtonCampaign");
+		Assert.False(Menu.prompt.gameObject.activeSelf);
+		Click(Menu.header.backButton);
+		Assert.True(Menu.prompt.gameObject.activeSelf);
+		Click(Menu.prompt.transform, "Ok");
+
+		Click(Menu.home.transform, "ButtonCampaign");
+		Menu.ShowPrompt("Header", "Description");
+		Click(Menu.header.backButton);
+		Click(Menu.home.transform, "ButtonCampaign");
+		Assert.False(Menu.prompt.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AfterALevelTheMenuOpensOnceOnTheScreenItWasSentTo()
+	{
+		// As the victory panel leaves a campaign stage.
+		MenuManager.welcomeMenu = MenuManager.Type.Campaign;
+		EnterMenu();
+		AssertShowing(MenuManager.Type.Campaign, Menu.campaign);
+		Assert.Equal(MenuManager.Type.Home, MenuManager.welcomeMenu);
+		Click(Menu.header.backButton);
+		AssertShowing(MenuManager.Type.Home, Menu.home);
+	}
+
+	[Fact]
+	public void TheArmoryKeepsTheStagesRestrictionsUntilLeftAndAWeaponUpgradeReturnsToTheStage()
+	{
+		EnterMenu();
+		UIArmory.restrictions.Add(ScriptableObject.CreateInstance<RestrictionData>());
+		Click(Menu.home.transform, "ButtonArmory");
+		Click(Armory.categoriesRoot, "CategoryWeapon");
+		Click(Menu.header.backButton);
+		Assert.True(Armory.armoryRestrictions.gameObject.activeSelf);
+		Click(Menu.header.backButton);
+		Assert.Empty(UIArmory.restrictions);
+
+		// The stage panel's weapon button, then the end of the upgrade's stats animation.
+		Click(Menu.home.transform, "ButtonCampaign");
+		UICampaign campaign = (UICampaign)Menu.campaign;
+		campaign.stageInfo.stage = InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(1);
+		campaign.stageInfo.OnButtonWeaponClick();
+		Run(0.5f);
+		AssertShowing(MenuManager.Type.ArmoryWeapon, Armory);
+		EventManager.instance.onUpgradeItemStatsAnimationFinished.Invoke();
+		Run(0.5f);
+		AssertShowing(MenuManager.Type.Campaign, Menu.campaign);
+		Assert.False(UIArmory.comesFromStagePanelToUpgradeWeapon);
+		Assert.Null(UIArmory.stageFromPanel);
+	}
+}

@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using SmartLocalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The jobs of the game's classes for outside services: the free-crate notification on pause, the
+/// rewarded video of the energy panel and the store's unpaid answer; then the rules they rest on.
+/// </summary>
+public class ServicesTest : GameTest
+{
+	// Jobs ---------------------------------------------------------------------------------------
+
+	[Fact]
+	public void PausingWithAFreeCrateOnCooldownSchedulesItsReminderAndResumingClearsIt()
+	{
+		StartGame();
+		InventoryData.instance.GetCrateByType(CrateData.Type.Classic).ResetTimeForNextFreeCrate();
+		log.Clear();
+
+		Engine.ApplicationPause(true);
+		string scheduled = Assert.Single(log, IsScheduled);
+		Assert.Contains(LanguageManager.Instance.GetTextValue("NotificationFreeCrate"), scheduled);
+		Assert.InRange(ScheduledTime(scheduled), DateTime.Now.AddMinutes(239), DateTime.Now.AddMinutes(241));
+
+		Engine.ApplicationPause(false);
+		Assert.Equal("[LocalNotification] Cleared 1 scheduled notifications", log.Last());
+	}
+
+	[Fact]
+	public void AnEnergyVideoGrantsNothingWithoutAnAdNetworkAndFillsEnergyWhenItPlays()
+	{
+		StartGame();
+		CurrencyManager.instance.AddCurrency(CurrencyData.Type.Energy, -PlayerStats.instance.currencyEnergy);
+		UIEnergyPanel panel = EnergyPanel();
+		panel.PushForm();
+		Run(0.2f);
+		Assert.True(panel.videoButton.gameObject.activeSelf);
+		List<int> completed = new List<int>();
+		EventManager.instance.onVideoRewardSuccessEvent.AddListener(completed.Add);
+
+		panel.OnButtonVideoClicked();
+		Run(1f);
+		Assert.Empty(completed);
+		Assert.Equal(0, PlayerStats.instance.currencyEnergy);
+
+		VideoRewardManager.instance.SetAvailableForTest(true);
+		panel.OnButtonVideoClicked();
+		Run(1f);
+		Assert.Single(completed);
+		Assert.Equal(panel.videoEnergy, PlayerStats.instance.currencyEnergy);
+	}
+
+	[Fact]
+	public void TheStoreStartsWithTheInventorysPacksAndAnswersAPurchaseUnpaid()
+	{
+		IAPData pack = ScriptableObject.CreateInstance<IAPData>();
+		pack.ident = "GoldPack";
+		pack.iapType = IAPData.Type.Gold;
+		pack.value = 500;
+		InventoryData.instance.iaps.Add(pack);
+		StartGame();
+		LoadingScreenManager loading = new GameObject("LoadingScreen").AddComponent<LoadingScreenManager>();
+		loading.panel = new GameObject("Panel").transform;
+		loading.panel.SetParent(loading.transform, false);
+		List<IAPManager.IAPPurchase> answers = new List<IAPManager.IAPPurchase>();
+		EventManager.instance.onIAPPurchaseEvent.AddListener(answers.Add);
+		int gold = PlayerStats.instance.currencyGold;
+
+		Assert.False(IAPManager.instance.BuyProductID("NoSuchPack"));
+		Assert.True(IAPManager.instance.BuyProductID(pack.ident));
+		Run(0.5f);
+
+		IAPManager.IAPPurchase answer = Assert.Single(answers);
+		Assert.Equal(pack.ident, answer.ident);
+		Assert.False(answer.success);
+		Assert.False(loading.panel.gameObject.activeSelf);
+		Assert.Equal(gold, PlayerStats.instance.currencyGold);
+		Assert.Empty(PlayerStats.instance.pendingRewards);
+		Assert.Null(IAPManager.instance.lastReceipt);
+	}
+
+	// Rules --------------------------------------------------------------------------------------
+
+	[Fact]
+	public void TheReminderNeedsACooldownAndWaitsForTheSlowestUnlockedCrate()
+	{
+		StartGame();
+		log.Clear();
+		Engine.ApplicationPause(true);
+		Engine.ApplicationPause(false);
+		Assert.DoesNotContain(log, IsScheduled);
+
+		InventoryData inv = InventoryData.instance;
+		inv.GetCrateByType(CrateData.Type.Premium).freeCrateIntervalInMinutes = 480;
+		inv.GetCrateByType(CrateData.Type.Epic).freeCrateIntervalInMinutes = 960;
+		inv.GetCrateByType(CrateData.Type.Epic).playerLevelToUnlock = PlayerStats.instance.level + 1;
+		foreach (CrateData crate in inv.crates)
+		{
+			crate.ResetTimeForNextFreeCrate();
+		}
+		Engine.ApplicationPause(true);
+		Assert.InRange(ScheduledTime(Assert.Single(log, IsScheduled)), DateTime.Now.AddMinutes(479), DateTime.Now.AddMinutes(481));
+	}
+
+	// Helpers ------------------------------------------------------------------------------------
+
+	void StartGame()
+	{
+		SceneManager.LoadScene("Start");
+		RunUntil(() => InScene("Menu"));
+	}
+
+	static bool IsScheduled(string line)
+	{
+		return line.StartsWith("[LocalNotification] Scheduled");
+	}
+
+	/// <summary>When the logged notification is due.</summary>
+	static DateTime ScheduledTime(string line)
+	{
+		string at = Regex.Match(line, @" at (\d{4}-\d\d-\d\d \d\d:\d\d:\d\dZ)").Groups[1].Value;
+		return DateTime.ParseExact(at, "yyyy-MM-dd HH:mm:ss'Z'", CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>The energy form as the menu holds it: buy and video buttons, reload time and texts.</summary>
+	static UIEnergyPanel EnergyPanel()
+	{
+		GameObject go = new GameObject("EnergyPanel", typeof(RectTransform));
+		go.SetActive(false);
+		UIEnergyPanel panel = go.AddComponent<UIEnergyPanel>();
+		panel.buyButton = FormButton(go.transform, "Buy");
+		panel.videoButton = FormButton(go.transform, "Video");
+		panel.timeRoot = Child(go.transform, "Time");
+		panel.timeText = Child(panel.timeRoot, "Text").gameObject.AddComponent<Text>();
+		panel.gainEnergyText = Child(go.transform, "Gain").gameObject.AddComponent<Text>();
+		panel.fillEnergyPrice = new CurrencyPrice(CurrencyData.Type.Gold, 20);
+		return panel;
+	}
+
+	static UIFormButton FormButton(Transform parent, string name)
+	{
+		Transform t = Child(parent, name);
+		t.gameObject.AddComponent<Button>();
+		UIFormButton button = t.gameObject.AddComponent<UIFormButton>();
+		button.normalRoot = Child(t, "Normal");
+		button.iconRoot = Child(t, "Icon");
+		button.textAndPriceVerticalRoot = Child(t, "PriceVertical");
+		button.textAndPriceHorizontalRoot = Child(t, "PriceHorizontal");
+		button.noTextAndPriceRoot = Child(t, "PriceOnly");
+		button.shining = Child(t, "Shining");
+		button.textAndPriceVerticalPrice = Price(button.textAndPriceVerticalRoot);
+		button.textAndPriceHorizontalPrice = Price(button.textAndPriceHorizontalRoot);
+		button.noTextAndPricePrice = Price(button.noTextAndPriceRoot);
+		return button;
+	}
+
+	static UICurrencyPrice Price(Transform parent)
+	{
+		UICurrencyPrice price = Child(parent, "Price").gameObject.AddComponent<UICurrencyPrice>();
+		price.quantityText = Child(price.transform, "Quantity").gameObject.AddComponent<Text>();
+		price.icon = Child(price.transform, "Icon").gameObject.AddComponent<Image>();
+		return price;
+	}
+
+	static Transform Child(Transform parent, string name)
+	{
+		Transform child = new GameObject(name).transform;
+		child.SetParent(parent, false);
+		return child;
+	}
+}
