@@ -30,6 +30,10 @@ public static class GameScene
 		inv.vehicles.Add(onFoot);
 
 		inv.enemies.Add(CreateEnemyData(Enemy.Type.Jeep, Enemy.GroupType.EarthStay, CreateJeepPrefab()));
+		// Enemies of later stages.
+		inv.enemies.Add(CreateEnemyData(Enemy.Type.SoldierPistol, Enemy.GroupType.EarthStay, CreateSoldierPrefab("Soldier", typeof(EnemyWeaponSource))));
+		inv.enemies.Add(CreateEnemyData(Enemy.Type.PrisionerTruck, Enemy.GroupType.EarthStay, CreatePrisionerTruckPrefab()));
+		inv.enemies.Add(CreateEnemyData(Enemy.Type.HelicopterApache, Enemy.GroupType.AirStay, CreateHelicopterPrefab()));
 
 		// The equipped outfit's stats: health from the armor, speed from the boots, range from the weapon.
 		inv.defaultArmor.stats[0].health.value = 100;
@@ -118,6 +122,148 @@ public static class GameScene
 		movement.speed = 8f;
 		movement.stayTime = new RangeFloat(1f, 1.5f);
 		return jeep.transform;
+	}
+
+	/// <summary>
+	/// A soldier who comes in as the jeep does and, while he stays, fires bursts of shots at the
+	/// player from his rifle, a weapon of the given kind (EnemyWeaponSource or a subclass).
+	/// </summary>
+	public static Transform CreateSoldierPrefab(string name, Type weaponType)
+	{
+		GameObject soldier = Engine.CreatePrefab(name);
+		soldier.tag = "Enemy";
+		soldier.layer = LayerMask.NameToLayer("Enemy");
+		soldier.transform.position = new Vector3(0f, 3f, 0f);
+		soldier.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		BoxCollider2D collider = soldier.AddComponent<BoxCollider2D>();
+		collider.size = new Vector2(1f, 2f);
+		collider.offset = new Vector2(0f, 1f);
+		Enemy enemy = soldier.AddComponent<Enemy>();
+		enemy.destroyExplosionType = Enemy.DestroyExplosionType.Blood;
+		enemy.autoHealthBarOffset = new Vector2(0f, 2.5f);
+		HorizontalStayMovement movement = soldier.AddComponent<HorizontalStayMovement>();
+		movement.marginX = 2f;
+		movement.movementX = 12f;
+		movement.speed = 6f;
+		movement.stayTime = new RangeFloat(6f, 4f);
+
+		Transform rifle = Child(soldier, "Rifle");
+		rifle.localPosition = new Vector3(-0.5f, 1.2f, 0f);
+		EnemyWeaponSource weapon = (EnemyWeaponSource)rifle.gameObject.AddComponent(weaponType);
+		weapon.weaponData = CreateRifleData();
+		return soldier.transform;
+	}
+
+	/// <summary>
+	/// The soldier's rifle: auto fire of 2 to 4 shots a burst (more when harder), a burst every 2
+	/// to 1 s (sooner when harder), the first after 1 to 1.5 s; it does not shoot the player's back.
+	/// </summary>
+	public static EnemyWeaponData CreateRifleData()
+	{
+		EnemyWeaponData data = ScriptableObject.CreateInstance<EnemyWeaponData>();
+		data.autoFire = true;
+		data.gun = CreateEnemyShotPrefab();
+		data.firePower = 10;
+		data.fireRate = 0.1f;
+		data.fireRange = new RangeFloat(0f, 20f);
+		data.canShootToPlayersBack = false;
+		// The burst's ranges are private serialized fields: set as the asset loads them.
+		JsonUtility.FromJsonOverwrite("{\"shotsPerBurst\":{\"min\":2,\"max\":4},\"burstRate\":{\"min\":1,\"max\":2},\"firstBurstRate\":{\"min\":1,\"max\":1.5}}", data);
+		return data;
+	}
+
+	/// <summary>An enemy's shot: flies toward its target and hurts the player it touches.</summary>
+	public static Transform CreateEnemyShotPrefab()
+	{
+		GameObject shot = Engine.CreatePrefab("EnemyShot");
+		shot.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		CircleCollider2D collider = shot.AddComponent<CircleCollider2D>();
+		collider.isTrigger = true;
+		collider.radius = 0.1f;
+		shot.AddComponent<Gun>().speed = 15f;
+		return shot.transform;
+	}
+
+	/// <summary>A truck that comes in as the jeep does carrying a prisoner jail (one of EntityManager's).</summary>
+	public static Transform CreatePrisionerTruckPrefab()
+	{
+		GameObject truck = Engine.CreatePrefab("PrisionerTruck");
+		truck.tag = "Enemy";
+		truck.layer = LayerMask.NameToLayer("Enemy");
+		truck.transform.position = new Vector3(0f, 4f, 0f);
+		truck.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		BoxCollider2D collider = truck.AddComponent<BoxCollider2D>();
+		collider.size = new Vector2(3f, 1.5f);
+		collider.offset = new Vector2(0f, 0.75f);
+		EnemyPrisionerJail enemy = truck.AddComponent<EnemyPrisionerJail>();
+		enemy.destroyExplosionType = Enemy.DestroyExplosionType.TerrainSmall;
+		enemy.autoHealthBarOffset = new Vector2(0f, 2f);
+		enemy.jailContainer = Child(truck, "JailContainer");
+		HorizontalStayMovement movement = truck.AddComponent<HorizontalStayMovement>();
+		movement.marginX = 3f;
+		movement.movementX = 14f;
+		movement.speed = 8f;
+		movement.stayTime = new RangeFloat(2f, 1f);
+		return truck.transform;
+	}
+
+	public static PrisionerJail CreatePrisionerJailPrefab()
+	{
+		GameObject jail = Engine.CreatePrefab("PrisionerJail");
+		jail.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		return jail.AddComponent<PrisionerJail>();
+	}
+
+	/// <summary>
+	/// A helicopter whose animator flies it in, aims its laser (pointing down and left) at the
+	/// player, warns, fires a burst along the laser and, once its flying time is over, flies off
+	/// to the left.
+	/// </summary>
+	public static Transform CreateHelicopterPrefab()
+	{
+		GameObject go = Engine.CreatePrefab("Helicopter");
+		go.tag = "Enemy";
+		go.layer = LayerMask.NameToLayer("Enemy");
+		go.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		go.AddComponent<BoxCollider2D>().size = new Vector2(3f, 1.5f);
+		EnemyHelicopter helicopter = go.AddComponent<EnemyHelicopter>();
+		helicopter.destroyExplosionType = Enemy.DestroyExplosionType.AirBig;
+		helicopter.autoHealthBarOffset = new Vector2(0f, 1.5f);
+		helicopter.acceleration = new RangeFloat(4f, 8f);
+		helicopter.maxVelocity = new RangeFloat(3f, 5f);
+		helicopter.fireLockTime = new RangeFloat(0.5f, 1f);
+		helicopter.flyingTime = new RangeFloat(8f, 6f);
+		helicopter.fireConeAngle = 20f;
+		helicopter.fireWarningTime = 1f;
+		helicopter.flyingHeightFromTerrain = 4f;
+		helicopter.screenMargin = 2f;
+
+		helicopter.laserRoot = Child(go, "LaserRoot");
+		helicopter.laserRoot.localRotation = Quaternion.Euler(0f, 0f, 225f);
+		helicopter.laserRenderer = Child(helicopter.laserRoot.gameObject, "Laser").gameObject.AddComponent<SpriteRenderer>();
+		helicopter.laserRenderer.color = EnemyHelicopter.laserColor;
+		helicopter.burstLoop = Child(go, "BurstLoop");
+		helicopter.loopAudioSource = go.AddComponent<AudioSource>();
+		helicopter.weaponSource = helicopter.laserRoot.gameObject.AddComponent<EnemyWeaponSource>();
+		helicopter.weaponSource.weaponData = CreateRifleData();
+		helicopter.weaponSource.weaponData.autoFire = false;
+		helicopter.rotateToTarget = go.AddComponent<RotateToTarget>();
+		helicopter.rotateToTarget.maxAngle = 20f;
+		helicopter.rotateToTarget.aimDirection = new Vector2(-1f, -1f);
+
+		AnimatorGraph graph = go.AddComponent<AnimatorGraph>();
+		graph.animator = go.AddComponent<Animator>();
+		graph.AddState("GoIn", typeof(EnemyHelicopterGoIn));
+		graph.AddState("Aim", typeof(EnemyHelicopterAim));
+		graph.AddState("Warning", typeof(EnemyHelicopterWarning));
+		graph.AddState("Fire", typeof(EnemyHelicopterFire));
+		graph.AddState("GoOut", typeof(EnemyHelicopterGoOut));
+		graph.AddTrigger("GoIn", "aim", "Aim");
+		graph.AddTrigger("Aim", "fire", "Warning");
+		graph.AddTrigger("Aim", "end", "GoOut");
+		graph.AddTrigger("Warning", "fire", "Fire");
+		graph.AddTrigger("Fire", "aim", "Aim");
+		return go.transform;
 	}
 
 	/// <summary>The scenery: parallax layers, the terrain and the water, and the base goal.</summary>
@@ -235,6 +381,7 @@ public static class GameScene
 
 		EntityManager entities = go.AddComponent<EntityManager>();
 		entities.itemCoin = CreateCoinPrefab();
+		entities.prisionerJails.Add(CreatePrisionerJailPrefab());
 		return go;
 	}
 

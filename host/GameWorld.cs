@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static GameScene;
 
 /// <summary>
 /// What the Unity player would load from the game's scenes and assets, made in code: the asset
@@ -68,7 +69,8 @@ public static class GameWorld
 			crate.price = new CurrencyPrice(CurrencyData.Type.Gold, 100);
 			crate.conveyorBeltPrice = new CurrencyPrice(CurrencyData.Type.Gold, 10);
 			crate.opening = Engine.CreatePrefab("CrateOpening" + type).transform;
-			crate.sprite = Sprite.Create(new Texture2D(64, 64), new Rect(0f, 0f, 64f, 64f), new Vector2(0.5f, 0.5f));
+			crate.conveyorBelt = Engine.CreatePrefab("ConveyorBeltCrate" + type).transform;
+			crate.sprite = BlankSprite();
 			crate.freeCrateIntervalInMinutes = 240;
 			crate.freeCrateKey = "FreeCrate" + type;
 			inv.crates.Add(crate);
@@ -214,13 +216,6 @@ public static class GameWorld
 	static void BuildMenuScene()
 	{
 		MenuScene.Build();
-	}
-
-	static Transform Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform, false);
-		return child.transform;
 	}
 
 	static Text ChildText(GameObject parent, string name)

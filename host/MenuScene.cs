@@ -4,9 +4,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The "Menu" scene made in code, as Unity would load it: the currency manager and the menu canvas,
-/// with MenuManager, the header, the seven screens, the forms, the tutorials, the pending rewards
-/// and the screen transitions. The canvas is built switched off and switched on at the end, so
-/// every field is set before the objects wake, as when a scene loads.
+/// with MenuManager, the header, the seven screens, the forms, the tutorials, the pending rewards,
+/// the loading cover and the screen transitions. The canvas is built switched off and switched on
+/// at the end, so every field is set before the objects wake, as when a scene loads.
 /// </summary>
 public static class MenuScene
 {
@@ -27,11 +27,12 @@ public static class MenuScene
 		Transform forms = Node(root, "Forms");
 		menu.formsRoot = forms;
 		BuildForms(forms, menu);
-		menu.home = BuildHome(menus, menu);
+		UIWarehouse warehouse = BuildWarehouse(menus);
+		menu.home = BuildHome(menus, menu, warehouse.crateOpening);
 		menu.campaign = BuildCampaign(menus, forms);
 		menu.events = BuildEvents(menus, forms);
 		menu.armory = BuildArmory(menus, forms);
-		menu.warehouse = BuildWarehouse(menus);
+		menu.warehouse = warehouse;
 		menu.blackMarket = BuildBlackMarket(menus, forms);
 		menu.shop = BuildShop(menus, menu.packShopInfoPanel);
 		BuildTutorials(root, menu);
@@ -46,6 +47,9 @@ public static class MenuScene
 		menu.animationOut = ScreenAnimation(root, "AnimationOut", -1920f);
 
 		BuildCurrencyPanels(root, currencyManager);
+		// What the store's purchases cover the screen with while they wait.
+		LoadingScreenManager loading = Add<LoadingScreenManager>(root, "LoadingScreen");
+		loading.panel = Hidden(loading.transform, "Panel");
 
 		UICanvasMenu canvasMenu = canvas.AddComponent<UICanvasMenu>();
 		canvasMenu.armoryItemsScroll = ((UIArmory)menu.armory).itemsScroll;
@@ -56,7 +60,7 @@ public static class MenuScene
 
 	// Screens -----------------------------------------------------------------------------------
 
-	static UIHome BuildHome(Transform menus, MenuManager menu)
+	static UIHome BuildHome(Transform menus, MenuManager menu, UICrateOpening crateOpening)
 	{
 		UIHome home = Hidden<UIHome>(menus, "Home");
 		Transform t = home.transform;
@@ -71,7 +75,7 @@ public static class MenuScene
 		home.lockedByLevelSpecialEvents = LockedByLevel(events);
 		home.lockedByLevelWarehouse = LockedByLevel(warehouse);
 		home.lockedByLevelBlackMarket = LockedByLevel(blackMarket);
-		home.crateConveyorBelt = Node(t, "CrateConveyorBelt");
+		home.crateConveyorBelt = ConveyorBelt(t, crateOpening).transform;
 		home.androidExitGamePrompt = Hidden(t, "AndroidExitGamePrompt");
 		// The back key on Home asks whether to leave the game.
 		BackKeyButton(t, "AndroidExitGameButton").onClick.AddPersistentListener(home.OnAndroidExitGameButtonClicked);
@@ -121,7 +125,7 @@ public static class MenuScene
 
 		armory.itemsRoot = Node(t, "Items");
 		armory.itemsScroll = ItemsScroll(armory.itemsRoot);
-		ItemInfoPanel(armory.itemsRoot).upgradePanel = Hidden<UIItemUpgradePanel>(forms, "ItemUpgrade");
+		ItemInfoPanel(armory.itemsRoot).upgradePanel = ItemUpgradePanel(forms);
 
 		armory.armoryRestrictions = Add<UIArmoryRestrictions>(t, "Restrictions");
 		armory.armoryRestrictions.restrictionsContainer = Node(armory.armoryRestrictions.transform, "Rows");
@@ -178,7 +182,7 @@ public static class MenuScene
 		UIBlackMarket market = Hidden<UIBlackMarket>(menus, "BlackMarket");
 		Transform t = market.transform;
 		UIBlueprint blueprint = BlueprintPrefab();
-		UIBlueprintShopItemPanel itemPanel = Hidden<UIBlueprintShopItemPanel>(forms, "BlackMarketItem");
+		UIBlueprintShopItemPanel itemPanel = BlackMarketItemPanel(forms);
 		UIBlueprintShopItem[] items = new UIBlueprintShopItem[6];
 		for (int i = 0; i < items.Length; i++)
 		{
@@ -203,8 +207,6 @@ public static class MenuScene
 		market.refreshItemsPanel.blackMarket = market;
 		market.refreshAnimation = Add<CanvasAnimation>(t, "RefreshAnimation");
 		market.refreshAnimation.target_manual = Node(t, "Items").gameObject;
-		market.refreshAnimation.animateScale = true;
-		market.refreshAnimation.initial_Scale = Vector3.one * 0.8f;
 		return market;
 	}
 
@@ -212,6 +214,7 @@ public static class MenuScene
 	{
 		UIShop shop = Hidden<UIShop>(menus, "Shop");
 		shop.scroll = Scroll(shop.transform);
+		shop.currencyShopItemPrefab = ShopItemPrefab().transform;
 		shop.packShopInfo = packShopInfo;
 		return shop;
 	}
@@ -233,7 +236,7 @@ public static class MenuScene
 		header.addGoldButton = Add<Button>(t, "AddGoldButton");
 		header.addGoldButton.onClick.AddPersistentListener(() => menu.Push((int)MenuManager.Type.Shop));
 		header.swallowTouches = Hidden(t, "SwallowTouches");
-		header.messageSpecialOfferSprite = BlankSprite();
+		header.messageSpecialOfferSprite = GameScene.BlankSprite();
 		header.messageUpgradeWeaponTransformPrefab = Prefab("MessageUpgradeWeapon").transform;
 
 		UIMessagesScroll messages = Add<UIMessagesScroll>(t, "Messages");
@@ -260,10 +263,101 @@ public static class MenuScene
 		Add<Button>(menu.allowNotificationsPanel.transform, "Allow").onClick.AddPersistentListener(menu.allowNotificationsPanel.OnAllowButtonClick);
 		BackKeyButton(menu.allowNotificationsPanel.transform, "Close").onClick.AddPersistentListener(menu.allowNotificationsPanel.PopForm);
 
-		menu.packShopInfoPanel = Hidden<UIPackShopInfo>(f, "PackShopInfo");
+		menu.packShopInfoPanel = PackShopInfo(f);
 		menu.reviewGamePanel = Hidden<UIReviewGamePanelInteractive>(f, "ReviewGame");
 		menu.statHelp = Hidden<UIStatHelp>(f, "StatHelp");
 		menu.itemBlueprintHelp = Hidden<UIItemBlueprintHelp>(f, "ItemBlueprintHelp");
+	}
+
+	/// <summary>The pack form the shop's packs open: the pack's icon, its contents in rows and the buy buttons.</summary>
+	static UIPackShopInfo PackShopInfo(Transform forms)
+	{
+		UIPackShopInfo info = Hidden<UIPackShopInfo>(forms, "PackShopInfo");
+		Transform t = info.transform;
+		info.previewIconContainer = Node(t, "Preview");
+		info.textPackHeader = Label(t, "Header");
+		info.packRowsContainer = Node(t, "Rows");
+		GameObject rowPrefab = Prefab("PackRow");
+		UIPackShopRow row = rowPrefab.AddComponent<UIPackShopRow>();
+		row.rowIcon = Picture(rowPrefab.transform, "Icon");
+		row.rowDescription = Label(rowPrefab.transform, "Description");
+		row.rowButton = row.button = rowPrefab.AddComponent<Button>();
+		info.packRowPrefab = row;
+		info.buyButton = FormButton(t, "Buy", UIFormButton.ButtonType.Text);
+		info.buyButton.button.onClick.AddPersistentListener(info.OnBuyButtonClicked);
+		info.buyButtonOffer = FormButton(t, "BuyOffer", UIFormButton.ButtonType.Text);
+		info.buyButtonOfferOriginalPriceText = Label(t, "OriginalPrice");
+		info.buyButtonOfferOffQuantityText = Label(t, "OffQuantity");
+		info.buyButtonOfferOffText = Label(t, "Off");
+		info.morePacksButton = FormButton(t, "MorePacks", UIFormButton.ButtonType.Text);
+		info.limitedTimeOfferRoot = Node(t, "LimitedTimeOffer");
+		info.limitedTimeOfferLeftText = Label(info.limitedTimeOfferRoot, "Left");
+		return info;
+	}
+
+	/// <summary>The armory's item form, with its "find blueprints" section and the crafting form it opens.</summary>
+	static UIItemUpgradePanel ItemUpgradePanel(Transform forms)
+	{
+		UIItemUpgradePanel panel = Hidden<UIItemUpgradePanel>(forms, "ItemUpgrade");
+		Transform t = panel.transform;
+		panel.header = ItemHeader(t);
+		panel.stats = ItemStats(t);
+		panel.blueprint = Card(t);
+		panel.blueprintCollected = Add<UIBlueprintCollectedText>(t, "BlueprintsCollected");
+		panel.blueprintCollected.text = panel.blueprintCollected.gameObject.AddComponent<Text>();
+		panel.slider = Add<UIUpgradeSlider>(t, "UpgradeSlider");
+		panel.slider.slider = Add<Slider>(panel.slider.transform, "Slider");
+		panel.buttonUpgrade = FormButton(t, "Upgrade", UIFormButton.ButtonType.TextAndPriceVertical);
+		panel.buttonUpgrade.button.onClick.AddPersistentListener(panel.OnUpgradeButtonClicked);
+		panel.buttonUpgrade.spendCallback.AddPersistentListener(panel.OnUpgradeBought);
+		panel.itemUpgradedContainer = Node(t, "Upgraded");
+		panel.itemUpgradedTextPrefab = Prefab("ItemUpgradedText").transform;
+
+		panel.findBlueprintsRoot = Node(t, "FindBlueprints");
+		panel.findBlueprintsLeftText = Label(panel.findBlueprintsRoot, "Left");
+		panel.findBlueprintsNoLocationText = Label(panel.findBlueprintsRoot, "NoLocation");
+		Transform buttons = panel.findBlueprintsButtonContainer = Node(panel.findBlueprintsRoot, "Buttons");
+		panel.findBlueprintsStage = Node(buttons, "Stage");
+		panel.findBlueprintsCrateClassic = Node(buttons, "CrateClassic");
+		panel.findBlueprintsCratePremium = Node(buttons, "CratePremium");
+		panel.findBlueprintsCrateEpic = Node(buttons, "CrateEpic");
+		panel.findBlueprintsBlackMarket = Node(buttons, "BlackMarket");
+		panel.findBlueprintsPack = Node(buttons, "Pack");
+		Button craft = Add<Button>(buttons, "Craft");
+		craft.onClick.AddPersistentListener(panel.OnFindBlueprintCraftClicked);
+		panel.findBlueprintsCraft = craft.transform;
+		panel.findBlueprintsSlotsRoot = Node(panel.findBlueprintsRoot, "Slots");
+		for (int i = 0; i < 3; i++)
+		{
+			Node(panel.findBlueprintsSlotsRoot, "Slot" + i);
+		}
+
+		UICraftingPanel crafting = Hidden<UICraftingPanel>(forms, "Crafting");
+		crafting.uiBlueprint = Card(crafting.transform);
+		crafting.buttonBuy = FormButton(crafting.transform, "Craft", UIFormButton.ButtonType.TextAndPriceHorizontal);
+		crafting.buttonBuy.spendCallback.AddPersistentListener(crafting.OnBlueprintsCrafted);
+		crafting.imageIconBlueprint = Picture(crafting.transform, "IconBlueprint");
+		crafting.textBlueprintDescription = Label(crafting.transform, "Description");
+		crafting.canvasGroup = crafting.gameObject.AddComponent<CanvasGroup>();
+		panel.craftingPanel = crafting;
+		return panel;
+	}
+
+	/// <summary>The form a black market offer opens: the item's card, header and stats, and the buy button.</summary>
+	static UIBlueprintShopItemPanel BlackMarketItemPanel(Transform forms)
+	{
+		UIBlueprintShopItemPanel panel = Hidden<UIBlueprintShopItemPanel>(forms, "BlackMarketItem");
+		Transform t = panel.transform;
+		panel.uiBlueprint = Card(t);
+		panel.header = ItemHeader(t);
+		panel.stats = ItemStats(t);
+		panel.buyButton = FormButton(t, "Buy", UIFormButton.ButtonType.TextAndPriceVertical);
+		panel.buyButton.spendCallback.AddPersistentListener(panel.DidBuyItem);
+		panel.rootDescription = Node(t, "Description");
+		panel.imageIconBlueprint = Picture(panel.rootDescription, "IconBlueprint");
+		panel.textBlueprintDescription = Label(panel.rootDescription, "Text");
+		panel.textBlueprintsLeft = Label(t, "BlueprintsLeft");
+		return panel;
 	}
 
 	/// <summary>What CurrencyManager opens when a price is more than the player has: gold to convert, or the shop.</summary>
@@ -317,8 +411,7 @@ public static class MenuScene
 		UIPendingRewards rewards = Hidden<UIPendingRewards>(root, "PendingRewards");
 		Transform t = rewards.transform;
 		// Once a panel was shown, the rewards switch off after a short pause.
-		rewards.hideAnimation = rewards.gameObject.AddComponent<CanvasAnimation>();
-		rewards.hideAnimation.enabled = false;
+		rewards.hideAnimation = StillAnimation(rewards);
 		rewards.hideAnimation.deactivateOnFinish = true;
 
 		UILevelExperienceRewardPanel experience = Hidden<UILevelExperienceRewardPanel>(t, "LevelExperience");
@@ -336,8 +429,7 @@ public static class MenuScene
 		experience.levelUpContainer = Hidden(e, "LevelUp");
 		experience.levelUpRangeImage = Picture(experience.levelUpContainer, "Range");
 		experience.levelUpRangeText = Label(experience.levelUpContainer, "Text");
-		experience.levelUpAnimation = experience.levelUpContainer.gameObject.AddComponent<CanvasAnimation>();
-		experience.levelUpAnimation.enabled = false;
+		experience.levelUpAnimation = StillAnimation(experience.levelUpContainer);
 		experience.levelUpAnimation.deactivateOnFinish = true;
 		experience.audioSourceUpgrade = experience.gameObject.AddComponent<AudioSource>();
 		rewards.levelExperienceRewardPanel = experience;
@@ -351,7 +443,7 @@ public static class MenuScene
 		currency.rewardIcon = Picture(currency.graphicsRoot, "Icon");
 		currency.rewardQuantityText = Label(currency.graphicsRoot, "Quantity");
 		currency.rewardFlash = Hidden(c, "Flash");
-		currency.popupAnimation = PopupAnimation(currency.graphicsRoot);
+		currency.popupAnimation = StillAnimation(currency.graphicsRoot);
 		Add<Button>(c, "Claim").onClick.AddPersistentListener(currency.OnClickButtonClaim);
 		rewards.currencyRewardPanel = currency;
 
@@ -384,27 +476,24 @@ public static class MenuScene
 		unlock.itemIcon = Picture(unlock.graphicsRoot, "Icon");
 		unlock.itemNameText = Label(unlock.graphicsRoot, "Name");
 		unlock.rewardFlash = Hidden(u, "Flash");
-		unlock.spriteNewItems = BlankSprite();
-		unlock.popupAnimation = PopupAnimation(unlock.graphicsRoot);
+		unlock.spriteNewItems = GameScene.BlankSprite();
+		unlock.popupAnimation = StillAnimation(unlock.graphicsRoot);
 		Add<Button>(u, "Claim").onClick.AddPersistentListener(unlock.OnClickButtonClaim);
 		rewards.unlockItemPanel = unlock;
 		return rewards;
 	}
 
-	/// <summary>A reward popping up: it grows from nothing.</summary>
-	static CanvasAnimation PopupAnimation(Transform target)
+	/// <summary>An animation that moves nothing (its target rests at the origin), off until the game plays it.</summary>
+	static CanvasAnimation StillAnimation(Component target)
 	{
 		CanvasAnimation animation = target.gameObject.AddComponent<CanvasAnimation>();
 		animation.enabled = false;
-		animation.animateScale = true;
-		animation.initial_Scale = Vector3.zero;
 		return animation;
 	}
 
 	static CanvasAnimation ScreenAnimation(Transform root, string name, float fromX)
 	{
 		CanvasAnimation animation = Add<CanvasAnimation>(root, name);
-		animation.animatePosition = true;
 		animation.initial_Position = new Vector3(fromX, 0f, 0f);
 		animation.target_Position = Vector3.zero;
 		animation.gameObject.SetActive(false);
@@ -443,6 +532,31 @@ public static class MenuScene
 		UILockedByLevel locked = Add<UILockedByLevel>(parent, "LockedByLevel");
 		locked.unlockText = Label(locked.transform, "Text");
 		return locked;
+	}
+
+	/// <summary>The home's crate belt: a tap on the first crate opens it in the warehouse, or shows its pay prompt.</summary>
+	static UICrateConveyorBelt ConveyorBelt(Transform parent, UICrateOpening crateOpening)
+	{
+		UICrateConveyorBelt belt = Add<UICrateConveyorBelt>(parent, "CrateConveyorBelt");
+		Transform t = belt.transform;
+		Button crate = Add<Button>(t, "Crate1");
+		crate.onClick.AddPersistentListener(belt.OnCrateButtonClicked);
+		belt.container1 = crate.transform;
+		belt.container2 = Node(t, "Crate2");
+		belt.container3 = Node(t, "Crate3");
+		belt.rootPrompt = Node(t, "Prompt");
+		belt.freePrompt = Node(belt.rootPrompt, "Free");
+		belt.payPrompt = Node(belt.rootPrompt, "Pay");
+		Add<Button>(belt.payPrompt, "PayButton").onClick.AddPersistentListener(belt.OnPromptButtonClicked);
+		belt.payPrice = CurrencyPrice(belt.payPrompt);
+		belt.remainingRoot = Node(t, "Remaining");
+		belt.remainingText = Label(belt.remainingRoot, "Text");
+		belt.remainingAdditive = Node(t, "RemainingAdditive");
+		belt.arrowsAdditive = Node(t, "ArrowsAdditive");
+		belt.getItNowButton = Node(t, "GetItNow");
+		belt.slider = Add<Slider>(t, "Slider");
+		belt.crateOpening = crateOpening;
+		return belt;
 	}
 
 	/// <summary>A scroll view: a ScrollRect with its viewport and content.</summary>
@@ -494,9 +608,7 @@ public static class MenuScene
 		UIBlueprintCollectedText collected = Add<UIBlueprintCollectedText>(c, "BlueprintsCollected");
 		collected.text = collected.gameObject.AddComponent<Text>();
 		info.blueprintsCollected = new List<UIBlueprintCollectedText> { collected };
-		info.stats = Add<UIItemStats>(c, "Stats");
-		info.stats.barPrefab = StatBarPrefab();
-		info.stats.audioSourceUpgrade = info.stats.gameObject.AddComponent<AudioSource>();
+		info.stats = ItemStats(c);
 		info.maxStatsText = Label(c, "MaxStats");
 		info.description = Label(c, "Description");
 		info.skinButtonPrefab = SkinButtonPrefab();
@@ -518,8 +630,8 @@ public static class MenuScene
 		header.level = ItemLevel(t);
 		header.levelBars = ItemLevelBars(t);
 		header.dps = Dps(t);
-		header.magazineSpriteClip = BlankSprite();
-		header.magazineSpriteInternal = BlankSprite();
+		header.magazineSpriteClip = GameScene.BlankSprite();
+		header.magazineSpriteInternal = GameScene.BlankSprite();
 		return header;
 	}
 
@@ -566,7 +678,7 @@ public static class MenuScene
 		Transform t = preview.transform;
 		preview.canvasGroup = preview.gameObject.AddComponent<CanvasGroup>();
 		preview.baseImage = Picture(t, "Base");
-		preview.baseImage.sprite = BlankSprite();
+		preview.baseImage.sprite = GameScene.BlankSprite();
 		preview.ribbonImage = Picture(t, "Ribbon");
 		preview.weaponPreviewImage = Picture(t, "Weapon");
 		preview.bandanaPreviewImage = Picture(t, "Bandana");
@@ -580,6 +692,23 @@ public static class MenuScene
 		return preview;
 	}
 
+	/// <summary>An item's stat bars and their upgrade sound.</summary>
+	static UIItemStats ItemStats(Transform parent)
+	{
+		UIItemStats stats = Add<UIItemStats>(parent, "Stats");
+		stats.barPrefab = StatBarPrefab();
+		stats.audioSourceUpgrade = stats.gameObject.AddComponent<AudioSource>();
+		return stats;
+	}
+
+	/// <summary>A blueprint card placed in a form.</summary>
+	static UIBlueprint Card(Transform parent)
+	{
+		UIBlueprint card = Object.Instantiate(BlueprintPrefab(), parent);
+		card.name = "Blueprint";
+		return card;
+	}
+
 	/// <summary>
 	/// A form button with all five layouts, as the prefab has them; the type picks the one shown.
 	/// </summary>
@@ -590,7 +719,7 @@ public static class MenuScene
 		button.type = type;
 		button.button = button.GetComponent<Button>();
 		button.featuredButtonImage = button.gameObject.AddComponent<Image>();
-		button.featuredButtonSprite = BlankSprite();
+		button.featuredButtonSprite = GameScene.BlankSprite();
 		button.soundClick = button.gameObject.AddComponent<UISoundClick>();
 		button.normalRoot = Node(t, "Normal");
 		button.normalText = Label(button.normalRoot, "Text");
@@ -644,10 +773,7 @@ public static class MenuScene
 		button.unlockAnimation = Hidden(b, "UnlockAnimation");
 		button.lockedRoot = Node(b, "Locked");
 		button.textLocked = Label(button.lockedRoot, "Text");
-		button.fadeAnimation = buttonPrefab.AddComponent<CanvasAnimation>();
-		button.fadeAnimation.enabled = false;
-		button.fadeAnimation.animateAlpha = true;
-		button.fadeAnimation.initial_Alpha = 0f;
+		button.fadeAnimation = StillAnimation(button);
 		region.regionButtonPrefab = button;
 
 		GameObject stagePrefab = Prefab("StageButton");
@@ -664,8 +790,8 @@ public static class MenuScene
 		stage.star2 = Picture(s, "Star2");
 		stage.star3 = Picture(s, "Star3");
 		stage.lockImage = Picture(s, "Lock");
-		stage.starOn = BlankSprite();
-		stage.starOff = BlankSprite();
+		stage.starOn = GameScene.BlankSprite();
+		stage.starOff = GameScene.BlankSprite();
 		region.stageButtonPrefab = stage;
 		return region;
 	}
@@ -725,6 +851,26 @@ public static class MenuScene
 		return item;
 	}
 
+	/// <summary>A shop offer's card; a tap opens the offer.</summary>
+	static UIShopItem ShopItemPrefab()
+	{
+		GameObject prefab = Prefab("ShopItem");
+		UIShopItem item = prefab.AddComponent<UIShopItem>();
+		Transform t = prefab.transform;
+		item.button = prefab.AddComponent<Button>();
+		item.button.onClick.AddPersistentListener(item.OnClick);
+		item.itemIconContainer = Node(t, "Icon");
+		item.textTitle = Label(t, "Title");
+		item.textSubtitle = Label(t, "Subtitle");
+		item.textFooter = Label(t, "Footer");
+		item.soldOut = Node(t, "SoldOut");
+		item.oneTimeBonusRoot = Node(t, "OneTimeBonus");
+		item.oneTimeQuantityText = Label(item.oneTimeBonusRoot, "Quantity");
+		item.limitedTimeOfferRoot = Node(t, "LimitedTimeOffer");
+		item.limitedTimeOfferLeftText = Label(item.limitedTimeOfferRoot, "Left");
+		return item;
+	}
+
 	static UIStatBar StatBarPrefab()
 	{
 		GameObject prefab = Prefab("StatBar");
@@ -765,11 +911,8 @@ public static class MenuScene
 		row.crossIcon = Picture(t, "Cross");
 		row.rowDescription = Label(t, "Description");
 		row.metCanvasGroup = prefab.AddComponent<CanvasGroup>();
-		row.metBlinkAnimation = prefab.AddComponent<CanvasAnimation>();
-		row.metBlinkAnimation.enabled = false;
+		row.metBlinkAnimation = StillAnimation(row);
 		row.metBlinkAnimation.loop = true;
-		row.metBlinkAnimation.animateAlpha = true;
-		row.metBlinkAnimation.initial_Alpha = 0.25f;
 		return row;
 	}
 
@@ -888,10 +1031,5 @@ public static class MenuScene
 		GameObject prefab = Engine.CreatePrefab(name);
 		prefab.AddComponent<RectTransform>();
 		return prefab;
-	}
-
-	static Sprite BlankSprite()
-	{
-		return Sprite.Create(new Texture2D(64, 64), new Rect(0f, 0f, 64f, 64f), new Vector2(0.5f, 0.5f));
 	}
 }

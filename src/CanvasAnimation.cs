@@ -1,11 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Animates a canvas element (target_manual, or this object when it is not set) from its initial
-/// to its target local position, scale and alpha, each only where switched on. It plays in real
-/// seconds when enabled and stops when disabled. A looping animation goes back and forth until it
-/// is stopped; otherwise it ends at the target values and, with deactivateOnFinish, switches the
-/// target off.
+/// Moves a canvas element (target_manual, or this object when it is not set) from its initial to
+/// its target local position. It plays in real seconds when enabled and stops when disabled. A
+/// looping animation goes back and forth until it is stopped; otherwise it ends at the target
+/// position and, with deactivateOnFinish, switches the target off.
 /// </summary>
 public class CanvasAnimation : MonoBehaviour
 {
@@ -22,19 +21,8 @@ public class CanvasAnimation : MonoBehaviour
 	public bool deactivateOnFinish = false;
 
 	[Header("Position")]
-	public bool animatePosition = false;
 	public Vector3 initial_Position;
 	public Vector3 target_Position;
-
-	[Header("Scale")]
-	public bool animateScale = false;
-	public Vector3 initial_Scale = Vector3.one;
-	public Vector3 target_Scale = Vector3.one;
-
-	[Header("Alpha")]
-	public bool animateAlpha = false;
-	public float initial_Alpha = 1f;
-	public float target_Alpha = 1f;
 
 	private float _elapsed;
 
@@ -45,7 +33,7 @@ public class CanvasAnimation : MonoBehaviour
 
 	private void OnDisable()
 	{
-		// The target keeps the values it had; callers that need a rest state set it themselves.
+		// The target stays where it is; callers that need a rest position set it themselves.
 		isActive = false;
 	}
 
@@ -59,7 +47,7 @@ public class CanvasAnimation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays the animation from the start; the target takes its initial values at once.
+	/// Plays the animation from the start; the target takes its initial position at once.
 	/// </summary>
 	public void Starting()
 	{
@@ -104,26 +92,6 @@ public class CanvasAnimation : MonoBehaviour
 
 	private void Apply(float t)
 	{
-		Transform target = GetTarget().transform;
-
-		if (animatePosition)
-		{
-			target.localPosition = Vector3.Lerp(initial_Position, target_Position, t);
-		}
-
-		if (animateScale)
-		{
-			target.localScale = Vector3.Lerp(initial_Scale, target_Scale, t);
-		}
-
-		if (animateAlpha)
-		{
-			CanvasGroup canvasGroup = target.GetComponent<CanvasGroup>();
-			if (canvasGroup == null)
-			{
-				canvasGroup = target.gameObject.AddComponent<CanvasGroup>();
-			}
-			canvasGroup.alpha = Mathf.Lerp(initial_Alpha, target_Alpha, t);
-		}
+		GetTarget().transform.localPosition = Vector3.Lerp(initial_Position, target_Position, t);
 	}
 }

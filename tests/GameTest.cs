@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -52,8 +53,6 @@ public abstract class GameTest : IDisposable
 		UICampaign.welcomeStage = null;
 		UICampaign.welcomeRegion = null;
 		UIArmory.restrictions.Clear();
-		// Objects switched off by the reset may ask EventManager.instance and make a new one the engine no longer runs.
-		ResetStatic(typeof(EventManager), "_instance");
 		ResetStatic(typeof(PlayerStats), "_instance");
 		ResetStatic(typeof(InventoryData), "_instance");
 		ResetStatic(typeof(InventoryData), "_allItems");
@@ -88,6 +87,27 @@ public abstract class GameTest : IDisposable
 			Engine.Frame(1f / 30f);
 		}
 		Assert.Empty(_exceptions);
+	}
+
+	/// <summary>Starts the program and runs until the menu shows its first screen.</summary>
+	protected void EnterMenu()
+	{
+		SceneManager.LoadScene("Start");
+		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
+		Run(1.5f);
+	}
+
+	/// <summary>A tap on a button (it must be on screen and interactable), then half a second of the game.</summary>
+	protected void Click(Button button)
+	{
+		Assert.True(button.gameObject.activeInHierarchy && button.IsInteractable(), button.name + " cannot be tapped");
+		button.onClick.Invoke();
+		Run(0.5f);
+	}
+
+	protected void Click(Transform parent, string buttonName)
+	{
+		Click(parent.Find(buttonName).GetComponent<Button>());
 	}
 
 	protected static bool InScene(string name)

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,27 +12,6 @@ public class MenuTest : GameTest
 	static MenuManager Menu => MenuManager.instance;
 
 	static UIArmory Armory => (UIArmory)Menu.armory;
-
-	/// <summary>Starts the program and runs until the menu shows its first screen.</summary>
-	void EnterMenu()
-	{
-		SceneManager.LoadScene("Start");
-		RunUntil(() => InScene("Menu") && Menu != null);
-		Run(1.5f);
-	}
-
-	/// <summary>A tap on a button: it must be on screen and interactable.</summary>
-	void Click(Button button)
-	{
-		Assert.True(button.gameObject.activeInHierarchy && button.IsInteractable(), button.name + " cannot be tapped");
-		button.onClick.Invoke();
-		Run(0.5f);
-	}
-
-	void Click(Transform parent, string buttonName)
-	{
-		Click(parent.Find(buttonName).GetComponent<Button>());
-	}
 
 	/// <summary>The Android back key, pressed and released.</summary>
 	void BackKey()

@@ -34,6 +34,40 @@ public class ServicesTest : GameTest
 	}
 
 	[Fact]
+	public void TurningNotificationsOffInTheSettingsCancelsTheReminderAndPausingSchedulesNone()
+	{
+		StartGame();
+		InventoryData.instance.GetCrateByType(CrateData.Type.Classic).ResetTimeForNextFreeCrate();
+		GameObject setting = new GameObject("NotificationsToggle");
+		setting.SetActive(false);
+		Toggle toggle = setting.AddComponent<Toggle>();
+		setting.AddComponent<UIPlayerPrefToggle>().pref = PlayerPrefsHelper.PrefType.Notifications;
+		setting.SetActive(true);
+		Assert.True(toggle.isOn);
+		Engine.ApplicationPause(true);
+		Engine.ApplicationPause(false);
+		log.Clear();
+
+		toggle.isOn = false;
+		Assert.False(PlayerPrefsHelper.GetBool(PlayerPrefsHelper.PrefType.Notifications));
+		Assert.Contains(log, line => line.StartsWith("[LocalNotification] Cleared"));
+		Engine.ApplicationPause(true);
+		Assert.DoesNotContain(log, IsScheduled);
+	}
+
+	[Fact]
+	public void TheMenuShowsAnInterstitialOnlyWhenTheAdNetworkHasOne()
+	{
+		StartGame();
+		Assert.DoesNotContain(log, line => line.StartsWith("[AdInterstitialManager] Would show"));
+
+		AdInterstitialManager.instance.SetAvailableForTest(true);
+		SceneManager.LoadScene("Menu");
+		Run(0.1f);
+		Assert.Contains("[AdInterstitialManager] Would show a Static interstitial", log);
+	}
+
+	[Fact]
 	public void AnEnergyVideoGrantsNothingWithoutAnAdNetworkAndFillsEnergyWhenItPlays()
 	{
 		StartGame();

@@ -78,8 +78,9 @@ namespace UnityEngine
 		/// pending work, registered resources, input and Time, and reloads PlayerPrefs. Registered scenes stay.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in _objects.ToArray())
-				if (!go._destroyed && go._transform._parent == null) DestroyNow(go);
+			// By index: objects an OnDisable/OnDestroy makes meanwhile are appended and torn down too.
+			for (int i = 0; i < _objects.Count; i++)
+				if (!_objects[i]._destroyed && _objects[i]._transform._parent == null) DestroyNow(_objects[i]);
 			_objects.Clear();
 			_behaviours.Clear();
 			_startQueue.Clear();

@@ -1,0 +1,522 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The level's enemies: the stage's squadrons, enemy weapons, kills, prisoners, the stay movement
+/// and the helicopter, played in the "Game" scene reached from the menu. Contacts the physics engine
+/// would raise are sent as its messages.
+/// </summary>
+public class EnemyTest : GameTest
+{
+	/// <summary>An enemy seen in the level: when and at what distance it came, and in which squadron.</summary>
+	class Seen
+	{
+		public GameObject enemy;
+		public Enemy.Type type;
+		public float time;
+		public float distance;
+		public int squadron;
+	}
+
+	readonly List<Seen> _enemies = new List<Seen>();
+	readonly List<Gun> _shots = new List<Gun>();
+	readonly List<float> _shotTimes = new List<float>();
+	int _squadronsCleared;
+
+	static StageData Stage()
+	{
+		return InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(1);
+	}
+
+	/// <summary>Starts the program up to the menu, where the stage can be set up.</summary>
+	void OpenMenu()
+	{
+		SceneManager.LoadScene("Start");
+		RunUntil(() => InScene("Menu"));
+	}
+
+	/// <summary>From the menu, loads the stage as UICampaign does, taps the start panel and lands the
+	/// runner once the level plays.</summary>
+	void PlayStage()
+	{
+		GameManager.loadingStage = Stage();
+		Loading.LoadNextScene("Game");
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		Run(0.6f);
+		Find<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
+		Runner().terrainCollider.gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
+		EventManager.instance.onEnemySquadronCleared.AddListener(() => _squadronsCleared++);
+	}
+
+	/// <summary>Gives the stage one squadron of these enemies, one of each, at the given difficulty.</summary>
+	static void SetEnemies(float difficulty, params Enemy.Type[] types)
+	{
+		Stage().difficulty = difficulty;
+		Stage().enemies = new List<StageEnemyGroup>();
+		foreach (Enemy.Type type in types)
+		{
+			Stage().enemies.Add(new StageEnemyGroup { type = type, num = 1, length = 2, isNewSquadron = Stage().enemies.Count == 0 });
+		}
+	}
+
+	/// <summary>Runs frames until the condition holds, noting each enemy and enemy shot as it appears.</summary>
+	void RunWatching(Func<bool> condition, float seconds = 30f)
+	{
+		RunUntil(() =>
+		{
+			foreach (GameObject enemy in EnemyManager.instance.GetEnemiesInScene())
+			{
+				if (!_enemies.Exists(s => s.enemy == enemy))
+				{
+					_enemies.Add(new Seen { enemy = enemy, type = enemy.GetComponent<Enemy>().data.type, time = Time.time, distance = Terrain2D.GetTerrain2D().distance, squadron = _squadronsCleared });
+				}
+			}
+			foreach (Gun gun in Object.FindObjectsOfType<Gun>())
+			{
+				if (gun.enemyGun && !_shots.Contains(gun))
+				{
+					_shots.Add(gun);
+					_shotTimes.Add(Time.time);
+				}
+			}
+			return condition();
+		}, seconds);
+	}
+
+	static MamboVehicleOnFoot Runner()
+	{
+		return (MamboVehicleOnFoot)Mambo.GetPlayer().vehicle;
+	}
+
+	static T Find<T>() where T : Object
+	{
+		return Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>The player's explosion touches the enemy.</summary>
+	static void Blast(Gun blast, GameObject enemy)
+	{
+		blast.gameObject.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+	}
+
+	static Gun BigBlast()
+	{
+		Gun blast = Object.Instantiate(GunManager.instance.gunExplosionBig).GetComponent<Gun>();
+		blast.firePower = 1000;
+		return blast;
+	}
+
+	static GameObject[] ShootableEnemies()
+	{
+		return Array.FindAll(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Enemy>().CanBeShot());
+	}
+
+	static float RightEdge()
+	{
+		return Camera.main.GetOrtographicSizeWidth() * 2f;
+	}
+
+	static Vector2 Direction(Gun shot)
+	{
+		return (shot.targetPosition - (Vector2)shot.transform.position).normalized;
+	}
+
+	/// <summary>A soldier whose rifle is a weapon of the given kind, set up by the given call, as a new enemy kind.</summary>
+	static T AddSoldier<T>(Enemy.Type type, Action<T> setUp) where T : EnemyWeaponSource
+	{
+		Transform prefab = GameScene.CreateSoldierPrefab("Soldier" + typeof(T).Name, typeof(T));
+		T weapon = prefab.GetComponentInChildren<T>(true);
+		setUp(weapon);
+		InventoryData.instance.enemies.Add(GameScene.CreateEnemyData(type, Enemy.GroupType.EarthStay, prefab));
+		return weapon;
+	}
+
+	// Jobs --------------------------------------------------------------------------------------
+
+	[Fact]
+	public void TheStageSquadronsComeInOrderByDistanceAndEachClearedOneIsAnnounced()
+	{
+		OpenMenu();
+		PlayStage();
+		float start = Terrain2D.GetTerrain2D().distance;
+		Assert.Equal(2, EnemyManager.instance.GetNumSquadrons());
+
+		// The first squadron's two jeeps come past the start offset (5), within their group's length (10).
+		RunWatching(() => _enemies.Count == 2);
+		Assert.InRange(_enemies[0].distance, start + 5f, start + 15.5f);
+		Assert.InRange(_enemies[1].distance, _enemies[0].distance, start + 15.5f);
+
+		// The second squadron waits until both have left, then comes within its own length (5).
+		RunWatching(() => _squadronsCleared == 1);
+		Assert.Equal(2, _enemies.Count);
+		Assert.Empty(EnemyManager.instance.GetEnemiesInScene());
+		float cleared = Terrain2D.GetTerrain2D().distance;
+		RunWatching(() => _enemies.Count == 3);
+		Assert.InRange(_enemies[2].distance, cleared, cleared + 5.5f);
+
+		RunWatching(() => _squadronsCleared == 2);
+		Assert.Equal(2, EnemyManager.instance.GetNumSquadronsCleared());
+		Assert.Equal(0, EnemyManager.instance.GetNumRemainingEnemies());
+		Run(1f);
+		Assert.Equal(3, _enemies.Count);
+	}
+
+	[Fact]
+	public void RandomSquadronsAreMadeOfTheStageGroups()
+	{
+		OpenMenu();
+		Stage().spawnType = StageData.SpawnType.RandomSquadron;
+		Stage().numRandomSquadrons = 3;
+		Stage().enemies = new List<StageEnemyGroup>
+		{
+			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 2, length = 6, isNewSquadron = true },
+			new StageEnemyGroup { type = Enemy.Type.PrisionerTruck, num = 1, length = 4, isNewSquadron = true }
+		};
+		PlayStage();
+		Assert.Equal(3, EnemyManager.instance.GetNumSquadrons());
+		int total = EnemyManager.instance.GetNumRemainingEnemies();
+
+		RunWatching(() => _squadronsCleared == 3, 60f);
+		Assert.Equal(total, _enemies.Count);
+		for (int i = 0; i < 3; i++)
+		{
+			List<Enemy.Type> squadron = _enemies.FindAll(s => s.squadron == i).ConvertAll(s => s.type);
+			Assert.True(squadron.Count == 2 && squadron.TrueForAll(t => t == Enemy.Type.Jeep) || squadron.Count == 1 && squadron[0] == Enemy.Type.PrisionerTruck, string.Join(",", squadron));
+		}
+	}
+
+	[Fact]
+	public void ASoldierFiresBurstsAtThePlayerThatHurtHimAndWaitsItsBurstRate()
+	{
+		OpenMenu();
+		SetEnemies(0.5f, Enemy.Type.SoldierPistol);
+		PlayStage();
+
+		// A burst of 3 shots (2 to 4 at half difficulty), 0.1 s apart, aimed at the player.
+		RunWatching(() => _shots.Count == 1);
+		EnemyWeaponSource rifle = Find<EnemyWeaponSource>();
+		Vector2 player = Mambo.GetPlayer().GetPositionToTargetByEnemy();
+		Assert.True(rifle.IsFiringBurst());
+		RunWatching(() => !rifle.IsFiringBurst());
+		Assert.Equal(3, _shots.Count);
+		Assert.Equal(0.2f, _shotTimes[2] - _shotTimes[0], 3);
+		foreach (Gun shot in _shots)
+		{
+			Assert.True(Vector2.Distance(player, shot.targetPosition) < 0.01f);
+		}
+
+		// The next burst comes the burst rate (1.5 s at half difficulty) after this one ended.
+		RunWatching(() => _shots.Count == 4);
+		Assert.InRange(_shotTimes[3] - _shotTimes[0], 1.8f - 0.01f, 1.8f + 1f / 30f + 0.01f);
+
+		// A shot that reaches the player takes its fire power off his health.
+		HealthBar health = Runner().healthBar;
+		int full = health.health;
+		_shots[3].gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		Assert.Equal(full - 10, health.health);
+	}
+
+	[Fact]
+	public void AFixedWeaponFiresFromItsSourceAlongItsDirection()
+	{
+		OpenMenu();
+		AddSoldier<EnemyWeaponSourceFixed>(Enemy.Type.SoldierPistolPro, w =>
+		{
+			w.sourcePosition = new Vector2(-1f, 0.5f);
+			w.autoTargetVector = new Vector2(-1f, 1f);
+		});
+		SetEnemies(0.5f, Enemy.Type.SoldierPistolPro);
+		PlayStage();
+
+		RunWatching(() => _shots.Count == 3);
+		Transform rifle = Find<EnemyWeaponSourceFixed>().transform;
+		Assert.True(Vector2.Distance(rifle.TransformPoint(new Vector2(-1f, 0.5f)), _shots[2].transform.position) < 0.01f);
+		foreach (Gun shot in _shots)
+		{
+			Assert.True(Vector2.Distance(new Vector2(-1f, 1f).normalized, Direction(shot)) < 0.01f);
+		}
+	}
+
+	[Fact]
+	public void ASpriteAimWeaponShowsTheSpriteNearestThePlayerAndFiresAlongIt()
+	{
+		OpenMenu();
+		Sprite[] sprites = { GameScene.BlankSprite(), GameScene.BlankSprite(), GameScene.BlankSprite() };
+		AddSoldier<EnemyWeaponSourceSpriteAim>(Enemy.Type.SoldierPistolShielded, w =>
+		{
+			w.spriteRenderer = w.gameObject.AddComponent<SpriteRenderer>();
+			w.aimSprites.AddRange(sprites);
+			w.aimAngles.AddRange(new[] { 180f, 200f, 250f });
+			w.aimSourcePositions.AddRange(new[] { new Vector2(-1f, 0f), new Vector2(-1f, -0.3f), new Vector2(-0.5f, -1f) });
+		});
+		SetEnemies(0.5f, Enemy.Type.SoldierPistolShielded);
+		PlayStage();
+
+		// The player is down and left of the rifle, nearer 200 degrees than 180 or 250.
+		RunWatching(() => _shots.Count == 1);
+		EnemyWeaponSourceSpriteAim rifle = Find<EnemyWeaponSourceSpriteAim>();
+		Vector2 toPlayer = Mambo.GetPlayer().GetPositionToTargetByEnemy() - (Vector2)rifle.transform.position;
+		Assert.InRange(Mathf.Atan2(toPlayer.y, toPlayer.x) * Mathf.Rad2Deg, 190f - 360f, 225f);
+		Assert.Equal(1, rifle.GetAimIndex());
+		Assert.Same(sprites[1], rifle.spriteRenderer.sprite);
+		Assert.True(Vector2.Distance(rifle.transform.TransformPoint(new Vector2(-1f, -0.3f)), _shots[0].transform.position) < 0.01f);
+		Vector2 along200 = new Vector2(Mathf.Cos(200f * Mathf.Deg2Rad), Mathf.Sin(200f * Mathf.Deg2Rad));
+		Assert.True(Vector2.Distance(along200, Direction(_shots[0])) < 0.01f);
+	}
+
+	[Fact]
+	public void KillsAreRecordedWithTheEnemyTheVehicleAndTheGrenadeForTheMissionsAndTheStatistics()
+	{
+		OpenMenu();
+		Stage().campaign.mission2 = GameScene.CreateMission(typeof(MissionKillEnemiesByGrenade), MissionData.MissionCategory.KillEnemies, "MissionKillEnemiesByGrenade", 1, new CurrencyPrice(CurrencyData.Type.Gold, 5));
+		Stage().campaign.mission3 = GameScene.CreateMission(typeof(MissionKillEnemiesOnVehicle), MissionData.MissionCategory.KillEnemies, "MissionKillEnemiesOnVehicle", (int)VehicleData.Type.OnFoot, new CurrencyPrice(CurrencyData.Type.Gold, 5));
+		Stage().campaign.mission3.data.arg1Type = MissionData.MissionArgType.Vehicle;
+		Stage().campaign.mission3.data.arg2Type = MissionData.MissionArgType.Quantity;
+		Stage().campaign.mission3.arg2 = 2;
+		PlayStage();
+
+		// One jeep blown up by an explosion, the other by the player's grenade.
+		RunUntil(() => ShootableEnemies().Length == 2);
+		GameObject[] jeeps = ShootableEnemies();
+		Blast(BigBlast(), jeeps[0]);
+		Run(0.1f);
+		Assert.False(GameManager.instance.subMission1.isComplete);
+		Assert.False(GameManager.instance.subMission2.isComplete);
+		CanvasHUD.GetHUD().grenadeButton.button.onClick.Invoke();
+		Gun grenade = null;
+		RunUntil(() => (grenade = Array.Find(Object.FindObjectsOfType<Gun>(), g => g.isGrenadeGun)) != null, 1f);
+		Blast(grenade, jeeps[1]);
+		Run(0.1f);
+		Assert.True(GameManager.instance.subMission1.isComplete);
+		Assert.True(GameManager.instance.subMission2.isComplete);
+
+		// The third jeep drives away: a mercy. The statistics after the level count both by enemy.
+		RunUntil(() => GameManager.instance.GetNumMercies() == 1);
+		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
+		shot.enemyGun = true;
+		shot.firePower = 1000;
+		shot.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		Run(0.2f);
+		EventManager.instance.onSecondChanceRefused.Invoke();
+		RunUntil(() => InScene("Menu"));
+		Assert.Equal(2, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.Jeep).kills);
+		Assert.Equal(1, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.Jeep).mercies);
+	}
+
+	[Fact]
+	public void BreakingAPrisonerTruckExplodesItsJailAndSavesThePrisoners()
+	{
+		OpenMenu();
+		Stage().campaign.mission2 = GameScene.CreateMission(typeof(MissionSavePrisoners), MissionData.MissionCategory.Prisoners, "MissionSavePrisoners", 1, new CurrencyPrice(CurrencyData.Type.Gold, 5));
+		SetEnemies(0f, Enemy.Type.PrisionerTruck);
+		PlayStage();
+
+		RunUntil(() => ShootableEnemies().Length == 1);
+		GameObject truck = ShootableEnemies()[0];
+		PrisionerJail jail = truck.GetComponentInChildren<PrisionerJail>();
+		Assert.NotNull(jail);
+		Blast(BigBlast(), truck);
+		Assert.Equal(1, GameManager.instance.prisonersReleased);
+		Run(0.5f);
+		Assert.True(jail == null);
+		Assert.True(truck == null);
+		Assert.True(GameManager.instance.subMission1.isComplete);
+	}
+
+	[Fact]
+	public void AJeepComesInToItsPlaceStaysThenLeavesAndIsGone()
+	{
+		OpenMenu();
+		Stage().difficulty = 0.5f;
+		PlayStage();
+
+		RunUntil(() => EnemyManager.instance.GetEnemiesInScene().Length > 0);
+		Run(1f / 30f);
+		HorizontalStayMovement jeep = Find<HorizontalStayMovement>();
+		Assert.True(jeep.transform.position.x > RightEdge());
+		Assert.False(jeep.IsMovedIn);
+
+		RunUntil(() => jeep.IsMovedIn);
+		Assert.Equal(14f, jeep.transform.position.x);
+		float stayed = Time.time;
+		RunUntil(() => jeep.transform.position.x > 14f);
+		// 1 to 1.5 s: 1.25 s at half difficulty.
+		Assert.InRange(Time.time - stayed, 1.25f, 1.25f + 2f / 30f);
+
+		float x = 0f;
+		RunUntil(() => { if (jeep != null) x = jeep.transform.position.x; return jeep == null; });
+		Assert.True(x > RightEdge());
+	}
+
+	[Fact]
+	public void AHelicopterFliesInAimsWarnsFiresAlongItsLaserAndLeaves()
+	{
+		OpenMenu();
+		SetEnemies(0.5f, Enemy.Type.HelicopterApache);
+		PlayStage();
+
+		RunUntil(() => EnemyManager.instance.GetEnemiesInScene().Length > 0);
+		Run(1f / 30f);
+		EnemyHelicopter helicopter = Find<EnemyHelicopter>();
+		AnimatorGraph graph = helicopter.GetComponent<AnimatorGraph>();
+		Assert.Equal("GoIn", graph.currentState);
+		Assert.True(helicopter.transform.position.x > RightEdge());
+
+		RunUntil(() => graph.currentState == "Aim", 2f);
+		Assert.Equal(RightEdge() - 4f, helicopter.transform.position.x, 2);
+
+		// Its laser turns toward the player; locked on it, the laser pulses as a warning.
+		RunUntil(() => graph.currentState == "Warning", 5f);
+		float alpha = 0f;
+		RunUntil(() => { alpha = Mathf.Max(alpha, helicopter.laserRenderer.color.a); return graph.currentState == "Fire"; }, 2f);
+		Assert.True(alpha > EnemyHelicopter.laserColor.a + 0.2f);
+
+		// It fires its burst along the laser, then aims again.
+		Vector2 laser = Vector2.right.Rotate(helicopter.laserRoot.eulerAngles.z);
+		RunWatching(() => graph.currentState == "Aim", 2f);
+		Assert.Equal(3, _shots.Count);
+		foreach (Gun shot in _shots)
+		{
+			Assert.True(Vector2.Distance(laser, Direction(shot)) < 0.01f);
+		}
+
+		// Its flying time over, it flies off to the left and is gone.
+		RunUntil(() => graph.currentState == "GoOut", 10f);
+		float x = 0f;
+		RunUntil(() => { if (helicopter != null) x = helicopter.transform.position.x; return helicopter == null; }, 10f);
+		Assert.True(x < 0f);
+	}
+
+	// Rules the jobs rest on --------------------------------------------------------------------
+
+	[Fact]
+	public void TheGroupsOfOneSquadronComeOneAfterAnotherAndAreClearedTogether()
+	{
+		OpenMenu();
+		Stage().enemies = new List<StageEnemyGroup>
+		{
+			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 1, length = 4, isNewSquadron = true },
+			new StageEnemyGroup { type = Enemy.Type.PrisionerTruck, num = 1, length = 4 }
+		};
+		PlayStage();
+		float start = Terrain2D.GetTerrain2D().distance;
+		Assert.Equal(1, EnemyManager.instance.GetNumSquadrons());
+
+		RunWatching(() => _squadronsCleared == 1);
+		Assert.Equal(2, _enemies.Count);
+		Assert.Equal(Enemy.Type.Jeep, _enemies[0].type);
+		Assert.InRange(_enemies[0].distance, start + 5f, start + 9f);
+		Assert.InRange(_enemies[1].distance, start + 9f, start + 13f);
+		Assert.Equal(0, EnemyManager.instance.GetNumRemainingEnemies());
+	}
+
+	[Fact]
+	public void RandomSquadronsOfNoneLeaveTheStageWithoutEnemies()
+	{
+		OpenMenu();
+		Stage().spawnType = StageData.SpawnType.RandomSquadron;
+		Stage().numRandomSquadrons = 0;
+		PlayStage();
+		Assert.Equal(0, EnemyManager.instance.GetNumSquadrons());
+		RunWatching(() => GameManager.instance.mainMission.isComplete, 1f);
+		Assert.Empty(_enemies);
+	}
+
+	[Fact]
+	public void AutoFireWaitsItsFirstBurstRateAndHoldsWhileItsEnemyHoldsItBack()
+	{
+		OpenMenu();
+		SetEnemies(0.5f, Enemy.Type.SoldierPistol);
+		PlayStage();
+
+		// The first burst comes 1 to 1.25 s (the top half of 1 to 1.5 at half difficulty) after the soldier.
+		RunWatching(() => _shots.Count == 1);
+		Assert.InRange(_shotTimes[0] - _enemies[0].time, 1f, 1.25f + 1f / 30f + 0.01f);
+
+		EnemyWeaponSource rifle = Find<EnemyWeaponSource>();
+		rifle.canAutoFire = false;
+		RunWatching(() => !rifle.IsFiringBurst());
+		int fired = _shots.Count;
+		float held = Time.time;
+		RunWatching(() => Time.time > held + 2.5f);
+		Assert.Equal(fired, _shots.Count);
+		rifle.canAutoFire = true;
+		RunWatching(() => _shots.Count > fired, 2f);
+	}
+
+	[Fact]
+	public void AtDifficultyZeroAWeaponNeverFires()
+	{
+		OpenMenu();
+		SetEnemies(0f, Enemy.Type.SoldierPistol);
+		PlayStage();
+		RunWatching(() => _squadronsCleared == 1);
+		Assert.Single(_enemies);
+		Assert.Empty(_shots);
+	}
+
+	[Fact]
+	public void AnEnemyKilledInTheMiddleOfABurstFiresNoMore()
+	{
+		OpenMenu();
+		SetEnemies(0.5f, Enemy.Type.SoldierPistol);
+		PlayStage();
+		RunWatching(() => _shots.Count == 1);
+		Blast(BigBlast(), _enemies[0].enemy);
+		RunWatching(() => _enemies[0].enemy == null, 1f);
+		Assert.Single(_shots);
+	}
+
+	[Fact]
+	public void WeaponsSharingAGlobalBurstNeverFireTogether()
+	{
+		OpenMenu();
+		InventoryData.instance.GetEnemyByType(Enemy.Type.SoldierPistol).prefabs[0].GetComponentInChildren<EnemyWeaponSource>(true).weaponData.isGlobalBurst = true;
+		SetEnemies(0.5f, Enemy.Type.SoldierPistol);
+		Stage().enemies[0].num = 2;
+		PlayStage();
+		RunWatching(() => _enemies.Count == 2 && _shots.Count > 0);
+		bool together = false;
+		RunWatching(() =>
+		{
+			together |= Array.TrueForAll(Object.FindObjectsOfType<EnemyWeaponSource>(), w => w.IsFiringBurst()) && _enemies.TrueForAll(e => e.enemy != null);
+			return _squadronsCleared == 1;
+		});
+		Assert.False(together);
+	}
+
+	[Fact]
+	public void AnEnemyThatCountsNeitherAsKillNorAsMercyLeavesNoRecord()
+	{
+		OpenMenu();
+		EnemyData jeep = InventoryData.instance.GetEnemyByType(Enemy.Type.Jeep);
+		jeep.countAsKill = false;
+		jeep.countAsMercy = false;
+		PlayStage();
+		RunUntil(() => ShootableEnemies().Length == 2);
+		Blast(BigBlast(), ShootableEnemies()[0]);
+		RunWatching(() => _squadronsCleared == 1);
+		Assert.Equal(0, GameManager.instance.GetNumKills());
+		Assert.Equal(0, GameManager.instance.GetNumMercies());
+	}
+
+	[Fact]
+	public void APrisonerTruckThatDrivesAwayFreesNobodyAndThePrisonersMissionFails()
+	{
+		OpenMenu();
+		Stage().campaign.mission2 = GameScene.CreateMission(typeof(MissionSavePrisoners), MissionData.MissionCategory.Prisoners, "MissionSavePrisoners", 1, new CurrencyPrice(CurrencyData.Type.Gold, 5));
+		SetEnemies(0f, Enemy.Type.PrisionerTruck);
+		PlayStage();
+		RunWatching(() => _squadronsCleared == 1);
+		Run(0.1f);
+		Assert.Equal(0, GameManager.instance.prisonersReleased);
+		Assert.True(GameManager.instance.subMission1.isFailed);
+		Assert.Equal(1, GameManager.instance.GetNumMercies());
+	}
+}
