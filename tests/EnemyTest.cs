@@ -89,6 +89,13 @@ public class EnemyTest : GameTest
 		}, seconds);
 	}
 
+	/// <summary>Runs frames for the given seconds of game time, noting enemies and shots.</summary>
+	void Watch(float seconds)
+	{
+		float end = Time.time + seconds;
+		RunWatching(() => Time.time >= end, seconds + 1f);
+	}
+
 	static MamboVehicleOnFoot Runner()
 	{
 		return (MamboVehicleOnFoot)Mambo.GetPlayer().vehicle;
@@ -163,7 +170,7 @@ public class EnemyTest : GameTest
 		RunWatching(() => _squadronsCleared == 2);
 		Assert.Equal(2, EnemyManager.instance.GetNumSquadronsCleared());
 		Assert.Equal(0, EnemyManager.instance.GetNumRemainingEnemies());
-		Run(1f);
+		Watch(1f);
 		Assert.Equal(3, _enemies.Count);
 	}
 
@@ -223,7 +230,7 @@ public class EnemyTest : GameTest
 	}
 
 	[Fact]
-	public void AFixedWeaponFiresFromItsSourceAlongItsDirection()
+	public void AFixedWeaponFiresFromItsSourceAlongItsDirectionAsItIsAtEachShot()
 	{
 		OpenMenu();
 		AddSoldier<EnemyWeaponSourceFixed>(Enemy.Type.SoldierPistolPro, w =>
@@ -234,12 +241,39 @@ public class EnemyTest : GameTest
 		SetEnemies(0.5f, Enemy.Type.SoldierPistolPro);
 		PlayStage();
 
+		RunWatching(() => _shots.Count == 1);
+		EnemyWeaponSourceFixed rifle = Find<EnemyWeaponSourceFixed>();
+		Assert.True(Vector2.Distance(rifle.transform.TransformPoint(new Vector2(-1f, 0.5f)), _shots[0].transform.position) < 0.01f);
+		Assert.True(Vector2.Distance(new Vector2(-1f, 1f).normalized, Direction(_shots[0])) < 0.01f);
+
+		// Its enemy turns it during the burst (as a boss's skeleton does): the next shots follow.
+		rifle.autoTargetVector = Vector2.left;
 		RunWatching(() => _shots.Count == 3);
-		Transform rifle = Find<EnemyWeaponSourceFixed>().transform;
+		Assert.True(Vector2.Distance(Vector2.left, Direction(_shots[2])) < 0.01f);
+	}
+
+	[Fact]
+	public void AFixedDoubleWeaponFiresFromItsTwoSourcesInTurn()
+	{
+		OpenMenu();
+		AddSoldier<EnemyWeaponSourceFixedDouble>(Enemy.Type.SoldierPistolPro, w =>
+		{
+			w.sourcePosition1 = new Vector2(-1f, 0.5f);
+			w.sourcePosition2 = new Vector2(-1f, -0.5f);
+		});
+		SetEnemies(0.5f, Enemy.Type.SoldierPistolPro);
+		PlayStage();
+
+		RunWatching(() => _shots.Count == 1);
+		Transform rifle = Find<EnemyWeaponSourceFixedDouble>().transform;
+		Assert.True(Vector2.Distance(rifle.TransformPoint(new Vector2(-1f, 0.5f)), _shots[0].transform.position) < 0.01f);
+		RunWatching(() => _shots.Count == 2);
+		Assert.True(Vector2.Distance(rifle.TransformPoint(new Vector2(-1f, -0.5f)), _shots[1].transform.position) < 0.01f);
+		RunWatching(() => _shots.Count == 3);
 		Assert.True(Vector2.Distance(rifle.TransformPoint(new Vector2(-1f, 0.5f)), _shots[2].transform.position) < 0.01f);
 		foreach (Gun shot in _shots)
 		{
-			Assert.True(Vector2.Distance(new Vector2(-1f, 1f).normalized, Direction(shot)) < 0.01f);
+			Assert.True(Vector2.Distance(Vector2.left, Direction(shot)) < 0.01f);
 		}
 	}
 
@@ -262,7 +296,8 @@ public class EnemyTest : GameTest
 		RunWatching(() => _shots.Count == 1);
 		EnemyWeaponSourceSpriteAim rifle = Find<EnemyWeaponSourceSpriteAim>();
 		Vector2 toPlayer = Mambo.GetPlayer().GetPositionToTargetByEnemy() - (Vector2)rifle.transform.position;
-		Assert.InRange(Mathf.Atan2(toPlayer.y, toPlayer.x) * Mathf.Rad2Deg, 190f - 360f, 225f);
+		float angle = Mathf.Atan2(toPlayer.y, toPlayer.x) * Mathf.Rad2Deg;
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(200f, angle)) < Mathf.Abs(Mathf.DeltaAngle(180f, angle)));
 		Assert.Equal(1, rifle.GetAimIndex());
 		Assert.Same(sprites[1], rifle.spriteRenderer.sprite);
 		Assert.True(Vector2.Distance(rifle.transform.TransformPoint(new Vector2(-1f, -0.3f)), _shots[0].transform.position) < 0.01f);
@@ -296,7 +331,8 @@ public class EnemyTest : GameTest
 		Assert.True(GameManager.instance.subMission1.isComplete);
 		Assert.True(GameManager.instance.subMission2.isComplete);
 
-		// The third jeep drives away: a mercy. The statistics after the level count both by enemy.
+		// The third jeep drives away: a mercy. The runner is then shot dead and refuses the second
+		// chance: the statistics of the level count both for the jeep.
 		RunUntil(() => GameManager.instance.GetNumMercies() == 1);
 		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
 		shot.enemyGun = true;
@@ -343,9 +379,9 @@ public class EnemyTest : GameTest
 		Assert.False(jeep.IsMovedIn);
 
 		RunUntil(() => jeep.IsMovedIn);
-		Assert.Equal(14f, jeep.transform.position.x);
+		Assert.Equal(jeep.movementX, jeep.transform.position.x);
 		float stayed = Time.time;
-		RunUntil(() => jeep.transform.position.x > 14f);
+		RunUntil(() => jeep.transform.position.x > jeep.movementX);
 		// 1 to 1.5 s: 1.25 s at half difficulty.
 		Assert.InRange(Time.time - stayed, 1.25f, 1.25f + 2f / 30f);
 
@@ -368,11 +404,16 @@ public class EnemyTest : GameTest
 		Assert.Equal("GoIn", graph.currentState);
 		Assert.True(helicopter.transform.position.x > RightEdge());
 
+		// In a second it is 4 units inside the right edge.
 		RunUntil(() => graph.currentState == "Aim", 2f);
 		Assert.Equal(RightEdge() - 4f, helicopter.transform.position.x, 2);
 
-		// Its laser turns toward the player; locked on it, the laser pulses as a warning.
+		// It turns (clockwise, up to 20 degrees) to lay its laser on the player; locked on him, the
+		// laser pulses as a warning.
 		RunUntil(() => graph.currentState == "Warning", 5f);
+		Assert.InRange(Mathf.DeltaAngle(0f, helicopter.transform.eulerAngles.z), -helicopter.rotateToTarget.maxAngle, -5f);
+		Vector2 toPlayer = Mambo.GetPlayer().GetPositionToTargetByEnemy() - (Vector2)helicopter.laserRoot.position;
+		Assert.InRange(Mathf.DeltaAngle(helicopter.laserRoot.eulerAngles.z, Mathf.Atan2(toPlayer.y, toPlayer.x) * Mathf.Rad2Deg), -1f, 1f);
 		float alpha = 0f;
 		RunUntil(() => { alpha = Mathf.Max(alpha, helicopter.laserRenderer.color.a); return graph.currentState == "Fire"; }, 2f);
 		Assert.True(alpha > EnemyHelicopter.laserColor.a + 0.2f);
@@ -417,15 +458,21 @@ public class EnemyTest : GameTest
 	}
 
 	[Fact]
-	public void RandomSquadronsOfNoneLeaveTheStageWithoutEnemies()
+	public void RandomSquadronsJoinGroupsWhenTheStageHasMoreGroupsThanSquadrons()
 	{
 		OpenMenu();
 		Stage().spawnType = StageData.SpawnType.RandomSquadron;
-		Stage().numRandomSquadrons = 0;
+		Stage().numRandomSquadrons = 1;
+		Stage().enemies = new List<StageEnemyGroup>
+		{
+			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 1, length = 4, isNewSquadron = true },
+			new StageEnemyGroup { type = Enemy.Type.PrisionerTruck, num = 1, length = 4, isNewSquadron = true }
+		};
 		PlayStage();
-		Assert.Equal(0, EnemyManager.instance.GetNumSquadrons());
-		RunWatching(() => GameManager.instance.mainMission.isComplete, 1f);
-		Assert.Empty(_enemies);
+		Assert.Equal(1, EnemyManager.instance.GetNumSquadrons());
+		Assert.Equal(2, EnemyManager.instance.GetNumRemainingEnemies());
+		RunWatching(() => _squadronsCleared == 1);
+		Assert.Equal(2, _enemies.Count);
 	}
 
 	[Fact]
@@ -443,8 +490,7 @@ public class EnemyTest : GameTest
 		rifle.canAutoFire = false;
 		RunWatching(() => !rifle.IsFiringBurst());
 		int fired = _shots.Count;
-		float held = Time.time;
-		RunWatching(() => Time.time > held + 2.5f);
+		Watch(2.5f);
 		Assert.Equal(fired, _shots.Count);
 		rifle.canAutoFire = true;
 		RunWatching(() => _shots.Count > fired, 2f);
@@ -477,7 +523,10 @@ public class EnemyTest : GameTest
 	public void WeaponsSharingAGlobalBurstNeverFireTogether()
 	{
 		OpenMenu();
-		InventoryData.instance.GetEnemyByType(Enemy.Type.SoldierPistol).prefabs[0].GetComponentInChildren<EnemyWeaponSource>(true).weaponData.isGlobalBurst = true;
+		// Slow shots: without the global burst, two soldiers' bursts of 1.5 s would overlap.
+		EnemyWeaponData rifle = InventoryData.instance.GetEnemyByType(Enemy.Type.SoldierPistol).prefabs[0].GetComponentInChildren<EnemyWeaponSource>(true).weaponData;
+		rifle.isGlobalBurst = true;
+		rifle.fireRate = 0.5f;
 		SetEnemies(0.5f, Enemy.Type.SoldierPistol);
 		Stage().enemies[0].num = 2;
 		PlayStage();
@@ -489,6 +538,34 @@ public class EnemyTest : GameTest
 			return _squadronsCleared == 1;
 		});
 		Assert.False(together);
+	}
+
+	[Fact]
+	public void AFixedWeaponFiredAtThePlayerOnContactAimsAtHimAndAContactDuringTheBurstFiresNoOther()
+	{
+		OpenMenu();
+		AddSoldier<EnemyWeaponSourceFixed>(Enemy.Type.SoldierPistolPro, w =>
+		{
+			w.weaponData.autoFire = false;
+			w.gameObject.AddComponent<EnemyShotWeaponOnContact>().weapon = w;
+		});
+		SetEnemies(0.5f, Enemy.Type.SoldierPistolPro);
+		PlayStage();
+
+		RunUntil(() => ShootableEnemies().Length == 1);
+		Watch(1f);
+		Assert.Empty(_shots);
+		EnemyShotWeaponOnContact contact = Find<EnemyShotWeaponOnContact>();
+		Vector2 player = Mambo.GetPlayer().GetPositionToTargetByEnemy();
+		contact.gameObject.SendMessage("OnTriggerStay2D", Runner().gunCollider);
+		RunWatching(() => _shots.Count == 1);
+		contact.gameObject.SendMessage("OnTriggerStay2D", Runner().gunCollider);
+		RunWatching(() => !contact.weapon.IsFiringBurst());
+		Assert.Equal(3, _shots.Count);
+		foreach (Gun shot in _shots)
+		{
+			Assert.True(Vector2.Distance(player, shot.targetPosition) < 0.01f);
+		}
 	}
 
 	[Fact]
@@ -518,5 +595,22 @@ public class EnemyTest : GameTest
 		Assert.Equal(0, GameManager.instance.prisonersReleased);
 		Assert.True(GameManager.instance.subMission1.isFailed);
 		Assert.Equal(1, GameManager.instance.GetNumMercies());
+	}
+
+	[Fact]
+	public void AHelicopterTurnsNoFurtherThanItsMaxAngleAndSlidesToBringThePlayerIntoItsCone()
+	{
+		OpenMenu();
+		InventoryData.instance.GetEnemyByType(Enemy.Type.HelicopterApache).prefabs[0].GetComponent<RotateToTarget>().maxAngle = 5f;
+		SetEnemies(0.5f, Enemy.Type.HelicopterApache);
+		PlayStage();
+
+		RunUntil(() => EnemyManager.instance.GetEnemiesInScene().Length > 0);
+		Run(1f / 30f);
+		EnemyHelicopter helicopter = Find<EnemyHelicopter>();
+		AnimatorGraph graph = helicopter.GetComponent<AnimatorGraph>();
+		RunUntil(() => graph.currentState == "Warning", 10f);
+		Assert.InRange(Mathf.DeltaAngle(0f, helicopter.transform.eulerAngles.z), -5f, 0f);
+		Assert.True(helicopter.transform.position.x < RightEdge() - 5f);
 	}
 }
