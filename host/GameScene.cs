@@ -534,45 +534,8 @@ public static class GameScene
 		screen.videoButton.gameObject.SetActive(false);
 		campaign.SetActive(false);
 
-		screen.pendingRewards = BuildPendingRewards(go);
+		screen.pendingRewards = MenuScene.BuildPendingRewards(go.transform);
 		return victory;
-	}
-
-	/// <summary>
-	/// The reward panels shown after the victory screen; the level experience one is the panel
-	/// the missions' experience opens.
-	/// </summary>
-	public static UIPendingRewards BuildPendingRewards(GameObject parent)
-	{
-		GameObject go = Child(parent, "PendingRewards").gameObject;
-		go.SetActive(false);
-		UIPendingRewards pending = go.AddComponent<UIPendingRewards>();
-		pending.hideAnimation = go.AddComponent<CanvasAnimation>();
-		pending.hideAnimation.enabled = false;
-		pending.hideAnimation.deactivateOnFinish = true;
-
-		GameObject panel = Child(go, "LevelExperience").gameObject;
-		panel.SetActive(false);
-		UILevelExperienceRewardPanel experience = panel.AddComponent<UILevelExperienceRewardPanel>();
-		experience.rangeImage = Child(panel, "Range").gameObject.AddComponent<Image>();
-		experience.rangeLevelText = Child(panel, "Level").gameObject.AddComponent<Text>();
-		experience.rangeNameText = Child(panel, "Name").gameObject.AddComponent<Text>();
-		experience.rangeNextText = Child(panel, "Next").gameObject.AddComponent<Text>();
-		experience.rangeSlider = Child(panel, "Slider").gameObject.AddComponent<Slider>();
-		experience.rangeGlow = Child(panel, "Glow").gameObject.AddComponent<Image>();
-		experience.buttonClose = Child(panel, "Close").gameObject.AddComponent<Button>();
-		experience.buttonClose.onClick.AddPersistentListener(experience.OnButtonContinueClick);
-		experience.buttonContinue = Child(panel, "Continue").gameObject.AddComponent<Button>();
-		experience.buttonContinue.onClick.AddPersistentListener(experience.OnButtonContinueClick);
-		experience.levelUpContainer = Child(panel, "LevelUp");
-		experience.levelUpContainer.gameObject.SetActive(false);
-		experience.levelUpRangeImage = Child(experience.levelUpContainer.gameObject, "Range").gameObject.AddComponent<Image>();
-		experience.levelUpRangeText = Child(experience.levelUpContainer.gameObject, "Name").gameObject.AddComponent<Text>();
-		experience.levelUpAnimation = experience.levelUpContainer.gameObject.AddComponent<CanvasAnimation>();
-		experience.levelUpAnimation.enabled = false;
-		experience.audioSourceUpgrade = panel.AddComponent<AudioSource>();
-		pending.levelExperienceRewardPanel = experience;
-		return pending;
 	}
 
 	static SecondaryMissionHUD BuildSecondaryMission(GameObject parent, string name)

@@ -233,6 +233,7 @@ public static class MenuScene
 		header.backButton.gameObject.AddComponent<UISoundClick>().soundType = UISoundClick.Type.ButtonBack;
 		header.homeButton = Add<Button>(t, "HomeButton");
 		header.homeButton.onClick.AddPersistentListener(() => menu.ReplaceAll((int)MenuManager.Type.Home));
+		Add<Button>(t, "EnergyButton").onClick.AddPersistentListener(header.OnEnergyButtonClicked);
 		header.addGoldButton = Add<Button>(t, "AddGoldButton");
 		header.addGoldButton.onClick.AddPersistentListener(() => menu.Push((int)MenuManager.Type.Shop));
 		header.swallowTouches = Hidden(t, "SwallowTouches");
@@ -263,10 +264,27 @@ public static class MenuScene
 		Add<Button>(menu.allowNotificationsPanel.transform, "Allow").onClick.AddPersistentListener(menu.allowNotificationsPanel.OnAllowButtonClick);
 		BackKeyButton(menu.allowNotificationsPanel.transform, "Close").onClick.AddPersistentListener(menu.allowNotificationsPanel.PopForm);
 
+		menu.header.energyPanel = EnergyPanel(f);
 		menu.packShopInfoPanel = PackShopInfo(f);
 		menu.reviewGamePanel = Hidden<UIReviewGamePanelInteractive>(f, "ReviewGame");
 		menu.statHelp = Hidden<UIStatHelp>(f, "StatHelp");
 		menu.itemBlueprintHelp = Hidden<UIItemBlueprintHelp>(f, "ItemBlueprintHelp");
+	}
+
+	/// <summary>The energy form the header's energy button opens: buy and video buttons, reload time and texts.</summary>
+	static UIEnergyPanel EnergyPanel(Transform forms)
+	{
+		UIEnergyPanel panel = Hidden<UIEnergyPanel>(forms, "EnergyPanel");
+		Transform t = panel.transform;
+		panel.buyButton = FormButton(t, "Buy", UIFormButton.ButtonType.TextAndPriceHorizontal);
+		panel.buyButton.button.onClick.AddPersistentListener(panel.OnFillEnergyBought);
+		panel.videoButton = FormButton(t, "Video", UIFormButton.ButtonType.Text);
+		panel.videoButton.button.onClick.AddPersistentListener(panel.OnButtonVideoClicked);
+		panel.timeRoot = Node(t, "Time");
+		panel.timeText = Label(panel.timeRoot, "Text");
+		panel.gainEnergyText = Label(t, "Gain");
+		panel.fillEnergyPrice = new CurrencyPrice(CurrencyData.Type.Gold, 20);
+		return panel;
 	}
 
 	/// <summary>The pack form the shop's packs open: the pack's icon, its contents in rows and the buy buttons.</summary>
@@ -406,7 +424,7 @@ public static class MenuScene
 	/// The rewards shown on entering the menu (after a level, a crate...), one panel after the other;
 	/// off until UICanvasMenu shows them.
 	/// </summary>
-	static UIPendingRewards BuildPendingRewards(Transform root)
+	public static UIPendingRewards BuildPendingRewards(Transform root)
 	{
 		UIPendingRewards rewards = Hidden<UIPendingRewards>(root, "PendingRewards");
 		Transform t = rewards.transform;

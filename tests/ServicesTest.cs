@@ -70,23 +70,22 @@ public class ServicesTest : GameTest
 	[Fact]
 	public void AnEnergyVideoGrantsNothingWithoutAnAdNetworkAndFillsEnergyWhenItPlays()
 	{
-		StartGame();
+		EnterMenu();
 		CurrencyManager.instance.AddCurrency(CurrencyData.Type.Energy, -PlayerStats.instance.currencyEnergy);
-		UIEnergyPanel panel = EnergyPanel();
-		panel.PushForm();
-		Run(0.2f);
+		Click(UIHeader.instance.transform, "EnergyButton");
+		UIEnergyPanel panel = UIHeader.instance.energyPanel;
 		Assert.True(panel.videoButton.gameObject.activeSelf);
 		List<int> completed = new List<int>();
 		EventManager.instance.onVideoRewardSuccessEvent.AddListener(completed.Add);
 
-		panel.OnButtonVideoClicked();
-		Run(1f);
+		Click(panel.videoButton.button);
+		Run(0.5f);
 		Assert.Empty(completed);
 		Assert.Equal(0, PlayerStats.instance.currencyEnergy);
 
 		VideoRewardManager.instance.SetAvailableForTest(true);
-		panel.OnButtonVideoClicked();
-		Run(1f);
+		Click(panel.videoButton.button);
+		Run(0.5f);
 		Assert.Single(completed);
 		Assert.Equal(panel.videoEnergy, PlayerStats.instance.currencyEnergy);
 	}
@@ -161,52 +160,5 @@ public class ServicesTest : GameTest
 	{
 		string at = Regex.Match(line, @" at (\d{4}-\d\d-\d\d \d\d:\d\d:\d\dZ)").Groups[1].Value;
 		return DateTime.ParseExact(at, "yyyy-MM-dd HH:mm:ss'Z'", CultureInfo.InvariantCulture);
-	}
-
-	/// <summary>The energy form as the menu holds it: buy and video buttons, reload time and texts.</summary>
-	static UIEnergyPanel EnergyPanel()
-	{
-		GameObject go = new GameObject("EnergyPanel", typeof(RectTransform));
-		go.SetActive(false);
-		UIEnergyPanel panel = go.AddComponent<UIEnergyPanel>();
-		panel.buyButton = FormButton(go.transform, "Buy");
-		panel.videoButton = FormButton(go.transform, "Video");
-		panel.timeRoot = Child(go.transform, "Time");
-		panel.timeText = Child(panel.timeRoot, "Text").gameObject.AddComponent<Text>();
-		panel.gainEnergyText = Child(go.transform, "Gain").gameObject.AddComponent<Text>();
-		panel.fillEnergyPrice = new CurrencyPrice(CurrencyData.Type.Gold, 20);
-		return panel;
-	}
-
-	static UIFormButton FormButton(Transform parent, string name)
-	{
-		Transform t = Child(parent, name);
-		t.gameObject.AddComponent<Button>();
-		UIFormButton button = t.gameObject.AddComponent<UIFormButton>();
-		button.normalRoot = Child(t, "Normal");
-		button.iconRoot = Child(t, "Icon");
-		button.textAndPriceVerticalRoot = Child(t, "PriceVertical");
-		button.textAndPriceHorizontalRoot = Child(t, "PriceHorizontal");
-		button.noTextAndPriceRoot = Child(t, "PriceOnly");
-		button.shining = Child(t, "Shining");
-		button.textAndPriceVerticalPrice = Price(button.textAndPriceVerticalRoot);
-		button.textAndPriceHorizontalPrice = Price(button.textAndPriceHorizontalRoot);
-		button.noTextAndPricePrice = Price(button.noTextAndPriceRoot);
-		return button;
-	}
-
-	static UICurrencyPrice Price(Transform parent)
-	{
-		UICurrencyPrice price = Child(parent, "Price").gameObject.AddComponent<UICurrencyPrice>();
-		price.quantityText = Child(price.transform, "Quantity").gameObject.AddComponent<Text>();
-		price.icon = Child(price.transform, "Icon").gameObject.AddComponent<Image>();
-		return price;
-	}
-
-	static Transform Child(Transform parent, string name)
-	{
-		Transform child = new GameObject(name).transform;
-		child.SetParent(parent, false);
-		return child;
 	}
 }
