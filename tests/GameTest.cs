@@ -97,6 +97,16 @@ public abstract class GameTest : IDisposable
 		Run(1.5f);
 	}
 
+	/// <summary>Starts the program and, from the menu, enters the stage; runs until the level is loaded.</summary>
+	protected void EnterStage(StageData stage)
+	{
+		SceneManager.LoadScene("Start");
+		RunUntil(() => InScene("Menu"));
+		GameManager.loadingStage = stage;
+		Loading.LoadNextScene("Game");
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+	}
+
 	/// <summary>A tap on a button (it must be on screen and interactable), then half a second of the game.</summary>
 	protected void Click(Button button)
 	{

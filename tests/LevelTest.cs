@@ -17,11 +17,7 @@ public class LevelTest : GameTest
 	/// <summary>Starts the program and, from the menu, loads the stage as UICampaign does on a bought play.</summary>
 	void EnterLevel()
 	{
-		SceneManager.LoadScene("Start");
-		RunUntil(() => InScene("Menu"));
-		GameManager.loadingStage = Stage();
-		Loading.LoadNextScene("Game");
-		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		EnterStage(Stage());
 	}
 
 	/// <summary>Taps the start panel once it takes taps, then runs until the level plays.</summary>
