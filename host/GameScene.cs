@@ -1,4 +1,4 @@
-// The level scene "Game" and the stage data it plays, made in code as Unity would load them; AnimatorGraph and HUDAnimation stand in for animator controllers.
+// The level scene "Game" and the stage data it plays, made in code as Unity would load them, with the animator controllers the stand-in's Animator runs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -251,8 +251,7 @@ public static class GameScene
 		helicopter.rotateToTarget.maxAngle = 20f;
 		helicopter.rotateToTarget.aimDirection = new Vector2(-1f, -1f);
 
-		AnimatorGraph graph = go.AddComponent<AnimatorGraph>();
-		graph.animator = go.AddComponent<Animator>();
+		RuntimeAnimatorController graph = go.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
 		graph.AddState("GoIn", typeof(EnemyHelicopterGoIn));
 		graph.AddState("Aim", typeof(EnemyHelicopterAim));
 		graph.AddState("Warning", typeof(EnemyHelicopterWarning));
@@ -508,6 +507,11 @@ public static class GameScene
 		GameObject go = Child(hud, "VictoryHUD").gameObject;
 		go.SetActive(false);
 		VictoryHUD victory = go.AddComponent<VictoryHUD>();
+		RuntimeAnimatorController flash = go.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
+		flash.AddState("Flash").length = 0.5f;
+		flash.states[0].AddEvent(0.5f, "OnFlashFinished");
+		flash.AddState("Shown");
+		flash.AddExit("Flash", "Shown");
 		victory.victoryBackground = Child(go, "Background");
 		victory.victoryFlash = Child(go, "Flash");
 		victory.victorySpecialEventHUD = Child(go, "SpecialEvent");
@@ -712,21 +716,19 @@ public static class GameScene
 		GameObject trunk = Child(go, "Trunk").gameObject;
 		onFoot.trunkAnimator = trunk.AddComponent<MamboTrunkAnimator>();
 		onFoot.trunkAnimator.animator = trunk.AddComponent<Animator>();
-		AnimatorGraph trunkGraph = trunk.AddComponent<AnimatorGraph>();
-		trunkGraph.animator = onFoot.trunkAnimator.animator;
+		RuntimeAnimatorController trunkGraph = onFoot.trunkAnimator.animator.runtimeAnimatorController = new RuntimeAnimatorController();
 		trunkGraph.AddState("Stand", typeof(MamboStateTrunkStand));
 		trunkGraph.AddState("Wait", typeof(MamboStateTrunkWait));
 		trunkGraph.AddState("ThrowGrenadeBegin", typeof(MamboStateTrunkThrowGrenadeBegin));
 		trunkGraph.AddState("ThrowGrenadeEnd", typeof(MamboStateTrunkThrowGrenadeEnd));
-		trunkGraph.AddBool(AnimatorGraph.ANY_STATE, "pause", true, "Wait");
+		trunkGraph.AddBool(RuntimeAnimatorController.ANY_STATE, "pause", true, "Wait");
 		trunkGraph.AddBool("Wait", "pause", false, "Stand");
 		trunkGraph.AddBool("Stand", "throwGrenade", true, "ThrowGrenadeBegin");
 		trunkGraph.AddTrigger("ThrowGrenadeBegin", "animationEnd", "ThrowGrenadeEnd");
 		trunkGraph.AddTrigger("ThrowGrenadeEnd", "animationEnd", "Stand");
 
 		onFoot.animator = go.AddComponent<Animator>();
-		AnimatorGraph graph = go.AddComponent<AnimatorGraph>();
-		graph.animator = onFoot.animator;
+		RuntimeAnimatorController graph = onFoot.animator.runtimeAnimatorController = new RuntimeAnimatorController();
 		graph.AddState("Idle");
 		graph.AddState("Parachute", typeof(MamboStateOnFootParachute));
 		graph.AddState("Run", typeof(MamboStateOnFootRun));
@@ -765,134 +767,12 @@ public static class GameScene
 }
 
 /// <summary>
-/// Stands in for an animator controller on the Animator beside it: its states with their
-/// StateMachineBehaviours (one instance each, as Unity makes them per Animator) and the
-/// transitions taken when their trigger is set (using it up) or their bool has the value. Like
-/// Unity's animation update it runs after Update; it starts again from the first state when
-/// enabled again.
-/// </summary>
-public class AnimatorGraph : MonoBehaviour
-{
-	/// <summary>A transition's from state that stands for any state.</summary>
-	public const string ANY_STATE = "Any State";
-
-	[Serializable]
-	public class State
-	{
-		public string name;
-		public List<string> behaviours = new List<string>();
-	}
-
-	[Serializable]
-	public class Transition
-	{
-		public string from;
-		public string to;
-		public string parameter;
-		public bool isTrigger;
-		public bool value;
-	}
-
-	public Animator animator;
-	public List<State> states = new List<State>();
-	public List<Transition> transitions = new List<Transition>();
-
-	private State _current;
-	private Dictionary<string, List<StateMachineBehaviour>> _behaviours;
-
-	/// <summary>The state playing, or null before the first frame.</summary>
-	public string currentState
-	{
-		get { return _current != null ? _current.name : null; }
-	}
-
-	public void AddState(string name, params Type[] behaviours)
-	{
-		State state = new State();
-		state.name = name;
-		foreach (Type type in behaviours)
-		{
-			state.behaviours.Add(type.AssemblyQualifiedName);
-		}
-		states.Add(state);
-	}
-
-	public void AddTrigger(string from, string trigger, string to)
-	{
-		transitions.Add(new Transition { from = from, to = to, parameter = trigger, isTrigger = true, value = true });
-	}
-
-	public void AddBool(string from, string parameter, bool value, string to)
-	{
-		transitions.Add(new Transition { from = from, to = to, parameter = parameter, value = value });
-	}
-
-	private void OnDisable()
-	{
-		_current = null;
-	}
-
-	private void LateUpdate()
-	{
-		if (_current == null)
-		{
-			Enter(states[0]);
-			return;
-		}
-
-		Transition transition = transitions.Find(t => (t.from == _current.name || t.from == ANY_STATE) && t.to != _current.name && animator.GetBool(t.parameter) == t.value);
-		if (transition != null)
-		{
-			if (transition.isTrigger)
-			{
-				animator.ResetTrigger(transition.parameter);
-			}
-			foreach (StateMachineBehaviour behaviour in Behaviours(_current))
-			{
-				behaviour.OnStateExit(animator, new AnimatorStateInfo(_current.name), 0);
-			}
-			Enter(states.Find(s => s.name == transition.to));
-			return;
-		}
-
-		foreach (StateMachineBehaviour behaviour in Behaviours(_current))
-		{
-			behaviour.OnStateUpdate(animator, new AnimatorStateInfo(_current.name), 0);
-		}
-	}
-
-	private void Enter(State state)
-	{
-		_current = state;
-		animator.Play(state.name);
-		foreach (StateMachineBehaviour behaviour in Behaviours(state))
-		{
-			behaviour.OnStateEnter(animator, new AnimatorStateInfo(state.name), 0);
-		}
-	}
-
-	private List<StateMachineBehaviour> Behaviours(State state)
-	{
-		if (_behaviours == null)
-		{
-			_behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
-			foreach (State s in states)
-			{
-				_behaviours[s.name] = s.behaviours.ConvertAll(name => (StateMachineBehaviour)ScriptableObject.CreateInstance(Type.GetType(name)));
-			}
-		}
-		return _behaviours[state.name];
-	}
-}
-
-/// <summary>
-/// Stands in for the HUD's animator controller: on victory it shows the victory screen, whose
-/// flash ends with the animation event VictoryHUD.OnFlashFinished.
+/// The HUD's victory animation as the scene holds it: on victory it shows the victory screen,
+/// whose animator plays the flash; the flash's clip ends with the event OnFlashFinished.
 /// </summary>
 public class HUDAnimation : MonoBehaviour
 {
 	public VictoryHUD victoryHUD;
-	public float flashDuration = 0.5f;
 
 	private void OnEnable()
 	{
@@ -907,12 +787,5 @@ public class HUDAnimation : MonoBehaviour
 	private void OnGameVictory()
 	{
 		victoryHUD.gameObject.SetActive(true);
-		StartCoroutine(Flash());
-	}
-
-	private IEnumerator Flash()
-	{
-		yield return new WaitForSeconds(flashDuration);
-		victoryHUD.OnFlashFinished();
 	}
 }

@@ -400,27 +400,27 @@ public class EnemyTest : GameTest
 		RunUntil(() => EnemyManager.instance.GetEnemiesInScene().Length > 0);
 		Run(1f / 30f);
 		EnemyHelicopter helicopter = Find<EnemyHelicopter>();
-		AnimatorGraph graph = helicopter.GetComponent<AnimatorGraph>();
-		Assert.Equal("GoIn", graph.currentState);
+		Animator graph = helicopter.GetComponent<Animator>();
+		Assert.True(graph.GetCurrentAnimatorStateInfo(0).IsName("GoIn"));
 		Assert.True(helicopter.transform.position.x > RightEdge());
 
 		// In a second it is 4 units inside the right edge.
-		RunUntil(() => graph.currentState == "Aim", 2f);
+		RunUntil(() => graph.GetCurrentAnimatorStateInfo(0).IsName("Aim"), 2f);
 		Assert.Equal(RightEdge() - 4f, helicopter.transform.position.x, 2);
 
 		// It turns (clockwise, up to 20 degrees) to lay its laser on the player; locked on him, the
 		// laser pulses as a warning.
-		RunUntil(() => graph.currentState == "Warning", 5f);
+		RunUntil(() => graph.GetCurrentAnimatorStateInfo(0).IsName("Warning"), 5f);
 		Assert.InRange(Mathf.DeltaAngle(0f, helicopter.transform.eulerAngles.z), -helicopter.rotateToTarget.maxAngle, -5f);
 		Vector2 toPlayer = Mambo.GetPlayer().GetPositionToTargetByEnemy() - (Vector2)helicopter.laserRoot.position;
 		Assert.InRange(Mathf.DeltaAngle(helicopter.laserRoot.eulerAngles.z, Mathf.Atan2(toPlayer.y, toPlayer.x) * Mathf.Rad2Deg), -1f, 1f);
 		float alpha = 0f;
-		RunUntil(() => { alpha = Mathf.Max(alpha, helicopter.laserRenderer.color.a); return graph.currentState == "Fire"; }, 2f);
+		RunUntil(() => { alpha = Mathf.Max(alpha, helicopter.laserRenderer.color.a); return graph.GetCurrentAnimatorStateInfo(0).IsName("Fire"); }, 2f);
 		Assert.True(alpha > EnemyHelicopter.laserColor.a + 0.2f);
 
 		// It fires its burst along the laser, then aims again.
 		Vector2 laser = Vector2.right.Rotate(helicopter.laserRoot.eulerAngles.z);
-		RunWatching(() => graph.currentState == "Aim", 2f);
+		RunWatching(() => graph.GetCurrentAnimatorStateInfo(0).IsName("Aim"), 2f);
 		Assert.Equal(3, _shots.Count);
 		foreach (Gun shot in _shots)
 		{
@@ -428,7 +428,7 @@ public class EnemyTest : GameTest
 		}
 
 		// Its flying time over, it flies off to the left and is gone.
-		RunUntil(() => graph.currentState == "GoOut", 10f);
+		RunUntil(() => graph.GetCurrentAnimatorStateInfo(0).IsName("GoOut"), 10f);
 		float x = 0f;
 		RunUntil(() => { if (helicopter != null) x = helicopter.transform.position.x; return helicopter == null; }, 10f);
 		Assert.True(x < 0f);
@@ -608,8 +608,8 @@ public class EnemyTest : GameTest
 		RunUntil(() => EnemyManager.instance.GetEnemiesInScene().Length > 0);
 		Run(1f / 30f);
 		EnemyHelicopter helicopter = Find<EnemyHelicopter>();
-		AnimatorGraph graph = helicopter.GetComponent<AnimatorGraph>();
-		RunUntil(() => graph.currentState == "Warning", 10f);
+		Animator graph = helicopter.GetComponent<Animator>();
+		RunUntil(() => graph.GetCurrentAnimatorStateInfo(0).IsName("Warning"), 10f);
 		Assert.InRange(Mathf.DeltaAngle(0f, helicopter.transform.eulerAngles.z), -5f, 0f);
 		Assert.True(helicopter.transform.position.x < RightEdge() - 5f);
 	}

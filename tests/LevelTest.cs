@@ -76,10 +76,10 @@ public class LevelTest : GameTest
 		Assert.True(GameManager.instance.IsPlayingTutorial());
 		Run(1f);
 		Assert.False(EnemyManager.instance.enabled);
-		Assert.Equal("Parachute", Runner().GetComponent<AnimatorGraph>().currentState);
+		Assert.True(Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Parachute"));
 		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play, 10f);
 		Assert.True(EnemyManager.instance.enabled);
-		Assert.Equal("Run", Runner().GetComponent<AnimatorGraph>().currentState);
+		Assert.True(Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
 	}
 
 	[Fact]
@@ -122,7 +122,7 @@ public class LevelTest : GameTest
 		Run(1f);
 		ShootPlayer(1000);
 		Run(0.2f);
-		Assert.Equal("PreDie", Runner().GetComponent<AnimatorGraph>().currentState);
+		Assert.True(Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("PreDie"));
 		// The second chance panel is not in the game's code: its refusal is what it would raise.
 		EventManager.instance.onSecondChanceRefused.Invoke();
 		RunUntil(() => GameManager.instance.IsPlayerDead(), 1f);

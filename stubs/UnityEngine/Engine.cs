@@ -42,7 +42,7 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 
 		/// <summary>Runs one frame: Start of new behaviours, FixedUpdate steps, Invokes, Update, coroutines,
-		/// LateUpdate, end-of-frame coroutines, due destroys, then pending scene loads. Time advances by deltaTime.</summary>
+		/// animators, LateUpdate, end-of-frame coroutines, due destroys, then pending scene loads. Time advances by deltaTime.</summary>
 		public static void Frame(float deltaTime = 1f / 60f)
 		{
 			if (InFrame) throw new InvalidOperationException("Engine.Frame called inside a frame.");
@@ -63,6 +63,7 @@ namespace UnityEngine
 				RunInvokes();
 				RunLoop(1);
 				RunCoroutines(false);
+				Animator.StepAll(Time.deltaTime);
 				RunLoop(2);
 				RunCoroutines(true);
 				RunDestroys();
