@@ -42,6 +42,7 @@ public static class GameScene
 		inv.defaultGrenade.stats[0].numGrenades.value = 3;
 		inv.defaultGrenade.stats[0].grenadePower.value = 100;
 		inv.defaultGrenade.gun = CreateGunPrefab("Grenade", 1.5f).GetComponent<Gun>();
+		LevelPlayer.SetUpWeapons(inv);
 
 		SetUpStage(inv.GetRegionByOrder(1).GetStageByOrder(1));
 	}
@@ -442,6 +443,7 @@ public static class GameScene
 		playerHealth.fill = Child(playerHealth.gameObject, "Fill");
 
 		BuildMissionStartPanel(go);
+		LevelHUD.Build(go);
 
 		GameObject pause = Child(go, "PauseHUD").gameObject;
 		pause.SetActive(false);
@@ -630,7 +632,7 @@ public static class GameScene
 	/// <summary>
 	/// The player: Mambo with the body built from the equipped items and the on-foot vehicle,
 	/// whose animator runs the parachute, run, pre-die and die states, and whose upper body's
-	/// animator stands, waits and throws grenades.
+	/// animator stands, aims and fires, reloads, waits and throws grenades.
 	/// </summary>
 	public static GameObject BuildPlayer(CanvasHUD hud)
 	{
@@ -716,16 +718,7 @@ public static class GameScene
 		GameObject trunk = Child(go, "Trunk").gameObject;
 		onFoot.trunkAnimator = trunk.AddComponent<MamboTrunkAnimator>();
 		onFoot.trunkAnimator.animator = trunk.AddComponent<Animator>();
-		RuntimeAnimatorController trunkGraph = onFoot.trunkAnimator.animator.runtimeAnimatorController = new RuntimeAnimatorController();
-		trunkGraph.AddState("Stand", typeof(MamboStateTrunkStand));
-		trunkGraph.AddState("Wait", typeof(MamboStateTrunkWait));
-		trunkGraph.AddState("ThrowGrenadeBegin", typeof(MamboStateTrunkThrowGrenadeBegin));
-		trunkGraph.AddState("ThrowGrenadeEnd", typeof(MamboStateTrunkThrowGrenadeEnd));
-		trunkGraph.AddBool(RuntimeAnimatorController.ANY_STATE, "pause", true, "Wait");
-		trunkGraph.AddBool("Wait", "pause", false, "Stand");
-		trunkGraph.AddBool("Stand", "throwGrenade", true, "ThrowGrenadeBegin");
-		trunkGraph.AddTrigger("ThrowGrenadeBegin", "animationEnd", "ThrowGrenadeEnd");
-		trunkGraph.AddTrigger("ThrowGrenadeEnd", "animationEnd", "Stand");
+		onFoot.trunkAnimator.animator.runtimeAnimatorController = LevelPlayer.CreateTrunkController();
 
 		onFoot.animator = go.AddComponent<Animator>();
 		RuntimeAnimatorController graph = onFoot.animator.runtimeAnimatorController = new RuntimeAnimatorController();

@@ -55,6 +55,32 @@ public class LevelTest : GameTest
 		blast.gameObject.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
 	}
 
+	/// <summary>Runs frames until the condition holds; the player's shots inside an enemy's collider touch it.</summary>
+	void RunHitting(System.Func<bool> condition)
+	{
+		RunUntil(() =>
+		{
+			foreach (Gun shot in Object.FindObjectsOfType<Gun>())
+			{
+				GameObject enemy = System.Array.Find(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Collider2D>().bounds.Contains(shot.transform.position));
+				if (!shot.enemyGun && enemy != null)
+				{
+					Blast(shot, enemy);
+				}
+			}
+			return condition();
+		});
+	}
+
+	/// <summary>Holds the screen until the base goal reaches the runner, who touches it.</summary>
+	void ReachGoal()
+	{
+		HoldScreen();
+		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
+		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
+		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+	}
+
 	static GameObject[] ShootableEnemies()
 	{
 		return System.Array.FindAll(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Enemy>().CanBeShot());
@@ -87,11 +113,8 @@ public class LevelTest : GameTest
 	{
 		StartLevel();
 		Land();
-		HoldScreen();
 		int money = PlayerStats.instance.currencyMoney;
-		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
-		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
-		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		ReachGoal();
 		Assert.True(GameManager.instance.IsGameFinishedWithVictory());
 
 		VictoryCampaignHUD victory = null;
@@ -132,6 +155,35 @@ public class LevelTest : GameTest
 		RunUntil(() => InScene("Menu"));
 		Assert.Equal(1, PlayerStats.instance.playerStatistics.gamesPlayed);
 		Assert.Equal(0, PlayerStats.instance.playerStatistics.gamesVictory);
+	}
+
+	[Fact]
+	public void EnemiesInRangeAreShotTheMagazineReloadsAndTheShotsAreCounted()
+	{
+		StartLevel();
+		Land();
+		HoldScreen();
+		Magazine magazine = Mambo.GetPlayer().body.magazine;
+		ReloadTextHUD reloadText = Object.FindObjectOfType<ReloadTextHUD>();
+
+		// The first shots miss: the emptied magazine shows the reload text and the button reloads it.
+		RunUntil(() => magazine.numBullets == 0);
+		Run(0.1f);
+		Assert.True(reloadText.text.color.a > 0f);
+		Click(Object.FindObjectOfType<ReloadButtonHUD>().GetComponent<Button>());
+		RunUntil(() => magazine.numBullets == magazine.maxBullets, 2f);
+		Run(0.1f);
+		Assert.Equal(0f, reloadText.text.color.a);
+
+		// Shots that hit kill; a cleared squadron reloads by itself.
+		RunHitting(() => GameManager.instance.GetNumKills() > 0 && magazine.numBullets == magazine.maxBullets);
+		Assert.Equal(0, GameManager.instance.GetNumKillsByGrenade());
+		RunUntil(() => GameManager.instance.mainMission.isComplete);
+		int shots = GameManager.instance.weaponShots;
+		Assert.True(shots > magazine.maxBullets);
+		ReachGoal();
+		Assert.Equal(shots, PlayerStats.instance.playerStatistics.weaponShots);
+		Assert.Equal(shots, PlayerStats.instance.GetEquippedWeaponStatistics().shots);
 	}
 
 	[Fact]
@@ -237,9 +289,7 @@ public class LevelTest : GameTest
 		Gun blast = Object.Instantiate(GunManager.instance.gunExplosionBig).GetComponent<Gun>();
 		blast.firePower = 1000;
 		Blast(blast, ShootableEnemies()[0]);
-		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
-		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
-		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		ReachGoal();
 
 		VictoryCampaignHUD victory = null;
 		RunUntil(() => (victory = Object.FindObjectOfType<VictoryCampaignHUD>()) != null && victory.nextButton.gameObject.activeInHierarchy);
