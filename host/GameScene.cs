@@ -452,6 +452,7 @@ public static class GameScene
 		pauseHUD.hideUIButton = Child(pause, "HideUI").gameObject.AddComponent<Button>();
 		pauseHUD.hideUIButton.onClick.AddPersistentListener(pauseHUD.OnHideUIButtonClicked);
 		Child(pause, "Resume").gameObject.AddComponent<Button>();
+		Child(pause, "Restart").gameObject.AddComponent<Button>();
 
 		go.AddComponent<HUDAnimation>().victoryHUD = BuildVictoryHUD(go);
 		return hud;
@@ -612,7 +613,7 @@ public static class GameScene
 
 	/// <summary>
 	/// The GameManager, its stage the first campaign stage unless the menu set loadingStage, and
-	/// the pause panel's buttons that call it.
+	/// the pause button and the pause panel's buttons that call it.
 	/// </summary>
 	public static GameObject BuildGameManager(CanvasHUD hud)
 	{
@@ -626,6 +627,7 @@ public static class GameScene
 		Button resume = pause.transform.Find("Resume").GetComponent<Button>();
 		resume.onClick.AddPersistentListener(manager.ResumeGame);
 		resume.onClick.AddPersistentListener(() => pause.gameObject.SetActive(false));
+		LevelHUD.Wire(hud, manager);
 		return go;
 	}
 

@@ -187,6 +187,28 @@ public class LevelTest : GameTest
 	}
 
 	[Fact]
+	public void ThePauseButtonPausesResumeResumesAndRestartReplaysTheStage()
+	{
+		StartLevel();
+		Transform hud = CanvasHUD.GetHUD().transform;
+		PauseHUD pause = hud.GetComponentInChildren<PauseHUD>(true);
+		Click(hud, "PauseButton");
+		Assert.Equal(GameManager.State.Pause, GameManager.instance.GetCurrentState());
+		Assert.Equal(0f, Time.timeScale);
+		Click(pause.transform, "Resume");
+		Assert.Equal(GameManager.State.Play, GameManager.instance.GetCurrentState());
+		Assert.Equal(1f, Time.timeScale);
+
+		Click(hud, "PauseButton");
+		Click(pause.transform, "Restart");
+		RunUntil(() => InScene("Loading"));
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		Assert.Same(Stage(), GameManager.instance.stage);
+		Assert.Equal(GameManager.State.Init, GameManager.instance.GetCurrentState());
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
 	public void KillingEnemiesCompletesTheKillMissionAndTheTimeMissionFailsWhenTimeIsOut()
 	{
 		Stage().campaign.mission3.arg1 = 5;
