@@ -502,7 +502,7 @@ public static class MenuScene
 	}
 
 	/// <summary>An animation that moves nothing (its target rests at the origin), off until the game plays it.</summary>
-	static CanvasAnimation StillAnimation(Component target)
+	public static CanvasAnimation StillAnimation(Component target)
 	{
 		CanvasAnimation animation = target.gameObject.AddComponent<CanvasAnimation>();
 		animation.enabled = false;

@@ -209,6 +209,23 @@ public class LevelTest : GameTest
 	}
 
 	[Fact]
+	public void TheHUDShowsTheMainMissionsProgress()
+	{
+		// The stage's kill mission (two) as its main one.
+		Stage().campaign.mission1 = Stage().campaign.mission2;
+		StartLevel();
+		Land();
+		HoldScreen();
+		CanvasHUD hud = CanvasHUD.GetHUD();
+		Assert.False(hud.missionRemainingTime.gameObject.activeSelf);
+		Assert.True(hud.missionKillEnemies.gameObject.activeInHierarchy);
+		Assert.Equal("0/2", hud.missionKillEnemies.textRemainingEnemies.text);
+		RunHitting(() => GameManager.instance.GetNumKills() == 1);
+		Run(0.01f);
+		Assert.Equal("1/2", hud.missionKillEnemies.textRemainingEnemies.text);
+	}
+
+	[Fact]
 	public void KillingEnemiesCompletesTheKillMissionAndTheTimeMissionFailsWhenTimeIsOut()
 	{
 		Stage().campaign.mission3.arg1 = 5;
