@@ -633,7 +633,7 @@ public static class GameScene
 
 	/// <summary>
 	/// The player: Mambo with the body built from the equipped items and the on-foot vehicle,
-	/// whose animator runs the parachute, run, pre-die and die states, and whose upper body's
+	/// whose animator runs the parachute, run, pre-die, die and reborn states, and whose upper body's
 	/// animator stands, aims and fires, reloads, waits and throws grenades.
 	/// </summary>
 	public static GameObject BuildPlayer(CanvasHUD hud)
@@ -727,13 +727,15 @@ public static class GameScene
 		graph.AddState("Idle");
 		graph.AddState("Parachute", typeof(MamboStateOnFootParachute));
 		graph.AddState("Run", typeof(MamboStateOnFootRun));
-		graph.AddState("PreDie");
+		graph.AddState("PreDie", typeof(MamboStateOnFootPreDie));
 		graph.AddState("Die", typeof(MamboStateOnFootDie));
+		graph.AddState("Reborn", typeof(MamboStateOnFootReborn));
 		graph.AddTrigger("Idle", "parachute", "Parachute");
 		graph.AddTrigger("Parachute", "land", "Run");
 		graph.AddTrigger("Run", "preDie", "PreDie");
 		graph.AddTrigger("PreDie", "die", "Die");
-		graph.AddTrigger("PreDie", "reborn", "Run");
+		graph.AddTrigger("PreDie", "reborn", "Reborn");
+		graph.AddTrigger("Reborn", "animationEnd", "Run");
 		return onFoot;
 	}
 

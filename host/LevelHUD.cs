@@ -1,11 +1,12 @@
-// Parts of the level's HUD as the "Game" scene holds them: the reload button and text, the pause button, the main mission's progress.
+// Parts of the level's HUD as the "Game" scene holds them: the reload button and text, the pause button, the main mission's progress, the second chance.
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The level HUD's buttons and panels beyond GameScene.BuildHUD's: the reload button, the text
-/// that blinks while the magazine is empty, the pause button and the progress of each mission
-/// category that has a target (off until the HUD shows the main mission's).
+/// that blinks while the magazine is empty, the pause button, the progress of each mission
+/// category that has a target (off until the HUD shows the main mission's) and the second chance
+/// panel with its continue and refuse buttons.
 /// </summary>
 public static class LevelHUD
 {
@@ -39,6 +40,12 @@ public static class LevelHUD
 		MissionKillEnemiesHUD kills = canvas.missionKillEnemies = Mission<MissionKillEnemiesHUD>(hud, "MissionKillEnemies");
 		kills.textRemainingEnemies = Label(kills);
 		kills.valueChangedAnimation = MenuScene.StillAnimation(kills.textRemainingEnemies);
+
+		SecondChanceHUD secondChance = GameScene.Child(hud, "SecondChance").gameObject.AddComponent<SecondChanceHUD>();
+		secondChance.panel = GameScene.Child(secondChance.gameObject, "Panel");
+		secondChance.panel.gameObject.SetActive(false);
+		GameScene.Child(secondChance.panel.gameObject, "Continue").gameObject.AddComponent<Button>().onClick.AddPersistentListener(secondChance.OnContinueButtonClicked);
+		GameScene.Child(secondChance.panel.gameObject, "Refuse").gameObject.AddComponent<Button>().onClick.AddPersistentListener(secondChance.OnRefuseButtonClicked);
 	}
 
 	/// <summary>A mission's progress, off until the HUD shows it.</summary>

@@ -339,7 +339,7 @@ public class EnemyTest : GameTest
 		shot.firePower = 1000;
 		shot.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
 		Run(0.2f);
-		EventManager.instance.onSecondChanceRefused.Invoke();
+		Click(Find<SecondChanceHUD>().panel, "Refuse");
 		RunUntil(() => InScene("Menu"));
 		Assert.Equal(2, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.Jeep).kills);
 		Assert.Equal(1, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.Jeep).mercies);

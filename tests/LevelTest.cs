@@ -146,8 +146,7 @@ public class LevelTest : GameTest
 		ShootPlayer(1000);
 		Run(0.2f);
 		Assert.True(Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("PreDie"));
-		// The second chance panel is not in the game's code: its refusal is what it would raise.
-		EventManager.instance.onSecondChanceRefused.Invoke();
+		Click(Object.FindObjectOfType<SecondChanceHUD>().panel, "Refuse");
 		RunUntil(() => GameManager.instance.IsPlayerDead(), 1f);
 		RunUntil(() => InScene("Loading"), 10f);
 		Assert.Equal(MenuManager.Type.Campaign, MenuManager.welcomeMenu);
@@ -223,6 +222,30 @@ public class LevelTest : GameTest
 		RunHitting(() => GameManager.instance.GetNumKills() == 1);
 		Run(0.01f);
 		Assert.Equal("1/2", hud.missionKillEnemies.textRemainingEnemies.text);
+	}
+
+	[Fact]
+	public void ALethalHitOffersASecondChanceOnceAndContinuingPlaysOn()
+	{
+		StartLevel();
+		Land();
+		Run(1f);
+		ShootPlayer(1000);
+		RunUntil(() => Time.timeScale == 0f, 3f);
+		Assert.Equal(GameManager.State.SecondChance, GameManager.instance.GetCurrentState());
+		Transform panel = Object.FindObjectOfType<SecondChanceHUD>().panel;
+		Click(panel, "Continue");
+		Assert.Equal(GameManager.State.Play, GameManager.instance.GetCurrentState());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(panel.gameObject.activeSelf);
+		RunUntil(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"), 2f);
+		Assert.Equal(Runner().healthBar.maxHealth, Runner().healthBar.health);
+
+		// The chance is spent: the next lethal hit dies.
+		Run(1f);
+		ShootPlayer(1000);
+		RunUntil(() => GameManager.instance.IsPlayerDead(), 1f);
+		Assert.False(panel.gameObject.activeSelf);
 	}
 
 	[Fact]
