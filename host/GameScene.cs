@@ -44,6 +44,7 @@ public static class GameScene
 		inv.defaultGrenade.gun = CreateGunPrefab("Grenade", 1.5f).GetComponent<Gun>();
 
 		SetUpStage(inv.GetRegionByOrder(1).GetStageByOrder(1));
+		EnemyWorld.AddToInventory(inv);
 	}
 
 	/// <summary>

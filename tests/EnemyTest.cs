@@ -47,6 +47,26 @@ public class EnemyTest : GameTest
 		GameManager.loadingStage = Stage();
 		Loading.LoadNextScene("Game");
 		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		StartPlaying();
+	}
+
+	/// <summary>From a new start, enters region 1's stage of that order (the ones before it won) and plays it.</summary>
+	void PlayStage(int order)
+	{
+		EnterMenu();
+		for (int i = 1; i < order; i++)
+		{
+			PlayerStats.instance.GetStageCampaignProgress(1, i).mission1Completed = true;
+		}
+		log.Clear();
+		PlayerStats.instance.Save();
+		RunUntil(() => log.Contains("[SaveGameManager] Local data saved"));
+		EnterStage(InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(order));
+		StartPlaying();
+	}
+
+	void StartPlaying()
+	{
 		Run(0.6f);
 		Find<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
 		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
@@ -140,6 +160,7 @@ public class EnemyTest : GameTest
 		Transform prefab = GameScene.CreateSoldierPrefab("Soldier" + typeof(T).Name, typeof(T));
 		T weapon = prefab.GetComponentInChildren<T>(true);
 		setUp(weapon);
+		InventoryData.instance.enemies.RemoveAll(e => e.type == type);
 		InventoryData.instance.enemies.Add(GameScene.CreateEnemyData(type, Enemy.GroupType.EarthStay, prefab));
 		return weapon;
 	}
@@ -432,6 +453,58 @@ public class EnemyTest : GameTest
 		float x = 0f;
 		RunUntil(() => { if (helicopter != null) x = helicopter.transform.position.x; return helicopter == null; }, 10f);
 		Assert.True(x < 0f);
+	}
+
+	[Fact]
+	public void TheOtherEnemiesOfStage3ComeFightAndGoAndThePlaneDoomsdayComesWhenTheTimeRunsOut()
+	{
+		PlayStage(3);
+		HashSet<Enemy.Type> fired = new HashSet<Enemy.Type>();
+		int touched = 0;
+		int health = Runner().healthBar.health;
+		RunWatching(() =>
+		{
+			// The runner touches each enemy as it comes.
+			for (; touched < _enemies.Count; touched++)
+			{
+				foreach (Collider2D collider in _enemies[touched].enemy.GetComponentsInChildren<Collider2D>())
+				{
+					collider.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+					collider.gameObject.SendMessage("OnTriggerStay2D", Runner().gunCollider);
+				}
+			}
+			foreach (Seen seen in _enemies)
+			{
+				if (seen.enemy != null && Array.Exists(seen.enemy.GetComponentsInChildren<EnemyWeaponSource>(), w => w.IsFiringBurst()))
+				{
+					fired.Add(seen.type);
+				}
+			}
+			return _enemies.Exists(s => s.type == Enemy.Type.PlaneDoomsday) && GameManager.instance.mainMission.isFailed;
+		}, 120f);
+		Assert.Equal(new[] { Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence, Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine,
+			Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook, Enemy.Type.PlaneDoomsday }, _enemies.ConvertAll(s => s.type));
+		Assert.Equal(new HashSet<Enemy.Type> { Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine, Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook }, fired);
+		Assert.True(Runner().healthBar.health < health);
+	}
+
+	[Fact]
+	public void TheBossesOfStage4ComeInTurnAndFightAndTheStageIsWonOnlyAfterTheLast()
+	{
+		PlayStage(4);
+		foreach (Enemy.Type type in new[] { Enemy.Type.BossTank, Enemy.Type.BossZeppelin, Enemy.Type.BossKillerWhale, Enemy.Type.BossDroid, Enemy.Type.BossAirbus, Enemy.Type.BossAircraftCarrier })
+		{
+			Enemy boss = null;
+			RunWatching(() => (boss = Array.Find(Object.FindObjectsOfType<Enemy>(), e => e.data.boss && e.CanSolveGunCollision())) != null, 60f);
+			Assert.Equal(type, boss.data.type);
+			// It fires at the player or calls its enemies in.
+			int shots = _shots.Count, enemies = _enemies.Count;
+			RunWatching(() => _shots.Count > shots || _enemies.Count > enemies, 30f);
+			RunUntil(() => boss.CanBeShot());
+			Assert.False(GameManager.instance.mainMission.isComplete);
+			Blast(BigBlast(), boss.gameObject);
+		}
+		RunWatching(() => GameManager.instance.mainMission.isComplete, 60f);
 	}
 
 	// Rules the jobs rest on --------------------------------------------------------------------

@@ -15,6 +15,14 @@ namespace Spine
 			Parent = parent;
 		}
 
+		/// <summary>A copy of the bone (same pose) under the given parent.</summary>
+		public Bone(Bone bone, Bone parent) : this(bone.Name, parent)
+		{
+			X = bone.X;
+			Y = bone.Y;
+			Rotation = bone.Rotation;
+		}
+
 		public string Name { get; }
 		public Bone Parent { get; }
 		public float X { get; set; }

@@ -6,9 +6,24 @@ namespace Spine
 	/// <summary>A skeleton's bones and slots, and its data (animations).</summary>
 	public class Skeleton
 	{
-		public SkeletonData Data { get; } = new SkeletonData();
+		public SkeletonData Data { get; }
 		public List<Bone> Bones { get; } = new List<Bone>();
 		public List<Slot> Slots { get; } = new List<Slot>();
+
+		public Skeleton()
+		{
+			Data = new SkeletonData();
+		}
+
+		/// <summary>A copy of the skeleton with its own bones and slots in the same pose, sharing its data.</summary>
+		public Skeleton(Skeleton skeleton)
+		{
+			Data = skeleton.Data;
+			foreach (Bone bone in skeleton.Bones)
+				Bones.Add(new Bone(bone, bone.Parent == null ? null : FindBone(bone.Parent.Name)));
+			foreach (Slot slot in skeleton.Slots)
+				Slots.Add(new Slot(slot));
+		}
 
 		/// <summary>The bone of that name, or null.</summary>
 		public Bone FindBone(string boneName)

@@ -8,9 +8,12 @@ namespace Spine.Unity
 	/// <summary>
 	/// Holds the skeleton and its animation state and advances the state by Time.deltaTime times timeScale each
 	/// frame. Setting AnimationName plays that animation of skeleton.Data on track 0 with the current loop flag.
+	/// On Awake the skeleton is a copy of skeletonDataAsset's and the inspector's animation (startingAnimation) starts.
 	/// </summary>
 	public class SkeletonAnimation : MonoBehaviour
 	{
+		public SkeletonDataAsset skeletonDataAsset;
+		public string startingAnimation;
 		[NonSerialized] public Skeleton skeleton = new Skeleton();
 		[NonSerialized] public Spine.AnimationState state = new Spine.AnimationState();
 		public bool loop;
@@ -30,6 +33,18 @@ namespace Spine.Unity
 				Spine.Animation animation = skeleton.Data.FindAnimation(value);
 				if (animation == null) throw new ArgumentException("Animation not found: " + value);
 				state.SetAnimation(0, animation, loop);
+			}
+		}
+
+		void Awake()
+		{
+			if (skeletonDataAsset != null)
+			{
+				skeleton = new Skeleton(skeletonDataAsset.skeleton);
+			}
+			if (!string.IsNullOrEmpty(startingAnimation))
+			{
+				AnimationName = startingAnimation;
 			}
 		}
 

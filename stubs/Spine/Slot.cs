@@ -11,6 +11,13 @@ namespace Spine
 			Name = name;
 		}
 
+		/// <summary>A copy of the slot: same attachment and color.</summary>
+		public Slot(Slot slot) : this(slot.Name)
+		{
+			Attachment = slot.Attachment;
+			SetColor(new Color(slot.R, slot.G, slot.B, slot.A));
+		}
+
 		public string Name { get; }
 
 		/// <summary>The attachment shown in the slot, or null.</summary>
