@@ -475,7 +475,7 @@ public static class GameScene
 		return start;
 	}
 
-	static UIMissionRow BuildMissionRow(GameObject parent, string name, UICurrencyPrice rewardPrefab)
+	public static UIMissionRow BuildMissionRow(GameObject parent, string name, UICurrencyPrice rewardPrefab)
 	{
 		GameObject go = Child(parent, name).gameObject;
 		UIMissionRow row = go.AddComponent<UIMissionRow>();
@@ -501,7 +501,8 @@ public static class GameScene
 
 	/// <summary>
 	/// The victory screen, off until the HUD's animation shows it: the flash, then the campaign
-	/// screen with the missions' marks, the reward rows, the totals and the pending rewards.
+	/// screen with the missions' marks, the reward rows, the totals and the pending rewards, or the
+	/// special event's screen that draws its mystery prizes into the same pending rewards.
 	/// </summary>
 	public static VictoryHUD BuildVictoryHUD(GameObject hud)
 	{
@@ -535,6 +536,8 @@ public static class GameScene
 		campaign.SetActive(false);
 
 		screen.pendingRewards = MenuScene.BuildPendingRewards(go.transform);
+		victory.victorySpecialEventHUD.gameObject.SetActive(false);
+		victory.victorySpecialEventHUD.gameObject.AddComponent<VictorySpecialEventHUD>().pendingRewards = screen.pendingRewards;
 		return victory;
 	}
 

@@ -43,13 +43,6 @@ public static class GameWorld
 		inv.weaponPowerUps = new List<WeaponPowerUpData>();
 		inv.enemies = new List<EnemyData>();
 		inv.specialEvents = new List<SpecialEventData>();
-		SpecialEventData specialEvent = ScriptableObject.CreateInstance<SpecialEventData>();
-		specialEvent.ident = "Event1";
-		specialEvent.keyName = "Event1";
-		specialEvent.playerLevelToUnlock = 3;
-		specialEvent.preview = Engine.CreatePrefab("Event1Preview").transform;
-		specialEvent.restrictions = new List<RestrictionData>();
-		inv.specialEvents.Add(specialEvent);
 		inv.rarities = new List<RarityData>();
 		foreach (RarityData.Type type in new[] { RarityData.Type.Common, RarityData.Type.Rare, RarityData.Type.Epic, RarityData.Type.Legendary })
 		{
@@ -90,6 +83,7 @@ public static class GameWorld
 		foreach (WeaponData weapon in inv.weapons)
 		{
 			weapon.ammo = ScriptableObject.CreateInstance<AmmoData>();
+			weapon.ammo.keyName = "AmmoBullet";
 			weapon.stats[0].firePower.value = 10;
 			weapon.stats[0].fireShootsPerMinute.value = 300;
 			weapon.stats[0].magSize.value = 12;
@@ -111,6 +105,7 @@ public static class GameWorld
 		}
 		inv.regions = new List<RegionData> { region };
 		GameScene.AddToInventory(inv);
+		CampaignData.AddTo(inv);
 		return inv;
 	}
 
@@ -131,6 +126,7 @@ public static class GameWorld
 		item.name = ident;
 		item.ident = ident;
 		item.keyName = ident;
+		item.keyDescription = ident + "Description";
 		item.skins = new List<PlayerItemData.PlayerItemSkin> { new PlayerItemData.PlayerItemSkin() };
 		item.skins[0].ident = ident + "Skin";
 		item.stats.Add(new PlayerItemData.PlayerItemLevelStats());
@@ -201,6 +197,8 @@ public static class GameWorld
 		conflict.textRemoteLevel = ChildText(conflict.gameObject, "RemoteLevel");
 		conflict.textRemoteMoney = ChildText(conflict.gameObject, "RemoteMoney");
 		conflict.textRemoteGold = ChildText(conflict.gameObject, "RemoteGold");
+		conflict.imageLocalLevel = Child(conflict.gameObject, "LocalLevelIcon").gameObject.AddComponent<Image>();
+		conflict.imageRemoteLevel = Child(conflict.gameObject, "RemoteLevelIcon").gameObject.AddComponent<Image>();
 		saveManager.uiSaveGameConflict = conflict;
 		saveManager.uiPrompt = Child(save, "Prompt").gameObject.AddComponent<UIPrompt>();
 		saveManager.uiPrompt.textHeader = Child(saveManager.uiPrompt.gameObject, "Header").gameObject.AddComponent<Text>();

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// the loading cover and the screen transitions. The canvas is built switched off and switched on
 /// at the end, so every field is set before the objects wake, as when a scene loads.
 /// </summary>
-public static class MenuScene
+public static partial class MenuScene
 {
 	public static void Build()
 	{
@@ -89,7 +89,7 @@ public static class MenuScene
 		regions.scroll = Scroll(regions.transform);
 		regions.scrollHorizontalLayout = regions.scroll.content.gameObject.AddComponent<HorizontalLayoutGroup>();
 		regions.regionExpandablePrefab = RegionExpandablePrefab();
-		regions.stagePanel = Hidden<UIStageInfoPanel>(forms, "StageInfo");
+		regions.stagePanel = StageInfoPanel(forms);
 		campaign.regionsScroll = regions;
 		campaign.stageInfo = regions.stagePanel;
 		return campaign;
@@ -102,7 +102,7 @@ public static class MenuScene
 		scroll.scroll = Scroll(scroll.transform);
 		scroll.scrollHorizontalLayout = scroll.scroll.content.gameObject.AddComponent<HorizontalLayoutGroup>();
 		scroll.specialEventButtonPrefab = SpecialEventButtonPrefab();
-		scroll.specialEventInfoPanel = Hidden<UISpecialEventInfoPanel>(forms, "SpecialEventInfo");
+		scroll.specialEventInfoPanel = SpecialEventInfoPanel(forms);
 		events.scroll = scroll;
 		events.specialEventInfo = scroll.specialEventInfoPanel;
 		return events;
@@ -295,12 +295,7 @@ public static class MenuScene
 		info.previewIconContainer = Node(t, "Preview");
 		info.textPackHeader = Label(t, "Header");
 		info.packRowsContainer = Node(t, "Rows");
-		GameObject rowPrefab = Prefab("PackRow");
-		UIPackShopRow row = rowPrefab.AddComponent<UIPackShopRow>();
-		row.rowIcon = Picture(rowPrefab.transform, "Icon");
-		row.rowDescription = Label(rowPrefab.transform, "Description");
-		row.rowButton = row.button = rowPrefab.AddComponent<Button>();
-		info.packRowPrefab = row;
+		info.packRowPrefab = PackRowPrefab();
 		info.buyButton = FormButton(t, "Buy", UIFormButton.ButtonType.Text);
 		info.buyButton.button.onClick.AddPersistentListener(info.OnBuyButtonClicked);
 		info.buyButtonOffer = FormButton(t, "BuyOffer", UIFormButton.ButtonType.Text);
@@ -887,6 +882,17 @@ public static class MenuScene
 		item.limitedTimeOfferRoot = Node(t, "LimitedTimeOffer");
 		item.limitedTimeOfferLeftText = Label(item.limitedTimeOfferRoot, "Left");
 		return item;
+	}
+
+	/// <summary>A row of a pack's or an event's contents: a blueprint or a currency.</summary>
+	static UIPackShopRow PackRowPrefab()
+	{
+		GameObject rowPrefab = Prefab("PackRow");
+		UIPackShopRow row = rowPrefab.AddComponent<UIPackShopRow>();
+		row.rowIcon = Picture(rowPrefab.transform, "Icon");
+		row.rowDescription = Label(rowPrefab.transform, "Description");
+		row.rowButton = row.button = rowPrefab.AddComponent<Button>();
+		return row;
 	}
 
 	static UIStatBar StatBarPrefab()

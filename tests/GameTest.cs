@@ -97,13 +97,19 @@ public abstract class GameTest : IDisposable
 		Run(1.5f);
 	}
 
-	/// <summary>Starts the program and, from the menu, enters the stage; runs until the level is loaded.</summary>
+	/// <summary>Starts the program and, from the menu's Home, enters the campaign stage: Campaign, then the stage.</summary>
 	protected void EnterStage(StageData stage)
 	{
-		SceneManager.LoadScene("Start");
-		RunUntil(() => InScene("Menu"));
-		GameManager.loadingStage = stage;
-		Loading.LoadNextScene("Game");
+		EnterMenu();
+		Click(MenuManager.instance.home.transform, "ButtonCampaign");
+		PlayStage(stage);
+	}
+
+	/// <summary>On the Campaign screen, taps the stage's button and its form's Play; runs until the level is loaded.</summary>
+	protected void PlayStage(StageData stage)
+	{
+		Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UIStageButton>(), b => b.stage == stage).button);
+		Click(((UICampaign)MenuManager.instance.campaign).stageInfo.playButton.button.button);
 		RunUntil(() => InScene("Game") && GameManager.instance != null);
 	}
 

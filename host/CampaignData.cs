@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using UnityEngine;
+using static GameScene;
+
+/// <summary>
+/// The rest of "Data/Inventory" the menu plays: the campaign's second stage, the special event with a
+/// stage per difficulty, and the player's ranks. Each stage is complete, as its asset would be:
+/// missions, scenery and enemies.
+/// </summary>
+public static class CampaignData
+{
+	/// <summary>Completes stage 1-2 and adds the event and the ranks.</summary>
+	public static void AddTo(InventoryData inv)
+	{
+		StageData stage = inv.GetRegionByOrder(1).GetStageByOrder(2);
+		SetUpStage(stage);
+		stage.tutorial = null;
+		stage.campaign.mission2 = CreateMission(typeof(MissionSavePrisoners), MissionData.MissionCategory.Prisoners, "MissionSavePrisoners", 1, new CurrencyPrice(CurrencyData.Type.Gold, 5));
+		stage.enemies = new List<StageEnemyGroup>
+		{
+			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 2, length = 10, isNewSquadron = true },
+			new StageEnemyGroup { type = Enemy.Type.SoldierPistol, num = 2, length = 10, isNewSquadron = true },
+			new StageEnemyGroup { type = Enemy.Type.PrisionerTruck, num = 1, length = 5, isNewSquadron = true }
+		};
+
+		inv.specialEvents.Add(CreateSpecialEvent(inv.defaultWeapon));
+
+		for (int level = 1; level <= 5; level++)
+		{
+			RangeData range = ScriptableObject.CreateInstance<RangeData>();
+			range.level = level;
+			range.keyName = "Range" + level;
+			range.icon = BlankSprite();
+			// The experience that takes the player from the rank below to this one.
+			range.experience = new[] { 0, 50, 50, 200, 500 }[level - 1];
+			inv.ranges.Add(range);
+		}
+	}
+
+	/// <summary>
+	/// Event 1, open from level 3, played with the default weapon: an easy, a normal and a hard stage
+	/// (harder ones cost more energy, want more DPS and give more of the mystery prizes).
+	/// </summary>
+	static SpecialEventData CreateSpecialEvent(WeaponData weapon)
+	{
+		SpecialEventData specialEvent = ScriptableObject.CreateInstance<SpecialEventData>();
+		specialEvent.ident = "Event1";
+		specialEvent.keyName = "Event1";
+		specialEvent.keyDescription = "Event1Description";
+		specialEvent.playerLevelToUnlock = 3;
+		specialEvent.preview = Engine.CreatePrefab("Event1Preview").transform;
+		RestrictionData restriction = ScriptableObject.CreateInstance<RestrictionData>();
+		restriction.restrictionType = RestrictionData.RestrictionType.Weapon;
+		restriction.weapon = weapon;
+		restriction.icon = BlankSprite();
+		specialEvent.restrictions = new List<RestrictionData> { restriction };
+		specialEvent.misteryRewards = new List<Blueprint>
+		{
+			Blueprint.CreateCurrencyBlueprint(CurrencyData.Type.Money, 500),
+			Blueprint.CreateCurrencyBlueprint(CurrencyData.Type.Gold, 10),
+			Blueprint.CreatePlayerItemBlueprint(weapon, 2)
+		};
+		specialEvent.stageEasy = EventStage(specialEvent, "Easy", 1, 1, 40, Enemy.Type.Jeep);
+		specialEvent.stageNormal = EventStage(specialEvent, "Normal", 3, 2, 50, Enemy.Type.SoldierPistol);
+		specialEvent.stageHard = EventStage(specialEvent, "Hard", 5, 3, 150, Enemy.Type.HelicopterApache);
+		return specialEvent;
+	}
+
+	/// <summary>An event stage: complete it to win; two squadrons, jeeps then the given enemies.</summary>
+	static StageData EventStage(SpecialEventData specialEvent, string difficulty, int energyCost, int numPrizes, int dpsRequired, Enemy.Type enemy)
+	{
+		StageData stage = ScriptableObject.CreateInstance<StageData>();
+		stage.name = specialEvent.ident + difficulty;
+		stage.type = StageData.StageType.SpecialEvent;
+		stage.spawnType = StageData.SpawnType.StaticSquadron;
+		stage.startOffset = 5;
+		stage.dpsRequired = dpsRequired;
+		stage.specialEvent.specialEvent = specialEvent;
+		stage.specialEvent.mission = CreateMission(typeof(MissionCompleteStage), MissionData.MissionCategory.Standard, "MissionCompleteStage", 0, null);
+		stage.specialEvent.energyCost = energyCost;
+		stage.specialEvent.numPrizes = numPrizes;
+		stage.parallax = CreateParallaxData();
+		stage.enemies = new List<StageEnemyGroup>
+		{
+			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 2, length = 10, isNewSquadron = true },
+			new StageEnemyGroup { type = enemy, num = 1, length = 10, isNewSquadron = true }
+		};
+		return stage;
+	}
+}
