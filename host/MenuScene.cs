@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// the loading cover and the screen transitions. The canvas is built switched off and switched on
 /// at the end, so every field is set before the objects wake, as when a scene loads.
 /// </summary>
-public static class MenuScene
+public static partial class MenuScene
 {
 	public static void Build()
 	{
@@ -36,6 +36,7 @@ public static class MenuScene
 		menu.blackMarket = BuildBlackMarket(menus, forms);
 		menu.shop = BuildShop(menus, menu.packShopInfoPanel);
 		BuildTutorials(root, menu);
+		CloseButtons(forms);
 
 		menu.fadeScreen = Add<FadeScreen>(root, "FadeScreen");
 		menu.fadeScreen.fadeImage = Picture(menu.fadeScreen.transform, "FadeImage");
@@ -277,7 +278,7 @@ public static class MenuScene
 		UIEnergyPanel panel = Hidden<UIEnergyPanel>(forms, "EnergyPanel");
 		Transform t = panel.transform;
 		panel.buyButton = FormButton(t, "Buy", UIFormButton.ButtonType.TextAndPriceHorizontal);
-		panel.buyButton.button.onClick.AddPersistentListener(panel.OnFillEnergyBought);
+		panel.buyButton.spendCallback.AddPersistentListener(panel.OnFillEnergyBought);
 		panel.videoButton = FormButton(t, "Video", UIFormButton.ButtonType.Text);
 		panel.videoButton.button.onClick.AddPersistentListener(panel.OnButtonVideoClicked);
 		panel.timeRoot = Node(t, "Time");

@@ -153,6 +153,34 @@ public class MenuTest : GameTest
 		}
 	}
 
+	[Fact]
+	public void FormsCloseByTheirCloseButtonOrTheBackKeyAndStayClosed()
+	{
+		EnterMenu();
+		UIEnergyPanel energy = Menu.header.energyPanel;
+		Click(Menu.header.transform, "EnergyButton");
+		Click(energy.transform, "Close");
+		Assert.False(energy.gameObject.activeSelf);
+		Click(Menu.home.transform, "ButtonCampaign");
+		Click(Menu.header.backButton);
+		Assert.False(energy.gameObject.activeSelf);
+
+		// The crafting form over an item's form: the back key closes one, then the other.
+		CurrencyManager.instance.AddCurrency(CurrencyData.Type.Scrap, 5000);
+		Click(Menu.home.transform, "ButtonArmory");
+		Click(Armory.categoriesRoot, "CategoryArmor");
+		Click(Armory.itemsScroll.scroll.content.GetChild(1).GetComponent<Button>());
+		UIItemInfoPanel info = Armory.itemsRoot.GetComponentInChildren<UIItemInfoPanel>();
+		Click(info.unlockButton.button);
+		Click(info.upgradePanel.findBlueprintsCraft.GetComponent<Button>());
+		BackKey();
+		Assert.False(info.upgradePanel.craftingPanel.gameObject.activeSelf);
+		Assert.True(info.upgradePanel.gameObject.activeSelf);
+		BackKey();
+		Assert.False(info.upgradePanel.gameObject.activeSelf);
+		AssertShowing(MenuManager.Type.ArmoryArmor, Armory);
+	}
+
 	// Rules the jobs rest on ---------------------------------------------------------------------
 
 	[Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 /// <summary>
 /// The jobs of the game's classes for outside services: the free-crate notification on pause, the
-/// rewarded video of the energy panel and the store's unpaid answer; then the rules they rest on.
+/// energy panel's rewarded video and gold refill, and the store's unpaid answer; then the rules they rest on.
 /// </summary>
 public class ServicesTest : GameTest
 {
@@ -88,6 +88,26 @@ public class ServicesTest : GameTest
 		Run(0.5f);
 		Assert.Single(completed);
 		Assert.Equal(panel.videoEnergy, PlayerStats.instance.currencyEnergy);
+	}
+
+	[Fact]
+	public void AnEnergyRefillCostsItsGoldAndWithTooLittleGoldOpensTheShopPopup()
+	{
+		EnterMenu();
+		CurrencyManager.instance.AddCurrency(CurrencyData.Type.Energy, -PlayerStats.instance.currencyEnergy);
+		PlayerStats.instance.currencyGold = 19;
+		Click(UIHeader.instance.transform, "EnergyButton");
+		UIEnergyPanel panel = UIHeader.instance.energyPanel;
+
+		Click(panel.buyButton.button);
+		Assert.True(CurrencyManager.instance.shopPopup.gameObject.activeSelf);
+		Assert.Equal(0, PlayerStats.instance.currencyEnergy);
+		Click(CurrencyManager.instance.shopPopup.transform, "Close");
+
+		PlayerStats.instance.currencyGold = 25;
+		Click(panel.buyButton.button);
+		Assert.Equal(PlayerStats.instance.maxEnergy, PlayerStats.instance.currencyEnergy);
+		Assert.Equal(5, PlayerStats.instance.currencyGold);
 	}
 
 	[Fact]
