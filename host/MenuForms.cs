@@ -18,4 +18,13 @@ public static partial class MenuScene
 		UIPackShopInfo pack = forms.Find("PackShopInfo").GetComponent<UIPackShopInfo>();
 		BackKeyButton(pack.transform, "Close").onClick.AddPersistentListener(pack.OnCloseButtonClicked);
 	}
+
+	/// <summary>Home's question whether to leave the game: Cancel (or the back key) closes it, Exit quits.</summary>
+	static Transform ExitPrompt(UIHome home)
+	{
+		Transform prompt = Hidden(home.transform, "AndroidExitGamePrompt");
+		BackKeyButton(prompt, "Cancel").onClick.AddPersistentListener(() => prompt.gameObject.SetActive(false));
+		Add<Button>(prompt, "Exit").onClick.AddPersistentListener(home.OnAndroidExitGameConfirmButtonClicked);
+		return prompt;
+	}
 }

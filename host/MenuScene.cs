@@ -77,7 +77,7 @@ public static partial class MenuScene
 		home.lockedByLevelWarehouse = LockedByLevel(warehouse);
 		home.lockedByLevelBlackMarket = LockedByLevel(blackMarket);
 		home.crateConveyorBelt = ConveyorBelt(t, crateOpening).transform;
-		home.androidExitGamePrompt = Hidden(t, "AndroidExitGamePrompt");
+		home.androidExitGamePrompt = ExitPrompt(home);
 		// The back key on Home asks whether to leave the game.
 		BackKeyButton(t, "AndroidExitGameButton").onClick.AddPersistentListener(home.OnAndroidExitGameButtonClicked);
 		return home;

@@ -78,4 +78,9 @@ public class UIHome : UIMenu
 	{
 		androidExitGamePrompt.gameObject.SetActive(true);
 	}
+
+	public void OnAndroidExitGameConfirmButtonClicked()
+	{
+		Application.Quit();
+	}
 }

@@ -181,6 +181,22 @@ public class MenuTest : GameTest
 		AssertShowing(MenuManager.Type.ArmoryArmor, Armory);
 	}
 
+	[Fact]
+	public void HomesExitPromptCancelsByTheBackKeyAndQuitsOnExit()
+	{
+		EnterMenu();
+		Transform prompt = ((UIHome)Menu.home).androidExitGamePrompt;
+		BackKey();
+		Assert.True(prompt.gameObject.activeSelf);
+		BackKey();
+		Assert.False(prompt.gameObject.activeSelf);
+		Assert.False(Engine.QuitRequested);
+
+		BackKey();
+		Click(prompt, "Exit");
+		Assert.True(Engine.QuitRequested);
+	}
+
 	// Rules the jobs rest on ---------------------------------------------------------------------
 
 	[Fact]
