@@ -207,6 +207,7 @@ public static class GameWorld
 		saveManager.uiPrompt.textDescription = Child(saveManager.uiPrompt.gameObject, "Description").gameObject.AddComponent<Text>();
 		saveManager.updateGamePanel = Child(save, "UpdateGame");
 		saveManager.updateGamePanel.gameObject.SetActive(false);
+		StartPopups.Build(saveManager);
 		save.SetActive(true);
 
 		new GameObject("IAPManager").AddComponent<IAPManager>();

@@ -93,10 +93,7 @@ public class SaveTest : GameTest
 			Assert.Equal("222", conflict.textRemoteMoney.text);
 			Run(1f);
 			Assert.False(InScene("Menu"));
-			if (keepCloud)
-				conflict.OnRemoteButtonClicked();
-			else
-				conflict.OnLocalButtonClicked();
+			Click(conflict.transform, keepCloud ? "Remote" : "Local");
 			RunUntil(() => InScene("Menu") && log.Contains(LOCAL_SAVED));
 
 			int kept = keepCloud ? 222 : 111;
@@ -128,7 +125,7 @@ public class SaveTest : GameTest
 			Assert.False(InScene("Menu"));
 			Assert.False(StorageUtils.IsRemoteStorageAvailable());
 
-			SaveGameManager.instance.OnUpdateGameButtonClicked();
+			Click(SaveGameManager.instance.updateGamePanel, "Update");
 			Assert.Contains("Application.OpenURL: market://details?id=" + Application.identifier, log);
 			Assert.True(Engine.QuitRequested);
 			Assert.Equal(222, SavedMoney(Path.Combine(cloud, "sd.dat")));
