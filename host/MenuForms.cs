@@ -27,4 +27,27 @@ public static partial class MenuScene
 		Add<Button>(prompt, "Exit").onClick.AddPersistentListener(home.OnAndroidExitGameConfirmButtonClicked);
 		return prompt;
 	}
+
+	/// <summary>
+	/// The settings form Home's settings button opens: version and user id, restore purchases, cloud
+	/// sync, contact, the preference toggles and the developer screen's button.
+	/// </summary>
+	static void Settings(Transform forms, UIHome home)
+	{
+		UISettings settings = Hidden<UISettings>(forms, "Settings");
+		Transform t = settings.transform;
+		Add<Button>(home.transform, "ButtonSettings").onClick.AddPersistentListener(settings.PushForm);
+		BackKeyButton(t, "Close").onClick.AddPersistentListener(settings.PopForm);
+		settings.textVersion = Label(t, "Version");
+		settings.textUserId = Label(t, "UserId");
+		Add<Button>(t, "CopyUserId").onClick.AddPersistentListener(settings.OnCopyUserIdToClipboardButtonClicked);
+		Add<Button>(t, "RestorePurchases").onClick.AddPersistentListener(settings.OnRestorePurchasesButtonClicked);
+		Add<Button>(t, "SyncCloud").onClick.AddPersistentListener(settings.OnSyncCloudDataButtonClicked);
+		Add<Button>(t, "ContactUs").onClick.AddPersistentListener(settings.OnContactUsButtonClicked);
+		Add<UIPlayerPrefToggleLocalNotification>(t, "Notifications").pref = PlayerPrefsHelper.PrefType.Notifications;
+		Add<UIPlayerPrefToggle>(t, "Vibration").pref = PlayerPrefsHelper.PrefType.Vibration;
+		settings.buttonDeveloper = Add<Button>(t, "Developer");
+		settings.buttonDeveloper.onClick.AddPersistentListener(settings.OnDeveloperButtonClicked);
+		settings.panelDeveloper = Hidden(t, "DeveloperPanel");
+	}
 }

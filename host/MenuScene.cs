@@ -29,6 +29,7 @@ public static partial class MenuScene
 		BuildForms(forms, menu);
 		UIWarehouse warehouse = BuildWarehouse(menus);
 		menu.home = BuildHome(menus, menu, warehouse.crateOpening);
+		Settings(forms, (UIHome)menu.home);
 		menu.campaign = BuildCampaign(menus, forms);
 		menu.events = BuildEvents(menus, forms);
 		menu.armory = BuildArmory(menus, forms);

@@ -11,7 +11,7 @@ using Xunit;
 
 /// <summary>
 /// The jobs of the game's classes for outside services: the free-crate notification on pause, the
-/// energy panel's rewarded video and gold refill, and the store's unpaid answer; then the rules they rest on.
+/// energy panel's rewarded video and gold refill, the settings and the store's unpaid answer; then the rules they rest on.
 /// </summary>
 public class ServicesTest : GameTest
 {
@@ -36,13 +36,9 @@ public class ServicesTest : GameTest
 	[Fact]
 	public void TurningNotificationsOffInTheSettingsCancelsTheReminderAndPausingSchedulesNone()
 	{
-		StartGame();
+		EnterMenu();
 		InventoryData.instance.GetCrateByType(CrateData.Type.Classic).ResetTimeForNextFreeCrate();
-		GameObject setting = new GameObject("NotificationsToggle");
-		setting.SetActive(false);
-		Toggle toggle = setting.AddComponent<Toggle>();
-		setting.AddComponent<UIPlayerPrefToggle>().pref = PlayerPrefsHelper.PrefType.Notifications;
-		setting.SetActive(true);
+		Toggle toggle = OpenSettings().transform.Find("Notifications").GetComponent<Toggle>();
 		Assert.True(toggle.isOn);
 		Engine.ApplicationPause(true);
 		Engine.ApplicationPause(false);
@@ -53,6 +49,27 @@ public class ServicesTest : GameTest
 		Assert.Contains(log, line => line.StartsWith("[LocalNotification] Cleared"));
 		Engine.ApplicationPause(true);
 		Assert.DoesNotContain(log, IsScheduled);
+	}
+
+	[Fact]
+	public void TheSettingsShowTheVersionAnswerRestoreUnpaidAndKeepTheVibrationChoice()
+	{
+		EnterMenu();
+		UISettings settings = OpenSettings();
+		Assert.Equal(Application.version, settings.textVersion.text);
+		Click(settings.transform, "RestorePurchases");
+		Assert.Equal(LanguageManager.Instance.GetTextValue("RestorePurchasesUnavailable"), MenuManager.instance.prompt.textDescription.text);
+		Click(MenuManager.instance.prompt.transform, "Ok");
+		Toggle vibration = settings.transform.Find("Vibration").GetComponent<Toggle>();
+		Assert.True(vibration.isOn);
+		vibration.isOn = false;
+		Click(settings.transform, "Close");
+		Assert.False(settings.gameObject.activeSelf);
+
+		Restart();
+		EnterMenu();
+		Assert.False(OpenSettings().transform.Find("Vibration").GetComponent<Toggle>().isOn);
+		Assert.False(PlayerPrefsHelper.GetBool(PlayerPrefsHelper.PrefType.Vibration));
 	}
 
 	[Fact]
@@ -168,6 +185,12 @@ public class ServicesTest : GameTest
 	{
 		SceneManager.LoadScene("Start");
 		RunUntil(() => InScene("Menu"));
+	}
+
+	UISettings OpenSettings()
+	{
+		Click(MenuManager.instance.home.transform, "ButtonSettings");
+		return MenuManager.instance.formsRoot.GetComponentInChildren<UISettings>();
 	}
 
 	static bool IsScheduled(string line)
