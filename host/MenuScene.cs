@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// the loading cover and the screen transitions. The canvas is built switched off and switched on
 /// at the end, so every field is set before the objects wake, as when a scene loads.
 /// </summary>
-public static class MenuScene
+public static partial class MenuScene
 {
 	public static void Build()
 	{
@@ -29,6 +29,7 @@ public static class MenuScene
 		BuildForms(forms, menu);
 		UIWarehouse warehouse = BuildWarehouse(menus);
 		menu.home = BuildHome(menus, menu, warehouse.crateOpening);
+		Settings(forms, (UIHome)menu.home);
 		menu.campaign = BuildCampaign(menus, forms);
 		menu.events = BuildEvents(menus, forms);
 		menu.armory = BuildArmory(menus, forms);
@@ -36,6 +37,7 @@ public static class MenuScene
 		menu.blackMarket = BuildBlackMarket(menus, forms);
 		menu.shop = BuildShop(menus, menu.packShopInfoPanel);
 		BuildTutorials(root, menu);
+		CloseButtons(forms);
 
 		menu.fadeScreen = Add<FadeScreen>(root, "FadeScreen");
 		menu.fadeScreen.fadeImage = Picture(menu.fadeScreen.transform, "FadeImage");
@@ -76,7 +78,7 @@ public static class MenuScene
 		home.lockedByLevelWarehouse = LockedByLevel(warehouse);
 		home.lockedByLevelBlackMarket = LockedByLevel(blackMarket);
 		home.crateConveyorBelt = ConveyorBelt(t, crateOpening).transform;
-		home.androidExitGamePrompt = Hidden(t, "AndroidExitGamePrompt");
+		home.androidExitGamePrompt = ExitPrompt(home);
 		// The back key on Home asks whether to leave the game.
 		BackKeyButton(t, "AndroidExitGameButton").onClick.AddPersistentListener(home.OnAndroidExitGameButtonClicked);
 		return home;
@@ -89,7 +91,7 @@ public static class MenuScene
 		regions.scroll = Scroll(regions.transform);
 		regions.scrollHorizontalLayout = regions.scroll.content.gameObject.AddComponent<HorizontalLayoutGroup>();
 		regions.regionExpandablePrefab = RegionExpandablePrefab();
-		regions.stagePanel = Hidden<UIStageInfoPanel>(forms, "StageInfo");
+		regions.stagePanel = StageInfoPanel(forms);
 		campaign.regionsScroll = regions;
 		campaign.stageInfo = regions.stagePanel;
 		return campaign;
@@ -102,7 +104,7 @@ public static class MenuScene
 		scroll.scroll = Scroll(scroll.transform);
 		scroll.scrollHorizontalLayout = scroll.scroll.content.gameObject.AddComponent<HorizontalLayoutGroup>();
 		scroll.specialEventButtonPrefab = SpecialEventButtonPrefab();
-		scroll.specialEventInfoPanel = Hidden<UISpecialEventInfoPanel>(forms, "SpecialEventInfo");
+		scroll.specialEventInfoPanel = SpecialEventInfoPanel(forms);
 		events.scroll = scroll;
 		events.specialEventInfo = scroll.specialEventInfoPanel;
 		return events;
@@ -277,7 +279,7 @@ public static class MenuScene
 		UIEnergyPanel panel = Hidden<UIEnergyPanel>(forms, "EnergyPanel");
 		Transform t = panel.transform;
 		panel.buyButton = FormButton(t, "Buy", UIFormButton.ButtonType.TextAndPriceHorizontal);
-		panel.buyButton.button.onClick.AddPersistentListener(panel.OnFillEnergyBought);
+		panel.buyButton.spendCallback.AddPersistentListener(panel.OnFillEnergyBought);
 		panel.videoButton = FormButton(t, "Video", UIFormButton.ButtonType.Text);
 		panel.videoButton.button.onClick.AddPersistentListener(panel.OnButtonVideoClicked);
 		panel.timeRoot = Node(t, "Time");
@@ -295,12 +297,7 @@ public static class MenuScene
 		info.previewIconContainer = Node(t, "Preview");
 		info.textPackHeader = Label(t, "Header");
 		info.packRowsContainer = Node(t, "Rows");
-		GameObject rowPrefab = Prefab("PackRow");
-		UIPackShopRow row = rowPrefab.AddComponent<UIPackShopRow>();
-		row.rowIcon = Picture(rowPrefab.transform, "Icon");
-		row.rowDescription = Label(rowPrefab.transform, "Description");
-		row.rowButton = row.button = rowPrefab.AddComponent<Button>();
-		info.packRowPrefab = row;
+		info.packRowPrefab = PackRowPrefab();
 		info.buyButton = FormButton(t, "Buy", UIFormButton.ButtonType.Text);
 		info.buyButton.button.onClick.AddPersistentListener(info.OnBuyButtonClicked);
 		info.buyButtonOffer = FormButton(t, "BuyOffer", UIFormButton.ButtonType.Text);
@@ -887,6 +884,17 @@ public static class MenuScene
 		item.limitedTimeOfferRoot = Node(t, "LimitedTimeOffer");
 		item.limitedTimeOfferLeftText = Label(item.limitedTimeOfferRoot, "Left");
 		return item;
+	}
+
+	/// <summary>A row of a pack's or an event's contents: a blueprint or a currency.</summary>
+	static UIPackShopRow PackRowPrefab()
+	{
+		GameObject rowPrefab = Prefab("PackRow");
+		UIPackShopRow row = rowPrefab.AddComponent<UIPackShopRow>();
+		row.rowIcon = Picture(rowPrefab.transform, "Icon");
+		row.rowDescription = Label(rowPrefab.transform, "Description");
+		row.rowButton = row.button = rowPrefab.AddComponent<Button>();
+		return row;
 	}
 
 	static UIStatBar StatBarPrefab()
