@@ -49,7 +49,7 @@ public static class EnemyWorld
 			Squadron(Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence),
 			Squadron(Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine),
 			Squadron(Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook)));
-		region.stages.Add(CreateStage(4, CreateMission(typeof(MissionKillBoss), MissionData.MissionCategory.Boss, "MissionKillBoss", 6, new CurrencyPrice(CurrencyData.Type.Money, 300)),
+		region.stages.Add(CreateStage(4, CreateMission(typeof(MissionKillBoss), MissionData.MissionCategory.Boss, "MissionKillBoss", 1, new CurrencyPrice(CurrencyData.Type.Money, 300)),
 			Squadron(Enemy.Type.BossTank), Squadron(Enemy.Type.BossZeppelin), Squadron(Enemy.Type.BossKillerWhale),
 			Squadron(Enemy.Type.BossDroid), Squadron(Enemy.Type.BossAirbus), Squadron(Enemy.Type.BossAircraftCarrier)));
 	}

@@ -51,7 +51,7 @@ public class EnemyTest : GameTest
 	}
 
 	/// <summary>From a new start, enters region 1's stage of that order (the ones before it won) and plays it.</summary>
-	void PlayStage(int order)
+	void PlayCampaignStage(int order)
 	{
 		EnterMenu();
 		for (int i = 1; i < order; i++)
@@ -458,7 +458,7 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void TheOtherEnemiesOfStage3ComeFightAndGoAndThePlaneDoomsdayComesWhenTheTimeRunsOut()
 	{
-		PlayStage(3);
+		PlayCampaignStage(3);
 		HashSet<Enemy.Type> fired = new HashSet<Enemy.Type>();
 		int touched = 0;
 		int health = Runner().healthBar.health;
@@ -491,7 +491,7 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void TheBossesOfStage4ComeInTurnAndFightAndTheStageIsWonOnlyAfterTheLast()
 	{
-		PlayStage(4);
+		PlayCampaignStage(4);
 		foreach (Enemy.Type type in new[] { Enemy.Type.BossTank, Enemy.Type.BossZeppelin, Enemy.Type.BossKillerWhale, Enemy.Type.BossDroid, Enemy.Type.BossAirbus, Enemy.Type.BossAircraftCarrier })
 		{
 			Enemy boss = null;
