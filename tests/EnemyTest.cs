@@ -497,9 +497,9 @@ public class EnemyTest : GameTest
 			Enemy boss = null;
 			RunWatching(() => (boss = Array.Find(Object.FindObjectsOfType<Enemy>(), e => e.data.boss && e.CanSolveGunCollision())) != null, 60f);
 			Assert.Equal(type, boss.data.type);
-			// It fires at the player or calls its enemies in.
+			// It fires at the player; the carrier launches its planes.
 			int shots = _shots.Count, enemies = _enemies.Count;
-			RunWatching(() => _shots.Count > shots || _enemies.Count > enemies, 30f);
+			RunWatching(() => type == Enemy.Type.BossAircraftCarrier ? _enemies.Count > enemies : _shots.Count > shots, 30f);
 			RunUntil(() => boss.CanBeShot());
 			Assert.False(GameManager.instance.mainMission.isComplete);
 			Blast(BigBlast(), boss.gameObject);
