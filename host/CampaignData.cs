@@ -23,7 +23,7 @@ public static class CampaignData
 			new StageEnemyGroup { type = Enemy.Type.PrisionerTruck, num = 1, length = 5, isNewSquadron = true }
 		};
 
-		inv.specialEvents.Add(CreateSpecialEvent(inv.defaultWeapon));
+		inv.specialEvents.Add(CreateSpecialEvent(inv.defaultWeapon, inv.weapons[1]));
 
 		for (int level = 1; level <= 5; level++)
 		{
@@ -39,9 +39,10 @@ public static class CampaignData
 
 	/// <summary>
 	/// Event 1, open from level 3, played with the default weapon: an easy, a normal and a hard stage
-	/// (harder ones cost more energy, want more DPS and give more of the mystery prizes).
+	/// (harder ones cost more energy, want more DPS and give more of the mystery prizes: money, gold
+	/// and blueprints of the second weapon).
 	/// </summary>
-	static SpecialEventData CreateSpecialEvent(WeaponData weapon)
+	static SpecialEventData CreateSpecialEvent(WeaponData weapon, WeaponData prize)
 	{
 		SpecialEventData specialEvent = ScriptableObject.CreateInstance<SpecialEventData>();
 		specialEvent.ident = "Event1";
@@ -58,7 +59,7 @@ public static class CampaignData
 		{
 			Blueprint.CreateCurrencyBlueprint(CurrencyData.Type.Money, 500),
 			Blueprint.CreateCurrencyBlueprint(CurrencyData.Type.Gold, 10),
-			Blueprint.CreatePlayerItemBlueprint(weapon, 2)
+			Blueprint.CreatePlayerItemBlueprint(prize, 2)
 		};
 		specialEvent.stageEasy = EventStage(specialEvent, "Easy", 1, 1, 40, Enemy.Type.Jeep);
 		specialEvent.stageNormal = EventStage(specialEvent, "Normal", 3, 2, 50, Enemy.Type.SoldierPistol);

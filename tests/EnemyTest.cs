@@ -36,17 +36,15 @@ public class EnemyTest : GameTest
 	/// <summary>Starts the program up to the menu, where the stage can be set up.</summary>
 	void OpenMenu()
 	{
-		SceneManager.LoadScene("Start");
-		RunUntil(() => InScene("Menu"));
+		EnterMenu();
 	}
 
-	/// <summary>From the menu, loads the stage as UICampaign does, taps the start panel and lands the
+	/// <summary>From the menu, taps Campaign, the stage and Play, taps the start panel and lands the
 	/// runner once the level plays.</summary>
 	void PlayStage()
 	{
-		GameManager.loadingStage = Stage();
-		Loading.LoadNextScene("Game");
-		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		Click(MenuManager.instance.home.transform, "ButtonCampaign");
+		PlayStage(Stage());
 		Run(0.6f);
 		Find<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
 		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);

@@ -14,7 +14,7 @@ public class LevelTest : GameTest
 		return InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(1);
 	}
 
-	/// <summary>Starts the program and, from the menu, loads the stage as UICampaign does on a bought play.</summary>
+	/// <summary>Starts the program and, from the menu, enters the stage with taps.</summary>
 	void EnterLevel()
 	{
 		EnterStage(Stage());
@@ -129,7 +129,9 @@ public class LevelTest : GameTest
 		RunUntil(() => InScene("Loading"), 10f);
 		Assert.Equal(MenuManager.Type.Campaign, MenuManager.welcomeMenu);
 		Assert.Same(Stage(), UICampaign.welcomeStage);
-		RunUntil(() => InScene("Menu"));
+		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
+		Run(1f);
+		Assert.True(((UICampaign)MenuManager.instance.campaign).stageInfo.gameObject.activeSelf);
 		Assert.Equal(1, PlayerStats.instance.playerStatistics.gamesPlayed);
 		Assert.Equal(0, PlayerStats.instance.playerStatistics.gamesVictory);
 	}
@@ -172,9 +174,10 @@ public class LevelTest : GameTest
 		// A player who has completed the stage's main mission sees the panel and plays at once.
 		Stage().GetCampaignProgress().mission1Completed = true;
 		GameManager.instance.GoHome();
-		RunUntil(() => InScene("Menu"));
-		Loading.LoadNextScene("Game");
-		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
+		Run(1.5f);
+		Click(MenuManager.instance.home.transform, "ButtonCampaign");
+		PlayStage(Stage());
 		MissionStartPanelHUD panel = Object.FindObjectOfType<MissionStartPanelHUD>();
 		Run(0.6f);
 		Assert.True(panel.panel.gameObject.activeSelf);
@@ -217,16 +220,14 @@ public class LevelTest : GameTest
 	[Fact]
 	public void AReplayPaysOnlyTheMissionsNotRewardedBeforeAndKeepsTheCollectedMoney()
 	{
-		SceneManager.LoadScene("Start");
-		RunUntil(() => InScene("Menu"));
+		EnterMenu();
 		PlayerStats.StageCampaignProgress progress = Stage().GetCampaignProgress();
 		progress.mission1Completed = true;
 		progress.mission3Completed = true;
 		int money = PlayerStats.instance.currencyMoney;
 		int gold = PlayerStats.instance.currencyGold;
-		GameManager.loadingStage = Stage();
-		Loading.LoadNextScene("Game");
-		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		Click(MenuManager.instance.home.transform, "ButtonCampaign");
+		PlayStage(Stage());
 		Run(0.6f);
 		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
 		Land();

@@ -244,12 +244,10 @@ public class MenuTest : GameTest
 		Click(Menu.header.backButton);
 		Assert.Empty(UIArmory.restrictions);
 
-		// The stage panel's weapon button, then the end of the upgrade's stats animation.
+		// The stage form's weapon button, then the end of the upgrade's stats animation.
 		Click(Menu.home.transform, "ButtonCampaign");
-		UICampaign campaign = (UICampaign)Menu.campaign;
-		campaign.stageInfo.stage = InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(1);
-		campaign.stageInfo.OnButtonWeaponClick();
-		Run(0.5f);
+		Click(Object.FindObjectOfType<UIStageButton>().button);
+		Click(((UICampaign)Menu.campaign).stageInfo.transform, "Weapon");
 		AssertShowing(MenuManager.Type.ArmoryWeapon, Armory);
 		EventManager.instance.onUpgradeItemStatsAnimationFinished.Invoke();
 		Run(0.5f);

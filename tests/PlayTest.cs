@@ -34,6 +34,20 @@ public class PlayTest : GameTest
 		goal.gameObject.SendMessage("OnTriggerEnter2D", runner.gunCollider);
 	}
 
+	/// <summary>Wins the campaign stage being played and taps through its victory and experience back to the menu.</summary>
+	void WinCampaignStage()
+	{
+		WinLevel();
+		VictoryCampaignHUD victory = null;
+		RunUntil(() => (victory = Find<VictoryCampaignHUD>()) != null && victory.nextButton.gameObject.activeInHierarchy);
+		Click(victory.nextButton);
+		UILevelExperienceRewardPanel experience = Find<UILevelExperienceRewardPanel>();
+		RunUntil(() => experience.buttonContinue.gameObject.activeInHierarchy);
+		Click(experience.buttonContinue);
+		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
+		Run(1.5f);
+	}
+
 	[Fact]
 	public void CampaignStagesArePlayedForEnergyAndAVictoryLevelsUpAndOpensTheNextStage()
 	{
@@ -44,21 +58,63 @@ public class PlayTest : GameTest
 
 		PlayStage(Stage(1));
 		Assert.Equal(9, PlayerStats.instance.currencyEnergy);
-		WinLevel();
-		VictoryCampaignHUD victory = null;
-		RunUntil(() => (victory = Find<VictoryCampaignHUD>()) != null && victory.nextButton.gameObject.activeInHierarchy);
-		Click(victory.nextButton);
-		UILevelExperienceRewardPanel experience = Find<UILevelExperienceRewardPanel>();
-		RunUntil(() => experience.buttonContinue.gameObject.activeInHierarchy);
+		WinCampaignStage();
 		Assert.Equal(3, PlayerStats.instance.level);
-		Click(experience.buttonContinue);
-		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
-		Run(1.5f);
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
 		PlayStage(Stage(2));
 		Assert.Same(Stage(2), GameManager.instance.stage);
 		Run(0.6f);
 		Click(Find<MissionStartPanelHUD>().GetComponent<Button>());
 		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
+	}
+
+	[Fact]
+	public void AnEventOpensAtItsLevelAndItsStageIsPlayedForItsEnergyAndWinsMysteryPrizes()
+	{
+		EnterMenu();
+		Click(MenuManager.instance.home.transform, "ButtonEvents");
+		Assert.False(Find<UISpecialEventButton>().button.IsInteractable());
+		Click(MenuManager.instance.header.backButton);
+		Click(MenuManager.instance.home.transform, "ButtonCampaign");
+		PlayStage(Stage(1));
+		WinCampaignStage();
+
+		// Level 3: the event opens; its hard stage wants more DPS than the weapon has, and is played anyway.
+		Click(MenuManager.instance.home.transform, "ButtonEvents");
+		Click(Find<UISpecialEventButton>().button);
+		UISpecialEventInfoPanel info = ((UIEvents)MenuManager.instance.events).specialEventInfo;
+		Assert.True(info.restrictionsContainer.GetComponentInChildren<UIRestrictionRow>().tickIcon.gameObject.activeSelf);
+		Click(info.buttonPlayHard.button.button);
+		Assert.True(info.dpsPopup.gameObject.activeSelf);
+		Click(info.dpsPopup.buttonPlay.button.button);
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		StageData hard = InventoryData.instance.specialEvents[0].stageHard;
+		Assert.Same(hard, GameManager.instance.stage);
+		Assert.Equal(4, PlayerStats.instance.currencyEnergy);
+
+		WinLevel();
+		UIBlueprintRewardPanel prizes = null;
+		RunUntil(() => (prizes = Find<UIBlueprintRewardPanel>()) != null);
+		Run(4f);
+		int money = PlayerStats.instance.currencyMoney;
+		foreach (UIBlueprint card in prizes.scroll.content.GetComponentsInChildren<UIBlueprint>())
+		{
+			Click(card.transitionButton);
+		}
+		Assert.Equal(money + 500, PlayerStats.instance.currencyMoney);
+		RunUntil(() => prizes.closeButton.gameObject.activeInHierarchy);
+		Click(prizes.closeButton);
+		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
+		Run(1.5f);
+
+		// Too little energy for the hard stage: the energy form opens instead.
+		Click(MenuManager.instance.home.transform, "ButtonEvents");
+		Click(Find<UISpecialEventButton>().button);
+		info = ((UIEvents)MenuManager.instance.events).specialEventInfo;
+		Click(info.buttonPlayHard.button.button);
+		Click(info.dpsPopup.buttonPlay.button.button);
+		Assert.True(MenuManager.instance.header.energyPanel.gameObject.activeSelf);
+		Run(2f);
+		Assert.True(InScene("Menu"));
 	}
 }

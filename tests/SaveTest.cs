@@ -91,6 +91,7 @@ public class SaveTest : GameTest
 			UISaveGameConflict conflict = SaveGameManager.instance.uiSaveGameConflict;
 			Assert.Equal("111", conflict.textLocalMoney.text);
 			Assert.Equal("222", conflict.textRemoteMoney.text);
+			Assert.Equal("Level 1", conflict.textLocalLevel.text);
 			Run(1f);
 			Assert.False(InScene("Menu"));
 			if (keepCloud)
