@@ -29,6 +29,7 @@ public static partial class MenuScene
 		BuildForms(forms, menu);
 		UIWarehouse warehouse = BuildWarehouse(menus);
 		menu.home = BuildHome(menus, menu, warehouse.crateOpening);
+		Settings(forms, (UIHome)menu.home);
 		menu.campaign = BuildCampaign(menus, forms);
 		menu.events = BuildEvents(menus, forms);
 		menu.armory = BuildArmory(menus, forms);
@@ -36,6 +37,7 @@ public static partial class MenuScene
 		menu.blackMarket = BuildBlackMarket(menus, forms);
 		menu.shop = BuildShop(menus, menu.packShopInfoPanel);
 		BuildTutorials(root, menu);
+		CloseButtons(forms);
 
 		menu.fadeScreen = Add<FadeScreen>(root, "FadeScreen");
 		menu.fadeScreen.fadeImage = Picture(menu.fadeScreen.transform, "FadeImage");
@@ -76,7 +78,7 @@ public static partial class MenuScene
 		home.lockedByLevelWarehouse = LockedByLevel(warehouse);
 		home.lockedByLevelBlackMarket = LockedByLevel(blackMarket);
 		home.crateConveyorBelt = ConveyorBelt(t, crateOpening).transform;
-		home.androidExitGamePrompt = Hidden(t, "AndroidExitGamePrompt");
+		home.androidExitGamePrompt = ExitPrompt(home);
 		// The back key on Home asks whether to leave the game.
 		BackKeyButton(t, "AndroidExitGameButton").onClick.AddPersistentListener(home.OnAndroidExitGameButtonClicked);
 		return home;
@@ -277,7 +279,7 @@ public static partial class MenuScene
 		UIEnergyPanel panel = Hidden<UIEnergyPanel>(forms, "EnergyPanel");
 		Transform t = panel.transform;
 		panel.buyButton = FormButton(t, "Buy", UIFormButton.ButtonType.TextAndPriceHorizontal);
-		panel.buyButton.button.onClick.AddPersistentListener(panel.OnFillEnergyBought);
+		panel.buyButton.spendCallback.AddPersistentListener(panel.OnFillEnergyBought);
 		panel.videoButton = FormButton(t, "Video", UIFormButton.ButtonType.Text);
 		panel.videoButton.button.onClick.AddPersistentListener(panel.OnButtonVideoClicked);
 		panel.timeRoot = Node(t, "Time");

@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The Menu scene's forms and overlays beyond the screens: the forms' close buttons, the settings
+/// with the developer screen, the review form, Home's exit prompt and the tutorials.
+/// </summary>
+public static partial class MenuScene
+{
+	/// <summary>The close button of each form that has no other way back; the back key taps it while the form shows.</summary>
+	static void CloseButtons(Transform forms)
+	{
+		foreach (string name in new[] { "EnergyPanel", "BlackMarketItem", "ItemUpgrade", "Crafting", "StageInfo", "SpecialEventInfo" })
+		{
+			UIForm form = forms.Find(name).GetComponent<UIForm>();
+			BackKeyButton(form.transform, "Close").onClick.AddPersistentListener(form.PopForm);
+		}
+		UIPackShopInfo pack = forms.Find("PackShopInfo").GetComponent<UIPackShopInfo>();
+		BackKeyButton(pack.transform, "Close").onClick.AddPersistentListener(pack.OnCloseButtonClicked);
+	}
+
+	/// <summary>Home's question whether to leave the game: Cancel (or the back key) closes it, Exit quits.</summary>
+	static Transform ExitPrompt(UIHome home)
+	{
+		Transform prompt = Hidden(home.transform, "AndroidExitGamePrompt");
+		BackKeyButton(prompt, "Cancel").onClick.AddPersistentListener(() => prompt.gameObject.SetActive(false));
+		Add<Button>(prompt, "Exit").onClick.AddPersistentListener(home.OnAndroidExitGameConfirmButtonClicked);
+		return prompt;
+	}
+
+	/// <summary>
+	/// The settings form Home's settings button opens: version and user id, restore purchases, cloud
+	/// sync, contact, the preference toggles and the developer screen's button.
+	/// </summary>
+	static void Settings(Transform forms, UIHome home)
+	{
+		UISettings settings = Hidden<UISettings>(forms, "Settings");
+		Transform t = settings.transform;
+		Add<Button>(home.transform, "ButtonSettings").onClick.AddPersistentListener(settings.PushForm);
+		BackKeyButton(t, "Close").onClick.AddPersistentListener(settings.PopForm);
+		settings.textVersion = Label(t, "Version");
+		settings.textUserId = Label(t, "UserId");
+		Add<Button>(t, "CopyUserId").onClick.AddPersistentListener(settings.OnCopyUserIdToClipboardButtonClicked);
+		Add<Button>(t, "RestorePurchases").onClick.AddPersistentListener(settings.OnRestorePurchasesButtonClicked);
+		Add<Button>(t, "SyncCloud").onClick.AddPersistentListener(settings.OnSyncCloudDataButtonClicked);
+		Add<Button>(t, "ContactUs").onClick.AddPersistentListener(settings.OnContactUsButtonClicked);
+		Add<UIPlayerPrefToggleLocalNotification>(t, "Notifications").pref = PlayerPrefsHelper.PrefType.Notifications;
+		Add<UIPlayerPrefToggle>(t, "Vibration").pref = PlayerPrefsHelper.PrefType.Vibration;
+		settings.buttonDeveloper = Add<Button>(t, "Developer");
+		settings.buttonDeveloper.onClick.AddPersistentListener(settings.OnDeveloperButtonClicked);
+		settings.panelDeveloper = Hidden(t, "DeveloperPanel");
+	}
+}
