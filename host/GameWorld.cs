@@ -208,6 +208,7 @@ public static class GameWorld
 		saveManager.updateGamePanel = Child(save, "UpdateGame");
 		saveManager.updateGamePanel.gameObject.SetActive(false);
 		StartPopups.Build(saveManager);
+		saveManager.debugLogger = save.AddComponent<DebugLogger>();
 		save.SetActive(true);
 
 		new GameObject("IAPManager").AddComponent<IAPManager>();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -48,6 +49,43 @@ public static partial class MenuScene
 		Add<UIPlayerPrefToggle>(t, "Vibration").pref = PlayerPrefsHelper.PrefType.Vibration;
 		settings.buttonDeveloper = Add<Button>(t, "Developer");
 		settings.buttonDeveloper.onClick.AddPersistentListener(settings.OnDeveloperButtonClicked);
-		settings.panelDeveloper = Hidden(t, "DeveloperPanel");
+		settings.panelDeveloper = Developer(t);
+	}
+
+	/// <summary>
+	/// The developer screen (development builds): fields with their set buttons, the screen's actions
+	/// and its console, each closed by its close button. The tests of cloud sign-in and notifications
+	/// open scenes this build does not hold, so they have no button.
+	/// </summary>
+	static Transform Developer(Transform settings)
+	{
+		UIDeveloper developer = Hidden<UIDeveloper>(settings, "DeveloperPanel");
+		Transform t = developer.transform;
+		developer.inputFieldMoney = Add<InputField>(t, "Money");
+		developer.inputFieldGold = Add<InputField>(t, "Gold");
+		developer.inputFieldScraps = Add<InputField>(t, "Scraps");
+		developer.inputFieldEnergy = Add<InputField>(t, "Energy");
+		developer.inputFieldLevel = Add<InputField>(t, "Level");
+		UnityAction[] actions = { developer.OnSetMoneyButtonClicked, developer.OnSetGoldButtonClicked, developer.OnSetScrapsButtonClicked,
+			developer.OnSetEnergyButtonClicked, developer.OnSetLevelButtonClicked, developer.OnClearDataButtonClicked,
+			developer.OnLevelUpButtonClicked, developer.OnFillExpButtonClicked, developer.OnCompleteCurrentRegionButtonClicked,
+			developer.OnCompleteCurrentRegionButLastStageButtonClicked, developer.OnCompleteCurrentStageButtonClicked,
+			developer.OnAskNotificationPermissionsButtonClicked, developer.OnUnlockAllItemsButtonClicked, developer.OnTestMisteryPrizeButtonClicked,
+			developer.OnShowRateDialogButtonClicked, developer.OnOpenConsoleButtonClicked, developer.OnResetIAPsOfferTimeButtonClicked,
+			developer.OnReloadMenuButtonClicked, developer.OnShowStaticInterstitialButtonClicked, developer.OnShowVideoInterstitialButtonClicked };
+		foreach (UnityAction action in actions)
+		{
+			// Named after its method: "OnSetGoldButtonClicked" is the button "SetGold".
+			Add<Button>(t, action.Method.Name.Substring(2).Replace("ButtonClicked", "")).onClick.AddPersistentListener(action);
+		}
+		BackKeyButton(t, "Close").onClick.AddPersistentListener(() => t.gameObject.SetActive(false));
+
+		UIDeveloperConsole console = Hidden<UIDeveloperConsole>(settings, "Console");
+		console.textConsole = Label(console.transform, "Text");
+		Add<Button>(console.transform, "Clear").onClick.AddPersistentListener(console.OnClearButtonClicked);
+		Add<Button>(console.transform, "CheckStages").onClick.AddPersistentListener(console.OnCheckStagesButtonClicked);
+		BackKeyButton(console.transform, "Close").onClick.AddPersistentListener(() => console.gameObject.SetActive(false));
+		developer.console = console.transform;
+		return t;
 	}
 }

@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
 		dataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", null);
+		Environment.SetEnvironmentVariable("GAME_DEVELOPMENT_BUILD", null);
 		Application.logMessageReceived += OnLog;
 		Restart();
 	}

@@ -73,6 +73,30 @@ public class ServicesTest : GameTest
 	}
 
 	[Fact]
+	public void OnlyADevelopmentBuildsSettingsOpenTheDeveloperScreenAndItsConsole()
+	{
+		EnterMenu();
+		Assert.False(OpenSettings().buttonDeveloper.gameObject.activeSelf);
+
+		Environment.SetEnvironmentVariable("GAME_DEVELOPMENT_BUILD", "1");
+		Restart();
+		EnterMenu();
+		UISettings settings = OpenSettings();
+		Click(settings.buttonDeveloper);
+		UIDeveloper developer = settings.panelDeveloper.GetComponent<UIDeveloper>();
+		Assert.Equal(PlayerStats.instance.currencyGold.ToString(), developer.inputFieldGold.text);
+		developer.inputFieldGold.text = "500";
+		Click(developer.transform, "SetGold");
+		Assert.Equal(500, PlayerStats.instance.currencyGold);
+
+		Click(developer.transform, "OpenConsole");
+		UIDeveloperConsole console = developer.console.GetComponent<UIDeveloperConsole>();
+		Assert.Contains("[SaveGameManager] Local data saved", console.textConsole.text);
+		Click(console.transform, "Close");
+		Assert.True(settings.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void TheMenuShowsAnInterstitialOnlyWhenTheAdNetworkHasOne()
 	{
 		StartGame();

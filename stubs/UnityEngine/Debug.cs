@@ -5,8 +5,8 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		/// <summary>False: the host plays a release player.</summary>
-		public static bool isDebugBuild => false;
+		/// <summary>True in a development build: when the environment variable GAME_DEVELOPMENT_BUILD is "1"; else a release player.</summary>
+		public static bool isDebugBuild => Environment.GetEnvironmentVariable("GAME_DEVELOPMENT_BUILD") == "1";
 
 		public static void Log(object message) => Write(LogType.Log, message, null);
 		public static void Log(object message, Object context) => Write(LogType.Log, message, null);
