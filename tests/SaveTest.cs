@@ -91,12 +91,10 @@ public class SaveTest : GameTest
 			UISaveGameConflict conflict = SaveGameManager.instance.uiSaveGameConflict;
 			Assert.Equal("111", conflict.textLocalMoney.text);
 			Assert.Equal("222", conflict.textRemoteMoney.text);
+			Assert.Equal("Level 1", conflict.textLocalLevel.text);
 			Run(1f);
 			Assert.False(InScene("Menu"));
-			if (keepCloud)
-				conflict.OnRemoteButtonClicked();
-			else
-				conflict.OnLocalButtonClicked();
+			Click(conflict.transform, keepCloud ? "Remote" : "Local");
 			RunUntil(() => InScene("Menu") && log.Contains(LOCAL_SAVED));
 
 			int kept = keepCloud ? 222 : 111;
@@ -128,7 +126,7 @@ public class SaveTest : GameTest
 			Assert.False(InScene("Menu"));
 			Assert.False(StorageUtils.IsRemoteStorageAvailable());
 
-			SaveGameManager.instance.OnUpdateGameButtonClicked();
+			Click(SaveGameManager.instance.updateGamePanel, "Update");
 			Assert.Contains("Application.OpenURL: market://details?id=" + Application.identifier, log);
 			Assert.True(Engine.QuitRequested);
 			Assert.Equal(222, SavedMoney(Path.Combine(cloud, "sd.dat")));
