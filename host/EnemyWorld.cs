@@ -94,7 +94,7 @@ public static class EnemyWorld
 	// Parts -------------------------------------------------------------------------------------
 
 	/// <summary>An enemy of that class with a blank sprite and a box of that size, at that height, and its death's explosion.</summary>
-	static T Body<T>(string name, Vector2 size, float y, Enemy.DestroyExplosionType explosion) where T : Enemy
+	public static T Body<T>(string name, Vector2 size, float y, Enemy.DestroyExplosionType explosion) where T : Enemy
 	{
 		GameObject go = Engine.CreatePrefab(name);
 		go.tag = "Enemy";
@@ -161,7 +161,7 @@ public static class EnemyWorld
 		}
 	}
 
-	static AudioClip BlankClip()
+	public static AudioClip BlankClip()
 	{
 		return AudioClip.Create("Blank", 44100, 1, 44100, false);
 	}

@@ -63,7 +63,7 @@ public static class GameScene
 		stage.campaign.mission2 = CreateMission(typeof(MissionKillEnemies), MissionData.MissionCategory.KillEnemies, "MissionKillEnemies", 2, new CurrencyPrice(CurrencyData.Type.Gold, 5));
 		stage.campaign.mission3 = CreateMission(typeof(MissionTimeAttack), MissionData.MissionCategory.Time, "MissionTimeAttack", 60, new CurrencyPrice(CurrencyData.Type.Money, 50));
 		stage.parallax = CreateParallaxData();
-		stage.tutorial = CreateTutorialPrefab();
+		stage.tutorial = LevelTutorial.Create();
 		stage.enemies = new List<StageEnemyGroup>
 		{
 			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 2, length = 10, isNewSquadron = true },
@@ -310,20 +310,6 @@ public static class GameScene
 		goal.AddComponent<BaseGoal>().victoryTrigger = trigger;
 		data.baseGoal = goal.transform;
 		return data;
-	}
-
-	/// <summary>The first stage's tutorial: the runner is let run, jump and roll, then the tutorial finishes.</summary>
-	public static TutorialHUD CreateTutorialPrefab()
-	{
-		GameObject tutorial = Engine.CreatePrefab("Tutorial");
-		tutorial.AddComponent<RectTransform>();
-		Transform enableRunner = Child(tutorial, "EnableRunner");
-		Transform finish = Child(tutorial, "Finish");
-		finish.gameObject.SetActive(false);
-		TutorialStepEnableOnFootVehicleParams enable = enableRunner.gameObject.AddComponent<TutorialStepEnableOnFootVehicleParams>();
-		enable.nextStepDelay = 1f;
-		enable.nextStep = finish.gameObject.AddComponent<TutorialStepFinish>();
-		return tutorial.AddComponent<TutorialHUD>();
 	}
 
 	// Scene ---------------------------------------------------------------------------------------

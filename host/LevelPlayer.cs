@@ -16,7 +16,7 @@ public static class LevelPlayer
 		shot.gameObject.AddComponent<SpriteRenderer>().sprite = GameScene.BlankSprite();
 		shot.GetComponent<Gun>().speed = 30f;
 		Transform burst = Engine.CreatePrefab("WeaponBurst").transform;
-		AudioClip fire = AudioClip.Create("WeaponFire", 4410, 1, 44100, false);
+		AudioClip fire = EnemyWorld.BlankClip();
 		foreach (WeaponData weapon in inv.weapons)
 		{
 			weapon.fireAction = WeaponData.FireAction.Automatic;

@@ -18,9 +18,11 @@ public class TutorialHUD : MonoBehaviour
 
 	private void OnTutorialFinish()
 	{
-		// Leaving the Tutorial state switches the enemies back on.
+		// Leaving the Tutorial state switches the enemies back on. The level plays with the grenade
+		// button that the grenade step hides when it ends.
 		if (GameManager.instance.IsPlayingTutorial())
 		{
+			CanvasHUD.GetHUD().grenadeButton.gameObject.SetActive(true);
 			GameManager.instance.StartGame();
 		}
 	}

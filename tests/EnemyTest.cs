@@ -39,10 +39,13 @@ public class EnemyTest : GameTest
 		EnterMenu();
 	}
 
-	/// <summary>From the menu, taps Campaign, the stage and Play, taps the start panel and lands the
-	/// runner once the level plays.</summary>
+	/// <summary>From the menu, taps Campaign, the stage and Play, and starts playing.</summary>
 	void PlayStage()
 	{
+		// Without the tutorial (it has its own test), the enemies come once the runner has landed from
+		// his parachute (3.5 s, some 12 units), as they came after the tutorial.
+		Stage().tutorial = null;
+		Stage().startOffset = 15;
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
 		PlayStage(Stage());
 		StartPlaying();
@@ -63,13 +66,27 @@ public class EnemyTest : GameTest
 		StartPlaying();
 	}
 
+	/// <summary>Taps the start panel and runs until the level plays; the runner lands from his parachute.</summary>
 	void StartPlaying()
 	{
 		Run(0.6f);
 		Find<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
 		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
-		Runner().terrainCollider.gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
+		Runner().gameObject.AddComponent<Feet>();
 		EventManager.instance.onEnemySquadronCleared.AddListener(() => _squadronsCleared++);
+	}
+
+	/// <summary>The physics engine's part: the runner's feet touch the terrain once his parachute has landed him.</summary>
+	class Feet : MonoBehaviour
+	{
+		void Update()
+		{
+			MamboVehicleOnFoot runner = GetComponent<MamboVehicleOnFoot>();
+			if (!runner.onFloor && runner.animator.GetCurrentAnimatorStateInfo(0).IsName("Run"))
+			{
+				runner.terrainCollider.gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
+			}
+		}
 	}
 
 	/// <summary>Gives the stage one squadron of these enemies, one of each, at the given difficulty.</summary>
@@ -173,10 +190,10 @@ public class EnemyTest : GameTest
 		float start = Terrain2D.GetTerrain2D().distance;
 		Assert.Equal(2, EnemyManager.instance.GetNumSquadrons());
 
-		// The first squadron's two jeeps come past the start offset (5), within their group's length (10).
+		// The first squadron's two jeeps come past the start offset, within their group's length (10).
 		RunWatching(() => _enemies.Count == 2);
-		Assert.InRange(_enemies[0].distance, start + 5f, start + 15.5f);
-		Assert.InRange(_enemies[1].distance, _enemies[0].distance, start + 15.5f);
+		Assert.InRange(_enemies[0].distance, start + 15f, start + 25.5f);
+		Assert.InRange(_enemies[1].distance, _enemies[0].distance, start + 25.5f);
 
 		// The second squadron waits until both have left, then comes within its own length (5).
 		RunWatching(() => _squadronsCleared == 1);
@@ -523,8 +540,8 @@ public class EnemyTest : GameTest
 		RunWatching(() => _squadronsCleared == 1);
 		Assert.Equal(2, _enemies.Count);
 		Assert.Equal(Enemy.Type.Jeep, _enemies[0].type);
-		Assert.InRange(_enemies[0].distance, start + 5f, start + 9f);
-		Assert.InRange(_enemies[1].distance, start + 9f, start + 13f);
+		Assert.InRange(_enemies[0].distance, start + 15f, start + 19f);
+		Assert.InRange(_enemies[1].distance, start + 19f, start + 23f);
 		Assert.Equal(0, EnemyManager.instance.GetNumRemainingEnemies());
 	}
 

@@ -20,13 +20,15 @@ public class LevelTest : GameTest
 		EnterStage(Stage());
 	}
 
-	/// <summary>Taps the start panel once it takes taps, then runs until the level plays.</summary>
+	/// <summary>Taps the start panel once it takes taps, then runs until the runner lands from his
+	/// parachute (the tutorial, tested on its own, left out).</summary>
 	void StartLevel()
 	{
+		Stage().tutorial = null;
 		EnterLevel();
 		Run(0.6f);
 		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
-		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
+		RunUntil(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
 	}
 
 	static MamboVehicleOnFoot Runner()
@@ -86,6 +88,16 @@ public class LevelTest : GameTest
 		return System.Array.FindAll(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Enemy>().CanBeShot());
 	}
 
+	/// <summary>A finger swiped up (dy above 0) or down the screen.</summary>
+	void Swipe(float dy)
+	{
+		Input.SetMouse(new Vector3(960f, 540f, 0f), true);
+		Run(0.1f);
+		Input.SetMouse(new Vector3(960f, 540f + dy, 0f), true);
+		Run(0.1f);
+		Input.SetMouse(new Vector3(960f, 540f + dy, 0f), false);
+	}
+
 	/// <summary>A finger held on the screen: the runner speeds up.</summary>
 	static void HoldScreen()
 	{
@@ -93,19 +105,53 @@ public class LevelTest : GameTest
 	}
 
 	[Fact]
-	public void LevelStartsWithTheTutorialAndPlaysWhenItFinishes()
+	public void TheTutorialWalksThroughEachStepAndThenPlays()
 	{
 		EnterLevel();
-		Assert.Equal(GameManager.State.Init, GameManager.instance.GetCurrentState());
 		Run(0.6f);
-		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 		Assert.True(GameManager.instance.IsPlayingTutorial());
-		Run(1f);
 		Assert.False(EnemyManager.instance.enabled);
-		Assert.True(Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Parachute"));
-		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play, 10f);
+		RunUntil(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
+		Land();
+
+		// Jump: the runner reaches the fence's trigger; time slows until the swipe up jumps.
+		TutorialPlayerTrigger trigger = null;
+		RunUntil(() => (trigger = Object.FindObjectOfType<TutorialPlayerTrigger>()) != null);
+		HoldScreen();
+		RunUntil(() => Mambo.GetPlayer().transform.position.x >= trigger.transform.position.x);
+		Input.SetMouse(Vector3.zero, false);
+		trigger.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		Run(0.5f);
+		Assert.True(GameManager.instance.IsBulletTimeEnabled());
+		Swipe(140f);
+		Assert.Equal(1, Mambo.GetPlayer().jumps);
+		Land();
+
+		// Roll: the shooter's shot reaches the ground; time slows until the swipe down rolls.
+		TutorialGun shot = null;
+		Terrain2D terrain = Terrain2D.GetTerrain2D();
+		RunUntil(() => (shot = Object.FindObjectOfType<TutorialGun>()) != null && shot.transform.position.y <= terrain.GetHeight(shot.transform.position.x));
+		shot.gameObject.SendMessage("OnTriggerEnter2D", terrain.polygonCollider);
+		Swipe(-140f);
+		Assert.Equal(1, Mambo.GetPlayer().rolls);
+
+		// Touch the screen: the runner speeds up to the buoy.
+		BuoyCollider buoy = null;
+		RunUntil(() => (buoy = Object.FindObjectOfType<BuoyCollider>()) != null);
+		HoldScreen();
+		RunUntil(() => Mambo.GetPlayer().transform.position.x >= buoy.transform.position.x);
+		buoy.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+
+		// Bullseye: the weapon shoots it. Grenade: the button throws one at the truck.
+		EnemyTutorialTruck truck = null;
+		RunHitting(() => (truck = Object.FindObjectOfType<EnemyTutorialTruck>()) != null);
+		Click(CanvasHUD.GetHUD().grenadeButton.button);
+		Blast(System.Array.Find(Object.FindObjectsOfType<Gun>(), g => g.isGrenadeGun), truck.gameObject);
+
+		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play, 5f);
 		Assert.True(EnemyManager.instance.enabled);
-		Assert.True(Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
+		Assert.True(CanvasHUD.GetHUD().grenadeButton.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
@@ -310,11 +356,7 @@ public class LevelTest : GameTest
 		int full = health.health;
 
 		// A swipe down rolls: the shot is dodged.
-		Input.SetMouse(new Vector3(960f, 540f, 0f), true);
-		Run(0.1f);
-		Input.SetMouse(new Vector3(960f, 400f, 0f), true);
-		Run(0.1f);
-		Input.SetMouse(new Vector3(960f, 400f, 0f), false);
+		Swipe(-140f);
 		Assert.True(Mambo.GetPlayer().isDodging);
 		ShootPlayer(10);
 		Assert.Equal(full, health.health);
@@ -373,11 +415,12 @@ public class LevelTest : GameTest
 	[Fact]
 	public void GoingToTheBackgroundPausesOnlyAPlayingLevelAndResumingKeepsItsBulletTime()
 	{
+		Stage().tutorial = null;
 		EnterLevel();
 		Run(0.6f);
-		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
 		Engine.ApplicationPause(true);
-		Assert.True(GameManager.instance.IsPlayingTutorial());
+		Assert.Equal(GameManager.State.Init, GameManager.instance.GetCurrentState());
+		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
 		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
 
 		GameManager.instance.EnableBulletTime(3f);

@@ -56,6 +56,7 @@ public class PlayTest : GameTest
 		UIStageButton second = Array.Find(Object.FindObjectsOfType<UIStageButton>(), b => b.stage == Stage(2));
 		Assert.False(second.button.IsInteractable());
 
+		Stage(1).tutorial = null; // The tutorial has its own test.
 		PlayStage(Stage(1));
 		Assert.Equal(9, PlayerStats.instance.currencyEnergy);
 		WinCampaignStage();
@@ -76,6 +77,7 @@ public class PlayTest : GameTest
 		Assert.False(Find<UISpecialEventButton>().button.IsInteractable());
 		Click(MenuManager.instance.header.backButton);
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
+		Stage(1).tutorial = null; // The tutorial has its own test.
 		PlayStage(Stage(1));
 		WinCampaignStage();
 
