@@ -338,6 +338,7 @@ public static class GameScene
 		GameObject enemyManager = BuildEnemyManager();
 		GameObject gameManager = BuildGameManager(hud);
 		GameObject player = BuildPlayer(hud);
+		VehicleWorld.AddToScene(managers, enemyManager, player);
 
 		foreach (GameObject root in new[] { camera, managers, hud.gameObject, enemyManager, gameManager, player })
 		{
@@ -699,33 +700,9 @@ public static class GameScene
 		onFoot.runningDust1 = Child(go, "RunningDust1").gameObject.AddComponent<SpriteRenderer>();
 		onFoot.runningDust2 = Child(go, "RunningDust2").gameObject.AddComponent<SpriteRenderer>();
 
-		GameObject gunCollider = Child(go, "GunCollider").gameObject;
-		gunCollider.layer = LayerMask.NameToLayer("Player");
-		BoxCollider2D box = gunCollider.AddComponent<BoxCollider2D>();
-		box.isTrigger = true;
-		box.size = new Vector2(1f, 2f);
-		box.offset = new Vector2(0f, 1f);
-		onFoot.gunCollider = box;
-
-		GameObject feet = Child(go, "TerrainCollider").gameObject;
-		feet.layer = LayerMask.NameToLayer("TerrainCollider");
-		feet.AddComponent<CircleCollider2D>().isTrigger = true;
-		onFoot.terrainCollider = feet.AddComponent<MamboTerrainCollider>();
-		onFoot.terrainCollider.rigidBody = mambo.rigidBody;
-
-		GameObject trunk = Child(go, "Trunk").gameObject;
-		onFoot.trunkAnimator = trunk.AddComponent<MamboTrunkAnimator>();
-		onFoot.trunkAnimator.animator = trunk.AddComponent<Animator>();
-		RuntimeAnimatorController trunkGraph = onFoot.trunkAnimator.animator.runtimeAnimatorController = new RuntimeAnimatorController();
-		trunkGraph.AddState("Stand", typeof(MamboStateTrunkStand));
-		trunkGraph.AddState("Wait", typeof(MamboStateTrunkWait));
-		trunkGraph.AddState("ThrowGrenadeBegin", typeof(MamboStateTrunkThrowGrenadeBegin));
-		trunkGraph.AddState("ThrowGrenadeEnd", typeof(MamboStateTrunkThrowGrenadeEnd));
-		trunkGraph.AddBool(RuntimeAnimatorController.ANY_STATE, "pause", true, "Wait");
-		trunkGraph.AddBool("Wait", "pause", false, "Stand");
-		trunkGraph.AddBool("Stand", "throwGrenade", true, "ThrowGrenadeBegin");
-		trunkGraph.AddTrigger("ThrowGrenadeBegin", "animationEnd", "ThrowGrenadeEnd");
-		trunkGraph.AddTrigger("ThrowGrenadeEnd", "animationEnd", "Stand");
+		onFoot.gunCollider = BuildGunCollider(go);
+		onFoot.terrainCollider = BuildTerrainCollider(go, mambo);
+		onFoot.trunkAnimator = BuildTrunk(go);
 
 		onFoot.animator = go.AddComponent<Animator>();
 		RuntimeAnimatorController graph = onFoot.animator.runtimeAnimatorController = new RuntimeAnimatorController();
@@ -739,7 +716,50 @@ public static class GameScene
 		graph.AddTrigger("Run", "preDie", "PreDie");
 		graph.AddTrigger("PreDie", "die", "Die");
 		graph.AddTrigger("PreDie", "reborn", "Run");
+		graph.AddTrigger("Idle", "vehicleChange", "Run");
 		return onFoot;
+	}
+
+	/// <summary>The vehicle's trigger that enemy shots hit, on the Player layer.</summary>
+	public static BoxCollider2D BuildGunCollider(GameObject vehicle)
+	{
+		GameObject gunCollider = Child(vehicle, "GunCollider").gameObject;
+		gunCollider.layer = LayerMask.NameToLayer("Player");
+		BoxCollider2D box = gunCollider.AddComponent<BoxCollider2D>();
+		box.isTrigger = true;
+		box.size = new Vector2(1f, 2f);
+		box.offset = new Vector2(0f, 1f);
+		return box;
+	}
+
+	/// <summary>The vehicle's trigger that tells when it touches the terrain.</summary>
+	public static MamboTerrainCollider BuildTerrainCollider(GameObject vehicle, Mambo mambo)
+	{
+		GameObject feet = Child(vehicle, "TerrainCollider").gameObject;
+		feet.layer = LayerMask.NameToLayer("TerrainCollider");
+		feet.AddComponent<CircleCollider2D>().isTrigger = true;
+		MamboTerrainCollider terrainCollider = feet.AddComponent<MamboTerrainCollider>();
+		terrainCollider.rigidBody = mambo.rigidBody;
+		return terrainCollider;
+	}
+
+	/// <summary>The upper body's animator: it stands, waits while paused and throws grenades.</summary>
+	public static MamboTrunkAnimator BuildTrunk(GameObject vehicle)
+	{
+		GameObject trunk = Child(vehicle, "Trunk").gameObject;
+		MamboTrunkAnimator trunkAnimator = trunk.AddComponent<MamboTrunkAnimator>();
+		trunkAnimator.animator = trunk.AddComponent<Animator>();
+		RuntimeAnimatorController trunkGraph = trunkAnimator.animator.runtimeAnimatorController = new RuntimeAnimatorController();
+		trunkGraph.AddState("Stand", typeof(MamboStateTrunkStand));
+		trunkGraph.AddState("Wait", typeof(MamboStateTrunkWait));
+		trunkGraph.AddState("ThrowGrenadeBegin", typeof(MamboStateTrunkThrowGrenadeBegin));
+		trunkGraph.AddState("ThrowGrenadeEnd", typeof(MamboStateTrunkThrowGrenadeEnd));
+		trunkGraph.AddBool(RuntimeAnimatorController.ANY_STATE, "pause", true, "Wait");
+		trunkGraph.AddBool("Wait", "pause", false, "Stand");
+		trunkGraph.AddBool("Stand", "throwGrenade", true, "ThrowGrenadeBegin");
+		trunkGraph.AddTrigger("ThrowGrenadeBegin", "animationEnd", "ThrowGrenadeEnd");
+		trunkGraph.AddTrigger("ThrowGrenadeEnd", "animationEnd", "Stand");
+		return trunkAnimator;
 	}
 
 	// Helpers -------------------------------------------------------------------------------------

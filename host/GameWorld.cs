@@ -111,6 +111,7 @@ public static class GameWorld
 		}
 		inv.regions = new List<RegionData> { region };
 		GameScene.AddToInventory(inv);
+		VehicleWorld.AddToInventory(inv);
 		return inv;
 	}
 

@@ -62,7 +62,7 @@ namespace UnityEngine
 			AnimatorState state = runtimeAnimatorController != null ? runtimeAnimatorController.Find(stateName) : null;
 			if (state != null && isActiveAndEnabled)
 			{
-				ExitCurrent();
+				Exit(_current);
 				Enter(state);
 			}
 			_state = stateName;
@@ -95,8 +95,9 @@ namespace UnityEngine
 				{
 					ResetTrigger(transition.parameter);
 				}
-				ExitCurrent();
+				// As in Unity, the next state's behaviours enter before the last one's exit.
 				Enter(runtimeAnimatorController.Find(transition.to));
+				Exit(from);
 				return;
 			}
 
@@ -139,13 +140,12 @@ namespace UnityEngine
 			}
 		}
 
-		private void ExitCurrent()
+		private void Exit(AnimatorState state)
 		{
-			if (_current == null)
+			if (state == null)
 			{
 				return;
 			}
-			AnimatorState state = _current;
 			foreach (StateMachineBehaviour behaviour in Behaviours(state))
 			{
 				behaviour.OnStateExit(this, new AnimatorStateInfo(state.name), 0);
