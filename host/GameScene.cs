@@ -398,17 +398,7 @@ public static class GameScene
 
 	public static ItemCoin CreateCoinPrefab()
 	{
-		GameObject coin = Engine.CreatePrefab("ItemCoin");
-		coin.AddComponent<SpriteRenderer>().sprite = BlankSprite();
-		coin.AddComponent<CircleCollider2D>().isTrigger = true;
-		Transform terrainCollider = Child(coin, "TerrainCollider");
-		Transform waterCollider = Child(coin, "WaterCollider");
-		Transform shadow = Child(coin, "Shadow");
-		ItemCoin item = coin.AddComponent<ItemCoin>();
-		item.rigidBody = coin.AddComponent<Rigidbody2D>();
-		item.terrainCollider = terrainCollider;
-		item.waterCollider = waterCollider;
-		item.shadow = shadow;
+		ItemCoin item = VehicleWorld.CreateItemPrefab<ItemCoin>("ItemCoin");
 		item.audioClipsPicked = new List<AudioClip>();
 		return item;
 	}

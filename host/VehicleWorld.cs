@@ -1,19 +1,21 @@
-// The level's world beyond stage 1-1, made in code as Unity's scenes and assets would hold it: the vehicles the player rides, and region 1's stages from 1-5 on that bring them.
+// The level's world beyond stage 1-1, made in code as Unity's scenes and assets would hold it: the vehicles the player rides, the pick-ups, and region 1's stages from 1-5 on that bring them.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using static GameScene;
 
 /// <summary>
 /// What the level needs besides stage 1-1's few things: the vehicles' data and the player's
-/// vehicles (horse, iron armor, motorbike and jetski, each with its animator controller), and the
-/// stages 1-5 to 1-9 of region 1, each starting on foot or on one of them.
+/// vehicles (horse, iron armor, motorbike and jetski, each with its animator controller), the
+/// weapon power-ups, the surprise box and the pick-ups it drops, and the stages 1-5 to 1-9 of
+/// region 1, each starting on foot or on one of the vehicles.
 /// </summary>
 public static class VehicleWorld
 {
 	// Inventory -----------------------------------------------------------------------------------
 
-	/// <summary>Adds the vehicles' data and region 1's stages from 1-5 on.</summary>
+	/// <summary>Adds the vehicles' data, the weapon power-ups, the surprise box and region 1's stages from 1-5 on.</summary>
 	public static void AddToInventory(InventoryData inv)
 	{
 		foreach (VehicleData.Type type in new[] { VehicleData.Type.Horse, VehicleData.Type.IronArmor, VehicleData.Type.Motorbike, VehicleData.Type.Jetski })
@@ -26,15 +28,32 @@ public static class VehicleWorld
 			inv.vehicles.Add(vehicle);
 		}
 
+		inv.weaponPowerUps.Add(CreatePowerUp("RocketLauncher"));
+		inv.weaponPowerUps.Add(CreatePowerUp("FlameThrower"));
+		EnemyData box = CreateEnemyData(Enemy.Type.SurpriseBoxWood, Enemy.GroupType.EarthStay, CreateSurpriseBoxPrefab());
+		box.countAsKill = false;
+		box.countAsMercy = false;
+		inv.enemies.Add(box);
+
 		List<StageData> stages = inv.GetRegionByOrder(1).stages;
-		stages.Add(CreateStage(6, VehicleData.Type.Motorbike));
-		stages.Add(CreateStage(7, VehicleData.Type.Horse));
-		stages.Add(CreateStage(8, VehicleData.Type.IronArmor));
-		stages.Add(CreateStage(9, VehicleData.Type.Jetski));
+		stages.Add(CreateStage(5, VehicleData.Type.OnFoot, null,
+			Box(Enemy.ExtraData.Type.ItemVehicle, ((int)VehicleData.Type.Horse).ToString()), Box(Enemy.ExtraData.Type.ItemHealth),
+			Box(Enemy.ExtraData.Type.ItemEnergy), Box(Enemy.ExtraData.Type.ItemGrenade, "1"), Box(Enemy.ExtraData.Type.ItemFireRate),
+			Box(Enemy.ExtraData.Type.ItemAmmo), Box(Enemy.ExtraData.Type.ItemRocketLauncher), Box(Enemy.ExtraData.Type.ItemFlameThrower),
+			Box(Enemy.ExtraData.Type.ItemDefuser), Box(Enemy.ExtraData.Type.ItemDefuser)));
+		stages.Add(CreateStage(6, VehicleData.Type.Motorbike, null));
+		stages.Add(CreateStage(7, VehicleData.Type.Horse, null));
+		stages.Add(CreateStage(8, VehicleData.Type.IronArmor, null));
+		stages.Add(CreateStage(9, VehicleData.Type.Jetski,
+			CreateMission(typeof(MissionCompleteStageOnTime), MissionData.MissionCategory.Time, "MissionCompleteStageOnTime", 60, new CurrencyPrice(CurrencyData.Type.Money, 100)),
+			Box(Enemy.ExtraData.Type.ItemTime), Group(Enemy.Type.Jeep)));
 	}
 
-	/// <summary>A stage of region 1 as stage 1-1 is set up, with no tutorial, starting on the vehicle.</summary>
-	static StageData CreateStage(int order, VehicleData.Type startVehicle)
+	/// <summary>
+	/// A stage of region 1 as stage 1-1 is set up, with no tutorial, starting on the vehicle; the
+	/// main mission and the enemies given replace 1-1's.
+	/// </summary>
+	static StageData CreateStage(int order, VehicleData.Type startVehicle, StageMission mission1, params StageEnemyGroup[] enemies)
 	{
 		StageData stage = ScriptableObject.CreateInstance<StageData>();
 		stage.name = "Stage1-" + order;
@@ -43,19 +62,138 @@ public static class VehicleWorld
 		SetUpStage(stage);
 		stage.tutorial = null;
 		stage.startVehicle = startVehicle;
+		if (mission1 != null)
+		{
+			stage.campaign.mission1 = mission1;
+		}
+		if (enemies.Length > 0)
+		{
+			stage.enemies = new List<StageEnemyGroup>(enemies);
+		}
 		return stage;
+	}
+
+	/// <summary>One enemy of the type, over 3 units of distance, with that extra data.</summary>
+	static StageEnemyGroup Group(Enemy.Type type, Enemy.ExtraData.Type extraData = Enemy.ExtraData.Type.None, string value = null)
+	{
+		StageEnemyGroup group = new StageEnemyGroup { type = type, num = 1, length = 3 };
+		group.extraData = new Enemy.ExtraData { type = extraData, value = value };
+		return group;
+	}
+
+	/// <summary>A surprise box that drops the pick-up (the value: the vehicle's type, or the grenades).</summary>
+	static StageEnemyGroup Box(Enemy.ExtraData.Type item, string value = null)
+	{
+		return Group(Enemy.Type.SurpriseBoxWood, item, value);
+	}
+
+	/// <summary>A weapon the player takes up from a pick-up, with its own ammo and full magazine.</summary>
+	static WeaponPowerUpData CreatePowerUp(string ident)
+	{
+		WeaponPowerUpData weapon = GameWorld.CreateItem<WeaponPowerUpData>(ident);
+		weapon.ammo = ScriptableObject.CreateInstance<AmmoData>();
+		weapon.cardSprite = BlankSprite();
+		weapon.stats[0].firePower.value = 30;
+		weapon.stats[0].fireShootsPerMinute.value = 120;
+		weapon.stats[0].magSize.value = 10;
+		return weapon;
+	}
+
+	/// <summary>
+	/// A wooden box that comes in as the jeep does and stays a while; broken, it drops the pick-up
+	/// its group's extra data names.
+	/// </summary>
+	static Transform CreateSurpriseBoxPrefab()
+	{
+		GameObject box = Engine.CreatePrefab("SurpriseBoxWood");
+		box.tag = "Enemy";
+		box.layer = LayerMask.NameToLayer("Enemy");
+		box.transform.position = new Vector3(0f, 3f, 0f);
+		box.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		box.AddComponent<BoxCollider2D>().size = Vector2.one;
+		EnemySurpriseBox enemy = box.AddComponent<EnemySurpriseBox>();
+		enemy.destroyExplosionType = Enemy.DestroyExplosionType.AirWood;
+		enemy.autoHealthBarOffset = Vector2.up;
+		HorizontalStayMovement stay = box.AddComponent<HorizontalStayMovement>();
+		stay.marginX = 1f;
+		stay.movementX = 12f;
+		stay.speed = 8f;
+		stay.stayTime = new RangeFloat(5f, 3f);
+		return box.transform;
 	}
 
 	// Scene ---------------------------------------------------------------------------------------
 
-	/// <summary>Gives the level scene's player the vehicles it changes to.</summary>
+	/// <summary>Gives the level scene's entity manager the pick-ups, and its player the vehicles it changes to.</summary>
 	public static void AddToScene(GameObject managers, GameObject enemyManager, GameObject player)
 	{
+		AddItems(managers.GetComponent<EntityManager>());
+
 		Mambo mambo = player.GetComponent<Mambo>();
 		BuildHorse(mambo);
 		BuildIronArmor(mambo);
 		BuildMotorbike(mambo);
 		BuildJetski(mambo);
+	}
+
+	/// <summary>
+	/// The pick-ups that surprise boxes drop, each with the label it shows on the HUD when picked:
+	/// a vehicle, health, energy, grenades, fast shots, infinite ammo, the two power-up weapons, a
+	/// defuser and time.
+	/// </summary>
+	static void AddItems(EntityManager entities)
+	{
+		GameObject label = Engine.CreatePrefab("ItemLabel");
+		label.AddComponent<RectTransform>();
+		Text text = label.AddComponent<Text>();
+
+		entities.itemVehicle = Item<ItemVehicle>("ItemVehicle", text).transform;
+		entities.itemHealth = Item<ItemHealth>("ItemHealth", text).transform;
+		ItemHealth energy = Item<ItemHealth>("ItemEnergy", text);
+		energy.isEnergy = true;
+		entities.itemEnergy = energy.transform;
+		ItemGrenade grenade = Item<ItemGrenade>("ItemGrenade", text);
+		grenade.sp = grenade.GetComponent<SpriteRenderer>();
+		entities.itemGrenade = grenade.transform;
+		entities.itemFastShots = Item<ItemFastShots>("ItemFastShots", text).transform;
+		entities.itemInfiniteAmmo = Item<ItemInfiniteAmmo>("ItemInfiniteAmmo", text).transform;
+		entities.itemRocketLauncher = ItemWeapon("RocketLauncher", text);
+		entities.itemFlameThrower = ItemWeapon("FlameThrower", text);
+		entities.itemDefuser = Item<ItemDefuser>("ItemDefuser", text).transform;
+		entities.itemTime = Item<ItemTime>("ItemTime", text).transform;
+	}
+
+	/// <summary>A pick-up, made as the coin is, with the label prefab it shows when picked (when it has one).</summary>
+	static T Item<T>(string name, Text label) where T : Item
+	{
+		T item = CreateItemPrefab<T>(name);
+		FieldInfo labelPrefab = typeof(T).GetField("labelPrefab");
+		if (labelPrefab != null)
+		{
+			labelPrefab.SetValue(item, label);
+		}
+		return item;
+	}
+
+	static Transform ItemWeapon(string weapon, Text label)
+	{
+		ItemWeapon item = Item<ItemWeapon>("Item" + weapon, label);
+		item.weaponData = InventoryData.instance.weaponPowerUps.Find(w => w.ident == weapon);
+		return item.transform;
+	}
+
+	/// <summary>A pick-up: a blank sprite whose trigger the player touches, its body, its terrain and water colliders and its shadow.</summary>
+	public static T CreateItemPrefab<T>(string name) where T : Item
+	{
+		GameObject go = Engine.CreatePrefab(name);
+		go.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		go.AddComponent<CircleCollider2D>().isTrigger = true;
+		T item = go.AddComponent<T>();
+		item.rigidBody = go.AddComponent<Rigidbody2D>();
+		item.terrainCollider = Child(go, "TerrainCollider");
+		item.waterCollider = Child(go, "WaterCollider");
+		item.shadow = Child(go, "Shadow");
+		return item;
 	}
 
 	/// <summary>

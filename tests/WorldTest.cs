@@ -28,9 +28,11 @@ public class WorldTest : GameTest
 		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 	}
 
-	/// <summary>An enemy's shot of that power touches the player's vehicle.</summary>
-	static void ShootPlayer(int firePower)
+	/// <summary>Once a change of vehicle and its slow motion are over, an enemy's shot of that power touches the player's vehicle.</summary>
+	void ShootPlayer(int firePower)
 	{
+		RunUntil(() => !Player().isVehicleTransitioning && !GameManager.instance.IsBulletTimeEnabled(), 5f);
+		Run(0.5f);
 		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
 		shot.enemyGun = true;
 		shot.firePower = firePower;
@@ -59,14 +61,31 @@ public class WorldTest : GameTest
 		Player().vehicle.GetComponentInChildren<MamboTerrainCollider>().gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
 	}
 
+	/// <summary>Breaks the next surprise box; the player touches the pick-up it drops.</summary>
+	void PickUp<T>() where T : Item
+	{
+		BlastNext(Enemy.Type.SurpriseBoxWood);
+		Run(0.1f);
+		Object.FindObjectOfType<T>().gameObject.SendMessage("OnTriggerEnter2D", Player().vehicle.GetComponentInChildren<BoxCollider2D>());
+		Run(0.1f);
+	}
+
 	static bool Riding(VehicleData.Type type, string state)
 	{
 		return Player().vehicle.data.type == type && Player().vehicle.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 	}
 
 	[Fact]
-	public void EachVehicleIsRiddenFromItsStageStartAndLeftOnFoot()
+	public void EachVehicleIsRiddenFromAPickUpOrItsStageStartAndLeftOnFoot()
 	{
+		// The horse from a surprise box: a lethal hit throws the rider off, who runs on.
+		Play(5);
+		PickUp<ItemVehicle>();
+		RunUntil(() => Riding(VehicleData.Type.Horse, "Run"), 1f);
+		Land();
+		ShootPlayer(1000);
+		RunUntil(() => Riding(VehicleData.Type.OnFoot, "Run"), 1f);
+
 		foreach (int order in new[] { 7, 8, 9, 6 })
 		{
 			Play(order);
@@ -85,8 +104,44 @@ public class WorldTest : GameTest
 		Play(7);
 		RunUntil(() => Riding(VehicleData.Type.Horse, "Run"), 6f);
 		Land();
-		Run(2f);
 		ShootPlayer(1000);
 		RunUntil(() => GameManager.instance.IsPlayerDead(), 10f);
+	}
+
+	[Fact]
+	public void EachPickUpComesOutOfASurpriseBoxAndTakesEffect()
+	{
+		Play(5);
+		MamboBody body = Player().body;
+		PickUp<ItemVehicle>();
+		Assert.Equal(VehicleData.Type.Horse, Player().vehicle.data.type);
+		ShootPlayer(10);
+		HealthBar health = Player().vehicle.GetHealthBar();
+		Assert.Equal(20, health.health);
+		PickUp<ItemHealth>();
+		Assert.Equal(21, health.health);
+		PickUp<ItemHealth>();
+		Assert.Equal(25, health.health);
+		CanvasHUD.GetHUD().grenadeButton.button.onClick.Invoke();
+		RunUntil(() => body.grenadeSlot.numGrenades == 2, 1f);
+		PickUp<ItemGrenade>();
+		Assert.Equal(3, body.grenadeSlot.numGrenades);
+		PickUp<ItemFastShots>();
+		Assert.True(body.IsPowerUpEnabled(MamboBody.MamboBodyPowerUpType.FastShots));
+		PickUp<ItemInfiniteAmmo>();
+		Assert.True(body.IsPowerUpEnabled(MamboBody.MamboBodyPowerUpType.InfiniteAmmo));
+		PickUp<ItemWeapon>();
+		Assert.Equal("RocketLauncher", body.weaponData.ident);
+		PickUp<ItemWeapon>();
+		Assert.Equal("FlameThrower", body.weaponData.ident);
+		Assert.Equal(10, body.magazine.numBullets);
+		PickUp<ItemDefuser>();
+		PickUp<ItemDefuser>();
+		Assert.Equal(2, GameManager.instance.defusers);
+
+		// Time is added to a stage against the clock.
+		Play(9);
+		PickUp<ItemTime>();
+		Assert.Equal(65f, GameManager.instance.missionRemainingTime + GameManager.instance.elapsedPlayedTime, 2);
 	}
 }
