@@ -1,4 +1,4 @@
-// The level's world beyond stage 1-1, made in code as Unity's scenes and assets would hold it: the vehicles the player rides, the pick-ups, and region 1's stages from 1-5 on that bring them.
+// The level's world beyond stage 1-1, made in code as Unity's scenes and assets would hold it: the vehicles the player rides, the pick-ups, the convoy, and region 1's stages from 1-5 on that bring them.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -8,8 +8,9 @@ using static GameScene;
 /// <summary>
 /// What the level needs besides stage 1-1's few things: the vehicles' data and the player's
 /// vehicles (horse, iron armor, motorbike and jetski, each with its animator controller), the
-/// weapon power-ups, the surprise box and the pick-ups it drops, and the stages 1-5 to 1-9 of
-/// region 1, each starting on foot or on one of the vehicles.
+/// weapon power-ups, the surprise box and the pick-ups it drops, the convoy the player protects,
+/// and the stages 1-5 to 1-9 of region 1, each starting on foot or on one of the vehicles: 1-5
+/// defusers from surprise boxes, 1-6 the convoy, 1-7 prisoners, 1-8 a pursuit, 1-9 against the clock.
 /// </summary>
 public static class VehicleWorld
 {
@@ -36,16 +37,22 @@ public static class VehicleWorld
 		inv.enemies.Add(box);
 
 		List<StageData> stages = inv.GetRegionByOrder(1).stages;
-		stages.Add(CreateStage(5, VehicleData.Type.OnFoot, null,
+		stages.Add(CreateStage(5, VehicleData.Type.OnFoot, Mission(typeof(MissionCompleteStageWithDefusers), MissionData.MissionCategory.Defuse, 2),
 			Box(Enemy.ExtraData.Type.ItemVehicle, ((int)VehicleData.Type.Horse).ToString()), Box(Enemy.ExtraData.Type.ItemHealth),
 			Box(Enemy.ExtraData.Type.ItemEnergy), Box(Enemy.ExtraData.Type.ItemGrenade, "1"), Box(Enemy.ExtraData.Type.ItemFireRate),
 			Box(Enemy.ExtraData.Type.ItemAmmo), Box(Enemy.ExtraData.Type.ItemRocketLauncher), Box(Enemy.ExtraData.Type.ItemFlameThrower),
 			Box(Enemy.ExtraData.Type.ItemDefuser), Box(Enemy.ExtraData.Type.ItemDefuser)));
-		stages.Add(CreateStage(6, VehicleData.Type.Motorbike, null));
-		stages.Add(CreateStage(7, VehicleData.Type.Horse, null));
-		stages.Add(CreateStage(8, VehicleData.Type.IronArmor, null));
-		stages.Add(CreateStage(9, VehicleData.Type.Jetski,
-			CreateMission(typeof(MissionCompleteStageOnTime), MissionData.MissionCategory.Time, "MissionCompleteStageOnTime", 60, new CurrencyPrice(CurrencyData.Type.Money, 100)),
+		StageData convoy = CreateStage(6, VehicleData.Type.Motorbike, Mission(typeof(MissionProtectConvoy), MissionData.MissionCategory.Convoy, 0),
+			Group(Enemy.Type.SoldierPistol), Group(Enemy.Type.Jeep));
+		convoy.campaign.mission3 = Mission(typeof(MissionFullHealthConvoy), MissionData.MissionCategory.Convoy, 0);
+		stages.Add(convoy);
+		stages.Add(CreateStage(7, VehicleData.Type.Horse, Mission(typeof(MissionSavePrisoners), MissionData.MissionCategory.Prisoners, 1),
+			Group(Enemy.Type.PrisionerTruck), Group(Enemy.Type.Jeep)));
+		StageData pursuit = CreateStage(8, VehicleData.Type.IronArmor, Mission(typeof(MissionPursuitTarget), MissionData.MissionCategory.Pursuit, 15),
+			Group(Enemy.Type.Jeep));
+		pursuit.campaign.mission1.arg2 = (int)Enemy.Type.HelicopterApache;
+		stages.Add(pursuit);
+		stages.Add(CreateStage(9, VehicleData.Type.Jetski, Mission(typeof(MissionCompleteStageOnTime), MissionData.MissionCategory.Time, 60),
 			Box(Enemy.ExtraData.Type.ItemTime), Group(Enemy.Type.Jeep)));
 	}
 
@@ -71,6 +78,12 @@ public static class VehicleWorld
 			stage.enemies = new List<StageEnemyGroup>(enemies);
 		}
 		return stage;
+	}
+
+	/// <summary>A mission of the class, whose text is the language key of its name, for 100 money.</summary>
+	static StageMission Mission(System.Type mission, MissionData.MissionCategory category, int arg1)
+	{
+		return CreateMission(mission, category, mission.Name, arg1, new CurrencyPrice(CurrencyData.Type.Money, 100));
 	}
 
 	/// <summary>One enemy of the type, over 3 units of distance, with that extra data.</summary>
@@ -124,10 +137,16 @@ public static class VehicleWorld
 
 	// Scene ---------------------------------------------------------------------------------------
 
-	/// <summary>Gives the level scene's entity manager the pick-ups, and its player the vehicles it changes to.</summary>
+	/// <summary>
+	/// Gives the level scene's entity manager the pick-ups and the convoy (whose health bar is a
+	/// slider as the boss's), and its player the vehicles it changes to.
+	/// </summary>
 	public static void AddToScene(GameObject managers, GameObject enemyManager, GameObject player)
 	{
-		AddItems(managers.GetComponent<EntityManager>());
+		EntityManager entities = managers.GetComponent<EntityManager>();
+		AddItems(entities);
+		entities.convoy = CreateConvoyPrefab();
+		entities.playerExtensionHealthBar = enemyManager.GetComponent<EnemyManager>().healthBarBoss;
 
 		Mambo mambo = player.GetComponent<Mambo>();
 		BuildHorse(mambo);
@@ -161,6 +180,29 @@ public static class VehicleWorld
 		entities.itemFlameThrower = ItemWeapon("FlameThrower", text);
 		entities.itemDefuser = Item<ItemDefuser>("ItemDefuser", text).transform;
 		entities.itemTime = Item<ItemTime>("ItemTime", text).transform;
+	}
+
+	/// <summary>
+	/// The truck the player escorts: it drives in behind the player and wanders across the screen;
+	/// enemy shots hit it, and it explodes when its five hit points are gone.
+	/// </summary>
+	static Transform CreateConvoyPrefab()
+	{
+		GameObject go = Engine.CreatePrefab("Convoy");
+		go.tag = "PlayerExtension";
+		go.layer = LayerMask.NameToLayer("PlayerExtension");
+		go.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		go.AddComponent<BoxCollider2D>().size = new Vector2(3f, 1.5f);
+		go.AddComponent<Rigidbody2D>();
+		Convoy convoy = go.AddComponent<Convoy>();
+		convoy.effectSpawner = go.AddComponent<DamageEffectSpawner>();
+		convoy.onDestroyGunPrefab = CreateGunPrefab("ConvoyExplosion", 2f).GetComponent<Gun>();
+		convoy.lightGlow = Child(go, "LightGlow").gameObject.AddComponent<SpriteRenderer>();
+		convoy.lightAlarm = Child(go, "LightAlarm").gameObject.AddComponent<SpriteRenderer>();
+		convoy.audioSourceHit = go.AddComponent<AudioSource>();
+		convoy.audioSourceCritical = go.AddComponent<AudioSource>();
+		convoy.audioSourceEngine = go.AddComponent<AudioSource>();
+		return go.transform;
 	}
 
 	/// <summary>A pick-up, made as the coin is, with the label prefab it shows when picked (when it has one).</summary>
@@ -269,6 +311,8 @@ public static class VehicleWorld
 	{
 		MamboVehicleIronArmor armor = Vehicle<MamboVehicleIronArmor>(mambo, VehicleData.Type.IronArmor, MamboVehicle.Navigation.Air);
 		BuildAnimator(armor, "Fly", typeof(MamboStateIronArmorFly));
+		BuildGunCollider(armor.gameObject);
+		armor.audioClipOnHit = new List<AudioClip>();
 		armor.bodySpriteRenderer = Child(armor.gameObject, "Body").gameObject.AddComponent<SpriteRenderer>();
 		armor.idleSprite = BlankSprite();
 		armor.aimingSprites = new Sprite[16];

@@ -28,15 +28,21 @@ public class WorldTest : GameTest
 		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 	}
 
+	/// <summary>An enemy's shot of that power touches the collider.</summary>
+	static void Shoot(Collider2D target, int firePower)
+	{
+		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
+		shot.enemyGun = true;
+		shot.firePower = firePower;
+		shot.gameObject.SendMessage("OnTriggerEnter2D", target);
+	}
+
 	/// <summary>Once a change of vehicle and its slow motion are over, an enemy's shot of that power touches the player's vehicle.</summary>
 	void ShootPlayer(int firePower)
 	{
 		RunUntil(() => !Player().isVehicleTransitioning && !GameManager.instance.IsBulletTimeEnabled(), 5f);
 		Run(0.5f);
-		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
-		shot.enemyGun = true;
-		shot.firePower = firePower;
-		shot.gameObject.SendMessage("OnTriggerEnter2D", Player().vehicle.GetComponentInChildren<BoxCollider2D>());
+		Shoot(Player().vehicle.GetComponentInChildren<BoxCollider2D>(), firePower);
 	}
 
 	/// <summary>A big player's explosion touches the enemy.</summary>
@@ -70,6 +76,31 @@ public class WorldTest : GameTest
 		Run(0.1f);
 	}
 
+	/// <summary>Runs until the condition holds, blasting every enemy that can be shot and picking up every defuser.</summary>
+	void ClearUntil(System.Func<bool> condition)
+	{
+		RunUntil(() =>
+		{
+			foreach (GameObject enemy in EnemyManager.instance.GetEnemiesInScene())
+			{
+				if (enemy.GetComponent<Enemy>().CanBeShot())
+				{
+					Blast(enemy);
+				}
+			}
+			foreach (ItemDefuser defuser in Object.FindObjectsOfType<ItemDefuser>())
+			{
+				defuser.gameObject.SendMessage("OnTriggerEnter2D", Player().vehicle.GetComponentInChildren<BoxCollider2D>());
+			}
+			return condition();
+		});
+	}
+
+	static Mission MainMission()
+	{
+		return GameManager.instance.mainMission;
+	}
+
 	static bool Riding(VehicleData.Type type, string state)
 	{
 		return Player().vehicle.data.type == type && Player().vehicle.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
@@ -93,19 +124,53 @@ public class WorldTest : GameTest
 			RunUntil(() => Riding(vehicle, vehicle == VehicleData.Type.IronArmor ? "Fly" : "Run"), 6f);
 		}
 
-		// The stage cleared, the rider gets off and runs on.
-		foreach (Enemy.Type jeep in new[] { Enemy.Type.Jeep, Enemy.Type.Jeep, Enemy.Type.Jeep })
-		{
-			BlastNext(jeep);
-		}
-		RunUntil(() => Riding(VehicleData.Type.OnFoot, "Run"));
-
 		// A lethal hit on the stage's own vehicle ends the game.
-		Play(7);
-		RunUntil(() => Riding(VehicleData.Type.Horse, "Run"), 6f);
-		Land();
+		Play(8);
+		RunUntil(() => Riding(VehicleData.Type.IronArmor, "Fly"), 6f);
 		ShootPlayer(1000);
 		RunUntil(() => GameManager.instance.IsPlayerDead(), 10f);
+	}
+
+	[Fact]
+	public void DefuserConvoyPrisonerAndPursuitMissionsAreMetOrFailed()
+	{
+		// Defusers: met with both taken once the stage is clear; failed when the boxes go by.
+		Play(5);
+		ClearUntil(() => MainMission().isComplete);
+		Assert.Equal(2, GameManager.instance.defusers);
+		Play(5);
+		RunUntil(() => MainMission().isFailed, 60f);
+
+		// The convoy: met when the stage is clear with the convoy whole, and the rider gets off.
+		Play(6);
+		ClearUntil(() => MainMission().isComplete);
+		RunUntil(() => Riding(VehicleData.Type.OnFoot, "Run"), 1f);
+		Assert.NotNull(PlayerExtension.GetPlayerExtension());
+		// Failed when enemy shots blow it up.
+		Play(6);
+		Convoy convoy = null;
+		RunUntil(() => (convoy = Object.FindObjectOfType<Convoy>()) != null && convoy.healthBar != null);
+		for (int i = 0; i < 5; i++)
+		{
+			Shoot(convoy.GetComponent<Collider2D>(), 1);
+			Run(0.2f);
+		}
+		Assert.True(MainMission().isFailed);
+		Assert.Null(PlayerExtension.GetPlayerExtension());
+
+		// Prisoners: met when their truck is broken; failed when it drives away.
+		Play(7);
+		ClearUntil(() => MainMission().isComplete);
+		Assert.Equal(1, GameManager.instance.prisonersReleased);
+		Play(7);
+		RunUntil(() => MainMission().isFailed, 60f);
+
+		// A pursuit: the target comes once the distance is run, and is met when it is destroyed.
+		Play(8);
+		Input.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), true);
+		ClearUntil(() => MainMission().isComplete);
+		Assert.True(Terrain2D.GetTerrain2D().distance >= 15f);
+		Assert.Null(EnemyManager.instance.GetPursuitTarget());
 	}
 
 	[Fact]
