@@ -287,6 +287,7 @@ public static class GameScene
 		terrain2D.terrainMeshFilter = terrain.AddComponent<MeshFilter>();
 		terrain2D.polygonCollider = terrain.AddComponent<PolygonCollider2D>();
 		terrain2D.edgeCollider = terrain.AddComponent<EdgeCollider2D>();
+		terrain2D.terrainMarkMesh = VehicleWorld.BuildTerrainMarks(terrain2D);
 
 		GameObject water = Child(parallax, "Water").gameObject;
 		water.tag = "Water";

@@ -1,4 +1,4 @@
-// The level's world beyond stage 1-1, made in code as Unity's scenes and assets would hold it: the vehicles the player rides, the pick-ups, the convoy, and region 1's stages from 1-5 on that bring them.
+// The level's world beyond stage 1-1, made in code as Unity's scenes and assets would hold it: the vehicles the player rides, the pick-ups, the convoy, the blasts that mark the terrain or splash the water, and region 1's stages from 1-5 on that bring them.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -9,6 +9,7 @@ using static GameScene;
 /// What the level needs besides stage 1-1's few things: the vehicles' data and the player's
 /// vehicles (horse, iron armor, motorbike and jetski, each with its animator controller), the
 /// weapon power-ups, the surprise box and the pick-ups it drops, the convoy the player protects,
+/// the explosions that mark the terrain or splash the water, a boat that explodes into the water,
 /// and the stages 1-5 to 1-9 of region 1, each starting on foot or on one of the vehicles: 1-5
 /// defusers from surprise boxes, 1-6 the convoy, 1-7 prisoners, 1-8 a pursuit, 1-9 against the clock.
 /// </summary>
@@ -35,6 +36,11 @@ public static class VehicleWorld
 		box.countAsKill = false;
 		box.countAsMercy = false;
 		inv.enemies.Add(box);
+		Transform boat = CreateJeepPrefab();
+		boat.name = "BoatRiverPatrol";
+		boat.position = new Vector3(0f, 2f, 0f);
+		boat.GetComponent<Enemy>().destroyExplosionType = Enemy.DestroyExplosionType.WaterSmall;
+		inv.enemies.Add(CreateEnemyData(Enemy.Type.BoatRiverPatrol, Enemy.GroupType.WaterStay, boat));
 
 		List<StageData> stages = inv.GetRegionByOrder(1).stages;
 		stages.Add(CreateStage(5, VehicleData.Type.OnFoot, Mission(typeof(MissionCompleteStageWithDefusers), MissionData.MissionCategory.Defuse, 2),
@@ -53,7 +59,7 @@ public static class VehicleWorld
 		pursuit.campaign.mission1.arg2 = (int)Enemy.Type.HelicopterApache;
 		stages.Add(pursuit);
 		stages.Add(CreateStage(9, VehicleData.Type.Jetski, Mission(typeof(MissionCompleteStageOnTime), MissionData.MissionCategory.Time, 60),
-			Box(Enemy.ExtraData.Type.ItemTime), Group(Enemy.Type.Jeep)));
+			Box(Enemy.ExtraData.Type.ItemTime), Group(Enemy.Type.BoatRiverPatrol), Group(Enemy.Type.Jeep)));
 	}
 
 	/// <summary>
@@ -138,11 +144,20 @@ public static class VehicleWorld
 	// Scene ---------------------------------------------------------------------------------------
 
 	/// <summary>
-	/// Gives the level scene's entity manager the pick-ups and the convoy (whose health bar is a
-	/// slider as the boss's), and its player the vehicles it changes to.
+	/// Gives the level scene's effects their explosions, its entity manager the pick-ups and the
+	/// convoy (whose health bar is a slider as the boss's), and its player the vehicles it changes to.
 	/// </summary>
 	public static void AddToScene(GameObject managers, GameObject enemyManager, GameObject player)
 	{
+		SfxManager sfx = managers.GetComponent<SfxManager>();
+		sfx.compositeTerrainExplosionSmall = TerrainExplosion("compositeTerrainExplosionSmall", 0.5f, Terrain2DExplosion.Terrain2DExplosionMark.Bomb, sfx.compositeAirExplosionSmall);
+		sfx.compositeTerrainMetalExplosionSmall = TerrainExplosion("compositeTerrainMetalExplosionSmall", 0.5f, Terrain2DExplosion.Terrain2DExplosionMark.Bomb, sfx.compositeAirMetalExplosionBig);
+		sfx.compositeTerrainExplosionBig = TerrainExplosion("compositeTerrainExplosionBig", 1f, Terrain2DExplosion.Terrain2DExplosionMark.BigBomb, sfx.compositeAirExplosionBig);
+		sfx.compositeTerrainMetalExplosionBig = TerrainExplosion("compositeTerrainMetalExplosionBig", 1f, Terrain2DExplosion.Terrain2DExplosionMark.BigBomb, sfx.compositeAirMetalExplosionBig);
+		sfx.compositeTerrainExplosionDustBig = TerrainExplosion("compositeTerrainExplosionDustBig", 1f, Terrain2DExplosion.Terrain2DExplosionMark.None, sfx.sfxDustExplosionBig);
+		sfx.compositeWaterExplosionSmall = WaterExplosion("compositeWaterExplosionSmall", sfx.compositeWaterSplashSmall);
+		sfx.compositeWaterExplosionBig = WaterExplosion("compositeWaterExplosionBig", sfx.compositeWaterSplashBig);
+
 		EntityManager entities = managers.GetComponent<EntityManager>();
 		AddItems(entities);
 		entities.convoy = CreateConvoyPrefab();
@@ -180,6 +195,40 @@ public static class VehicleWorld
 		entities.itemFlameThrower = ItemWeapon("FlameThrower", text);
 		entities.itemDefuser = Item<ItemDefuser>("ItemDefuser", text).transform;
 		entities.itemTime = Item<ItemTime>("ItemTime", text).transform;
+	}
+
+	/// <summary>A blast on the ground: it dents the terrain, leaves its mark there and shows its effect.</summary>
+	static Transform TerrainExplosion(string name, float subsidance, Terrain2DExplosion.Terrain2DExplosionMark mark, Transform effect)
+	{
+		Terrain2DExplosion explosion = Engine.CreatePrefab(name).AddComponent<Terrain2DExplosion>();
+		explosion.subsidance = subsidance;
+		explosion.mark = mark;
+		explosion.audioGroup = AudioManager.AudioGroup.TerrainImpact;
+		explosion.sfx.Add(effect);
+		return explosion.transform;
+	}
+
+	/// <summary>A blast on the water: it splashes at the water's surface.</summary>
+	static Transform WaterExplosion(string name, Transform splash)
+	{
+		Water2DExplosion explosion = Engine.CreatePrefab(name).AddComponent<Water2DExplosion>();
+		explosion.sfx.Add(splash);
+		return explosion.transform;
+	}
+
+	/// <summary>The marks blasts leave on the terrain: one mesh of bullet, bomb and big bomb holes that scrolls with it.</summary>
+	public static TerrainMarkMesh BuildTerrainMarks(Terrain2D terrain)
+	{
+		GameObject go = Child(terrain.gameObject, "TerrainMarks").gameObject;
+		TerrainMarkMesh marks = go.AddComponent<TerrainMarkMesh>();
+		marks.terrain = terrain;
+		marks.meshFilter = go.AddComponent<MeshFilter>();
+		marks.meshRenderer = go.AddComponent<MeshRenderer>();
+		marks.texture = new Texture2D(256, 256);
+		marks.bulletHoles = new List<Sprite> { BlankSprite() };
+		marks.bombHoles = new List<Sprite> { BlankSprite() };
+		marks.bigBombHoles = new List<Sprite> { BlankSprite() };
+		return marks;
 	}
 
 	/// <summary>

@@ -209,4 +209,19 @@ public class WorldTest : GameTest
 		PickUp<ItemTime>();
 		Assert.Equal(65f, GameManager.instance.missionRemainingTime + GameManager.instance.elapsedPlayedTime, 2);
 	}
+
+	[Fact]
+	public void BlastsMarkTheTerrainOrSplashTheWater()
+	{
+		Play(9);
+		BlastNext(Enemy.Type.BoatRiverPatrol);
+		Run(0.1f);
+		Transform splash = GameObject.Find("compositeWaterSplashSmall(Clone)").transform;
+		Assert.Equal(Water2D.GetWater2D().GetHeight(splash.position.x), splash.position.y, 0.2f);
+
+		BlastNext(Enemy.Type.Jeep);
+		Run(0.1f);
+		// A bomb's hole: a strip of eight quads laid along the terrain.
+		Assert.Equal(18, Terrain2D.GetTerrain2D().terrainMarkMesh.meshFilter.mesh.vertices.Length);
+	}
 }
