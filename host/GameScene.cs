@@ -400,7 +400,7 @@ public static class GameScene
 	public static ItemCoin CreateCoinPrefab()
 	{
 		ItemCoin item = VehicleWorld.CreateItemPrefab<ItemCoin>("ItemCoin");
-		item.audioClipsPicked = new List<AudioClip>();
+		item.audioClipsPicked = new List<AudioClip> { VehicleWorld.BlankClip("CoinPicked") };
 		return item;
 	}
 

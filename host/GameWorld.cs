@@ -178,6 +178,7 @@ public static class GameWorld
 		audioManager.gameSourcePitchHigh = audio.AddComponent<AudioSource>();
 		audioManager.guiSource = audio.AddComponent<AudioSource>();
 		audioManager.musicSource = audio.AddComponent<AudioSource>();
+		VehicleWorld.AddClips(audioManager);
 		audioManager.defaultMixer = new AudioMixer();
 		audioManager.defaultMixerSnapshot = new AudioMixerSnapshot(audioManager.defaultMixer, "Default");
 		audioManager.bulletTimeMixerSnapshot = new AudioMixerSnapshot(audioManager.defaultMixer, "BulletTime");

@@ -1,4 +1,4 @@
-// The level's world beyond stage 1-1, made in code as Unity's scenes and assets would hold it: the vehicles the player rides, the pick-ups, the convoy, the blasts that mark the terrain or splash the water, and region 1's stages from 1-5 on that bring them.
+// The level's world beyond stage 1-1, made in code as Unity's scenes and assets would hold it: the vehicles the player rides, the pick-ups, the convoy, the blasts that mark the terrain or splash the water, the sounds, and region 1's stages from 1-5 on that bring them.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -10,7 +10,7 @@ using static GameScene;
 /// vehicles (horse, iron armor, motorbike and jetski, each with its animator controller), the
 /// weapon power-ups, the surprise box and the pick-ups it drops, the convoy the player protects,
 /// the explosions that mark the terrain or splash the water, a boat that explodes into the water,
-/// and the stages 1-5 to 1-9 of region 1, each starting on foot or on one of the vehicles: 1-5
+/// blank placeholder clips for the music and the effects, and the stages 1-5 to 1-9 of region 1, each starting on foot or on one of the vehicles: 1-5
 /// defusers from surprise boxes, 1-6 the convoy, 1-7 prisoners, 1-8 a pursuit, 1-9 against the clock.
 /// </summary>
 public static class VehicleWorld
@@ -141,6 +141,26 @@ public static class VehicleWorld
 		return box.transform;
 	}
 
+	// Sound ---------------------------------------------------------------------------------------
+
+	/// <summary>Missing sound: a blank one-second clip.</summary>
+	public static AudioClip BlankClip(string name)
+	{
+		return AudioClip.Create(name, 44100, 1, 44100, false);
+	}
+
+	/// <summary>Gives the audio manager a blank clip for each of its pieces of music and effects.</summary>
+	public static void AddClips(AudioManager audioManager)
+	{
+		foreach (FieldInfo field in typeof(AudioManager).GetFields())
+		{
+			if (field.FieldType == typeof(AudioClip))
+			{
+				field.SetValue(audioManager, BlankClip(field.Name));
+			}
+		}
+	}
+
 	// Scene ---------------------------------------------------------------------------------------
 
 	/// <summary>
@@ -164,6 +184,7 @@ public static class VehicleWorld
 		entities.playerExtensionHealthBar = enemyManager.GetComponent<EnemyManager>().healthBarBoss;
 
 		Mambo mambo = player.GetComponent<Mambo>();
+		mambo.audioClipVehicleTransformation = BlankClip("VehicleTransformation");
 		BuildHorse(mambo);
 		BuildIronArmor(mambo);
 		BuildMotorbike(mambo);
@@ -204,6 +225,7 @@ public static class VehicleWorld
 		explosion.subsidance = subsidance;
 		explosion.mark = mark;
 		explosion.audioGroup = AudioManager.AudioGroup.TerrainImpact;
+		explosion.audioClips.Add(BlankClip(name));
 		explosion.sfx.Add(effect);
 		return explosion.transform;
 	}
@@ -212,6 +234,7 @@ public static class VehicleWorld
 	static Transform WaterExplosion(string name, Transform splash)
 	{
 		Water2DExplosion explosion = Engine.CreatePrefab(name).AddComponent<Water2DExplosion>();
+		explosion.audioClips.Add(BlankClip(name));
 		explosion.sfx.Add(splash);
 		return explosion.transform;
 	}
@@ -254,7 +277,7 @@ public static class VehicleWorld
 		return go.transform;
 	}
 
-	/// <summary>A pick-up, made as the coin is, with the label prefab it shows when picked (when it has one).</summary>
+	/// <summary>A pick-up, made as the coin is, with the label prefab it shows and the sound it plays when picked (when it has them).</summary>
 	static T Item<T>(string name, Text label) where T : Item
 	{
 		T item = CreateItemPrefab<T>(name);
@@ -262,6 +285,11 @@ public static class VehicleWorld
 		if (labelPrefab != null)
 		{
 			labelPrefab.SetValue(item, label);
+		}
+		FieldInfo audioClipPicked = typeof(T).GetField("audioClipPicked");
+		if (audioClipPicked != null)
+		{
+			audioClipPicked.SetValue(item, BlankClip(name + "Picked"));
 		}
 		return item;
 	}
@@ -305,6 +333,7 @@ public static class VehicleWorld
 		vehicle.autoMovementMaxVelocityX = 8f;
 		vehicle.autoParallaxMinSpeed = 3f;
 		vehicle.autoParallaxMaxSpeed = 7f;
+		vehicle.audioClipEntry = BlankClip(type + "Entry");
 		foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 		{
 			switch (field.Name)

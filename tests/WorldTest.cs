@@ -224,4 +224,22 @@ public class WorldTest : GameTest
 		// A bomb's hole: a strip of eight quads laid along the terrain.
 		Assert.Equal(18, Terrain2D.GetTerrain2D().terrainMarkMesh.meshFilter.mesh.vertices.Length);
 	}
+
+	[Fact]
+	public void EachScenePlaysItsMusicAndTheEffectsPlay()
+	{
+		EnterMenu();
+		Assert.Same(AudioManager.instance.audioClipUIMusic, AudioManager.instance.musicSource.clip);
+		Assert.True(AudioManager.instance.musicSource.isPlaying);
+
+		Play(9);
+		AudioManager audio = AudioManager.instance;
+		Assert.Same(audio.audioClipMusicGame01, audio.musicSource.clip);
+		Assert.True(audio.musicSource.isPlaying);
+		PickUp<ItemTime>();
+		Assert.Same(EntityManager.instance.itemTime.GetComponent<ItemTime>().audioClipPicked, audio.guiSource.oneShotClip);
+		BlastNext(Enemy.Type.BoatRiverPatrol);
+		Run(0.1f);
+		Assert.Same(SfxManager.instance.compositeWaterExplosionSmall.GetComponent<Water2DExplosion>().audioClips[0], audio.gameSource.oneShotClip);
+	}
 }

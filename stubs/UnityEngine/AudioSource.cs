@@ -1,4 +1,4 @@
-// Stands in for Unity's AudioSource: settings and play state held; a clip "plays" for its length in real time, silently.
+// Stands in for Unity's AudioSource: settings, play state and the last one-shot clip held; a clip "plays" for its length in real time, silently.
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -59,9 +59,13 @@ namespace UnityEngine
 			time = 0f;
 		}
 
+		/// <summary>The clip PlayOneShot played last (not Unity API: it shows what plays).</summary>
+		public AudioClip oneShotClip { get; private set; }
+
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
 		{
 			if (clip == null) return;
+			oneShotClip = clip;
 			float end = Time.unscaledTime + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.0001f);
 			_oneShotEnd = Mathf.Max(_oneShotEnd, end);
 		}
