@@ -106,6 +106,7 @@ public static class GameWorld
 		inv.regions = new List<RegionData> { region };
 		GameScene.AddToInventory(inv);
 		CampaignData.AddTo(inv);
+		VehicleWorld.AddToInventory(inv);
 		return inv;
 	}
 

@@ -51,15 +51,7 @@ public class EnemyTest : GameTest
 	/// <summary>From a new start, enters region 1's stage of that order (the ones before it won) and plays it.</summary>
 	void PlayCampaignStage(int order)
 	{
-		EnterMenu();
-		for (int i = 1; i < order; i++)
-		{
-			PlayerStats.instance.GetStageCampaignProgress(1, i).mission1Completed = true;
-		}
-		log.Clear();
-		PlayerStats.instance.Save();
-		RunUntil(() => log.Contains("[SaveGameManager] Local data saved"));
-		EnterStage(InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(order));
+		EnterCampaignStage(order);
 		StartPlaying();
 	}
 

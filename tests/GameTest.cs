@@ -106,6 +106,20 @@ public abstract class GameTest : IDisposable
 		PlayStage(stage);
 	}
 
+	/// <summary>From a new start, enters region 1's stage of that order, the ones before it won by a saved player.</summary>
+	protected void EnterCampaignStage(int order)
+	{
+		EnterMenu();
+		foreach (StageData stage in InventoryData.instance.GetRegionByOrder(1).stages)
+		{
+			stage.GetCampaignProgress().mission1Completed |= stage.campaign.order < order;
+		}
+		log.Clear();
+		PlayerStats.instance.Save();
+		RunUntil(() => log.Contains("[SaveGameManager] Local data saved"));
+		EnterStage(InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(order));
+	}
+
 	/// <summary>On the Campaign screen, taps the stage's button and its form's Play; runs until the level is loaded.</summary>
 	protected void PlayStage(StageData stage)
 	{
