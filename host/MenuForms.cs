@@ -88,4 +88,121 @@ public static partial class MenuScene
 		developer.console = console.transform;
 		return t;
 	}
+
+	/// <summary>
+	/// The tutorials: chains of steps, each off until the step before it ends. The first step of each,
+	/// which MenuManager turns on over Home, is in the tutorials container; a later step that works on
+	/// a screen is on that screen, so it starts once the screen shows. The back key waits while a step
+	/// shows.
+	/// </summary>
+	static void BuildTutorials(Transform root, MenuManager menu)
+	{
+		Transform c = menu.tutorialsContainer = Node(root, "Tutorials");
+		Transform home = menu.home.transform;
+		UIRegionsScroll regions = ((UICampaign)menu.campaign).regionsScroll;
+		UIArmory armory = (UIArmory)menu.armory;
+		Button weapons = armory.categoriesRoot.Find("CategoryWeapon").GetComponent<Button>();
+		UIItemInfoPanel info = armory.itemsRoot.GetComponentInChildren<UIItemInfoPanel>(true);
+		UIWarehouse warehouse = (UIWarehouse)menu.warehouse;
+		UIBlackMarket market = (UIBlackMarket)menu.blackMarket;
+
+		// After the first stage: Campaign, the first region, its second stage.
+		UITutorial stage = Step(regions.transform.parent, "TutorialCampaignStage", null, null);
+		UITutorialCampaignStage stageStep = stage.gameObject.AddComponent<UITutorialCampaignStage>();
+		stageStep.tutorial = stage;
+		stageStep.regionsScroll = regions;
+		UITutorial region = Step(regions.transform.parent, "TutorialCampaignRegion", null, stage.transform);
+		UITutorialCampaignRegion regionStep = region.gameObject.AddComponent<UITutorialCampaignRegion>();
+		regionStep.tutorial = region;
+		regionStep.regionsScroll = regions;
+		UITutorial campaign = Step(c, "TutorialCampaign", HomeButton(home, "ButtonCampaign"), region.transform);
+		campaign.gameObject.AddComponent<UITutorialCampaignStart>();
+		menu.tutorialCampaign = campaign.transform;
+
+		// A weapon that can be upgraded: Armory, weapons, the weapon's upgrade, Upgrade, its new stats.
+		UITutorial stats = Step(c, "TutorialWeaponUpgradeStats", null, null);
+		stats.enabled = true;
+		UITutorialWeaponUpgradeShowStats statsStep = stats.gameObject.AddComponent<UITutorialWeaponUpgradeShowStats>();
+		statsStep.tutorial = stats;
+		statsStep.upgradeItemPanel = info.upgradePanel.transform;
+		UITutorial upgrade = Step(c, "TutorialWeaponUpgradeUpgrade", info.upgradePanel.buttonUpgrade.button, stats.transform);
+		UITutorial item = Step(armory.transform, "TutorialWeaponUpgradeItem", info.upgradeCompleteButton.button, upgrade.transform);
+		UITutorial category = Step(armory.transform, "TutorialWeaponUpgradeCategory", weapons, item.transform);
+		UITutorialWeaponUpgradeSelectWeaponCategory categoryStep = category.gameObject.AddComponent<UITutorialWeaponUpgradeSelectWeaponCategory>();
+		categoryStep.tutorial = category;
+		categoryStep.categoriesRoot = armory.categoriesRoot;
+		menu.tutorialWeaponUpgrade = Step(c, "TutorialWeaponUpgrade", HomeButton(home, "ButtonArmory"), category.transform).transform;
+
+		// Weapons that lack blueprints: Armory, weapons, one such weapon, its blueprints, crafting them.
+		UITutorial craft = Step(c, "TutorialScrapsCraft", info.upgradePanel.findBlueprintsCraft.GetComponent<Button>(), null);
+		UITutorial open = Step(armory.transform, "TutorialScrapsOpenPanel", null, craft.transform);
+		UITutorialScrapsOpenPanelButton openStep = open.gameObject.AddComponent<UITutorialScrapsOpenPanelButton>();
+		openStep.tutorial = open;
+		openStep.upgradeButton = info.upgradeUncompleteButton.button;
+		openStep.unlockButton = info.unlockButton.button;
+		UITutorial pick = Step(armory.transform, "TutorialScrapsScroll", null, open.transform);
+		UITutorialScrapsScroll pickStep = pick.gameObject.AddComponent<UITutorialScrapsScroll>();
+		pickStep.tutorial = pick;
+		pickStep.scroll = armory.itemsScroll;
+		UITutorial scrapsCategory = Step(armory.transform, "TutorialScrapsCategory", weapons, pick.transform);
+		menu.tutorialScraps = Step(c, "TutorialScraps", HomeButton(home, "ButtonArmory"), scrapsCategory.transform).transform;
+
+		// The belt's first crate, free once the warehouse opens.
+		Button beltCrate = ((UIHome)menu.home).crateConveyorBelt.GetComponent<UICrateConveyorBelt>().container1.GetComponent<Button>();
+		menu.tutorialCrateConveyorBelt = Step(c, "TutorialCrateConveyorBelt", beltCrate, null).transform;
+
+		// The warehouse: Warehouse, the classic crate, the notifications question, opening it, back home.
+		UITutorial goHome = Step(c, "TutorialWarehouseGoHome", menu.header.homeButton, null);
+		goHome.gameObject.AddComponent<UITutorialWarehouseGoHome>();
+		UITutorial buy = Step(warehouse.transform, "TutorialWarehouseBuy", warehouse.crateShowroom.buyButton.button, goHome.transform);
+		UITutorialWarehouseAskNotifications ask = Hidden<UITutorialWarehouseAskNotifications>(warehouse.transform, "TutorialWarehouseAskNotifications");
+		ask.gameObject.AddComponent<AndroidBackButtonInhibitor>();
+		ask.crateShowroom = warehouse.crateShowroom.transform;
+		ask.formAskNotifications = menu.allowNotificationsPanel.transform;
+		ask.nextTutorialStep = buy.transform;
+		Button classic = warehouse.crateSelect.transform.Find("Classic").GetComponent<Button>();
+		UITutorial select = Step(warehouse.transform, "TutorialWarehouseClassic", classic, ask.transform);
+		menu.tutorialWarehouse = Step(c, "TutorialWarehouse", HomeButton(home, "ButtonWarehouse"), select.transform).transform;
+
+		// The premium crate: Warehouse, the premium crate, opening it.
+		UITutorial premiumBuy = Step(warehouse.transform, "TutorialPremiumCrateBuy", warehouse.crateShowroom.buyButton.button, null);
+		Button premium = warehouse.crateSelect.transform.Find("Premium").GetComponent<Button>();
+		UITutorial premiumSelect = Step(warehouse.transform, "TutorialPremiumCrateSelect", premium, premiumBuy.transform);
+		menu.tutorialPremiumCrate = Step(c, "TutorialPremiumCrate", HomeButton(home, "ButtonWarehouse"), premiumSelect.transform).transform;
+
+		// The black market: Black market, the free offer it makes, taking it.
+		UITutorial take = Step(c, "TutorialBlackMarketBuy", market.item1.shopItemPanel.buyButton.button, null);
+		UITutorial offer = Step(market.transform, "TutorialBlackMarketSelect", null, take.transform);
+		UITutorialBlackMarketSelectBlueprint offerStep = offer.gameObject.AddComponent<UITutorialBlackMarketSelectBlueprint>();
+		offerStep.tutorial = offer.transform;
+		offerStep.tutorialStep = offer;
+		offerStep.blackMarket = market;
+		menu.tutorialBlackMarket = Step(c, "TutorialBlackMarket", HomeButton(home, "ButtonBlackMarket"), offer.transform).transform;
+	}
+
+	static Button HomeButton(Transform home, string name)
+	{
+		return home.Find(name).GetComponent<Button>();
+	}
+
+	/// <summary>
+	/// A tutorial step, off until turned on: its prompt (the text of its name) and the button it waits
+	/// for, brought in front and pulsing. A step without a button is started by its helper, which
+	/// picks the button once its screen shows.
+	/// </summary>
+	static UITutorial Step(Transform parent, string name, Button target, Transform next)
+	{
+		UITutorial step = Hidden<UITutorial>(parent, name);
+		step.gameObject.AddComponent<AndroidBackButtonInhibitor>();
+		step.targetContainer = Node(step.transform, "Target");
+		step.textPrompt = Label(step.transform, "Prompt");
+		step.useTextLocalization = true;
+		step.textLocalizationKey = name;
+		step.nextTutorialStep = next;
+		step.hideOnButtonClick = true;
+		step.buttonHideSender = target;
+		step.targetInFront = target != null ? target.transform : null;
+		step.enabled = target != null;
+		return step;
+	}
 }

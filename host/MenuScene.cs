@@ -397,26 +397,6 @@ public static partial class MenuScene
 		currencyManager.currencyConversionPanel = conversion;
 	}
 
-	/// <summary>The tutorial overlays, off until MenuManager turns one on; the back key does nothing while one shows.</summary>
-	static void BuildTutorials(Transform root, MenuManager menu)
-	{
-		menu.tutorialsContainer = Node(root, "Tutorials");
-		menu.tutorialWeaponUpgrade = Tutorial(menu.tutorialsContainer, "TutorialWeaponUpgrade");
-		menu.tutorialWarehouse = Tutorial(menu.tutorialsContainer, "TutorialWarehouse");
-		menu.tutorialBlackMarket = Tutorial(menu.tutorialsContainer, "TutorialBlackMarket");
-		menu.tutorialPremiumCrate = Tutorial(menu.tutorialsContainer, "TutorialPremiumCrate");
-		menu.tutorialCampaign = Tutorial(menu.tutorialsContainer, "TutorialCampaign");
-		menu.tutorialScraps = Tutorial(menu.tutorialsContainer, "TutorialScraps");
-		menu.tutorialCrateConveyorBelt = Tutorial(menu.tutorialsContainer, "TutorialCrateConveyorBelt");
-	}
-
-	static Transform Tutorial(Transform container, string name)
-	{
-		Transform tutorial = Hidden(container, name);
-		tutorial.gameObject.AddComponent<AndroidBackButtonInhibitor>();
-		return tutorial;
-	}
-
 	/// <summary>
 	/// The rewards shown on entering the menu (after a level, a crate...), one panel after the other;
 	/// off until UICanvasMenu shows them.

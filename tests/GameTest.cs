@@ -53,6 +53,7 @@ public abstract class GameTest : IDisposable
 		MenuManager.welcomeMenu = MenuManager.Type.Home;
 		UICampaign.welcomeStage = null;
 		UICampaign.welcomeRegion = null;
+		UICampaign.autoFocusRegion = true;
 		UIArmory.restrictions.Clear();
 		ResetStatic(typeof(PlayerStats), "_instance");
 		ResetStatic(typeof(InventoryData), "_instance");

@@ -1,4 +1,5 @@
 using System;
+using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -35,7 +36,7 @@ public class PlayTest : GameTest
 	}
 
 	[Fact]
-	public void CampaignStagesArePlayedForEnergyAndAVictoryLevelsUpAndOpensTheNextStage()
+	public void CampaignStagesArePlayedForEnergyAndAVictoryLevelsUpAndTheCampaignTutorialLeadsToTheNextStage()
 	{
 		EnterMenu();
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
@@ -53,9 +54,22 @@ public class PlayTest : GameTest
 		Assert.Equal(3, PlayerStats.instance.level);
 		Click(experience.buttonContinue);
 		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
-		Run(1.5f);
-		Click(MenuManager.instance.home.transform, "ButtonCampaign");
-		PlayStage(Stage(2));
+
+		// The campaign tutorial shows over Home: each step's prompt and the button it waits for, ending on the next stage's form.
+		UITutorial step = null;
+		for (Transform next = MenuManager.instance.tutorialCampaign; next != null; next = step.nextTutorialStep)
+		{
+			step = next.GetComponent<UITutorial>();
+			string prompt = LanguageManager.Instance.GetTextValue(next.name);
+			RunUntil(() => step.isActiveAndEnabled && step.textPrompt.text == prompt);
+			Click(step.buttonHideSender);
+			Assert.False(next.gameObject.activeSelf);
+		}
+		Assert.False(MenuManager.instance.IsTutorialActive());
+		UIStageInfoPanel stageInfo = ((UICampaign)MenuManager.instance.campaign).stageInfo;
+		Assert.Same(Stage(2), stageInfo.stage);
+		Click(stageInfo.playButton.button.button);
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
 		Assert.Same(Stage(2), GameManager.instance.stage);
 		Run(0.6f);
 		Click(Find<MissionStartPanelHUD>().GetComponent<Button>());
