@@ -89,6 +89,32 @@ public static partial class MenuScene
 		return t;
 	}
 
+	/// <summary>The review form: five stars to tap, Vote (on once a star is tapped), the arrow that points at the stars, and Later.</summary>
+	static UIReviewGamePanelInteractive ReviewForm(Transform forms)
+	{
+		UIReviewGamePanelInteractive review = Hidden<UIReviewGamePanelInteractive>(forms, "ReviewGame");
+		Transform t = review.transform;
+		review.spriteStarOff = GameScene.BlankSprite();
+		review.spriteStarOn = GameScene.BlankSprite();
+		Image[] stars = new Image[5];
+		for (int i = 0; i < stars.Length; i++)
+		{
+			int numStars = i + 1;
+			stars[i] = Picture(t, "Star" + numStars);
+			stars[i].gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => review.OnStarButtonClicked(numStars));
+		}
+		review.imageStar1 = stars[0];
+		review.imageStar2 = stars[1];
+		review.imageStar3 = stars[2];
+		review.imageStar4 = stars[3];
+		review.imageStar5 = stars[4];
+		review.buttonVote = Add<Button>(t, "Vote");
+		review.buttonVote.onClick.AddPersistentListener(review.OnReviewButtonClicked);
+		review.helpArrow = Node(t, "HelpArrow");
+		BackKeyButton(t, "Later").onClick.AddPersistentListener(review.PopForm);
+		return review;
+	}
+
 	/// <summary>
 	/// The tutorials: chains of steps, each off until the step before it ends. The first step of each,
 	/// which MenuManager turns on over Home, is in the tutorials container; a later step that works on

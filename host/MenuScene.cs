@@ -21,7 +21,7 @@ public static partial class MenuScene
 		Transform root = canvas.transform;
 
 		MenuManager menu = canvas.AddComponent<MenuManager>();
-		menu.minLevelForShowingReview = new int[0];
+		menu.minLevelForShowingReview = new[] { 2, 4 };
 		Transform menus = Node(root, "Menus");
 		menu.header = BuildHeader(root, menu);
 		Transform forms = Node(root, "Forms");
@@ -268,7 +268,7 @@ public static partial class MenuScene
 
 		menu.header.energyPanel = EnergyPanel(f);
 		menu.packShopInfoPanel = PackShopInfo(f);
-		menu.reviewGamePanel = Hidden<UIReviewGamePanelInteractive>(f, "ReviewGame");
+		menu.reviewGamePanel = ReviewForm(f);
 		menu.statHelp = Hidden<UIStatHelp>(f, "StatHelp");
 		menu.itemBlueprintHelp = Hidden<UIItemBlueprintHelp>(f, "ItemBlueprintHelp");
 	}

@@ -11,7 +11,8 @@ using Xunit;
 
 /// <summary>
 /// The jobs of the game's classes for outside services: the free-crate notification on pause, the
-/// energy panel's rewarded video and gold refill, the settings and the store's unpaid answer; then the rules they rest on.
+/// energy panel's rewarded video and gold refill, the settings with the developer screen, the review
+/// form and the store's unpaid answer; then the rules they rest on.
 /// </summary>
 public class ServicesTest : GameTest
 {
@@ -94,6 +95,30 @@ public class ServicesTest : GameTest
 		Assert.Contains("[SaveGameManager] Local data saved", console.textConsole.text);
 		Click(console.transform, "Close");
 		Assert.True(settings.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AtItsLevelTheReviewFormShowsAndAGoodVoteOpensTheStorePage()
+	{
+		Environment.SetEnvironmentVariable("GAME_DEVELOPMENT_BUILD", "1");
+		EnterMenu();
+		UISettings settings = OpenSettings();
+		Click(settings.buttonDeveloper);
+		Click(settings.panelDeveloper, "LevelUp");
+		UILevelExperienceRewardPanel experience = null;
+		RunUntil(() => (experience = UnityEngine.Object.FindObjectOfType<UILevelExperienceRewardPanel>()) != null && experience.buttonContinue.gameObject.activeInHierarchy);
+		Click(experience.buttonContinue);
+		UIReviewGamePanelInteractive review = MenuManager.instance.reviewGamePanel;
+		Run(1f);
+		Assert.True(review.gameObject.activeSelf);
+		Assert.Equal(2, PlayerStats.instance.level);
+
+		Assert.False(review.buttonVote.IsInteractable());
+		Click(review.transform, "Star4");
+		Click(review.buttonVote);
+		Assert.Contains("Application.OpenURL: market://details?id=" + Application.identifier, log);
+		Assert.True(PlayerStats.instance.gameReviewed);
+		Assert.False(review.gameObject.activeSelf);
 	}
 
 	[Fact]
