@@ -21,7 +21,7 @@ public static partial class MenuScene
 		Transform root = canvas.transform;
 
 		MenuManager menu = canvas.AddComponent<MenuManager>();
-		menu.minLevelForShowingReview = new int[0];
+		menu.minLevelForShowingReview = new[] { 2, 4 };
 		Transform menus = Node(root, "Menus");
 		menu.header = BuildHeader(root, menu);
 		Transform forms = Node(root, "Forms");
@@ -268,7 +268,7 @@ public static partial class MenuScene
 
 		menu.header.energyPanel = EnergyPanel(f);
 		menu.packShopInfoPanel = PackShopInfo(f);
-		menu.reviewGamePanel = Hidden<UIReviewGamePanelInteractive>(f, "ReviewGame");
+		menu.reviewGamePanel = ReviewForm(f);
 		menu.statHelp = Hidden<UIStatHelp>(f, "StatHelp");
 		menu.itemBlueprintHelp = Hidden<UIItemBlueprintHelp>(f, "ItemBlueprintHelp");
 	}
@@ -395,26 +395,6 @@ public static partial class MenuScene
 
 		currencyManager.shopPopup = shopPopup;
 		currencyManager.currencyConversionPanel = conversion;
-	}
-
-	/// <summary>The tutorial overlays, off until MenuManager turns one on; the back key does nothing while one shows.</summary>
-	static void BuildTutorials(Transform root, MenuManager menu)
-	{
-		menu.tutorialsContainer = Node(root, "Tutorials");
-		menu.tutorialWeaponUpgrade = Tutorial(menu.tutorialsContainer, "TutorialWeaponUpgrade");
-		menu.tutorialWarehouse = Tutorial(menu.tutorialsContainer, "TutorialWarehouse");
-		menu.tutorialBlackMarket = Tutorial(menu.tutorialsContainer, "TutorialBlackMarket");
-		menu.tutorialPremiumCrate = Tutorial(menu.tutorialsContainer, "TutorialPremiumCrate");
-		menu.tutorialCampaign = Tutorial(menu.tutorialsContainer, "TutorialCampaign");
-		menu.tutorialScraps = Tutorial(menu.tutorialsContainer, "TutorialScraps");
-		menu.tutorialCrateConveyorBelt = Tutorial(menu.tutorialsContainer, "TutorialCrateConveyorBelt");
-	}
-
-	static Transform Tutorial(Transform container, string name)
-	{
-		Transform tutorial = Hidden(container, name);
-		tutorial.gameObject.AddComponent<AndroidBackButtonInhibitor>();
-		return tutorial;
 	}
 
 	/// <summary>

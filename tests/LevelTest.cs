@@ -262,8 +262,9 @@ public class LevelTest : GameTest
 		Assert.Equal(GameManager.State.Tutorial, GameManager.instance.GetCurrentState());
 		Assert.False(start.gameObject.activeInHierarchy);
 
-		// A player who has completed the stage's main mission sees the panel and plays at once.
+		// A player who has completed the stage's main mission (and the next stage's, past the campaign tutorial) sees the panel and plays at once.
 		Stage().GetCampaignProgress().mission1Completed = true;
+		InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(2).GetCampaignProgress().mission1Completed = true;
 		GameManager.instance.GoHome();
 		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
 		Run(1.5f);
