@@ -30,7 +30,6 @@ public static partial class MenuScene
 		panel.dpsPopup = DpsPopup(forms);
 		panel.playButton = PlayButton(t, "Play");
 		panel.playButton.showDpsPanel = true;
-		BackKeyButton(t, "Close").onClick.AddPersistentListener(panel.PopForm);
 		return panel;
 	}
 
@@ -59,7 +58,6 @@ public static partial class MenuScene
 		panel.buttonPlayHard = EventPlayButton(t, "PlayHard");
 		panel.dpsPopup = DpsPopup(forms);
 		panel.restrictionsPopup = RestrictionsPopup(forms);
-		BackKeyButton(t, "Close").onClick.AddPersistentListener(panel.PopForm);
 		return panel;
 	}
 
