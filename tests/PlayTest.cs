@@ -19,7 +19,7 @@ public class PlayTest : GameTest
 		return Object.FindObjectOfType<T>();
 	}
 
-	/// <summary>Taps the start panel, runs to the base goal and taps through the victory back to the menu.</summary>
+	/// <summary>Taps the start panel, lands and runs the runner to the base goal, which he touches.</summary>
 	void WinLevel()
 	{
 		Run(0.6f);
@@ -95,7 +95,7 @@ public class PlayTest : GameTest
 		WinLevel();
 		UIBlueprintRewardPanel prizes = null;
 		RunUntil(() => (prizes = Find<UIBlueprintRewardPanel>()) != null);
-		Run(4f);
+		Run(0.5f);
 		int money = PlayerStats.instance.currencyMoney;
 		foreach (UIBlueprint card in prizes.scroll.content.GetComponentsInChildren<UIBlueprint>())
 		{
