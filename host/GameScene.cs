@@ -42,8 +42,10 @@ public static class GameScene
 		inv.defaultGrenade.stats[0].numGrenades.value = 3;
 		inv.defaultGrenade.stats[0].grenadePower.value = 100;
 		inv.defaultGrenade.gun = CreateGunPrefab("Grenade", 1.5f).GetComponent<Gun>();
+		LevelPlayer.SetUpWeapons(inv);
 
 		SetUpStage(inv.GetRegionByOrder(1).GetStageByOrder(1));
+		EnemyWorld.AddToInventory(inv);
 	}
 
 	/// <summary>
@@ -434,6 +436,7 @@ public static class GameScene
 		playerHealth.fill = Child(playerHealth.gameObject, "Fill");
 
 		BuildMissionStartPanel(go);
+		LevelHUD.Build(go);
 
 		GameObject pause = Child(go, "PauseHUD").gameObject;
 		pause.SetActive(false);
@@ -442,6 +445,7 @@ public static class GameScene
 		pauseHUD.hideUIButton = Child(pause, "HideUI").gameObject.AddComponent<Button>();
 		pauseHUD.hideUIButton.onClick.AddPersistentListener(pauseHUD.OnHideUIButtonClicked);
 		Child(pause, "Resume").gameObject.AddComponent<Button>();
+		Child(pause, "Restart").gameObject.AddComponent<Button>();
 
 		go.AddComponent<HUDAnimation>().victoryHUD = BuildVictoryHUD(go);
 		return hud;
@@ -466,7 +470,7 @@ public static class GameScene
 		return start;
 	}
 
-	static UIMissionRow BuildMissionRow(GameObject parent, string name, UICurrencyPrice rewardPrefab)
+	public static UIMissionRow BuildMissionRow(GameObject parent, string name, UICurrencyPrice rewardPrefab)
 	{
 		GameObject go = Child(parent, name).gameObject;
 		UIMissionRow row = go.AddComponent<UIMissionRow>();
@@ -492,7 +496,8 @@ public static class GameScene
 
 	/// <summary>
 	/// The victory screen, off until the HUD's animation shows it: the flash, then the campaign
-	/// screen with the missions' marks, the reward rows, the totals and the pending rewards.
+	/// screen with the missions' marks, the reward rows, the totals and the pending rewards, or the
+	/// special event's screen that draws its mystery prizes into the same pending rewards.
 	/// </summary>
 	public static VictoryHUD BuildVictoryHUD(GameObject hud)
 	{
@@ -531,6 +536,8 @@ public static class GameScene
 		campaign.SetActive(false);
 
 		screen.pendingRewards = MenuScene.BuildPendingRewards(go.transform);
+		victory.victorySpecialEventHUD.gameObject.SetActive(false);
+		victory.victorySpecialEventHUD.gameObject.AddComponent<VictorySpecialEventHUD>().pendingRewards = screen.pendingRewards;
 		return victory;
 	}
 
@@ -602,7 +609,7 @@ public static class GameScene
 
 	/// <summary>
 	/// The GameManager, its stage the first campaign stage unless the menu set loadingStage, and
-	/// the pause panel's buttons that call it.
+	/// the pause button and the pause panel's buttons that call it.
 	/// </summary>
 	public static GameObject BuildGameManager(CanvasHUD hud)
 	{
@@ -616,13 +623,14 @@ public static class GameScene
 		Button resume = pause.transform.Find("Resume").GetComponent<Button>();
 		resume.onClick.AddPersistentListener(manager.ResumeGame);
 		resume.onClick.AddPersistentListener(() => pause.gameObject.SetActive(false));
+		LevelHUD.Wire(hud, manager);
 		return go;
 	}
 
 	/// <summary>
 	/// The player: Mambo with the body built from the equipped items and the on-foot vehicle,
 	/// whose animator runs the parachute, run, pre-die and die states, and whose upper body's
-	/// animator stands, waits and throws grenades.
+	/// animator stands, aims and fires, reloads, waits and throws grenades.
 	/// </summary>
 	public static GameObject BuildPlayer(CanvasHUD hud)
 	{
@@ -740,16 +748,7 @@ public static class GameScene
 		GameObject trunk = Child(vehicle, "Trunk").gameObject;
 		MamboTrunkAnimator trunkAnimator = trunk.AddComponent<MamboTrunkAnimator>();
 		trunkAnimator.animator = trunk.AddComponent<Animator>();
-		RuntimeAnimatorController trunkGraph = trunkAnimator.animator.runtimeAnimatorController = new RuntimeAnimatorController();
-		trunkGraph.AddState("Stand", typeof(MamboStateTrunkStand));
-		trunkGraph.AddState("Wait", typeof(MamboStateTrunkWait));
-		trunkGraph.AddState("ThrowGrenadeBegin", typeof(MamboStateTrunkThrowGrenadeBegin));
-		trunkGraph.AddState("ThrowGrenadeEnd", typeof(MamboStateTrunkThrowGrenadeEnd));
-		trunkGraph.AddBool(RuntimeAnimatorController.ANY_STATE, "pause", true, "Wait");
-		trunkGraph.AddBool("Wait", "pause", false, "Stand");
-		trunkGraph.AddBool("Stand", "throwGrenade", true, "ThrowGrenadeBegin");
-		trunkGraph.AddTrigger("ThrowGrenadeBegin", "animationEnd", "ThrowGrenadeEnd");
-		trunkGraph.AddTrigger("ThrowGrenadeEnd", "animationEnd", "Stand");
+		trunkAnimator.animator.runtimeAnimatorController = LevelPlayer.CreateTrunkController();
 		return trunkAnimator;
 	}
 

@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
 		dataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", null);
+		Environment.SetEnvironmentVariable("GAME_DEVELOPMENT_BUILD", null);
 		Application.logMessageReceived += OnLog;
 		Restart();
 	}
@@ -52,6 +53,7 @@ public abstract class GameTest : IDisposable
 		MenuManager.welcomeMenu = MenuManager.Type.Home;
 		UICampaign.welcomeStage = null;
 		UICampaign.welcomeRegion = null;
+		UICampaign.autoFocusRegion = true;
 		UIArmory.restrictions.Clear();
 		ResetStatic(typeof(PlayerStats), "_instance");
 		ResetStatic(typeof(InventoryData), "_instance");
@@ -97,13 +99,33 @@ public abstract class GameTest : IDisposable
 		Run(1.5f);
 	}
 
-	/// <summary>Starts the program and, from the menu, enters the stage; runs until the level is loaded.</summary>
+	/// <summary>Starts the program and, from the menu's Home, enters the campaign stage: Campaign, then the stage.</summary>
 	protected void EnterStage(StageData stage)
 	{
-		SceneManager.LoadScene("Start");
-		RunUntil(() => InScene("Menu"));
-		GameManager.loadingStage = stage;
-		Loading.LoadNextScene("Game");
+		EnterMenu();
+		Click(MenuManager.instance.home.transform, "ButtonCampaign");
+		PlayStage(stage);
+	}
+
+	/// <summary>From a new start, enters region 1's stage of that order, the ones before it won by a saved player.</summary>
+	protected void EnterCampaignStage(int order)
+	{
+		EnterMenu();
+		foreach (StageData stage in InventoryData.instance.GetRegionByOrder(1).stages)
+		{
+			stage.GetCampaignProgress().mission1Completed |= stage.campaign.order < order;
+		}
+		log.Clear();
+		PlayerStats.instance.Save();
+		RunUntil(() => log.Contains("[SaveGameManager] Local data saved"));
+		EnterStage(InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(order));
+	}
+
+	/// <summary>On the Campaign screen, taps the stage's button and its form's Play; runs until the level is loaded.</summary>
+	protected void PlayStage(StageData stage)
+	{
+		Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UIStageButton>(), b => b.stage == stage).button);
+		Click(((UICampaign)MenuManager.instance.campaign).stageInfo.playButton.button.button);
 		RunUntil(() => InScene("Game") && GameManager.instance != null);
 	}
 

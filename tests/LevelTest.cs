@@ -14,7 +14,7 @@ public class LevelTest : GameTest
 		return InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(1);
 	}
 
-	/// <summary>Starts the program and, from the menu, loads the stage as UICampaign does on a bought play.</summary>
+	/// <summary>Starts the program and, from the menu, enters the stage with taps.</summary>
 	void EnterLevel()
 	{
 		EnterStage(Stage());
@@ -55,6 +55,32 @@ public class LevelTest : GameTest
 		blast.gameObject.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
 	}
 
+	/// <summary>Runs frames until the condition holds; the player's shots inside an enemy's collider touch it.</summary>
+	void RunHitting(System.Func<bool> condition)
+	{
+		RunUntil(() =>
+		{
+			foreach (Gun shot in Object.FindObjectsOfType<Gun>())
+			{
+				GameObject enemy = System.Array.Find(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Collider2D>().bounds.Contains(shot.transform.position));
+				if (!shot.enemyGun && enemy != null)
+				{
+					Blast(shot, enemy);
+				}
+			}
+			return condition();
+		});
+	}
+
+	/// <summary>Holds the screen until the base goal reaches the runner, who touches it.</summary>
+	void ReachGoal()
+	{
+		HoldScreen();
+		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
+		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
+		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+	}
+
 	static GameObject[] ShootableEnemies()
 	{
 		return System.Array.FindAll(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Enemy>().CanBeShot());
@@ -87,11 +113,8 @@ public class LevelTest : GameTest
 	{
 		StartLevel();
 		Land();
-		HoldScreen();
 		int money = PlayerStats.instance.currencyMoney;
-		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
-		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
-		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		ReachGoal();
 		Assert.True(GameManager.instance.IsGameFinishedWithVictory());
 
 		VictoryCampaignHUD victory = null;
@@ -129,9 +152,79 @@ public class LevelTest : GameTest
 		RunUntil(() => InScene("Loading"), 10f);
 		Assert.Equal(MenuManager.Type.Campaign, MenuManager.welcomeMenu);
 		Assert.Same(Stage(), UICampaign.welcomeStage);
-		RunUntil(() => InScene("Menu"));
+		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
+		Run(1f);
+		Assert.True(((UICampaign)MenuManager.instance.campaign).stageInfo.gameObject.activeSelf);
 		Assert.Equal(1, PlayerStats.instance.playerStatistics.gamesPlayed);
 		Assert.Equal(0, PlayerStats.instance.playerStatistics.gamesVictory);
+	}
+
+	[Fact]
+	public void EnemiesInRangeAreShotTheMagazineReloadsAndTheShotsAreCounted()
+	{
+		StartLevel();
+		Land();
+		HoldScreen();
+		Magazine magazine = Mambo.GetPlayer().body.magazine;
+		ReloadTextHUD reloadText = Object.FindObjectOfType<ReloadTextHUD>();
+
+		// The first shots miss: the emptied magazine shows the reload text and the button reloads it.
+		RunUntil(() => magazine.numBullets == 0);
+		Run(0.1f);
+		Assert.True(reloadText.text.color.a > 0f);
+		Click(Object.FindObjectOfType<ReloadButtonHUD>().GetComponent<Button>());
+		RunUntil(() => magazine.numBullets == magazine.maxBullets, 2f);
+		Run(0.1f);
+		Assert.Equal(0f, reloadText.text.color.a);
+
+		// Shots that hit kill; a cleared squadron reloads by itself.
+		RunHitting(() => GameManager.instance.GetNumKills() > 0 && magazine.numBullets == magazine.maxBullets);
+		Assert.Equal(0, GameManager.instance.GetNumKillsByGrenade());
+		RunUntil(() => GameManager.instance.mainMission.isComplete);
+		int shots = GameManager.instance.weaponShots;
+		Assert.True(shots > magazine.maxBullets);
+		ReachGoal();
+		Assert.Equal(shots, PlayerStats.instance.playerStatistics.weaponShots);
+		Assert.Equal(shots, PlayerStats.instance.GetEquippedWeaponStatistics().shots);
+	}
+
+	[Fact]
+	public void ThePauseButtonPausesResumeResumesAndRestartReplaysTheStage()
+	{
+		StartLevel();
+		Transform hud = CanvasHUD.GetHUD().transform;
+		PauseHUD pause = hud.GetComponentInChildren<PauseHUD>(true);
+		Click(hud, "PauseButton");
+		Assert.Equal(GameManager.State.Pause, GameManager.instance.GetCurrentState());
+		Assert.Equal(0f, Time.timeScale);
+		Click(pause.transform, "Resume");
+		Assert.Equal(GameManager.State.Play, GameManager.instance.GetCurrentState());
+		Assert.Equal(1f, Time.timeScale);
+
+		Click(hud, "PauseButton");
+		Click(pause.transform, "Restart");
+		RunUntil(() => InScene("Loading"));
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		Assert.Same(Stage(), GameManager.instance.stage);
+		Assert.Equal(GameManager.State.Init, GameManager.instance.GetCurrentState());
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void TheHUDShowsTheMainMissionsProgress()
+	{
+		// The stage's kill mission (two) as its main one.
+		Stage().campaign.mission1 = Stage().campaign.mission2;
+		StartLevel();
+		Land();
+		HoldScreen();
+		CanvasHUD hud = CanvasHUD.GetHUD();
+		Assert.False(hud.missionRemainingTime.gameObject.activeSelf);
+		Assert.True(hud.missionKillEnemies.gameObject.activeInHierarchy);
+		Assert.Equal("0/2", hud.missionKillEnemies.textRemainingEnemies.text);
+		RunHitting(() => GameManager.instance.GetNumKills() == 1);
+		Run(0.01f);
+		Assert.Equal("1/2", hud.missionKillEnemies.textRemainingEnemies.text);
 	}
 
 	[Fact]
@@ -169,12 +262,14 @@ public class LevelTest : GameTest
 		Assert.Equal(GameManager.State.Tutorial, GameManager.instance.GetCurrentState());
 		Assert.False(start.gameObject.activeInHierarchy);
 
-		// A player who has completed the stage's main mission sees the panel and plays at once.
+		// A player who has completed the stage's main mission (and the next stage's, past the campaign tutorial) sees the panel and plays at once.
 		Stage().GetCampaignProgress().mission1Completed = true;
+		InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(2).GetCampaignProgress().mission1Completed = true;
 		GameManager.instance.GoHome();
-		RunUntil(() => InScene("Menu"));
-		Loading.LoadNextScene("Game");
-		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
+		Run(1.5f);
+		Click(MenuManager.instance.home.transform, "ButtonCampaign");
+		PlayStage(Stage());
 		MissionStartPanelHUD panel = Object.FindObjectOfType<MissionStartPanelHUD>();
 		Run(0.6f);
 		Assert.True(panel.panel.gameObject.activeSelf);
@@ -217,16 +312,14 @@ public class LevelTest : GameTest
 	[Fact]
 	public void AReplayPaysOnlyTheMissionsNotRewardedBeforeAndKeepsTheCollectedMoney()
 	{
-		SceneManager.LoadScene("Start");
-		RunUntil(() => InScene("Menu"));
+		EnterMenu();
 		PlayerStats.StageCampaignProgress progress = Stage().GetCampaignProgress();
 		progress.mission1Completed = true;
 		progress.mission3Completed = true;
 		int money = PlayerStats.instance.currencyMoney;
 		int gold = PlayerStats.instance.currencyGold;
-		GameManager.loadingStage = Stage();
-		Loading.LoadNextScene("Game");
-		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		Click(MenuManager.instance.home.transform, "ButtonCampaign");
+		PlayStage(Stage());
 		Run(0.6f);
 		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
 		Land();
@@ -237,9 +330,7 @@ public class LevelTest : GameTest
 		Gun blast = Object.Instantiate(GunManager.instance.gunExplosionBig).GetComponent<Gun>();
 		blast.firePower = 1000;
 		Blast(blast, ShootableEnemies()[0]);
-		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
-		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
-		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		ReachGoal();
 
 		VictoryCampaignHUD victory = null;
 		RunUntil(() => (victory = Object.FindObjectOfType<VictoryCampaignHUD>()) != null && victory.nextButton.gameObject.activeInHierarchy);

@@ -23,7 +23,7 @@ public class WorldTest : GameTest
 	void Play(int order)
 	{
 		Restart();
-		EnterStage(Stage(order));
+		EnterCampaignStage(order);
 		Run(0.6f);
 		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 	}
