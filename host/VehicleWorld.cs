@@ -6,18 +6,19 @@ using UnityEngine.UI;
 using static GameScene;
 
 /// <summary>
-/// What the level needs besides stage 1-1's few things: the vehicles' data and the player's
-/// vehicles (horse, iron armor, motorbike and jetski, each with its animator controller), the
-/// weapon power-ups, the surprise box and the pick-ups it drops, the convoy the player protects,
-/// the explosions that mark the terrain or splash the water, a boat that explodes into the water,
-/// blank placeholder clips for the music and the effects, and the stages 1-5 to 1-9 of region 1, each starting on foot or on one of the vehicles: 1-5
-/// defusers from surprise boxes, 1-6 the convoy, 1-7 prisoners, 1-8 a pursuit, 1-9 against the clock.
+/// What the level needs besides its enemies: the vehicles' data and the player's vehicles (horse,
+/// iron armor, motorbike and jetski, each with its animator controller), the weapon power-ups, the
+/// pick-ups surprise boxes drop, the convoy the player protects, the explosions that mark the
+/// terrain or splash the water, blank placeholder clips for the music and the effects, and the
+/// stages 1-5 to 1-9 of region 1, each starting on foot or on one of the vehicles: 1-5 defusers
+/// (and every other pick-up) from surprise boxes, 1-6 the convoy, 1-7 prisoners, 1-8 a pursuit,
+/// 1-9 against the clock with a boat that explodes into the water.
 /// </summary>
 public static class VehicleWorld
 {
 	// Inventory -----------------------------------------------------------------------------------
 
-	/// <summary>Adds the vehicles' data, the weapon power-ups, the surprise box and region 1's stages from 1-5 on.</summary>
+	/// <summary>Adds the vehicles' data, the weapon power-ups and region 1's stages from 1-5 on.</summary>
 	public static void AddToInventory(InventoryData inv)
 	{
 		foreach (VehicleData.Type type in new[] { VehicleData.Type.Horse, VehicleData.Type.IronArmor, VehicleData.Type.Motorbike, VehicleData.Type.Jetski })
@@ -32,15 +33,6 @@ public static class VehicleWorld
 
 		inv.weaponPowerUps.Add(CreatePowerUp("RocketLauncher"));
 		inv.weaponPowerUps.Add(CreatePowerUp("FlameThrower"));
-		EnemyData box = CreateEnemyData(Enemy.Type.SurpriseBoxWood, Enemy.GroupType.EarthStay, CreateSurpriseBoxPrefab());
-		box.countAsKill = false;
-		box.countAsMercy = false;
-		inv.enemies.Add(box);
-		Transform boat = CreateJeepPrefab();
-		boat.name = "BoatRiverPatrol";
-		boat.position = new Vector3(0f, 2f, 0f);
-		boat.GetComponent<Enemy>().destroyExplosionType = Enemy.DestroyExplosionType.WaterSmall;
-		inv.enemies.Add(CreateEnemyData(Enemy.Type.BoatRiverPatrol, Enemy.GroupType.WaterStay, boat));
 
 		List<StageData> stages = inv.GetRegionByOrder(1).stages;
 		stages.Add(CreateStage(5, VehicleData.Type.OnFoot, Mission(typeof(MissionCompleteStageWithDefusers), MissionData.MissionCategory.Defuse, 2),
@@ -59,7 +51,7 @@ public static class VehicleWorld
 		pursuit.campaign.mission1.arg2 = (int)Enemy.Type.HelicopterApache;
 		stages.Add(pursuit);
 		stages.Add(CreateStage(9, VehicleData.Type.Jetski, Mission(typeof(MissionCompleteStageOnTime), MissionData.MissionCategory.Time, 60),
-			Box(Enemy.ExtraData.Type.ItemTime), Group(Enemy.Type.BoatRiverPatrol), Group(Enemy.Type.Jeep)));
+			Box(Enemy.ExtraData.Type.ItemTime), Group(Enemy.Type.BoatInflatable), Group(Enemy.Type.Jeep)));
 	}
 
 	/// <summary>
@@ -116,29 +108,6 @@ public static class VehicleWorld
 		weapon.stats[0].fireShootsPerMinute.value = 120;
 		weapon.stats[0].magSize.value = 10;
 		return weapon;
-	}
-
-	/// <summary>
-	/// A wooden box that comes in as the jeep does and stays a while; broken, it drops the pick-up
-	/// its group's extra data names.
-	/// </summary>
-	static Transform CreateSurpriseBoxPrefab()
-	{
-		GameObject box = Engine.CreatePrefab("SurpriseBoxWood");
-		box.tag = "Enemy";
-		box.layer = LayerMask.NameToLayer("Enemy");
-		box.transform.position = new Vector3(0f, 3f, 0f);
-		box.AddComponent<SpriteRenderer>().sprite = BlankSprite();
-		box.AddComponent<BoxCollider2D>().size = Vector2.one;
-		EnemySurpriseBox enemy = box.AddComponent<EnemySurpriseBox>();
-		enemy.destroyExplosionType = Enemy.DestroyExplosionType.AirWood;
-		enemy.autoHealthBarOffset = Vector2.up;
-		HorizontalStayMovement stay = box.AddComponent<HorizontalStayMovement>();
-		stay.marginX = 1f;
-		stay.movementX = 12f;
-		stay.speed = 8f;
-		stay.stayTime = new RangeFloat(5f, 3f);
-		return box.transform;
 	}
 
 	// Sound ---------------------------------------------------------------------------------------

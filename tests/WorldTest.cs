@@ -214,7 +214,7 @@ public class WorldTest : GameTest
 	public void BlastsMarkTheTerrainOrSplashTheWater()
 	{
 		Play(9);
-		BlastNext(Enemy.Type.BoatRiverPatrol);
+		BlastNext(Enemy.Type.BoatInflatable);
 		Run(0.1f);
 		Transform splash = GameObject.Find("compositeWaterSplashSmall(Clone)").transform;
 		Assert.Equal(Water2D.GetWater2D().GetHeight(splash.position.x), splash.position.y, 0.2f);
@@ -238,7 +238,7 @@ public class WorldTest : GameTest
 		Assert.True(audio.musicSource.isPlaying);
 		PickUp<ItemTime>();
 		Assert.Same(EntityManager.instance.itemTime.GetComponent<ItemTime>().audioClipPicked, audio.guiSource.oneShotClip);
-		BlastNext(Enemy.Type.BoatRiverPatrol);
+		BlastNext(Enemy.Type.BoatInflatable);
 		Run(0.1f);
 		Assert.Same(SfxManager.instance.compositeWaterExplosionSmall.GetComponent<Water2DExplosion>().audioClips[0], audio.gameSource.oneShotClip);
 	}
