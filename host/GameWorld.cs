@@ -59,9 +59,11 @@ public static class GameWorld
 			crate.type = type;
 			crate.keyName = "Crate" + type;
 			crate.numBlueprints = 3;
+			crate.maxRarityLoot = RarityData.Type.Rare;
+			crate.conveyorBeltIntervalInMinutes = 60;
 			crate.price = new CurrencyPrice(CurrencyData.Type.Gold, 100);
 			crate.conveyorBeltPrice = new CurrencyPrice(CurrencyData.Type.Gold, 10);
-			crate.opening = Engine.CreatePrefab("CrateOpening" + type).transform;
+			crate.opening = ShopData.CrateOpeningPrefab(type);
 			crate.conveyorBelt = Engine.CreatePrefab("ConveyorBeltCrate" + type).transform;
 			crate.sprite = BlankSprite();
 			crate.freeCrateIntervalInMinutes = 240;
@@ -106,6 +108,7 @@ public static class GameWorld
 		inv.regions = new List<RegionData> { region };
 		GameScene.AddToInventory(inv);
 		CampaignData.AddTo(inv);
+		ShopData.AddToInventory(inv);
 		return inv;
 	}
 

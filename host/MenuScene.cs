@@ -203,10 +203,12 @@ public static partial class MenuScene
 		market.item5 = items[4];
 		market.item6 = items[5];
 		market.textRemainingTime = Label(t, "RemainingTime");
-		market.buttonRefreshBuy = FormButton(t, "RefreshButton", UIFormButton.ButtonType.TextAndPriceHorizontal);
-		market.buttonRefreshBuy.button.onClick.AddPersistentListener(market.OnButtonRefreshClick);
+		Add<Button>(t, "RefreshButton").onClick.AddPersistentListener(market.OnButtonRefreshClick);
 		market.refreshItemsPanel = Hidden<UIBlackMarketRefreshItemsPanel>(forms, "BlackMarketRefresh");
 		market.refreshItemsPanel.blackMarket = market;
+		// The refresh form's gold button, priced by the market.
+		market.buttonRefreshBuy = FormButton(market.refreshItemsPanel.transform, "Buy", UIFormButton.ButtonType.TextAndPriceHorizontal);
+		market.buttonRefreshBuy.spendCallback.AddPersistentListener(market.refreshItemsPanel.OnRefreshItemBought);
 		market.refreshAnimation = Add<CanvasAnimation>(t, "RefreshAnimation");
 		market.refreshAnimation.target_manual = Node(t, "Items").gameObject;
 		return market;
@@ -425,8 +427,10 @@ public static partial class MenuScene
 	{
 		UIPendingRewards rewards = Hidden<UIPendingRewards>(root, "PendingRewards");
 		Transform t = rewards.transform;
-		// Once a panel was shown, the rewards switch off after a short pause.
-		rewards.hideAnimation = StillAnimation(rewards);
+		// Once a panel was shown, the rewards switch off after a short pause; the animation sits
+		// beside them, so showing them again does not replay it.
+		rewards.hideAnimation = StillAnimation(Node(root, "PendingRewardsHide"));
+		rewards.hideAnimation.target_manual = rewards.gameObject;
 		rewards.hideAnimation.deactivateOnFinish = true;
 
 		UILevelExperienceRewardPanel experience = Hidden<UILevelExperienceRewardPanel>(t, "LevelExperience");

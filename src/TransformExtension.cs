@@ -4,13 +4,14 @@ using UnityEngine;
 public static class TransformExtension
 {
 	/// <summary>
-	/// Destroys every child object of the transform (at frame end, as Destroy does).
+	/// Destroys every child object of the transform at once, so children added next are the only
+	/// ones counted.
 	/// </summary>
 	public static void DestroyChildren(this Transform transform)
 	{
 		for (int i = transform.childCount - 1; i >= 0; i--)
 		{
-			Object.Destroy(transform.GetChild(i).gameObject);
+			Object.DestroyImmediate(transform.GetChild(i).gameObject);
 		}
 	}
 

@@ -58,6 +58,7 @@ public abstract class GameTest : IDisposable
 		ResetStatic(typeof(InventoryData), "_allItems");
 		ResetStatic(typeof(SaveGame.StorageUtils), "remoteStorage");
 		ResetStatic(typeof(SaveGame.StorageUtils), "_isRemoteStorageInitialized");
+		ResetStatic(typeof(MenuManager), "_didShowSessionIAPPack");
 		GameWorld.Register();
 	}
 
@@ -89,12 +90,13 @@ public abstract class GameTest : IDisposable
 		Assert.Empty(_exceptions);
 	}
 
-	/// <summary>Starts the program and runs until the menu shows its first screen.</summary>
+	/// <summary>Starts the program and runs until the menu shows its first screen and the pack it offers
+	/// once a session; closes the offer.</summary>
 	protected void EnterMenu()
 	{
 		SceneManager.LoadScene("Start");
-		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
-		Run(1.5f);
+		RunUntil(() => InScene("Menu") && MenuManager.instance != null && MenuManager.instance.packShopInfoPanel.gameObject.activeSelf);
+		Click(MenuManager.instance.packShopInfoPanel.transform, "Close");
 	}
 
 	/// <summary>Starts the program and, from the menu's Home, enters the campaign stage: Campaign, then the stage.</summary>

@@ -6,14 +6,12 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The menu's spending jobs (upgrades, currency conversion, crafting, black market, shop packs,
+/// The menu's spending jobs (upgrades and skins, currency conversion, crafting, black market, shop,
 /// crates), each reached as a player reaches it: the Menu scene's buttons, screens and forms, on the
-/// game's data shaped for these jobs.
+/// host's data.
 /// </summary>
 public class SpendingTest : GameTest
 {
-	const string PACK = "PackStarter";
-
 	static MenuManager Menu => MenuManager.instance;
 
 	static PlayerStats Player => PlayerStats.instance;
@@ -24,29 +22,31 @@ public class SpendingTest : GameTest
 
 	static PlayerItemData Item(string ident) => InventoryData.instance.GetItemByIdent(ident);
 
-	public SpendingTest()
-	{
-		ShapeData();
-	}
-
 	// Jobs ---------------------------------------------------------------------------------------
 
 	[Fact]
-	public void UpgradingAnItemSpendsItsPriceAndBlueprintsAndRaisesItsLevel()
+	public void AnItemUpgradesWithItsBlueprintsAndPriceShowsItsStatsByNameAndKeepsTheSkinChosen()
 	{
 		EnterMenu();
 		PlayerItemData armor = Item("ArmorDefault");
 		Player.currencyMoney = 500;
 		armor.GetProgress().blueprintsCollected = 4;
 
-		UIItemUpgradePanel panel = OpenItem(armor);
+		UIItemInfoPanel info = SelectItem(armor);
+		Assert.Equal("Health", info.stats.GetComponentInChildren<UIStatBar>().statName.text);
+		Click(info.skinButtonContainer.GetChild(1).GetComponent<Button>());
+		Click(info.equipButton.button);
+		UIItemUpgradePanel panel = OpenUpgrade(info);
 		Click(panel.buttonUpgrade.button);
 
 		Assert.Equal(2, armor.GetProgress().level);
 		Assert.Equal(1, armor.GetProgress().blueprintsCollected);
-		Assert.Equal(100, Player.currencyMoney);
-		Assert.Equal(400, Player.playerStatistics.moneySpent);
+		Assert.Equal(50, Player.currencyMoney);
+		Assert.Equal(450, Player.playerStatistics.moneySpent);
 		Assert.False(panel.buttonUpgrade.gameObject.activeSelf);
+		Restart();
+		EnterMenu();
+		Assert.Equal("ArmorDefaultSkinRed", Player.GetEquipmentByEquippedItem(Item("ArmorDefault")).skin.ident);
 	}
 
 	[Fact]
@@ -71,7 +71,7 @@ public class SpendingTest : GameTest
 	}
 
 	[Fact]
-	public void CraftingTheBlueprintsALockedItemLacksSpendsScrapAndQueuesThem()
+	public void CraftingTheBlueprintsALockedItemLacksSpendsScrapAndShowsThem()
 	{
 		EnterMenu();
 		CurrencyManager.instance.AddCurrency(CurrencyData.Type.Scrap, 6000);
@@ -79,21 +79,24 @@ public class SpendingTest : GameTest
 		UIItemUpgradePanel panel = OpenItem(Item("ArmorSecond"));
 		Click(panel.findBlueprintsCraft.GetComponent<Button>());
 		Click(panel.craftingPanel.buttonBuy.button);
+		Run(1f);
+		ClaimCards();
 
 		Assert.Equal(1000, Player.currencyScrap);
-		PlayerStats.PendingReward reward = Assert.Single(Player.pendingRewards);
-		Assert.Equal("ArmorSecond", reward.itemIdent);
-		Assert.Equal(5, reward.quantity);
+		Assert.Empty(Player.pendingRewards);
+		Assert.Equal(5, Item("ArmorSecond").GetProgress().blueprintsCollected);
 	}
 
 	[Fact]
-	public void BuyingABlackMarketOfferSpendsItsPriceAndAddsItsBlueprints()
+	public void BlackMarketOffersAreBoughtAndThePaidRefreshGivesNewOnes()
 	{
 		EnterMenu();
 		Player.level = UIBlackMarket.unlockLevel;
 		Player.currencyMoney = 10000;
+		Player.currencyGold = 20;
 
-		UIBlueprintShopItem tile = Tiles(OpenBlackMarket()).First(t => !t.blackMarketBlueprint.sold);
+		UIBlackMarket market = OpenBlackMarket();
+		UIBlueprintShopItem tile = Tiles(market).First(t => !t.blackMarketBlueprint.sold);
 		PlayerStats.BlackMarketBlueprint offer = tile.blackMarketBlueprint;
 		int bought = offer.numBlueprints;
 		Click(tile.button);
@@ -103,47 +106,94 @@ public class SpendingTest : GameTest
 		Assert.Equal(bought, Item(offer.itemIdent).GetProgress().blueprintsCollected);
 		Assert.Equal(10000 - 1000 * bought, Player.currencyMoney);
 		Assert.False(tile.shopItemPanel.gameObject.activeSelf);
+
+		Click(market.transform, "RefreshButton");
+		Click(market.buttonRefreshBuy.button);
+		Assert.Equal(0, Player.currencyGold);
+		Assert.False(market.refreshItemsPanel.gameObject.activeSelf);
+		Assert.DoesNotContain(offer, Player.blackMarketBlueprints);
+		Assert.Equal(Player.blackMarketBlueprints, Tiles(market).Select(t => t.blackMarketBlueprint));
 	}
 
 	[Fact]
-	public void AShopPackIsGrantedOnlyWhenTheStorePays()
+	public void TheShopListsItsProductsWithPricesAndAPurchaseFailsUnpaid()
 	{
 		EnterMenu();
-		Player.currencyGold = 5;
-		Player.currencyMoney = 50;
+		UIShop shop = OpenShop();
+		UIShopItem[] items = shop.scroll.content.GetComponentsInChildren<UIShopItem>();
+		Assert.Equal(new[] { "Starter pack", "100 Gold", "550 Gold", "2000 Money" }, items.Select(i => i.textTitle.text));
+		Assert.Equal(new[] { "See what's included", "$0.99", "$4.99", "$0.99" }, items.Select(i => i.textFooter.text));
 
-		Click(Menu.home.transform, "ButtonShop");
-		UIShop shop = (UIShop)Menu.shop;
-		Click(shop.scroll.content.GetComponentInChildren<UIShopItem>().button);
+		Click(items[1].button);
+		Click(items[0].button);
 		UIPackShopInfo info = shop.packShopInfo;
+		Assert.Equal("$2.99", info.buyButton.normalText.text);
 		Click(info.buyButton.button);
 
 		Assert.True(info.gameObject.activeSelf);
 		Assert.False(LoadingScreenManager.instance.panel.gameObject.activeSelf);
+		Assert.Equal(2, log.Count(m => m == "[IAPManager] OnPurchaseFailed"));
+		Assert.Equal(0, Player.currencyGold);
 		Assert.Empty(Player.pendingRewards);
 		Assert.Empty(Player.purchasedIAPs);
+		Click(info.transform, "Close");
+		Assert.False(info.gameObject.activeSelf);
+	}
 
+	[Fact]
+	public void APaidPacksRewardsAreShownOneAfterAnotherAndApplied()
+	{
+		EnterMenu();
+		UIShop shop = OpenShop();
+		UIShopItem pack = shop.scroll.content.GetComponentInChildren<UIShopItem>();
+		Click(pack.button);
 		StandardPurchasingModule.Instance().useFakeStoreAlways = true;
 		try
 		{
-			Click(info.buyButton.button);
+			Click(shop.packShopInfo.buyButton.button);
 		}
 		finally
 		{
 			StandardPurchasingModule.Instance().useFakeStoreAlways = false;
 			SaveGameManager.isJustPaidSession = false;
 		}
-		Assert.False(info.gameObject.activeSelf);
-		Assert.Contains(PACK, Player.purchasedIAPs);
-		ClaimCurrencyRewards();
+		Assert.False(shop.packShopInfo.gameObject.activeSelf);
+		Assert.Contains("PackStarter", Player.purchasedIAPs);
 
-		Assert.Equal(105, Player.currencyGold);
-		Assert.Equal(1050, Player.currencyMoney);
+		UICurrencyRewardPanel currency = UIPendingRewards.instance.currencyRewardPanel;
+		Click(currency.transform, "Claim");
+		Assert.Equal(100, Player.currencyGold);
+		Click(currency.transform, "Claim");
+		Assert.Equal(1000, Player.currencyMoney);
+		ClaimCards();
+		Assert.Equal(3, Item("WeaponSecond").GetProgress().blueprintsCollected);
 		Assert.Empty(Player.pendingRewards);
+		Assert.True(pack.soldOut.gameObject.activeSelf);
 	}
 
 	[Fact]
-	public void ConveyorBeltCratesOpenFreeThenForGoldAddingTheirBlueprintsAsPendingRewards()
+	public void ACrateBoughtWithGoldOpensShowsItsCardsAndReturnsAndASecondOneToo()
+	{
+		EnterMenu();
+		Player.currencyGold = 200;
+
+		UICrateShowroom showroom = OpenClassicShowroom();
+		int shown = 0;
+		for (int crate = 1; crate <= 2; crate++)
+		{
+			Click(showroom.buyButton.button);
+			Assert.Equal(MenuManager.Type.WarehouseCrateOpening, Menu.GetCurrentMenu());
+			shown += OpenCrate(showroom.crateOpening);
+
+			Assert.Equal(MenuManager.Type.WarehouseCrateShowroom, Menu.GetCurrentMenu());
+			Assert.Equal(shown, InventoryData.instance.GetAllPlayerItems().Sum(i => i.GetProgress().blueprintsCollected));
+			Assert.Empty(Player.pendingRewards);
+		}
+		Assert.Equal(0, Player.currencyGold);
+	}
+
+	[Fact]
+	public void TheBeltsFreeCrateStartsItsTimerThenTheNextCostsGold()
 	{
 		EnterMenu();
 		Player.currencyGold = 25;
@@ -151,31 +201,15 @@ public class SpendingTest : GameTest
 		Button crate = belt.container1.GetComponent<Button>();
 
 		Click(crate);
+		OpenCrate(belt.crateOpening);
+		Assert.Equal(MenuManager.Type.Home, Menu.GetCurrentMenu());
 		Assert.Equal(25, Player.currencyGold);
-		Assert.Equal(3, Player.GetBlueprintPendingRewards().Select(r => r.itemIdent).Distinct().Count());
-		Assert.Equal(MenuManager.Type.WarehouseCrateOpening, Menu.GetCurrentMenu());
+		Assert.True(belt.remainingRoot.gameObject.activeSelf);
+		Assert.StartsWith("Next\n00:59:", belt.remainingText.text);
 
-		// Back home, as the opening does once its rewards were shown.
-		Menu.Pop();
-		Run(0.5f);
 		Click(crate);
 		Click(belt.payPrompt.GetComponentInChildren<Button>());
 		Assert.Equal(15, Player.currencyGold);
-		Assert.Equal(6, Player.GetBlueprintPendingRewards().Count);
-	}
-
-	[Fact]
-	public void AShowroomCrateBoughtWithGoldAddsItsBlueprintsAsPendingRewards()
-	{
-		EnterMenu();
-		Player.currencyGold = 150;
-
-		UICrateShowroom showroom = OpenClassicShowroom();
-		Click(showroom.buyButton.button);
-
-		Assert.Equal(50, Player.currencyGold);
-		Assert.Equal(3, Player.GetBlueprintPendingRewards().Count);
-		Assert.Equal(CrateData.Type.Classic, showroom.crateOpening.crateType);
 		Assert.Equal(MenuManager.Type.WarehouseCrateOpening, Menu.GetCurrentMenu());
 	}
 
@@ -186,15 +220,14 @@ public class SpendingTest : GameTest
 	{
 		EnterMenu();
 		PlayerItemData armor = Item("ArmorDefault");
-		armor.GetStats(2).upgradePrice = new CurrencyPrice(CurrencyData.Type.Money, 410);
 		Player.currencyMoney = 100;
 		Player.currencyGold = 20;
 		armor.GetProgress().blueprintsCollected = 3;
 		UIItemUpgradePanel panel = OpenItem(armor);
 
-		// 410 money at 20 a gold piece: 20.5, so 21 gold.
+		// 450 money at 20 a gold piece: 22.5, so 23 gold.
 		Click(panel.buttonUpgrade.button);
-		Assert.Equal(21, Conversion.currencyFromQuantity);
+		Assert.Equal(23, Conversion.currencyFromQuantity);
 		Click(Conversion.buttonCurrency.button);
 		Assert.True(ShopPopup.gameObject.activeSelf);
 		Assert.Equal(20, Player.currencyGold);
@@ -204,8 +237,8 @@ public class SpendingTest : GameTest
 		Player.currencyGold = 30;
 		Click(panel.buttonUpgrade.button);
 		Click(Conversion.buttonCurrency.button);
-		Assert.Equal(9, Player.currencyGold);
-		Assert.Equal(100 + 21 * 20 - 410, Player.currencyMoney);
+		Assert.Equal(7, Player.currencyGold);
+		Assert.Equal(100 + 23 * 20 - 450, Player.currencyMoney);
 		Assert.Equal(2, armor.GetProgress().level);
 	}
 
@@ -247,85 +280,60 @@ public class SpendingTest : GameTest
 	{
 		EnterMenu();
 		Player.level = UIBlackMarket.unlockLevel;
-		Player.currencyMoney = 5000;
+		Player.currencyMoney = 10000;
 		OpenBlackMarket();
 		Click(Menu.header.backButton);
 
-		// Saved offers: more blueprints than the armor's last level takes, and some for an item that
-		// takes none; the tutorial offer is free.
+		// Saved offers: more blueprints than the armor's last levels take, and some for an item at its
+		// last level; the tutorial offer is free.
+		Item("HeadDefault").GetProgress().level = 3;
 		List<PlayerStats.BlackMarketBlueprint> offers = Player.blackMarketBlueprints;
-		offers[0] = new PlayerStats.BlackMarketBlueprint { itemIdent = "ArmorDefault", numBlueprints = 5 };
+		offers[0] = new PlayerStats.BlackMarketBlueprint { itemIdent = "ArmorDefault", numBlueprints = 12 };
 		offers[1] = new PlayerStats.BlackMarketBlueprint { itemIdent = "HeadDefault", numBlueprints = 2 };
 		offers[2] = new PlayerStats.BlackMarketBlueprint { itemIdent = "HeadSecond", numBlueprints = 2, isTutorial = true };
 
 		UIBlueprintShopItem[] tiles = Tiles(OpenBlackMarket());
-		Assert.Equal(3, offers[0].numBlueprints);
-		Assert.Equal(3000, tiles[0].blueprintContainer.GetComponentInChildren<UIBlueprint>().price.quantity);
+		Assert.Equal(9, offers[0].numBlueprints);
+		Assert.Equal(9000, tiles[0].blueprintContainer.GetComponentInChildren<UIBlueprint>().price.quantity);
 		Assert.True(offers[1].sold);
 		Click(tiles[2].button);
 		Click(tiles[2].shopItemPanel.buyButton.button);
-		Assert.Equal(5000, Player.currencyMoney);
+		Assert.Equal(10000, Player.currencyMoney);
 		Assert.Equal(2, Item("HeadSecond").GetProgress().blueprintsCollected);
 		Click(tiles[0].button);
 		Click(tiles[0].shopItemPanel.buyButton.button);
-		Assert.Equal(2000, Player.currencyMoney);
-		Assert.Equal(3, Item("ArmorDefault").GetProgress().blueprintsCollected);
+		Assert.Equal(1000, Player.currencyMoney);
+		Assert.Equal(9, Item("ArmorDefault").GetProgress().blueprintsCollected);
 	}
 
-	// The player, the data and the taps ----------------------------------------------------------
+	// The player's taps --------------------------------------------------------------------------
 
-	/// <summary>
-	/// The game's data as these jobs need it (its assets would hold it): money converts at 20 a gold
-	/// piece, the default armor has a second level, the crates loot up to rare items and their belt
-	/// waits an hour, the campaign's missions exist, and the shop sells a one-time pack.
-	/// </summary>
-	static void ShapeData()
-	{
-		InventoryData inv = InventoryData.instance;
-		inv.GetCurrencyByType(CurrencyData.Type.Money).goldConversion = 20;
-
-		PlayerItemData armor = inv.armors[0];
-		PlayerItemData.PlayerItemLevelStats level2 = new PlayerItemData.PlayerItemLevelStats();
-		level2.blueprints = 3;
-		level2.upgradePrice = new CurrencyPrice(CurrencyData.Type.Money, 400);
-		armor.stats.Add(level2);
-		armor.maxLevel = 2;
-
-		foreach (CrateData crate in inv.crates)
-		{
-			crate.maxRarityLoot = RarityData.Type.Rare;
-			crate.conveyorBeltIntervalInMinutes = 60;
-		}
-		foreach (StageData stage in inv.regions.SelectMany(r => r.stages))
-		{
-			stage.campaign.mission1 = new StageMission();
-			stage.campaign.mission2 = new StageMission();
-			stage.campaign.mission3 = new StageMission();
-		}
-
-		IAPData starter = ScriptableObject.CreateInstance<IAPData>();
-		starter.ident = PACK;
-		starter.keyName = PACK;
-		starter.iapType = IAPData.Type.Pack;
-		starter.canBePurchasedMultipleTimes = false;
-		starter.pack.gold = 100;
-		starter.pack.money = 1000;
-		GameObject icon = Engine.CreatePrefab("PackIcon");
-		icon.AddComponent<Image>();
-		starter.iconPrefab = icon.transform;
-		inv.iaps.Add(starter);
-	}
-
-	/// <summary>The armory's way to an item's upgrade form: its category, its card, its blueprint button.</summary>
-	UIItemUpgradePanel OpenItem(PlayerItemData item)
+	/// <summary>The armory's way to an item's details: its category, its card.</summary>
+	UIItemInfoPanel SelectItem(PlayerItemData item)
 	{
 		UIArmory armory = (UIArmory)Menu.armory;
 		Click(Menu.home.transform, "ButtonArmory");
 		Click(armory.categoriesRoot, "Category" + item.GetItemType());
 		Click(armory.itemsScroll.scroll.content.GetComponentsInChildren<UIScrollItem>().First(card => card.item == item).GetComponent<Button>());
-		UIItemInfoPanel info = armory.itemsRoot.GetComponentInChildren<UIItemInfoPanel>();
+		return armory.itemsRoot.GetComponentInChildren<UIItemInfoPanel>();
+	}
+
+	/// <summary>The item details' blueprint button, to the upgrade form.</summary>
+	UIItemUpgradePanel OpenUpgrade(UIItemInfoPanel info)
+	{
 		Click(new[] { info.unlockButton, info.upgradeUncompleteButton, info.upgradeCompleteButton }.First(b => b.gameObject.activeSelf).button);
 		return info.upgradePanel;
+	}
+
+	UIItemUpgradePanel OpenItem(PlayerItemData item)
+	{
+		return OpenUpgrade(SelectItem(item));
+	}
+
+	UIShop OpenShop()
+	{
+		Click(Menu.home.transform, "ButtonShop");
+		return (UIShop)Menu.shop;
 	}
 
 	UIBlackMarket OpenBlackMarket()
@@ -342,16 +350,27 @@ public class SpendingTest : GameTest
 		return warehouse.crateShowroom;
 	}
 
-	/// <summary>Claims each currency reward the rewards panel shows, until it has closed.</summary>
-	void ClaimCurrencyRewards()
+	/// <summary>Reveals each card the rewards show, then closes them; returns the blueprints the cards showed.</summary>
+	int ClaimCards()
 	{
-		UICurrencyRewardPanel currency = UIPendingRewards.instance.currencyRewardPanel;
-		Assert.True(currency.gameObject.activeSelf);
-		while (currency.gameObject.activeSelf)
+		UIBlueprintRewardPanel panel = UIPendingRewards.instance.blueprintRewardPanel;
+		RunUntil(() => panel.gameObject.activeInHierarchy);
+		Run(0.5f);
+		UIBlueprint[] cards = panel.scroll.content.GetComponentsInChildren<UIBlueprint>();
+		foreach (UIBlueprint card in cards)
 		{
-			Click(currency.transform, "Claim");
+			Click(card.transitionButton);
 		}
-		RunUntil(() => !UIPendingRewards.instance.gameObject.activeSelf);
+		RunUntil(() => panel.closeButton.gameObject.activeInHierarchy);
+		Click(panel.closeButton);
+		return cards.Sum(card => card.blueprint.quantity);
+	}
+
+	/// <summary>Taps the crate the opening shows and claims its cards; returns the blueprints they showed.</summary>
+	int OpenCrate(UICrateOpening opening)
+	{
+		Click(opening.container.GetComponentInChildren<UICrate>().button);
+		return ClaimCards();
 	}
 
 	static UIBlueprintShopItem[] Tiles(UIBlackMarket market)

@@ -6,10 +6,11 @@ namespace UnityEngine.Purchasing
 		internal Product(ProductDefinition definition)
 		{
 			this.definition = definition;
+			metadata = StoreCatalogue.Metadata(definition.id);
 		}
 
 		public ProductDefinition definition { get; }
-		public ProductMetadata metadata { get; } = new ProductMetadata();
+		public ProductMetadata metadata { get; }
 
 		/// <summary>True once the store has initialised with this product.</summary>
 		public bool availableToPurchase { get; internal set; } = true;

@@ -1,15 +1,18 @@
-// Stands in for Unity IAP's ProductMetadata: the price the store reports (none here: no store is reachable).
+// Stands in for Unity IAP's ProductMetadata: the price the store reports (from the store's catalogue, StoreCatalogue).
 namespace UnityEngine.Purchasing
 {
-	/// <summary>Price data from the store; empty, as no store answers.</summary>
+	/// <summary>Price data from the store.</summary>
 	public class ProductMetadata
 	{
-		internal ProductMetadata()
+		internal ProductMetadata(string localizedPriceString, decimal localizedPrice, string isoCurrencyCode)
 		{
+			this.localizedPriceString = localizedPriceString;
+			this.localizedPrice = localizedPrice;
+			this.isoCurrencyCode = isoCurrencyCode;
 		}
 
-		public string localizedPriceString { get; } = string.Empty;
+		public string localizedPriceString { get; }
 		public decimal localizedPrice { get; }
-		public string isoCurrencyCode { get; } = string.Empty;
+		public string isoCurrencyCode { get; }
 	}
 }
