@@ -303,10 +303,12 @@ public static partial class MenuScene
 		info.buyButton = FormButton(t, "Buy", UIFormButton.ButtonType.Text);
 		info.buyButton.button.onClick.AddPersistentListener(info.OnBuyButtonClicked);
 		info.buyButtonOffer = FormButton(t, "BuyOffer", UIFormButton.ButtonType.Text);
+		info.buyButtonOffer.button.onClick.AddPersistentListener(info.OnBuyButtonClicked);
 		info.buyButtonOfferOriginalPriceText = Label(t, "OriginalPrice");
 		info.buyButtonOfferOffQuantityText = Label(t, "OffQuantity");
 		info.buyButtonOfferOffText = Label(t, "Off");
 		info.morePacksButton = FormButton(t, "MorePacks", UIFormButton.ButtonType.Text);
+		info.morePacksButton.button.onClick.AddPersistentListener(info.OnShowMoreOffersButtonClicked);
 		info.limitedTimeOfferRoot = Node(t, "LimitedTimeOffer");
 		info.limitedTimeOfferLeftText = Label(info.limitedTimeOfferRoot, "Left");
 		return info;

@@ -94,9 +94,15 @@ public abstract class GameTest : IDisposable
 	/// once a session; closes the offer.</summary>
 	protected void EnterMenu()
 	{
+		StartToMenuOffer();
+		Click(MenuManager.instance.packShopInfoPanel.transform, "Close");
+	}
+
+	/// <summary>Starts the program and runs until the menu offers its pack.</summary>
+	protected void StartToMenuOffer()
+	{
 		SceneManager.LoadScene("Start");
 		RunUntil(() => InScene("Menu") && MenuManager.instance != null && MenuManager.instance.packShopInfoPanel.gameObject.activeSelf);
-		Click(MenuManager.instance.packShopInfoPanel.transform, "Close");
 	}
 
 	/// <summary>Starts the program and, from the menu's Home, enters the campaign stage: Campaign, then the stage.</summary>

@@ -141,6 +141,18 @@ public class SpendingTest : GameTest
 	}
 
 	[Fact]
+	public void ThePackOfferedOnHomeLeadsToTheShop()
+	{
+		StartToMenuOffer();
+		UIPackShopInfo offer = Menu.packShopInfoPanel;
+		Assert.Equal("Starter pack", offer.textPackHeader.text);
+		Click(offer.morePacksButton.button);
+
+		Assert.False(offer.gameObject.activeSelf);
+		Assert.Equal(MenuManager.Type.Shop, Menu.GetCurrentMenu());
+	}
+
+	[Fact]
 	public void APaidPacksRewardsAreShownOneAfterAnotherAndApplied()
 	{
 		EnterMenu();
