@@ -44,6 +44,10 @@ public static class GameScene
 		inv.defaultGrenade.gun = CreateGunPrefab("Grenade", 1.5f).GetComponent<Gun>();
 
 		SetUpStage(inv.GetRegionByOrder(1).GetStageByOrder(1));
+		// Stage 1-1's kill mission gives blueprints of the second armor too.
+		StageMission kill = inv.GetRegionByOrder(1).GetStageByOrder(1).campaign.mission2;
+		kill.blueprintItem = inv.armors[1];
+		kill.blueprintQuantity = 2;
 	}
 
 	/// <summary>
@@ -483,6 +487,7 @@ public static class GameScene
 		row.rewardsContainer = Child(go, "Rewards");
 		row.background = Child(go, "Background");
 		row.missionRewardPrefab = rewardPrefab;
+		row.blueprintRewardPrefab = MenuScene.PackRowPrefab();
 		return row;
 	}
 

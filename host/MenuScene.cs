@@ -893,7 +893,7 @@ public static partial class MenuScene
 	}
 
 	/// <summary>A row of a pack's or an event's contents: a blueprint or a currency.</summary>
-	static UIPackShopRow PackRowPrefab()
+	public static UIPackShopRow PackRowPrefab()
 	{
 		GameObject rowPrefab = Prefab("PackRow");
 		UIPackShopRow row = rowPrefab.AddComponent<UIPackShopRow>();

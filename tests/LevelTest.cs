@@ -178,6 +178,7 @@ public class LevelTest : GameTest
 		MissionStartPanelHUD panel = Object.FindObjectOfType<MissionStartPanelHUD>();
 		Run(0.6f);
 		Assert.True(panel.panel.gameObject.activeSelf);
+		Assert.Equal("ArmorSecond", panel.missionRow2.rewardsContainer.GetComponentInChildren<UIPackShopRow>().blueprint.playerItem.ident);
 		panel.GetComponent<Button>().onClick.Invoke();
 		Assert.Equal(GameManager.State.Play, GameManager.instance.GetCurrentState());
 		Assert.Null(Object.FindObjectOfType<TutorialHUD>());
