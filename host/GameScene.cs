@@ -42,12 +42,14 @@ public static class GameScene
 		inv.defaultGrenade.stats[0].numGrenades.value = 3;
 		inv.defaultGrenade.stats[0].grenadePower.value = 100;
 		inv.defaultGrenade.gun = CreateGunPrefab("Grenade", 1.5f).GetComponent<Gun>();
+		LevelPlayer.SetUpWeapons(inv);
 
 		SetUpStage(inv.GetRegionByOrder(1).GetStageByOrder(1));
 		// Stage 1-1's kill mission gives blueprints of the second armor too.
 		StageMission kill = inv.GetRegionByOrder(1).GetStageByOrder(1).campaign.mission2;
 		kill.blueprintItem = inv.armors[1];
 		kill.blueprintQuantity = 2;
+		EnemyWorld.AddToInventory(inv);
 	}
 
 	/// <summary>
@@ -342,6 +344,7 @@ public static class GameScene
 		GameObject enemyManager = BuildEnemyManager();
 		GameObject gameManager = BuildGameManager(hud);
 		GameObject player = BuildPlayer(hud);
+		VehicleWorld.AddToScene(managers, enemyManager, player);
 
 		foreach (GameObject root in new[] { camera, managers, hud.gameObject, enemyManager, gameManager, player })
 		{
@@ -446,6 +449,7 @@ public static class GameScene
 		playerHealth.fill = Child(playerHealth.gameObject, "Fill");
 
 		BuildMissionStartPanel(go);
+		LevelHUD.Build(go);
 
 		GameObject pause = Child(go, "PauseHUD").gameObject;
 		pause.SetActive(false);
@@ -454,6 +458,7 @@ public static class GameScene
 		pauseHUD.hideUIButton = Child(pause, "HideUI").gameObject.AddComponent<Button>();
 		pauseHUD.hideUIButton.onClick.AddPersistentListener(pauseHUD.OnHideUIButtonClicked);
 		Child(pause, "Resume").gameObject.AddComponent<Button>();
+		Child(pause, "Restart").gameObject.AddComponent<Button>();
 
 		go.AddComponent<HUDAnimation>().victoryHUD = BuildVictoryHUD(go);
 		return hud;
@@ -618,7 +623,7 @@ public static class GameScene
 
 	/// <summary>
 	/// The GameManager, its stage the first campaign stage unless the menu set loadingStage, and
-	/// the pause panel's buttons that call it.
+	/// the pause button and the pause panel's buttons that call it.
 	/// </summary>
 	public static GameObject BuildGameManager(CanvasHUD hud)
 	{
@@ -632,13 +637,14 @@ public static class GameScene
 		Button resume = pause.transform.Find("Resume").GetComponent<Button>();
 		resume.onClick.AddPersistentListener(manager.ResumeGame);
 		resume.onClick.AddPersistentListener(() => pause.gameObject.SetActive(false));
+		LevelHUD.Wire(hud, manager);
 		return go;
 	}
 
 	/// <summary>
 	/// The player: Mambo with the body built from the equipped items and the on-foot vehicle,
 	/// whose animator runs the parachute, run, pre-die and die states, and whose upper body's
-	/// animator stands, waits and throws grenades.
+	/// animator stands, aims and fires, reloads, waits and throws grenades.
 	/// </summary>
 	public static GameObject BuildPlayer(CanvasHUD hud)
 	{
@@ -707,33 +713,9 @@ public static class GameScene
 		onFoot.runningDust1 = Child(go, "RunningDust1").gameObject.AddComponent<SpriteRenderer>();
 		onFoot.runningDust2 = Child(go, "RunningDust2").gameObject.AddComponent<SpriteRenderer>();
 
-		GameObject gunCollider = Child(go, "GunCollider").gameObject;
-		gunCollider.layer = LayerMask.NameToLayer("Player");
-		BoxCollider2D box = gunCollider.AddComponent<BoxCollider2D>();
-		box.isTrigger = true;
-		box.size = new Vector2(1f, 2f);
-		box.offset = new Vector2(0f, 1f);
-		onFoot.gunCollider = box;
-
-		GameObject feet = Child(go, "TerrainCollider").gameObject;
-		feet.layer = LayerMask.NameToLayer("TerrainCollider");
-		feet.AddComponent<CircleCollider2D>().isTrigger = true;
-		onFoot.terrainCollider = feet.AddComponent<MamboTerrainCollider>();
-		onFoot.terrainCollider.rigidBody = mambo.rigidBody;
-
-		GameObject trunk = Child(go, "Trunk").gameObject;
-		onFoot.trunkAnimator = trunk.AddComponent<MamboTrunkAnimator>();
-		onFoot.trunkAnimator.animator = trunk.AddComponent<Animator>();
-		RuntimeAnimatorController trunkGraph = onFoot.trunkAnimator.animator.runtimeAnimatorController = new RuntimeAnimatorController();
-		trunkGraph.AddState("Stand", typeof(MamboStateTrunkStand));
-		trunkGraph.AddState("Wait", typeof(MamboStateTrunkWait));
-		trunkGraph.AddState("ThrowGrenadeBegin", typeof(MamboStateTrunkThrowGrenadeBegin));
-		trunkGraph.AddState("ThrowGrenadeEnd", typeof(MamboStateTrunkThrowGrenadeEnd));
-		trunkGraph.AddBool(RuntimeAnimatorController.ANY_STATE, "pause", true, "Wait");
-		trunkGraph.AddBool("Wait", "pause", false, "Stand");
-		trunkGraph.AddBool("Stand", "throwGrenade", true, "ThrowGrenadeBegin");
-		trunkGraph.AddTrigger("ThrowGrenadeBegin", "animationEnd", "ThrowGrenadeEnd");
-		trunkGraph.AddTrigger("ThrowGrenadeEnd", "animationEnd", "Stand");
+		onFoot.gunCollider = BuildGunCollider(go);
+		onFoot.terrainCollider = BuildTerrainCollider(go, mambo);
+		onFoot.trunkAnimator = BuildTrunk(go);
 
 		onFoot.animator = go.AddComponent<Animator>();
 		RuntimeAnimatorController graph = onFoot.animator.runtimeAnimatorController = new RuntimeAnimatorController();
@@ -747,7 +729,41 @@ public static class GameScene
 		graph.AddTrigger("Run", "preDie", "PreDie");
 		graph.AddTrigger("PreDie", "die", "Die");
 		graph.AddTrigger("PreDie", "reborn", "Run");
+		graph.AddTrigger("Idle", "vehicleChange", "Run");
 		return onFoot;
+	}
+
+	/// <summary>The vehicle's trigger that enemy shots hit, on the Player layer.</summary>
+	public static BoxCollider2D BuildGunCollider(GameObject vehicle)
+	{
+		GameObject gunCollider = Child(vehicle, "GunCollider").gameObject;
+		gunCollider.layer = LayerMask.NameToLayer("Player");
+		BoxCollider2D box = gunCollider.AddComponent<BoxCollider2D>();
+		box.isTrigger = true;
+		box.size = new Vector2(1f, 2f);
+		box.offset = new Vector2(0f, 1f);
+		return box;
+	}
+
+	/// <summary>The vehicle's trigger that tells when it touches the terrain.</summary>
+	public static MamboTerrainCollider BuildTerrainCollider(GameObject vehicle, Mambo mambo)
+	{
+		GameObject feet = Child(vehicle, "TerrainCollider").gameObject;
+		feet.layer = LayerMask.NameToLayer("TerrainCollider");
+		feet.AddComponent<CircleCollider2D>().isTrigger = true;
+		MamboTerrainCollider terrainCollider = feet.AddComponent<MamboTerrainCollider>();
+		terrainCollider.rigidBody = mambo.rigidBody;
+		return terrainCollider;
+	}
+
+	/// <summary>The upper body's animator: it stands, waits while paused and throws grenades.</summary>
+	public static MamboTrunkAnimator BuildTrunk(GameObject vehicle)
+	{
+		GameObject trunk = Child(vehicle, "Trunk").gameObject;
+		MamboTrunkAnimator trunkAnimator = trunk.AddComponent<MamboTrunkAnimator>();
+		trunkAnimator.animator = trunk.AddComponent<Animator>();
+		trunkAnimator.animator.runtimeAnimatorController = LevelPlayer.CreateTrunkController();
+		return trunkAnimator;
 	}
 
 	// Helpers -------------------------------------------------------------------------------------

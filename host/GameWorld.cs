@@ -108,6 +108,7 @@ public static class GameWorld
 		inv.regions = new List<RegionData> { region };
 		GameScene.AddToInventory(inv);
 		CampaignData.AddTo(inv);
+		VehicleWorld.AddToInventory(inv);
 		ShopData.AddToInventory(inv);
 		return inv;
 	}
@@ -209,6 +210,7 @@ public static class GameWorld
 		saveManager.updateGamePanel = Child(save, "UpdateGame");
 		saveManager.updateGamePanel.gameObject.SetActive(false);
 		StartPopups.Build(saveManager);
+		saveManager.debugLogger = save.AddComponent<DebugLogger>();
 		save.SetActive(true);
 
 		new GameObject("IAPManager").AddComponent<IAPManager>();

@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
 		dataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", null);
+		Environment.SetEnvironmentVariable("GAME_DEVELOPMENT_BUILD", null);
 		Application.logMessageReceived += OnLog;
 		Restart();
 	}
@@ -90,19 +91,17 @@ public abstract class GameTest : IDisposable
 		Assert.Empty(_exceptions);
 	}
 
-	/// <summary>Starts the program and runs until the menu shows its first screen and the pack it offers
-	/// once a session; closes the offer.</summary>
+	/// <summary>Starts the program and runs until the menu shows its first screen and, once a session, the
+	/// pack it offers; closes the offer.</summary>
 	protected void EnterMenu()
 	{
-		StartToMenuOffer();
-		Click(MenuManager.instance.packShopInfoPanel.transform, "Close");
-	}
-
-	/// <summary>Starts the program and runs until the menu offers its pack.</summary>
-	protected void StartToMenuOffer()
-	{
 		SceneManager.LoadScene("Start");
-		RunUntil(() => InScene("Menu") && MenuManager.instance != null && MenuManager.instance.packShopInfoPanel.gameObject.activeSelf);
+		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
+		Run(2f);
+		if (MenuManager.instance.packShopInfoPanel.gameObject.activeSelf)
+		{
+			Click(MenuManager.instance.packShopInfoPanel.transform, "Close");
+		}
 	}
 
 	/// <summary>Starts the program and, from the menu's Home, enters the campaign stage: Campaign, then the stage.</summary>
@@ -111,6 +110,20 @@ public abstract class GameTest : IDisposable
 		EnterMenu();
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
 		PlayStage(stage);
+	}
+
+	/// <summary>From a new start, enters region 1's stage of that order, the ones before it won by a saved player.</summary>
+	protected void EnterCampaignStage(int order)
+	{
+		EnterMenu();
+		foreach (StageData stage in InventoryData.instance.GetRegionByOrder(1).stages)
+		{
+			stage.GetCampaignProgress().mission1Completed |= stage.campaign.order < order;
+		}
+		log.Clear();
+		PlayerStats.instance.Save();
+		RunUntil(() => log.Contains("[SaveGameManager] Local data saved"));
+		EnterStage(InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(order));
 	}
 
 	/// <summary>On the Campaign screen, taps the stage's button and its form's Play; runs until the level is loaded.</summary>

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -143,7 +144,8 @@ public class SpendingTest : GameTest
 	[Fact]
 	public void ThePackOfferedOnHomeLeadsToTheShop()
 	{
-		StartToMenuOffer();
+		SceneManager.LoadScene("Start");
+		RunUntil(() => InScene("Menu") && Menu != null && Menu.packShopInfoPanel.gameObject.activeSelf);
 		UIPackShopInfo offer = Menu.packShopInfoPanel;
 		Assert.Equal("Starter pack", offer.textPackHeader.text);
 		Click(offer.morePacksButton.button);
