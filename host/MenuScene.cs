@@ -203,10 +203,12 @@ public static partial class MenuScene
 		market.item5 = items[4];
 		market.item6 = items[5];
 		market.textRemainingTime = Label(t, "RemainingTime");
-		market.buttonRefreshBuy = FormButton(t, "RefreshButton", UIFormButton.ButtonType.TextAndPriceHorizontal);
-		market.buttonRefreshBuy.button.onClick.AddPersistentListener(market.OnButtonRefreshClick);
+		Add<Button>(t, "RefreshButton").onClick.AddPersistentListener(market.OnButtonRefreshClick);
 		market.refreshItemsPanel = Hidden<UIBlackMarketRefreshItemsPanel>(forms, "BlackMarketRefresh");
 		market.refreshItemsPanel.blackMarket = market;
+		// The refresh form's gold button, priced by the market.
+		market.buttonRefreshBuy = FormButton(market.refreshItemsPanel.transform, "Buy", UIFormButton.ButtonType.TextAndPriceHorizontal);
+		market.buttonRefreshBuy.spendCallback.AddPersistentListener(market.refreshItemsPanel.OnRefreshItemBought);
 		market.refreshAnimation = Add<CanvasAnimation>(t, "RefreshAnimation");
 		market.refreshAnimation.target_manual = Node(t, "Items").gameObject;
 		return market;
@@ -301,10 +303,12 @@ public static partial class MenuScene
 		info.buyButton = FormButton(t, "Buy", UIFormButton.ButtonType.Text);
 		info.buyButton.button.onClick.AddPersistentListener(info.OnBuyButtonClicked);
 		info.buyButtonOffer = FormButton(t, "BuyOffer", UIFormButton.ButtonType.Text);
+		info.buyButtonOffer.button.onClick.AddPersistentListener(info.OnBuyButtonClicked);
 		info.buyButtonOfferOriginalPriceText = Label(t, "OriginalPrice");
 		info.buyButtonOfferOffQuantityText = Label(t, "OffQuantity");
 		info.buyButtonOfferOffText = Label(t, "Off");
 		info.morePacksButton = FormButton(t, "MorePacks", UIFormButton.ButtonType.Text);
+		info.morePacksButton.button.onClick.AddPersistentListener(info.OnShowMoreOffersButtonClicked);
 		info.limitedTimeOfferRoot = Node(t, "LimitedTimeOffer");
 		info.limitedTimeOfferLeftText = Label(info.limitedTimeOfferRoot, "Left");
 		return info;
@@ -405,8 +409,10 @@ public static partial class MenuScene
 	{
 		UIPendingRewards rewards = Hidden<UIPendingRewards>(root, "PendingRewards");
 		Transform t = rewards.transform;
-		// Once a panel was shown, the rewards switch off after a short pause.
-		rewards.hideAnimation = StillAnimation(rewards);
+		// Once a panel was shown, the rewards switch off after a short pause; the animation sits
+		// beside them, so showing them again does not replay it.
+		rewards.hideAnimation = StillAnimation(Node(root, "PendingRewardsHide"));
+		rewards.hideAnimation.target_manual = rewards.gameObject;
 		rewards.hideAnimation.deactivateOnFinish = true;
 
 		UILevelExperienceRewardPanel experience = Hidden<UILevelExperienceRewardPanel>(t, "LevelExperience");
@@ -867,7 +873,7 @@ public static partial class MenuScene
 	}
 
 	/// <summary>A row of a pack's or an event's contents: a blueprint or a currency.</summary>
-	static UIPackShopRow PackRowPrefab()
+	public static UIPackShopRow PackRowPrefab()
 	{
 		GameObject rowPrefab = Prefab("PackRow");
 		UIPackShopRow row = rowPrefab.AddComponent<UIPackShopRow>();
