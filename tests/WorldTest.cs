@@ -124,11 +124,12 @@ public class WorldTest : GameTest
 			RunUntil(() => Riding(vehicle, vehicle == VehicleData.Type.IronArmor ? "Fly" : "Run"), 6f);
 		}
 
-		// A lethal hit on the stage's own vehicle ends the game.
+		// A lethal hit on the stage's own vehicle ends the game and goes back to the menu.
 		Play(8);
 		RunUntil(() => Riding(VehicleData.Type.IronArmor, "Fly"), 6f);
 		ShootPlayer(1000);
 		RunUntil(() => GameManager.instance.IsPlayerDead(), 10f);
+		RunUntil(() => InScene("Menu"), 20f);
 	}
 
 	[Fact]

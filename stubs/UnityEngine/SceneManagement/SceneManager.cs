@@ -94,9 +94,13 @@ namespace UnityEngine.SceneManagement
 		{
 			(int index, Action build) = _registered[sceneName];
 			Scene previous = new Scene(ActiveHandle);
-			foreach (GameObject go in new List<GameObject>(Engine.LiveObjects()))
-				if (!go._destroyed && go._transform._parent == null && !go._isAsset && go._sceneHandle != DontDestroyOnLoadHandle)
-					Engine.DestroyNow(go);
+			List<GameObject> unloaded = new List<GameObject>(Engine.LiveObjects()).FindAll(go =>
+				!go._destroyed && go._transform._parent == null && !go._isAsset && go._sceneHandle != DontDestroyOnLoadHandle);
+			// As Unity unloads a scene: every object is disabled before any is destroyed.
+			foreach (GameObject go in unloaded)
+				if (!go._destroyed && go.activeInHierarchy) Engine.ActivationChanged(go, false);
+			foreach (GameObject go in unloaded)
+				Engine.DestroyNow(go);
 			foreach (KeyValuePair<int, SceneInfo> kv in _scenes)
 				if (kv.Key != DontDestroyOnLoadHandle) kv.Value.loaded = false;
 			int handle = ++_nextHandle;
