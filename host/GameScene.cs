@@ -45,6 +45,10 @@ public static class GameScene
 		LevelPlayer.SetUpWeapons(inv);
 
 		SetUpStage(inv.GetRegionByOrder(1).GetStageByOrder(1));
+		// Stage 1-1's kill mission gives blueprints of the second armor too.
+		StageMission kill = inv.GetRegionByOrder(1).GetStageByOrder(1).campaign.mission2;
+		kill.blueprintItem = inv.armors[1];
+		kill.blueprintQuantity = 2;
 		EnemyWorld.AddToInventory(inv);
 	}
 
@@ -289,6 +293,7 @@ public static class GameScene
 		terrain2D.terrainMeshFilter = terrain.AddComponent<MeshFilter>();
 		terrain2D.polygonCollider = terrain.AddComponent<PolygonCollider2D>();
 		terrain2D.edgeCollider = terrain.AddComponent<EdgeCollider2D>();
+		terrain2D.terrainMarkMesh = VehicleWorld.BuildTerrainMarks(terrain2D);
 
 		GameObject water = Child(parallax, "Water").gameObject;
 		water.tag = "Water";
@@ -326,6 +331,7 @@ public static class GameScene
 		GameObject enemyManager = BuildEnemyManager();
 		GameObject gameManager = BuildGameManager(hud);
 		GameObject player = BuildPlayer(hud);
+		VehicleWorld.AddToScene(managers, enemyManager, player);
 
 		foreach (GameObject root in new[] { camera, managers, hud.gameObject, enemyManager, gameManager, player })
 		{
@@ -385,18 +391,8 @@ public static class GameScene
 
 	public static ItemCoin CreateCoinPrefab()
 	{
-		GameObject coin = Engine.CreatePrefab("ItemCoin");
-		coin.AddComponent<SpriteRenderer>().sprite = BlankSprite();
-		coin.AddComponent<CircleCollider2D>().isTrigger = true;
-		Transform terrainCollider = Child(coin, "TerrainCollider");
-		Transform waterCollider = Child(coin, "WaterCollider");
-		Transform shadow = Child(coin, "Shadow");
-		ItemCoin item = coin.AddComponent<ItemCoin>();
-		item.rigidBody = coin.AddComponent<Rigidbody2D>();
-		item.terrainCollider = terrainCollider;
-		item.waterCollider = waterCollider;
-		item.shadow = shadow;
-		item.audioClipsPicked = new List<AudioClip>();
+		ItemCoin item = VehicleWorld.CreateItemPrefab<ItemCoin>("ItemCoin");
+		item.audioClipsPicked = new List<AudioClip> { VehicleWorld.BlankClip("CoinPicked") };
 		return item;
 	}
 
@@ -473,6 +469,7 @@ public static class GameScene
 		row.rewardsContainer = Child(go, "Rewards");
 		row.background = Child(go, "Background");
 		row.missionRewardPrefab = rewardPrefab;
+		row.blueprintRewardPrefab = MenuScene.PackRowPrefab();
 		return row;
 	}
 
@@ -693,24 +690,9 @@ public static class GameScene
 		onFoot.runningDust1 = Child(go, "RunningDust1").gameObject.AddComponent<SpriteRenderer>();
 		onFoot.runningDust2 = Child(go, "RunningDust2").gameObject.AddComponent<SpriteRenderer>();
 
-		GameObject gunCollider = Child(go, "GunCollider").gameObject;
-		gunCollider.layer = LayerMask.NameToLayer("Player");
-		BoxCollider2D box = gunCollider.AddComponent<BoxCollider2D>();
-		box.isTrigger = true;
-		box.size = new Vector2(1f, 2f);
-		box.offset = new Vector2(0f, 1f);
-		onFoot.gunCollider = box;
-
-		GameObject feet = Child(go, "TerrainCollider").gameObject;
-		feet.layer = LayerMask.NameToLayer("TerrainCollider");
-		feet.AddComponent<CircleCollider2D>().isTrigger = true;
-		onFoot.terrainCollider = feet.AddComponent<MamboTerrainCollider>();
-		onFoot.terrainCollider.rigidBody = mambo.rigidBody;
-
-		GameObject trunk = Child(go, "Trunk").gameObject;
-		onFoot.trunkAnimator = trunk.AddComponent<MamboTrunkAnimator>();
-		onFoot.trunkAnimator.animator = trunk.AddComponent<Animator>();
-		onFoot.trunkAnimator.animator.runtimeAnimatorController = LevelPlayer.CreateTrunkController();
+		onFoot.gunCollider = BuildGunCollider(go);
+		onFoot.terrainCollider = BuildTerrainCollider(go, mambo);
+		onFoot.trunkAnimator = BuildTrunk(go);
 
 		onFoot.animator = go.AddComponent<Animator>();
 		RuntimeAnimatorController graph = onFoot.animator.runtimeAnimatorController = new RuntimeAnimatorController();
@@ -726,7 +708,41 @@ public static class GameScene
 		graph.AddTrigger("PreDie", "die", "Die");
 		graph.AddTrigger("PreDie", "reborn", "Reborn");
 		graph.AddTrigger("Reborn", "animationEnd", "Run");
+		graph.AddTrigger("Idle", "vehicleChange", "Run");
 		return onFoot;
+	}
+
+	/// <summary>The vehicle's trigger that enemy shots hit, on the Player layer.</summary>
+	public static BoxCollider2D BuildGunCollider(GameObject vehicle)
+	{
+		GameObject gunCollider = Child(vehicle, "GunCollider").gameObject;
+		gunCollider.layer = LayerMask.NameToLayer("Player");
+		BoxCollider2D box = gunCollider.AddComponent<BoxCollider2D>();
+		box.isTrigger = true;
+		box.size = new Vector2(1f, 2f);
+		box.offset = new Vector2(0f, 1f);
+		return box;
+	}
+
+	/// <summary>The vehicle's trigger that tells when it touches the terrain.</summary>
+	public static MamboTerrainCollider BuildTerrainCollider(GameObject vehicle, Mambo mambo)
+	{
+		GameObject feet = Child(vehicle, "TerrainCollider").gameObject;
+		feet.layer = LayerMask.NameToLayer("TerrainCollider");
+		feet.AddComponent<CircleCollider2D>().isTrigger = true;
+		MamboTerrainCollider terrainCollider = feet.AddComponent<MamboTerrainCollider>();
+		terrainCollider.rigidBody = mambo.rigidBody;
+		return terrainCollider;
+	}
+
+	/// <summary>The upper body's animator: it stands, waits while paused and throws grenades.</summary>
+	public static MamboTrunkAnimator BuildTrunk(GameObject vehicle)
+	{
+		GameObject trunk = Child(vehicle, "Trunk").gameObject;
+		MamboTrunkAnimator trunkAnimator = trunk.AddComponent<MamboTrunkAnimator>();
+		trunkAnimator.animator = trunk.AddComponent<Animator>();
+		trunkAnimator.animator.runtimeAnimatorController = LevelPlayer.CreateTrunkController();
+		return trunkAnimator;
 	}
 
 	// Helpers -------------------------------------------------------------------------------------

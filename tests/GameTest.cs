@@ -53,12 +53,14 @@ public abstract class GameTest : IDisposable
 		MenuManager.welcomeMenu = MenuManager.Type.Home;
 		UICampaign.welcomeStage = null;
 		UICampaign.welcomeRegion = null;
+		UICampaign.autoFocusRegion = true;
 		UIArmory.restrictions.Clear();
 		ResetStatic(typeof(PlayerStats), "_instance");
 		ResetStatic(typeof(InventoryData), "_instance");
 		ResetStatic(typeof(InventoryData), "_allItems");
 		ResetStatic(typeof(SaveGame.StorageUtils), "remoteStorage");
 		ResetStatic(typeof(SaveGame.StorageUtils), "_isRemoteStorageInitialized");
+		ResetStatic(typeof(MenuManager), "_didShowSessionIAPPack");
 		GameWorld.Register();
 	}
 
@@ -90,12 +92,17 @@ public abstract class GameTest : IDisposable
 		Assert.Empty(_exceptions);
 	}
 
-	/// <summary>Starts the program and runs until the menu shows its first screen.</summary>
+	/// <summary>Starts the program and runs until the menu shows its first screen and, once a session, the
+	/// pack it offers; closes the offer.</summary>
 	protected void EnterMenu()
 	{
 		SceneManager.LoadScene("Start");
 		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
-		Run(1.5f);
+		Run(2f);
+		if (MenuManager.instance.packShopInfoPanel.gameObject.activeSelf)
+		{
+			Click(MenuManager.instance.packShopInfoPanel.transform, "Close");
+		}
 	}
 
 	/// <summary>Starts the program and, from the menu's Home, enters the campaign stage: Campaign, then the stage.</summary>
@@ -104,6 +111,20 @@ public abstract class GameTest : IDisposable
 		EnterMenu();
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
 		PlayStage(stage);
+	}
+
+	/// <summary>From a new start, enters region 1's stage of that order, the ones before it won by a saved player.</summary>
+	protected void EnterCampaignStage(int order)
+	{
+		EnterMenu();
+		foreach (StageData stage in InventoryData.instance.GetRegionByOrder(1).stages)
+		{
+			stage.GetCampaignProgress().mission1Completed |= stage.campaign.order < order;
+		}
+		log.Clear();
+		PlayerStats.instance.Save();
+		RunUntil(() => log.Contains("[SaveGameManager] Local data saved"));
+		EnterStage(InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(order));
 	}
 
 	/// <summary>On the Campaign screen, taps the stage's button and its form's Play; runs until the level is loaded.</summary>

@@ -1,4 +1,5 @@
 using System;
+using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -19,7 +20,7 @@ public class PlayTest : GameTest
 		return Object.FindObjectOfType<T>();
 	}
 
-	/// <summary>Taps the start panel, runs to the base goal and taps through the victory back to the menu.</summary>
+	/// <summary>Taps the start panel, lands and runs the runner to the base goal, which he touches.</summary>
 	void WinLevel()
 	{
 		Run(0.6f);
@@ -49,7 +50,7 @@ public class PlayTest : GameTest
 	}
 
 	[Fact]
-	public void CampaignStagesArePlayedForEnergyAndAVictoryLevelsUpAndOpensTheNextStage()
+	public void CampaignStagesArePlayedForEnergyAndAVictoryLevelsUpAndTheCampaignTutorialLeadsToTheNextStage()
 	{
 		EnterMenu();
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
@@ -61,8 +62,22 @@ public class PlayTest : GameTest
 		Assert.Equal(9, PlayerStats.instance.currencyEnergy);
 		WinCampaignStage();
 		Assert.Equal(3, PlayerStats.instance.level);
-		Click(MenuManager.instance.home.transform, "ButtonCampaign");
-		PlayStage(Stage(2));
+
+		// The campaign tutorial shows over Home: each step's prompt and the button it waits for, ending on the next stage's form.
+		UITutorial step = null;
+		for (Transform next = MenuManager.instance.tutorialCampaign; next != null; next = step.nextTutorialStep)
+		{
+			step = next.GetComponent<UITutorial>();
+			string prompt = LanguageManager.Instance.GetTextValue(next.name);
+			RunUntil(() => step.isActiveAndEnabled && step.textPrompt.text == prompt);
+			Click(step.buttonHideSender);
+			Assert.False(next.gameObject.activeSelf);
+		}
+		Assert.False(MenuManager.instance.IsTutorialActive());
+		UIStageInfoPanel stageInfo = ((UICampaign)MenuManager.instance.campaign).stageInfo;
+		Assert.Same(Stage(2), stageInfo.stage);
+		Click(stageInfo.playButton.button.button);
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
 		Assert.Same(Stage(2), GameManager.instance.stage);
 		Run(0.6f);
 		Click(Find<MissionStartPanelHUD>().GetComponent<Button>());
@@ -97,7 +112,7 @@ public class PlayTest : GameTest
 		WinLevel();
 		UIBlueprintRewardPanel prizes = null;
 		RunUntil(() => (prizes = Find<UIBlueprintRewardPanel>()) != null);
-		Run(4f);
+		Run(0.5f);
 		int money = PlayerStats.instance.currencyMoney;
 		foreach (UIBlueprint card in prizes.scroll.content.GetComponentsInChildren<UIBlueprint>())
 		{
