@@ -104,11 +104,12 @@ public static class LevelTutorial
 		return text.transform;
 	}
 
-	/// <summary>A still enemy, 2 by 1 units, of its own data.</summary>
+	/// <summary>A still enemy, 2 by 1 units, of its own data: a target that counts neither as a kill nor as a mercy.</summary>
 	static T TutorialEnemy<T>(string name, Enemy.Type type) where T : Enemy
 	{
 		T enemy = EnemyWorld.Body<T>(name, new Vector2(2f, 1f), 0f, Enemy.DestroyExplosionType.TerrainSmall);
-		CreateEnemyData(type, Enemy.GroupType.EarthStay, enemy.transform);
+		EnemyData data = CreateEnemyData(type, Enemy.GroupType.EarthStay, enemy.transform);
+		data.countAsKill = data.countAsMercy = false;
 		return enemy;
 	}
 }

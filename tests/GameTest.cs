@@ -13,7 +13,7 @@ using Xunit;
 /// Base of the tests: each test starts as a fresh run of the game on its own data folder, with the
 /// host's assets and scenes registered, and fails on any exception the game logs.
 /// </summary>
-public abstract class GameTest : IDisposable
+public abstract partial class GameTest : IDisposable
 {
 	protected readonly string dataDir;
 	protected readonly List<string> log = new List<string>();
@@ -113,13 +113,13 @@ public abstract class GameTest : IDisposable
 		PlayStage(stage);
 	}
 
-	/// <summary>From a new start, enters region 1's stage of that order, the ones before it won by a saved player.</summary>
-	protected void EnterCampaignStage(int order)
+	/// <summary>From a new start, enters region 1's stage of that order, the ones before it (or the first ones, up to won) won by a saved player.</summary>
+	protected void EnterCampaignStage(int order, int won = 0)
 	{
 		EnterMenu();
 		foreach (StageData stage in InventoryData.instance.GetRegionByOrder(1).stages)
 		{
-			stage.GetCampaignProgress().mission1Completed |= stage.campaign.order < order;
+			stage.GetCampaignProgress().mission1Completed |= stage.campaign.order < Math.Max(order, won + 1);
 		}
 		log.Clear();
 		PlayerStats.instance.Save();

@@ -20,26 +20,14 @@ public class LevelTest : GameTest
 		EnterStage(Stage());
 	}
 
-	/// <summary>Taps the start panel once it takes taps, then runs until the runner lands from his
-	/// parachute (the tutorial, tested on its own, left out).</summary>
+	/// <summary>A saved player past the tutorials (who has won 1-1 and 1-2) replays the stage: taps
+	/// the start panel once it takes taps, then runs until the runner lands from his parachute.</summary>
 	void StartLevel()
 	{
-		Stage().tutorial = null;
-		EnterLevel();
+		EnterCampaignStage(1, 2);
 		Run(0.6f);
 		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
 		RunUntil(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
-	}
-
-	static MamboVehicleOnFoot Runner()
-	{
-		return (MamboVehicleOnFoot)Mambo.GetPlayer().vehicle;
-	}
-
-	/// <summary>The runner's feet touch the terrain.</summary>
-	static void Land()
-	{
-		Runner().terrainCollider.gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
 	}
 
 	/// <summary>An enemy's shot of that power touches the runner.</summary>
@@ -49,29 +37,6 @@ public class LevelTest : GameTest
 		shot.enemyGun = true;
 		shot.firePower = firePower;
 		shot.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
-	}
-
-	/// <summary>The player's explosion touches the enemy.</summary>
-	static void Blast(Gun blast, GameObject enemy)
-	{
-		blast.gameObject.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
-	}
-
-	/// <summary>Runs frames until the condition holds; the player's shots inside an enemy's collider touch it.</summary>
-	void RunHitting(System.Func<bool> condition)
-	{
-		RunUntil(() =>
-		{
-			foreach (Gun shot in Object.FindObjectsOfType<Gun>())
-			{
-				GameObject enemy = System.Array.Find(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Collider2D>().bounds.Contains(shot.transform.position));
-				if (!shot.enemyGun && enemy != null)
-				{
-					Blast(shot, enemy);
-				}
-			}
-			return condition();
-		});
 	}
 
 	/// <summary>Holds the screen until the base goal reaches the runner, who touches it.</summary>
@@ -88,22 +53,6 @@ public class LevelTest : GameTest
 		return System.Array.FindAll(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Enemy>().CanBeShot());
 	}
 
-	/// <summary>A finger swiped up (dy above 0) or down the screen.</summary>
-	void Swipe(float dy)
-	{
-		Input.SetMouse(new Vector3(960f, 540f, 0f), true);
-		Run(0.1f);
-		Input.SetMouse(new Vector3(960f, 540f + dy, 0f), true);
-		Run(0.1f);
-		Input.SetMouse(new Vector3(960f, 540f + dy, 0f), false);
-	}
-
-	/// <summary>A finger held on the screen: the runner speeds up.</summary>
-	static void HoldScreen()
-	{
-		Input.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), true);
-	}
-
 	[Fact]
 	public void TheTutorialWalksThroughEachStepAndThenPlays()
 	{
@@ -112,44 +61,7 @@ public class LevelTest : GameTest
 		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 		Assert.True(GameManager.instance.IsPlayingTutorial());
 		Assert.False(EnemyManager.instance.enabled);
-		RunUntil(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
-		Land();
-
-		// Jump: the runner reaches the fence's trigger; time slows until the swipe up jumps.
-		TutorialPlayerTrigger trigger = null;
-		RunUntil(() => (trigger = Object.FindObjectOfType<TutorialPlayerTrigger>()) != null);
-		HoldScreen();
-		RunUntil(() => Mambo.GetPlayer().transform.position.x >= trigger.transform.position.x);
-		Input.SetMouse(Vector3.zero, false);
-		trigger.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
-		Run(0.5f);
-		Assert.True(GameManager.instance.IsBulletTimeEnabled());
-		Swipe(140f);
-		Assert.Equal(1, Mambo.GetPlayer().jumps);
-		Land();
-
-		// Roll: the shooter's shot reaches the ground; time slows until the swipe down rolls.
-		TutorialGun shot = null;
-		Terrain2D terrain = Terrain2D.GetTerrain2D();
-		RunUntil(() => (shot = Object.FindObjectOfType<TutorialGun>()) != null && shot.transform.position.y <= terrain.GetHeight(shot.transform.position.x));
-		shot.gameObject.SendMessage("OnTriggerEnter2D", terrain.polygonCollider);
-		Swipe(-140f);
-		Assert.Equal(1, Mambo.GetPlayer().rolls);
-
-		// Touch the screen: the runner speeds up to the buoy.
-		BuoyCollider buoy = null;
-		RunUntil(() => (buoy = Object.FindObjectOfType<BuoyCollider>()) != null);
-		HoldScreen();
-		RunUntil(() => Mambo.GetPlayer().transform.position.x >= buoy.transform.position.x);
-		buoy.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
-
-		// Bullseye: the weapon shoots it. Grenade: the button throws one at the truck.
-		EnemyTutorialTruck truck = null;
-		RunHitting(() => (truck = Object.FindObjectOfType<EnemyTutorialTruck>()) != null);
-		Click(CanvasHUD.GetHUD().grenadeButton.button);
-		Blast(System.Array.Find(Object.FindObjectsOfType<Gun>(), g => g.isGrenadeGun), truck.gameObject);
-
-		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play, 5f);
+		WalkTutorial();
 		Assert.True(EnemyManager.instance.enabled);
 		Assert.True(CanvasHUD.GetHUD().grenadeButton.gameObject.activeInHierarchy);
 	}
@@ -157,9 +69,12 @@ public class LevelTest : GameTest
 	[Fact]
 	public void ReachingTheBaseGoalWinsAndTheRewardsAreKept()
 	{
-		StartLevel();
-		Land();
-		int money = PlayerStats.instance.currencyMoney;
+		EnterLevel();
+		Run(0.6f);
+		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
+		WalkTutorial();
+		// The missions' 150 and the coins the tutorial's two targets dropped (2 each).
+		int money = PlayerStats.instance.currencyMoney + 4;
 		ReachGoal();
 		Assert.True(GameManager.instance.IsGameFinishedWithVictory());
 
@@ -299,7 +214,6 @@ public class LevelTest : GameTest
 	[Fact]
 	public void KillingEnemiesCompletesTheKillMissionAndTheTimeMissionFailsWhenTimeIsOut()
 	{
-		Stage().campaign.mission3.arg1 = 5;
 		StartLevel();
 		RunUntil(() => ShootableEnemies().Length == 2);
 		CanvasHUD.GetHUD().grenadeButton.button.onClick.Invoke();
@@ -313,7 +227,7 @@ public class LevelTest : GameTest
 		Assert.Equal(2, GameManager.instance.GetNumKillsByGrenade());
 		Assert.True(GameManager.instance.subMission1.isComplete);
 		Assert.False(GameManager.instance.subMission2.isFailed);
-		RunUntil(() => GameManager.instance.subMission2.isFailed, 6f);
+		RunUntil(() => GameManager.instance.subMission2.isFailed, 60f);
 		Assert.False(GameManager.instance.subMission2.isComplete);
 	}
 
@@ -417,13 +331,12 @@ public class LevelTest : GameTest
 	[Fact]
 	public void GoingToTheBackgroundPausesOnlyAPlayingLevelAndResumingKeepsItsBulletTime()
 	{
-		Stage().tutorial = null;
 		EnterLevel();
 		Run(0.6f);
 		Engine.ApplicationPause(true);
 		Assert.Equal(GameManager.State.Init, GameManager.instance.GetCurrentState());
 		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
-		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
+		WalkTutorial();
 
 		GameManager.instance.EnableBulletTime(3f);
 		Engine.ApplicationPause(true);

@@ -20,13 +20,17 @@ public class PlayTest : GameTest
 		return Object.FindObjectOfType<T>();
 	}
 
-	/// <summary>Taps the start panel, lands and runs the runner to the base goal, which he touches.</summary>
+	/// <summary>Taps the start panel, walks the stage's tutorial if it plays one, lands and runs the runner to the base goal, which he touches.</summary>
 	void WinLevel()
 	{
 		Run(0.6f);
 		Click(Find<MissionStartPanelHUD>().GetComponent<Button>());
+		if (GameManager.instance.IsPlayingTutorial())
+		{
+			WalkTutorial();
+		}
 		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
-		MamboVehicleOnFoot runner = (MamboVehicleOnFoot)Mambo.GetPlayer().vehicle;
+		MamboVehicleOnFoot runner = Runner();
 		runner.terrainCollider.gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
 		Input.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), true);
 		BaseGoal goal = Find<BaseGoal>();
@@ -57,7 +61,6 @@ public class PlayTest : GameTest
 		UIStageButton second = Array.Find(Object.FindObjectsOfType<UIStageButton>(), b => b.stage == Stage(2));
 		Assert.False(second.button.IsInteractable());
 
-		Stage(1).tutorial = null; // The tutorial has its own test.
 		PlayStage(Stage(1));
 		Assert.Equal(9, PlayerStats.instance.currencyEnergy);
 		WinCampaignStage();
@@ -92,7 +95,6 @@ public class PlayTest : GameTest
 		Assert.False(Find<UISpecialEventButton>().button.IsInteractable());
 		Click(MenuManager.instance.header.backButton);
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
-		Stage(1).tutorial = null; // The tutorial has its own test.
 		PlayStage(Stage(1));
 		WinCampaignStage();
 

@@ -1,0 +1,101 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The player's part in a level: the runner's touches and swipes, and the contacts the physics
+/// engine would raise, and stage 1-1's tutorial walked through as a new player does.
+/// </summary>
+public abstract partial class GameTest
+{
+	protected static MamboVehicleOnFoot Runner()
+	{
+		return (MamboVehicleOnFoot)Mambo.GetPlayer().vehicle;
+	}
+
+	/// <summary>The runner's feet touch the terrain.</summary>
+	protected static void Land()
+	{
+		Runner().terrainCollider.gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
+	}
+
+	/// <summary>The player's explosion touches the enemy.</summary>
+	protected static void Blast(Gun blast, GameObject enemy)
+	{
+		blast.gameObject.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+	}
+
+	/// <summary>Runs frames until the condition holds; the player's shots inside an enemy's collider touch it.</summary>
+	protected void RunHitting(System.Func<bool> condition)
+	{
+		RunUntil(() =>
+		{
+			foreach (Gun shot in Object.FindObjectsOfType<Gun>())
+			{
+				GameObject enemy = System.Array.Find(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Collider2D>().bounds.Contains(shot.transform.position));
+				if (!shot.enemyGun && enemy != null)
+				{
+					Blast(shot, enemy);
+				}
+			}
+			return condition();
+		});
+	}
+
+	/// <summary>A finger swiped up (dy above 0) or down the screen.</summary>
+	protected void Swipe(float dy)
+	{
+		Input.SetMouse(new Vector3(960f, 540f, 0f), true);
+		Run(0.1f);
+		Input.SetMouse(new Vector3(960f, 540f + dy, 0f), true);
+		Run(0.1f);
+		Input.SetMouse(new Vector3(960f, 540f + dy, 0f), false);
+	}
+
+	/// <summary>A finger held on the screen: the runner speeds up.</summary>
+	protected static void HoldScreen()
+	{
+		Input.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), true);
+	}
+
+	/// <summary>From the start panel's tap, walks stage 1-1's tutorial step by step until the level plays.</summary>
+	protected void WalkTutorial()
+	{
+		RunUntil(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
+		Land();
+
+		// Jump: the runner reaches the fence's trigger; time slows until the swipe up jumps.
+		TutorialPlayerTrigger trigger = null;
+		RunUntil(() => (trigger = Object.FindObjectOfType<TutorialPlayerTrigger>()) != null);
+		HoldScreen();
+		RunUntil(() => Mambo.GetPlayer().transform.position.x >= trigger.transform.position.x);
+		Input.SetMouse(Vector3.zero, false);
+		trigger.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		Run(0.5f);
+		Assert.True(GameManager.instance.IsBulletTimeEnabled());
+		Swipe(140f);
+		Assert.Equal(1, Mambo.GetPlayer().jumps);
+		Land();
+
+		// Roll: the shooter's shot reaches the ground; time slows until the swipe down rolls.
+		TutorialGun shot = null;
+		Terrain2D terrain = Terrain2D.GetTerrain2D();
+		RunUntil(() => (shot = Object.FindObjectOfType<TutorialGun>()) != null && shot.transform.position.y <= terrain.GetHeight(shot.transform.position.x));
+		shot.gameObject.SendMessage("OnTriggerEnter2D", terrain.polygonCollider);
+		Swipe(-140f);
+		Assert.Equal(1, Mambo.GetPlayer().rolls);
+
+		// Touch the screen: the runner speeds up to the buoy.
+		BuoyCollider buoy = null;
+		RunUntil(() => (buoy = Object.FindObjectOfType<BuoyCollider>()) != null);
+		HoldScreen();
+		RunUntil(() => Mambo.GetPlayer().transform.position.x >= buoy.transform.position.x);
+		buoy.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+
+		// Bullseye: the weapon shoots it. Grenade: the button throws one at the truck.
+		EnemyTutorialTruck truck = null;
+		RunHitting(() => (truck = Object.FindObjectOfType<EnemyTutorialTruck>()) != null);
+		Click(CanvasHUD.GetHUD().grenadeButton.button);
+		Blast(System.Array.Find(Object.FindObjectsOfType<Gun>(), g => g.isGrenadeGun), truck.gameObject);
+		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play, 5f);
+	}
+}
