@@ -39,22 +39,20 @@ public class EnemyTest : GameTest
 		EnterMenu();
 	}
 
-	/// <summary>From the menu, taps Campaign, the stage and Play, and starts playing.</summary>
+	/// <summary>From the menu, a player who has won the stage (past its tutorial) replays it: taps Campaign,
+	/// the stage and Play, and starts playing.</summary>
 	void PlayStage()
 	{
-		// Without the tutorial (it has its own test), the enemies come once the runner has landed from
-		// his parachute (3.5 s, some 12 units), as they came after the tutorial.
-		Stage().tutorial = null;
-		Stage().startOffset = 15;
+		Stage().GetCampaignProgress().mission1Completed = true;
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
 		PlayStage(Stage());
 		StartPlaying();
 	}
 
-	/// <summary>From a new start, enters region 1's stage of that order (the ones before it won) and plays it.</summary>
-	void PlayCampaignStage(int order)
+	/// <summary>From a new start, enters region 1's stage of that order (the ones before it, or up to won, won) and plays it.</summary>
+	void PlayCampaignStage(int order, int won = 0)
 	{
-		EnterCampaignStage(order);
+		EnterCampaignStage(order, won);
 		StartPlaying();
 	}
 
@@ -81,9 +79,11 @@ public class EnemyTest : GameTest
 		}
 	}
 
-	/// <summary>Gives the stage one squadron of these enemies, one of each, at the given difficulty.</summary>
+	/// <summary>Gives the stage one squadron of these enemies, one of each, at the given difficulty, coming
+	/// once the runner has landed from his parachute (3.5 s, some 12 units).</summary>
 	static void SetEnemies(float difficulty, params Enemy.Type[] types)
 	{
+		Stage().startOffset = 15;
 		Stage().difficulty = difficulty;
 		Stage().enemies = new List<StageEnemyGroup>();
 		foreach (Enemy.Type type in types)
@@ -123,20 +123,9 @@ public class EnemyTest : GameTest
 		RunWatching(() => Time.time >= end, seconds + 1f);
 	}
 
-	static MamboVehicleOnFoot Runner()
-	{
-		return (MamboVehicleOnFoot)Mambo.GetPlayer().vehicle;
-	}
-
 	static T Find<T>() where T : Object
 	{
 		return Object.FindObjectOfType<T>();
-	}
-
-	/// <summary>The player's explosion touches the enemy.</summary>
-	static void Blast(Gun blast, GameObject enemy)
-	{
-		blast.gameObject.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
 	}
 
 	static Gun BigBlast()
@@ -184,8 +173,8 @@ public class EnemyTest : GameTest
 
 		// The first squadron's two jeeps come past the start offset, within their group's length (10).
 		RunWatching(() => _enemies.Count == 2);
-		Assert.InRange(_enemies[0].distance, start + 15f, start + 25.5f);
-		Assert.InRange(_enemies[1].distance, _enemies[0].distance, start + 25.5f);
+		Assert.InRange(_enemies[0].distance, start + 5f, start + 15.5f);
+		Assert.InRange(_enemies[1].distance, _enemies[0].distance, start + 15.5f);
 
 		// The second squadron waits until both have left, then comes within its own length (5).
 		RunWatching(() => _squadronsCleared == 1);
@@ -376,13 +365,10 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void BreakingAPrisonerTruckExplodesItsJailAndSavesThePrisoners()
 	{
-		OpenMenu();
-		Stage().campaign.mission2 = GameScene.CreateMission(typeof(MissionSavePrisoners), MissionData.MissionCategory.Prisoners, "MissionSavePrisoners", 1, new CurrencyPrice(CurrencyData.Type.Gold, 5));
-		SetEnemies(0f, Enemy.Type.PrisionerTruck);
-		PlayStage();
-
-		RunUntil(() => ShootableEnemies().Length == 1);
-		GameObject truck = ShootableEnemies()[0];
+		// Stage 1-2 replayed: its prisoners mission, and its truck after the jeeps and soldiers.
+		PlayCampaignStage(2, 2);
+		GameObject truck = null;
+		RunUntil(() => (truck = Array.Find(ShootableEnemies(), e => e.GetComponent<Enemy>().data.type == Enemy.Type.PrisionerTruck)) != null, 60f);
 		PrisionerJail jail = truck.GetComponentInChildren<PrisionerJail>();
 		Assert.NotNull(jail);
 		Blast(BigBlast(), truck);
@@ -397,7 +383,6 @@ public class EnemyTest : GameTest
 	public void AJeepComesInToItsPlaceStaysThenLeavesAndIsGone()
 	{
 		OpenMenu();
-		Stage().difficulty = 0.5f;
 		PlayStage();
 
 		RunUntil(() => EnemyManager.instance.GetEnemiesInScene().Length > 0);
@@ -410,8 +395,8 @@ public class EnemyTest : GameTest
 		Assert.Equal(jeep.movementX, jeep.transform.position.x);
 		float stayed = Time.time;
 		RunUntil(() => jeep.transform.position.x > jeep.movementX);
-		// 1 to 1.5 s: 1.25 s at half difficulty.
-		Assert.InRange(Time.time - stayed, 1.25f, 1.25f + 2f / 30f);
+		// 1 to 1.5 s: 1 s at stage 1-1's difficulty, zero.
+		Assert.InRange(Time.time - stayed, 1f, 1f + 2f / 30f);
 
 		float x = 0f;
 		RunUntil(() => { if (jeep != null) x = jeep.transform.position.x; return jeep == null; });
@@ -519,22 +504,18 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void TheGroupsOfOneSquadronComeOneAfterAnotherAndAreClearedTogether()
 	{
-		OpenMenu();
-		Stage().enemies = new List<StageEnemyGroup>
-		{
-			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 1, length = 4, isNewSquadron = true },
-			new StageEnemyGroup { type = Enemy.Type.PrisionerTruck, num = 1, length = 4 }
-		};
-		PlayStage();
+		// Stage 1-3's first squadron: a box, a can and a fence, 4 units each.
+		PlayCampaignStage(3);
 		float start = Terrain2D.GetTerrain2D().distance;
-		Assert.Equal(1, EnemyManager.instance.GetNumSquadrons());
+		Assert.Equal(3, EnemyManager.instance.GetNumSquadrons());
 
 		RunWatching(() => _squadronsCleared == 1);
-		Assert.Equal(2, _enemies.Count);
-		Assert.Equal(Enemy.Type.Jeep, _enemies[0].type);
-		Assert.InRange(_enemies[0].distance, start + 15f, start + 19f);
-		Assert.InRange(_enemies[1].distance, start + 19f, start + 23f);
-		Assert.Equal(0, EnemyManager.instance.GetNumRemainingEnemies());
+		Assert.Equal(new[] { Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence }, _enemies.ConvertAll(e => e.type));
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.InRange(_enemies[i].distance, start + 5f + 4f * i, start + 9f + 4f * i);
+		}
+		Assert.Empty(EnemyManager.instance.GetEnemiesInScene());
 	}
 
 	[Fact]
@@ -579,11 +560,10 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void AtDifficultyZeroAWeaponNeverFires()
 	{
-		OpenMenu();
-		SetEnemies(0f, Enemy.Type.SoldierPistol);
-		PlayStage();
-		RunWatching(() => _squadronsCleared == 1);
-		Assert.Single(_enemies);
+		// Stage 1-2, at difficulty zero: its soldiers come after its jeeps.
+		PlayCampaignStage(2, 2);
+		RunWatching(() => _squadronsCleared == 2, 60f);
+		Assert.Equal(2, _enemies.FindAll(e => e.type == Enemy.Type.SoldierPistol).Count);
 		Assert.Empty(_shots);
 	}
 
@@ -651,14 +631,11 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void AnEnemyThatCountsNeitherAsKillNorAsMercyLeavesNoRecord()
 	{
-		OpenMenu();
-		EnemyData jeep = InventoryData.instance.GetEnemyByType(Enemy.Type.Jeep);
-		jeep.countAsKill = false;
-		jeep.countAsMercy = false;
-		PlayStage();
-		RunUntil(() => ShootableEnemies().Length == 2);
-		Blast(BigBlast(), ShootableEnemies()[0]);
-		RunWatching(() => _squadronsCleared == 1);
+		// Stage 1-1's tutorial targets: the bullseye shot, the truck blown up by the grenade.
+		EnterStage(Stage());
+		Run(0.6f);
+		Click(Find<MissionStartPanelHUD>().GetComponent<Button>());
+		WalkTutorial();
 		Assert.Equal(0, GameManager.instance.GetNumKills());
 		Assert.Equal(0, GameManager.instance.GetNumMercies());
 	}
@@ -666,15 +643,13 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void APrisonerTruckThatDrivesAwayFreesNobodyAndThePrisonersMissionFails()
 	{
-		OpenMenu();
-		Stage().campaign.mission2 = GameScene.CreateMission(typeof(MissionSavePrisoners), MissionData.MissionCategory.Prisoners, "MissionSavePrisoners", 1, new CurrencyPrice(CurrencyData.Type.Gold, 5));
-		SetEnemies(0f, Enemy.Type.PrisionerTruck);
-		PlayStage();
-		RunWatching(() => _squadronsCleared == 1);
+		// Stage 1-2 replayed: its jeeps, soldiers and prisoner truck all drive away.
+		PlayCampaignStage(2, 2);
+		RunWatching(() => _squadronsCleared == 3, 90f);
 		Run(0.1f);
 		Assert.Equal(0, GameManager.instance.prisonersReleased);
 		Assert.True(GameManager.instance.subMission1.isFailed);
-		Assert.Equal(1, GameManager.instance.GetNumMercies());
+		Assert.Equal(5, GameManager.instance.GetNumMercies());
 	}
 
 	[Fact]
