@@ -20,6 +20,17 @@ public static partial class MenuScene
 		BackKeyButton(pack.transform, "Close").onClick.AddPersistentListener(pack.OnCloseButtonClicked);
 	}
 
+	/// <summary>The note over the reward cards that a blueprint turned into scrap: its text, the card and Ok (or the back key).</summary>
+	static UIMaxBlueprintsReached MaxBlueprintsReached(Transform rewards, UIBlueprint blueprintPrefab)
+	{
+		UIMaxBlueprintsReached note = Hidden<UIMaxBlueprintsReached>(rewards, "MaxBlueprintsReached");
+		note.text = Label(note.transform, "Text");
+		note.blueprintContainer = Node(note.transform, "Blueprint");
+		note.blueprintPrefab = blueprintPrefab;
+		BackKeyButton(note.transform, "Ok").onClick.AddPersistentListener(() => note.gameObject.SetActive(false));
+		return note;
+	}
+
 	/// <summary>Home's question whether to leave the game: Cancel (or the back key) closes it, Exit quits.</summary>
 	static Transform ExitPrompt(UIHome home)
 	{

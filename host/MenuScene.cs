@@ -464,7 +464,7 @@ public static partial class MenuScene
 		blueprints.misteryPrizeRoot = Node(b, "MisteryPrize");
 		blueprints.shuffleGlow = Hidden(b, "ShuffleGlow");
 		blueprints.stashRoot = Node(b, "Stash");
-		blueprints.maxBlueprintsReached = Hidden<UIMaxBlueprintsReached>(b, "MaxBlueprintsReached");
+		blueprints.maxBlueprintsReached = MaxBlueprintsReached(b, blueprints.blueprintPrefab);
 		blueprints.fastShop = Hidden<UIFastShop>(b, "FastShop");
 		rewards.blueprintRewardPanel = blueprints;
 

@@ -227,6 +227,27 @@ public class SpendingTest : GameTest
 		Assert.Equal(MenuManager.Type.WarehouseCrateOpening, Menu.GetCurrentMenu());
 	}
 
+	[Fact]
+	public void ACratesBlueprintsForItemsAtTheirLastLevelTurnIntoScrapAndTheRewardsSaySo()
+	{
+		EnterMenu();
+		Player.currencyGold = 100;
+		foreach (PlayerItemData item in InventoryData.instance.GetAllPlayerItems())
+		{
+			item.GetProgress().locked = false;
+			item.GetProgress().level = item.maxLevel;
+		}
+
+		UICrateShowroom showroom = OpenClassicShowroom();
+		Click(showroom.buyButton.button);
+		int shown = OpenCrate(showroom.crateOpening);
+
+		Assert.Equal(250 * shown, Player.currencyScrap);
+		Assert.Equal("Maximum blueprints reached. Extra blueprints turn into <color=#B2B2B2FF>Scrap</color>.", UIPendingRewards.instance.blueprintRewardPanel.maxBlueprintsReached.text.text);
+		Assert.Equal(MenuManager.Type.WarehouseCrateShowroom, Menu.GetCurrentMenu());
+		Assert.Empty(Player.pendingRewards);
+	}
+
 	// Rules the jobs rest on ---------------------------------------------------------------------
 
 	[Fact]
@@ -364,7 +385,7 @@ public class SpendingTest : GameTest
 		return warehouse.crateShowroom;
 	}
 
-	/// <summary>Reveals each card the rewards show, then closes them; returns the blueprints the cards showed.</summary>
+	/// <summary>Reveals each card the rewards show, taps Ok on the note of blueprints turned into scrap, then closes them; returns the blueprints the cards showed.</summary>
 	int ClaimCards()
 	{
 		UIBlueprintRewardPanel panel = UIPendingRewards.instance.blueprintRewardPanel;
@@ -376,6 +397,10 @@ public class SpendingTest : GameTest
 			Click(card.transitionButton);
 		}
 		RunUntil(() => panel.closeButton.gameObject.activeInHierarchy);
+		if (panel.maxBlueprintsReached.gameObject.activeSelf)
+		{
+			Click(panel.maxBlueprintsReached.transform, "Ok");
+		}
 		Click(panel.closeButton);
 		return cards.Sum(card => card.blueprint.quantity);
 	}
