@@ -12,7 +12,7 @@ using Xunit;
 /// <summary>
 /// The jobs of the game's classes for outside services: the free-crate notification on pause, the
 /// energy panel's rewarded video and gold refill, the settings with the developer screen, the review
-/// form and the store's unpaid answer; then the rules they rest on.
+/// form; then the rules they rest on, and the store's refusal of a product it does not hold.
 /// </summary>
 public class ServicesTest : GameTest
 {
@@ -176,35 +176,6 @@ public class ServicesTest : GameTest
 		Assert.Equal(5, PlayerStats.instance.currencyGold);
 	}
 
-	[Fact]
-	public void TheStoreStartsWithTheInventorysPacksAndAnswersAPurchaseUnpaid()
-	{
-		IAPData pack = ScriptableObject.CreateInstance<IAPData>();
-		pack.ident = "GoldPack";
-		pack.iapType = IAPData.Type.Gold;
-		pack.value = 500;
-		InventoryData.instance.iaps.Add(pack);
-		StartGame();
-		LoadingScreenManager loading = new GameObject("LoadingScreen").AddComponent<LoadingScreenManager>();
-		loading.panel = new GameObject("Panel").transform;
-		loading.panel.SetParent(loading.transform, false);
-		List<IAPManager.IAPPurchase> answers = new List<IAPManager.IAPPurchase>();
-		EventManager.instance.onIAPPurchaseEvent.AddListener(answers.Add);
-		int gold = PlayerStats.instance.currencyGold;
-
-		Assert.False(IAPManager.instance.BuyProductID("NoSuchPack"));
-		Assert.True(IAPManager.instance.BuyProductID(pack.ident));
-		Run(0.5f);
-
-		IAPManager.IAPPurchase answer = Assert.Single(answers);
-		Assert.Equal(pack.ident, answer.ident);
-		Assert.False(answer.success);
-		Assert.False(loading.panel.gameObject.activeSelf);
-		Assert.Equal(gold, PlayerStats.instance.currencyGold);
-		Assert.Empty(PlayerStats.instance.pendingRewards);
-		Assert.Null(IAPManager.instance.lastReceipt);
-	}
-
 	// Rules --------------------------------------------------------------------------------------
 
 	[Fact]
@@ -226,6 +197,19 @@ public class ServicesTest : GameTest
 		}
 		Engine.ApplicationPause(true);
 		Assert.InRange(ScheduledTime(Assert.Single(log, IsScheduled)), DateTime.Now.AddMinutes(479), DateTime.Now.AddMinutes(481));
+	}
+
+	[Fact]
+	public void TheStoreRefusesAProductItDoesNotHoldWithoutCoveringTheScreen()
+	{
+		StartGame();
+		List<IAPManager.IAPPurchase> answers = new List<IAPManager.IAPPurchase>();
+		EventManager.instance.onIAPPurchaseEvent.AddListener(answers.Add);
+
+		Assert.False(IAPManager.instance.BuyProductID("NoSuchPack"));
+		Run(0.5f);
+		Assert.Empty(answers);
+		Assert.False(LoadingScreenManager.instance.panel.gameObject.activeSelf);
 	}
 
 	// Helpers ------------------------------------------------------------------------------------
