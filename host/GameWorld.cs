@@ -70,6 +70,8 @@ public static class GameWorld
 			crate.freeCrateKey = "FreeCrate" + type;
 			inv.crates.Add(crate);
 		}
+		// The warehouse and the belt open at level 3; reaching it, the game shows the belt's tutorial.
+		inv.GetCrateByType(CrateData.Type.Classic).playerLevelToUnlock = 3;
 		inv.cratesConveyorBeltFirstSequence = new List<CrateData.CrateConveyorBeltTimeSequence>();
 		inv.cratesConveyorBeltNormalSequence = new List<CrateData.Type> { CrateData.Type.Classic };
 

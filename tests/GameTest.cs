@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -55,6 +56,7 @@ public abstract class GameTest : IDisposable
 		UICampaign.welcomeRegion = null;
 		UICampaign.autoFocusRegion = true;
 		UIArmory.restrictions.Clear();
+		PlayerStats.showWarehouseTutorial = false;
 		ResetStatic(typeof(PlayerStats), "_instance");
 		ResetStatic(typeof(InventoryData), "_instance");
 		ResetStatic(typeof(InventoryData), "_allItems");
@@ -133,6 +135,26 @@ public abstract class GameTest : IDisposable
 		Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UIStageButton>(), b => b.stage == stage).button);
 		Click(((UICampaign)MenuManager.instance.campaign).stageInfo.playButton.button.button);
 		RunUntil(() => InScene("Game") && GameManager.instance != null);
+	}
+
+	/// <summary>Reveals each card the rewards show, taps Ok on the note of blueprints turned into scrap, then closes them; returns the blueprints the cards showed.</summary>
+	protected int ClaimCards()
+	{
+		UIBlueprintRewardPanel panel = UIPendingRewards.instance.blueprintRewardPanel;
+		RunUntil(() => panel.gameObject.activeInHierarchy);
+		Run(0.5f);
+		UIBlueprint[] cards = panel.scroll.content.GetComponentsInChildren<UIBlueprint>();
+		foreach (UIBlueprint card in cards)
+		{
+			Click(card.transitionButton);
+		}
+		RunUntil(() => panel.closeButton.gameObject.activeInHierarchy);
+		if (panel.maxBlueprintsReached.gameObject.activeSelf)
+		{
+			Click(panel.maxBlueprintsReached.transform, "Ok");
+		}
+		Click(panel.closeButton);
+		return cards.Sum(card => card.blueprint.quantity);
 	}
 
 	/// <summary>A tap on a button (it must be on screen and interactable), then half a second of the game.</summary>

@@ -50,7 +50,7 @@ public class PlayTest : GameTest
 	}
 
 	[Fact]
-	public void CampaignStagesArePlayedForEnergyAndAVictoryLevelsUpAndTheCampaignTutorialLeadsToTheNextStage()
+	public void CampaignStagesArePlayedForEnergyAndAVictoryLevelsUpAndTheCampaignAndBeltTutorialsFollow()
 	{
 		EnterMenu();
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
@@ -78,9 +78,16 @@ public class PlayTest : GameTest
 		Click(stageInfo.playButton.button.button);
 		RunUntil(() => InScene("Game") && GameManager.instance != null);
 		Assert.Same(Stage(2), GameManager.instance.stage);
-		Run(0.6f);
-		Click(Find<MissionStartPanelHUD>().GetComponent<Button>());
-		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
+		WinCampaignStage();
+
+		// Level 3 opened the warehouse: the belt's tutorial shows over Home; its crate opens free and the tutorial ends.
+		UITutorial belt = MenuManager.instance.tutorialCrateConveyorBelt.GetComponent<UITutorial>();
+		RunUntil(() => belt.isActiveAndEnabled);
+		Click(belt.buttonHideSender);
+		Click(Find<UICrate>().button);
+		ClaimCards();
+		Assert.False(MenuManager.instance.IsTutorialActive());
+		Assert.Equal(MenuManager.Type.Home, MenuManager.instance.GetCurrentMenu());
 	}
 
 	[Fact]

@@ -22,7 +22,9 @@ public class ServicesTest : GameTest
 	public void PausingWithAFreeCrateOnCooldownSchedulesItsReminderAndResumingClearsIt()
 	{
 		StartGame();
-		InventoryData.instance.GetCrateByType(CrateData.Type.Classic).ResetTimeForNextFreeCrate();
+		CrateData classic = InventoryData.instance.GetCrateByType(CrateData.Type.Classic);
+		PlayerStats.instance.level = classic.playerLevelToUnlock;
+		classic.ResetTimeForNextFreeCrate();
 		log.Clear();
 
 		Engine.ApplicationPause(true);
@@ -38,7 +40,9 @@ public class ServicesTest : GameTest
 	public void TurningNotificationsOffInTheSettingsCancelsTheReminderAndPausingSchedulesNone()
 	{
 		EnterMenu();
-		InventoryData.instance.GetCrateByType(CrateData.Type.Classic).ResetTimeForNextFreeCrate();
+		CrateData classic = InventoryData.instance.GetCrateByType(CrateData.Type.Classic);
+		PlayerStats.instance.level = classic.playerLevelToUnlock;
+		classic.ResetTimeForNextFreeCrate();
 		Toggle toggle = OpenSettings().transform.Find("Notifications").GetComponent<Toggle>();
 		Assert.True(toggle.isOn);
 		Engine.ApplicationPause(true);

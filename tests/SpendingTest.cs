@@ -211,6 +211,10 @@ public class SpendingTest : GameTest
 	{
 		EnterMenu();
 		Player.currencyGold = 25;
+		// At the warehouse's level the belt shows on Home.
+		Player.level = InventoryData.instance.GetCrateByType(CrateData.Type.Classic).playerLevelToUnlock;
+		Click(Menu.home.transform, "ButtonShop");
+		Click(Menu.header.backButton);
 		UICrateConveyorBelt belt = ((UIHome)Menu.home).crateConveyorBelt.GetComponent<UICrateConveyorBelt>();
 		Button crate = belt.container1.GetComponent<Button>();
 
@@ -383,26 +387,6 @@ public class SpendingTest : GameTest
 		Click(Menu.home.transform, "ButtonWarehouse");
 		Click(warehouse.crateSelect.transform, "Classic");
 		return warehouse.crateShowroom;
-	}
-
-	/// <summary>Reveals each card the rewards show, taps Ok on the note of blueprints turned into scrap, then closes them; returns the blueprints the cards showed.</summary>
-	int ClaimCards()
-	{
-		UIBlueprintRewardPanel panel = UIPendingRewards.instance.blueprintRewardPanel;
-		RunUntil(() => panel.gameObject.activeInHierarchy);
-		Run(0.5f);
-		UIBlueprint[] cards = panel.scroll.content.GetComponentsInChildren<UIBlueprint>();
-		foreach (UIBlueprint card in cards)
-		{
-			Click(card.transitionButton);
-		}
-		RunUntil(() => panel.closeButton.gameObject.activeInHierarchy);
-		if (panel.maxBlueprintsReached.gameObject.activeSelf)
-		{
-			Click(panel.maxBlueprintsReached.transform, "Ok");
-		}
-		Click(panel.closeButton);
-		return cards.Sum(card => card.blueprint.quantity);
 	}
 
 	/// <summary>Taps the crate the opening shows and claims its cards; returns the blueprints they showed.</summary>
