@@ -67,7 +67,7 @@ public static class GameScene
 		stage.campaign.mission2 = CreateMission(typeof(MissionKillEnemies), MissionData.MissionCategory.KillEnemies, "MissionKillEnemies", 2, new CurrencyPrice(CurrencyData.Type.Gold, 5));
 		stage.campaign.mission3 = CreateMission(typeof(MissionTimeAttack), MissionData.MissionCategory.Time, "MissionTimeAttack", 60, new CurrencyPrice(CurrencyData.Type.Money, 50));
 		stage.parallax = CreateParallaxData();
-		stage.tutorial = CreateTutorialPrefab();
+		stage.tutorial = LevelTutorial.Create();
 		stage.enemies = new List<StageEnemyGroup>
 		{
 			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 2, length = 10, isNewSquadron = true },
@@ -293,6 +293,7 @@ public static class GameScene
 		terrain2D.terrainMeshFilter = terrain.AddComponent<MeshFilter>();
 		terrain2D.polygonCollider = terrain.AddComponent<PolygonCollider2D>();
 		terrain2D.edgeCollider = terrain.AddComponent<EdgeCollider2D>();
+		terrain2D.terrainMarkMesh = VehicleWorld.BuildTerrainMarks(terrain2D);
 
 		GameObject water = Child(parallax, "Water").gameObject;
 		water.tag = "Water";
@@ -314,20 +315,6 @@ public static class GameScene
 		goal.AddComponent<BaseGoal>().victoryTrigger = trigger;
 		data.baseGoal = goal.transform;
 		return data;
-	}
-
-	/// <summary>The first stage's tutorial: the runner is let run, jump and roll, then the tutorial finishes.</summary>
-	public static TutorialHUD CreateTutorialPrefab()
-	{
-		GameObject tutorial = Engine.CreatePrefab("Tutorial");
-		tutorial.AddComponent<RectTransform>();
-		Transform enableRunner = Child(tutorial, "EnableRunner");
-		Transform finish = Child(tutorial, "Finish");
-		finish.gameObject.SetActive(false);
-		TutorialStepEnableOnFootVehicleParams enable = enableRunner.gameObject.AddComponent<TutorialStepEnableOnFootVehicleParams>();
-		enable.nextStepDelay = 1f;
-		enable.nextStep = finish.gameObject.AddComponent<TutorialStepFinish>();
-		return tutorial.AddComponent<TutorialHUD>();
 	}
 
 	// Scene ---------------------------------------------------------------------------------------
@@ -404,18 +391,8 @@ public static class GameScene
 
 	public static ItemCoin CreateCoinPrefab()
 	{
-		GameObject coin = Engine.CreatePrefab("ItemCoin");
-		coin.AddComponent<SpriteRenderer>().sprite = BlankSprite();
-		coin.AddComponent<CircleCollider2D>().isTrigger = true;
-		Transform terrainCollider = Child(coin, "TerrainCollider");
-		Transform waterCollider = Child(coin, "WaterCollider");
-		Transform shadow = Child(coin, "Shadow");
-		ItemCoin item = coin.AddComponent<ItemCoin>();
-		item.rigidBody = coin.AddComponent<Rigidbody2D>();
-		item.terrainCollider = terrainCollider;
-		item.waterCollider = waterCollider;
-		item.shadow = shadow;
-		item.audioClipsPicked = new List<AudioClip>();
+		ItemCoin item = VehicleWorld.CreateItemPrefab<ItemCoin>("ItemCoin");
+		item.audioClipsPicked = new List<AudioClip> { VehicleWorld.BlankClip("CoinPicked") };
 		return item;
 	}
 
@@ -643,7 +620,7 @@ public static class GameScene
 
 	/// <summary>
 	/// The player: Mambo with the body built from the equipped items and the on-foot vehicle,
-	/// whose animator runs the parachute, run, pre-die and die states, and whose upper body's
+	/// whose animator runs the parachute, run, pre-die, die and reborn states, and whose upper body's
 	/// animator stands, aims and fires, reloads, waits and throws grenades.
 	/// </summary>
 	public static GameObject BuildPlayer(CanvasHUD hud)
@@ -722,13 +699,15 @@ public static class GameScene
 		graph.AddState("Idle");
 		graph.AddState("Parachute", typeof(MamboStateOnFootParachute));
 		graph.AddState("Run", typeof(MamboStateOnFootRun));
-		graph.AddState("PreDie");
+		graph.AddState("PreDie", typeof(MamboStateOnFootPreDie));
 		graph.AddState("Die", typeof(MamboStateOnFootDie));
+		graph.AddState("Reborn", typeof(MamboStateOnFootReborn));
 		graph.AddTrigger("Idle", "parachute", "Parachute");
 		graph.AddTrigger("Parachute", "land", "Run");
 		graph.AddTrigger("Run", "preDie", "PreDie");
 		graph.AddTrigger("PreDie", "die", "Die");
-		graph.AddTrigger("PreDie", "reborn", "Run");
+		graph.AddTrigger("PreDie", "reborn", "Reborn");
+		graph.AddTrigger("Reborn", "animationEnd", "Run");
 		graph.AddTrigger("Idle", "vehicleChange", "Run");
 		return onFoot;
 	}
