@@ -45,6 +45,10 @@ public static class GameScene
 		LevelPlayer.SetUpWeapons(inv);
 
 		SetUpStage(inv.GetRegionByOrder(1).GetStageByOrder(1));
+		// The tutorial's enemies have their data too (their kills go to the statistics).
+		TutorialHUD tutorial = inv.GetRegionByOrder(1).GetStageByOrder(1).tutorial;
+		inv.enemies.Add(tutorial.GetComponentInChildren<TutorialStepBullseye>(true).bullseyePrefab.data);
+		inv.enemies.Add(tutorial.GetComponentInChildren<TutorialStepGrenade>(true).enemyPrefab.data);
 		// Stage 1-1's kill mission gives blueprints of the second armor too.
 		StageMission kill = inv.GetRegionByOrder(1).GetStageByOrder(1).campaign.mission2;
 		kill.blueprintItem = inv.armors[1];
