@@ -11,13 +11,24 @@ public static partial class MenuScene
 	/// <summary>The close button of each form that has no other way back; the back key taps it while the form shows.</summary>
 	static void CloseButtons(Transform forms)
 	{
-		foreach (string name in new[] { "EnergyPanel", "BlackMarketItem", "ItemUpgrade", "Crafting" })
+		foreach (string name in new[] { "EnergyPanel", "BlackMarketItem", "BlackMarketRefresh", "ItemUpgrade", "Crafting" })
 		{
 			UIForm form = forms.Find(name).GetComponent<UIForm>();
 			BackKeyButton(form.transform, "Close").onClick.AddPersistentListener(form.PopForm);
 		}
 		UIPackShopInfo pack = forms.Find("PackShopInfo").GetComponent<UIPackShopInfo>();
 		BackKeyButton(pack.transform, "Close").onClick.AddPersistentListener(pack.OnCloseButtonClicked);
+	}
+
+	/// <summary>The note over the reward cards that a blueprint turned into scrap: its text, the card and Ok (or the back key).</summary>
+	static UIMaxBlueprintsReached MaxBlueprintsReached(Transform rewards, UIBlueprint blueprintPrefab)
+	{
+		UIMaxBlueprintsReached note = Hidden<UIMaxBlueprintsReached>(rewards, "MaxBlueprintsReached");
+		note.text = Label(note.transform, "Text");
+		note.blueprintContainer = Node(note.transform, "Blueprint");
+		note.blueprintPrefab = blueprintPrefab;
+		BackKeyButton(note.transform, "Ok").onClick.AddPersistentListener(() => note.gameObject.SetActive(false));
+		return note;
 	}
 
 	/// <summary>Home's question whether to leave the game: Cancel (or the back key) closes it, Exit quits.</summary>

@@ -211,6 +211,10 @@ public class SpendingTest : GameTest
 	{
 		EnterMenu();
 		Player.currencyGold = 25;
+		// At the warehouse's level the belt shows on Home.
+		Player.level = InventoryData.instance.GetCrateByType(CrateData.Type.Classic).playerLevelToUnlock;
+		Click(Menu.home.transform, "ButtonShop");
+		Click(Menu.header.backButton);
 		UICrateConveyorBelt belt = ((UIHome)Menu.home).crateConveyorBelt.GetComponent<UICrateConveyorBelt>();
 		Button crate = belt.container1.GetComponent<Button>();
 
@@ -225,6 +229,27 @@ public class SpendingTest : GameTest
 		Click(belt.payPrompt.GetComponentInChildren<Button>());
 		Assert.Equal(15, Player.currencyGold);
 		Assert.Equal(MenuManager.Type.WarehouseCrateOpening, Menu.GetCurrentMenu());
+	}
+
+	[Fact]
+	public void ACratesBlueprintsForItemsAtTheirLastLevelTurnIntoScrapAndTheRewardsSaySo()
+	{
+		EnterMenu();
+		Player.currencyGold = 100;
+		foreach (PlayerItemData item in InventoryData.instance.GetAllPlayerItems())
+		{
+			item.GetProgress().locked = false;
+			item.GetProgress().level = item.maxLevel;
+		}
+
+		UICrateShowroom showroom = OpenClassicShowroom();
+		Click(showroom.buyButton.button);
+		int shown = OpenCrate(showroom.crateOpening);
+
+		Assert.Equal(250 * shown, Player.currencyScrap);
+		Assert.Equal("Maximum blueprints reached. Extra blueprints turn into <color=#B2B2B2FF>Scrap</color>.", UIPendingRewards.instance.blueprintRewardPanel.maxBlueprintsReached.text.text);
+		Assert.Equal(MenuManager.Type.WarehouseCrateShowroom, Menu.GetCurrentMenu());
+		Assert.Empty(Player.pendingRewards);
 	}
 
 	// Rules the jobs rest on ---------------------------------------------------------------------
@@ -362,22 +387,6 @@ public class SpendingTest : GameTest
 		Click(Menu.home.transform, "ButtonWarehouse");
 		Click(warehouse.crateSelect.transform, "Classic");
 		return warehouse.crateShowroom;
-	}
-
-	/// <summary>Reveals each card the rewards show, then closes them; returns the blueprints the cards showed.</summary>
-	int ClaimCards()
-	{
-		UIBlueprintRewardPanel panel = UIPendingRewards.instance.blueprintRewardPanel;
-		RunUntil(() => panel.gameObject.activeInHierarchy);
-		Run(0.5f);
-		UIBlueprint[] cards = panel.scroll.content.GetComponentsInChildren<UIBlueprint>();
-		foreach (UIBlueprint card in cards)
-		{
-			Click(card.transitionButton);
-		}
-		RunUntil(() => panel.closeButton.gameObject.activeInHierarchy);
-		Click(panel.closeButton);
-		return cards.Sum(card => card.blueprint.quantity);
 	}
 
 	/// <summary>Taps the crate the opening shows and claims its cards; returns the blueprints they showed.</summary>
