@@ -104,12 +104,11 @@ public static class LevelTutorial
 		return text.transform;
 	}
 
-	/// <summary>A still enemy, 2 by 1 units, of its own data: a target that counts neither as a kill nor as a mercy.</summary>
+	/// <summary>A still enemy, 2 by 1 units, of its own data.</summary>
 	static T TutorialEnemy<T>(string name, Enemy.Type type) where T : Enemy
 	{
 		T enemy = EnemyWorld.Body<T>(name, new Vector2(2f, 1f), 0f, Enemy.DestroyExplosionType.TerrainSmall);
-		EnemyData data = CreateEnemyData(type, Enemy.GroupType.EarthStay, enemy.transform);
-		data.countAsKill = data.countAsMercy = false;
+		CreateEnemyData(type, Enemy.GroupType.EarthStay, enemy.transform);
 		return enemy;
 	}
 }

@@ -631,11 +631,14 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void AnEnemyThatCountsNeitherAsKillNorAsMercyLeavesNoRecord()
 	{
-		// Stage 1-1's tutorial targets: the bullseye shot, the truck blown up by the grenade.
-		EnterStage(Stage());
-		Run(0.6f);
-		Click(Find<MissionStartPanelHUD>().GetComponent<Button>());
-		WalkTutorial();
+		OpenMenu();
+		EnemyData jeep = InventoryData.instance.GetEnemyByType(Enemy.Type.Jeep);
+		jeep.countAsKill = false;
+		jeep.countAsMercy = false;
+		PlayStage();
+		RunUntil(() => ShootableEnemies().Length == 2);
+		Blast(BigBlast(), ShootableEnemies()[0]);
+		RunWatching(() => _squadronsCleared == 1);
 		Assert.Equal(0, GameManager.instance.GetNumKills());
 		Assert.Equal(0, GameManager.instance.GetNumMercies());
 	}

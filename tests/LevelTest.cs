@@ -73,7 +73,7 @@ public class LevelTest : GameTest
 		Run(0.6f);
 		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 		WalkTutorial();
-		// The missions' 150 and the coins the tutorial's two targets dropped (2 each).
+		// The missions' 150 and the coins the tutorial's two targets dropped (2 each); their kills did the kill mission.
 		int money = PlayerStats.instance.currencyMoney + 4;
 		ReachGoal();
 		Assert.True(GameManager.instance.IsGameFinishedWithVictory());
@@ -85,6 +85,7 @@ public class LevelTest : GameTest
 		UILevelExperienceRewardPanel experience = null;
 		RunUntil(() => (experience = Object.FindObjectOfType<UILevelExperienceRewardPanel>()) != null && experience.buttonContinue.gameObject.activeInHierarchy);
 		experience.buttonContinue.onClick.Invoke();
+		Assert.Equal(2, ClaimCards());
 		RunUntil(() => InScene("Menu"));
 		Assert.Equal(1, PlayerStats.instance.playerStatistics.gamesVictory);
 
@@ -93,7 +94,7 @@ public class LevelTest : GameTest
 		RunUntil(() => InScene("Menu"));
 		PlayerStats.StageCampaignProgress progress = Stage().GetCampaignProgress();
 		Assert.True(progress.mission1Completed);
-		Assert.False(progress.mission2Completed);
+		Assert.True(progress.mission2Completed);
 		Assert.True(progress.mission3Completed);
 		Assert.Equal(money + 150, PlayerStats.instance.currencyMoney);
 	}

@@ -49,6 +49,10 @@ public class PlayTest : GameTest
 		UILevelExperienceRewardPanel experience = Find<UILevelExperienceRewardPanel>();
 		RunUntil(() => experience.buttonContinue.gameObject.activeInHierarchy);
 		Click(experience.buttonContinue);
+		if (UIPendingRewards.instance.blueprintRewardPanel.gameObject.activeInHierarchy)
+		{
+			ClaimCards(); // 1-1's kill mission, done by the tutorial's targets.
+		}
 		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
 		Run(1.5f);
 	}
