@@ -11,7 +11,7 @@ public static partial class MenuScene
 	/// <summary>The close button of each form that has no other way back; the back key taps it while the form shows.</summary>
 	static void CloseButtons(Transform forms)
 	{
-		foreach (string name in new[] { "EnergyPanel", "BlackMarketItem", "BlackMarketRefresh", "ItemUpgrade", "Crafting" })
+		foreach (string name in new[] { "EnergyPanel", "BlackMarketItem", "BlackMarketRefresh", "ItemUpgrade", "Crafting", "StageInfo", "SpecialEventInfo" })
 		{
 			UIForm form = forms.Find(name).GetComponent<UIForm>();
 			BackKeyButton(form.transform, "Close").onClick.AddPersistentListener(form.PopForm);

@@ -162,6 +162,10 @@ public class MenuTest : GameTest
 		Click(energy.transform, "Close");
 		Assert.False(energy.gameObject.activeSelf);
 		Click(Menu.home.transform, "ButtonCampaign");
+		Click(Object.FindObjectOfType<UIStageButton>().button);
+		BackKey();
+		Assert.False(((UICampaign)Menu.campaign).stageInfo.gameObject.activeSelf);
+		AssertShowing(MenuManager.Type.Campaign, Menu.campaign);
 		Click(Menu.header.backButton);
 		Assert.False(energy.gameObject.activeSelf);
 
