@@ -9,7 +9,7 @@ using static GameScene;
 /// </summary>
 public static class CampaignData
 {
-	/// <summary>Completes stage 1-2 and adds the event, the tutorial's enemies and the ranks.</summary>
+	/// <summary>Completes stage 1-2 and adds the event and the ranks.</summary>
 	public static void AddTo(InventoryData inv)
 	{
 		StageData stage = inv.GetRegionByOrder(1).GetStageByOrder(2);
@@ -24,10 +24,6 @@ public static class CampaignData
 		};
 
 		inv.specialEvents.Add(CreateSpecialEvent(inv.defaultWeapon, inv.weapons[1]));
-		// Stage 1-1's tutorial enemies are the inventory's enemies too: their kills count in the player's statistics.
-		TutorialHUD tutorial = inv.GetRegionByOrder(1).GetStageByOrder(1).tutorial;
-		inv.enemies.Add(tutorial.GetComponentInChildren<TutorialStepBullseye>(true).bullseyePrefab.data);
-		inv.enemies.Add(tutorial.GetComponentInChildren<TutorialStepGrenade>(true).enemyPrefab.data);
 
 		for (int level = 1; level <= 5; level++)
 		{
