@@ -88,6 +88,8 @@ public class LevelTest : GameTest
 		Assert.Equal(2, ClaimCards());
 		RunUntil(() => InScene("Menu"));
 		Assert.Equal(1, PlayerStats.instance.playerStatistics.gamesVictory);
+		Assert.Equal(1, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.ParachutistBullseye).kills);
+		Assert.Equal(1, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.TruckSoldierTutorial).kills);
 
 		Restart();
 		SceneManager.LoadScene("Start");
