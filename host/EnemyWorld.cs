@@ -46,7 +46,7 @@ public static class EnemyWorld
 
 		RegionData region = inv.GetRegionByOrder(1);
 		region.stages.Add(CreateStage(3, CreateMission(typeof(MissionCompleteStageOnTime), MissionData.MissionCategory.Time, "MissionCompleteStageOnTime", 40, new CurrencyPrice(CurrencyData.Type.Money, 150)),
-			Squadron(Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence),
+			Squadron(Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence, Enemy.Type.SoldierPistol),
 			Squadron(Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine),
 			Squadron(Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook)));
 		region.stages.Add(CreateStage(4, CreateMission(typeof(MissionKillBoss), MissionData.MissionCategory.Boss, "MissionKillBoss", 1, new CurrencyPrice(CurrencyData.Type.Money, 300)),

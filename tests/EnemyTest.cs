@@ -56,6 +56,18 @@ public class EnemyTest : GameTest
 		StartPlaying();
 	}
 
+	/// <summary>Plays stage 1-3, at half difficulty, up to its first squadron's soldier, the one enemy there that fires.</summary>
+	void PlaySoldier()
+	{
+		PlayCampaignStage(3);
+		RunWatching(() => _enemies.Exists(e => e.type == Enemy.Type.SoldierPistol));
+	}
+
+	Seen Soldier()
+	{
+		return _enemies.Find(e => e.type == Enemy.Type.SoldierPistol);
+	}
+
 	/// <summary>Taps the start panel and runs until the level plays; the runner lands from his parachute.</summary>
 	void StartPlaying()
 	{
@@ -218,9 +230,7 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void ASoldierFiresBurstsAtThePlayerThatHurtHimAndWaitsItsBurstRate()
 	{
-		OpenMenu();
-		SetEnemies(0.5f, Enemy.Type.SoldierPistol);
-		PlayStage();
+		PlaySoldier();
 
 		// A burst of 3 shots (2 to 4 at half difficulty), 0.1 s apart, aimed at the player.
 		RunWatching(() => _shots.Count == 1);
@@ -229,7 +239,8 @@ public class EnemyTest : GameTest
 		Assert.True(rifle.IsFiringBurst());
 		RunWatching(() => !rifle.IsFiringBurst());
 		Assert.Equal(3, _shots.Count);
-		Assert.Equal(0.2f, _shotTimes[2] - _shotTimes[0], 3);
+		// Each 0.1 s, to the frame (1/30 s) that passes it.
+		Assert.InRange(_shotTimes[2] - _shotTimes[0], 0.2f - 0.01f, 0.2f + 2f / 30f + 0.01f);
 		foreach (Gun shot in _shots)
 		{
 			Assert.True(Vector2.Distance(player, shot.targetPosition) < 0.01f);
@@ -474,9 +485,9 @@ public class EnemyTest : GameTest
 			}
 			return _enemies.Exists(s => s.type == Enemy.Type.PlaneDoomsday) && GameManager.instance.mainMission.isFailed;
 		}, 120f);
-		Assert.Equal(new[] { Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence, Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine,
+		Assert.Equal(new[] { Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence, Enemy.Type.SoldierPistol, Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine,
 			Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook, Enemy.Type.PlaneDoomsday }, _enemies.ConvertAll(s => s.type));
-		Assert.Equal(new HashSet<Enemy.Type> { Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine, Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook }, fired);
+		Assert.Equal(new HashSet<Enemy.Type> { Enemy.Type.SoldierPistol, Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine, Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook }, fired);
 		Assert.True(Runner().healthBar.health < health);
 	}
 
@@ -504,14 +515,14 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void TheGroupsOfOneSquadronComeOneAfterAnotherAndAreClearedTogether()
 	{
-		// Stage 1-3's first squadron: a box, a can and a fence, 4 units each.
+		// Stage 1-3's first squadron: a box, a can, a fence and a soldier, 4 units each.
 		PlayCampaignStage(3);
 		float start = Terrain2D.GetTerrain2D().distance;
 		Assert.Equal(3, EnemyManager.instance.GetNumSquadrons());
 
 		RunWatching(() => _squadronsCleared == 1);
-		Assert.Equal(new[] { Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence }, _enemies.ConvertAll(e => e.type));
-		for (int i = 0; i < 3; i++)
+		Assert.Equal(new[] { Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence, Enemy.Type.SoldierPistol }, _enemies.ConvertAll(e => e.type));
+		for (int i = 0; i < 4; i++)
 		{
 			Assert.InRange(_enemies[i].distance, start + 5f + 4f * i, start + 9f + 4f * i);
 		}
@@ -539,13 +550,11 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void AutoFireWaitsItsFirstBurstRateAndHoldsWhileItsEnemyHoldsItBack()
 	{
-		OpenMenu();
-		SetEnemies(0.5f, Enemy.Type.SoldierPistol);
-		PlayStage();
+		PlaySoldier();
 
 		// The first burst comes 1 to 1.25 s (the top half of 1 to 1.5 at half difficulty) after the soldier.
 		RunWatching(() => _shots.Count == 1);
-		Assert.InRange(_shotTimes[0] - _enemies[0].time, 1f, 1.25f + 1f / 30f + 0.01f);
+		Assert.InRange(_shotTimes[0] - Soldier().time, 1f, 1.25f + 1f / 30f + 0.01f);
 
 		EnemyWeaponSource rifle = Find<EnemyWeaponSource>();
 		rifle.canAutoFire = false;
@@ -570,12 +579,10 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void AnEnemyKilledInTheMiddleOfABurstFiresNoMore()
 	{
-		OpenMenu();
-		SetEnemies(0.5f, Enemy.Type.SoldierPistol);
-		PlayStage();
+		PlaySoldier();
 		RunWatching(() => _shots.Count == 1);
-		Blast(BigBlast(), _enemies[0].enemy);
-		RunWatching(() => _enemies[0].enemy == null, 1f);
+		Blast(BigBlast(), Soldier().enemy);
+		RunWatching(() => Soldier().enemy == null, 1f);
 		Assert.Single(_shots);
 	}
 
