@@ -39,7 +39,7 @@ public static class CampaignData
 
 	/// <summary>
 	/// Event 1, open from level 3, played with the default weapon: an easy, a normal and a hard stage
-	/// (harder ones cost more energy, want more DPS and give more of the mystery prizes: money, gold
+	/// (harder ones are harder, cost more energy, want more DPS and give more of the mystery prizes: money, gold
 	/// and blueprints of the second weapon).
 	/// </summary>
 	static SpecialEventData CreateSpecialEvent(WeaponData weapon, WeaponData prize)
@@ -61,14 +61,14 @@ public static class CampaignData
 			Blueprint.CreateCurrencyBlueprint(CurrencyData.Type.Gold, 10),
 			Blueprint.CreatePlayerItemBlueprint(prize, 2)
 		};
-		specialEvent.stageEasy = EventStage(specialEvent, "Easy", 1, 1, 40, Enemy.Type.Jeep);
-		specialEvent.stageNormal = EventStage(specialEvent, "Normal", 3, 2, 50, Enemy.Type.SoldierPistol);
-		specialEvent.stageHard = EventStage(specialEvent, "Hard", 5, 3, 150, Enemy.Type.HelicopterApache);
+		specialEvent.stageEasy = EventStage(specialEvent, "Easy", 1, 1, 40, 0f, Enemy.Type.Jeep);
+		specialEvent.stageNormal = EventStage(specialEvent, "Normal", 3, 2, 50, 0.5f, Enemy.Type.SoldierPistol);
+		specialEvent.stageHard = EventStage(specialEvent, "Hard", 5, 3, 150, 1f, Enemy.Type.HelicopterApache);
 		return specialEvent;
 	}
 
 	/// <summary>An event stage: complete it to win; two squadrons, jeeps then the given enemies.</summary>
-	static StageData EventStage(SpecialEventData specialEvent, string difficulty, int energyCost, int numPrizes, int dpsRequired, Enemy.Type enemy)
+	static StageData EventStage(SpecialEventData specialEvent, string difficulty, int energyCost, int numPrizes, int dpsRequired, float gameDifficulty, Enemy.Type enemy)
 	{
 		StageData stage = ScriptableObject.CreateInstance<StageData>();
 		stage.name = specialEvent.ident + difficulty;
@@ -76,6 +76,7 @@ public static class CampaignData
 		stage.spawnType = StageData.SpawnType.StaticSquadron;
 		stage.startOffset = 5;
 		stage.dpsRequired = dpsRequired;
+		stage.difficulty = gameDifficulty;
 		stage.specialEvent.specialEvent = specialEvent;
 		stage.specialEvent.mission = CreateMission(typeof(MissionCompleteStage), MissionData.MissionCategory.Standard, "MissionCompleteStage", 0, null);
 		stage.specialEvent.energyCost = energyCost;

@@ -294,11 +294,13 @@ public static class EnemyWorld
 		return enemy.transform;
 	}
 
-	/// <summary>The helicopter with a door whose animator opens it for the soldiers' bursts inside.</summary>
+	/// <summary>The helicopter, tilting less, with a door whose animator opens it for the soldiers' bursts inside.</summary>
 	static Transform CreateChinookPrefab()
 	{
 		Transform chinook = CreateHelicopterPrefab();
 		chinook.name = "HelicopterChinook";
+		// A heavy transport: it tilts little and slides to bring the player into its cone.
+		chinook.GetComponent<RotateToTarget>().maxAngle = 5f;
 		GameObject door = Child(chinook.gameObject, "Door").gameObject;
 		door.AddComponent<EnemyHelicopterChinookDoor>().weaponSource = Weapon<EnemyWeaponSource>(door, true);
 		Chain(Controller(door, nameof(EnemyHelicopterChinookDoor), typeof(EnemyHelicopterChinookDoorClose), typeof(EnemyHelicopterChinookDoorOpen)), "Close", "Open", "Close");

@@ -68,6 +68,23 @@ public class EnemyTest : GameTest
 		return _enemies.Find(e => e.type == Enemy.Type.SoldierPistol);
 	}
 
+	/// <summary>From a new start, a player at level 3 plays the special event's hard stage (full difficulty): its
+	/// jeeps, then its helicopter; runs until the helicopter comes.</summary>
+	EnemyHelicopter PlayHelicopter()
+	{
+		EnterMenu();
+		PlayerStats.instance.level = 3;
+		Click(MenuManager.instance.home.transform, "ButtonEvents");
+		Click(Find<UISpecialEventButton>().button);
+		UISpecialEventInfoPanel info = ((UIEvents)MenuManager.instance.events).specialEventInfo;
+		Click(info.buttonPlayHard.button.button);
+		Click(info.dpsPopup.buttonPlay.button.button);
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		StartPlaying();
+		RunUntil(() => Find<EnemyHelicopter>() != null, 60f);
+		return Find<EnemyHelicopter>();
+	}
+
 	/// <summary>Taps the start panel and runs until the level plays; the runner lands from his parachute.</summary>
 	void StartPlaying()
 	{
@@ -417,13 +434,7 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void AHelicopterFliesInAimsWarnsFiresAlongItsLaserAndLeaves()
 	{
-		OpenMenu();
-		SetEnemies(0.5f, Enemy.Type.HelicopterApache);
-		PlayStage();
-
-		RunUntil(() => EnemyManager.instance.GetEnemiesInScene().Length > 0);
-		Run(1f / 30f);
-		EnemyHelicopter helicopter = Find<EnemyHelicopter>();
+		EnemyHelicopter helicopter = PlayHelicopter();
 		Animator graph = helicopter.GetComponent<Animator>();
 		Assert.True(graph.GetCurrentAnimatorStateInfo(0).IsName("GoIn"));
 		Assert.True(helicopter.transform.position.x > RightEdge());
@@ -442,10 +453,10 @@ public class EnemyTest : GameTest
 		RunUntil(() => { alpha = Mathf.Max(alpha, helicopter.laserRenderer.color.a); return graph.GetCurrentAnimatorStateInfo(0).IsName("Fire"); }, 2f);
 		Assert.True(alpha > EnemyHelicopter.laserColor.a + 0.2f);
 
-		// It fires its burst along the laser, then aims again.
+		// It fires its burst (4 shots at full difficulty) along the laser, then aims again.
 		Vector2 laser = Vector2.right.Rotate(helicopter.laserRoot.eulerAngles.z);
 		RunWatching(() => graph.GetCurrentAnimatorStateInfo(0).IsName("Aim"), 2f);
-		Assert.Equal(3, _shots.Count);
+		Assert.Equal(4, _shots.Count);
 		foreach (Gun shot in _shots)
 		{
 			Assert.True(Vector2.Distance(laser, Direction(shot)) < 0.01f);
@@ -665,14 +676,10 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void AHelicopterTurnsNoFurtherThanItsMaxAngleAndSlidesToBringThePlayerIntoItsCone()
 	{
-		OpenMenu();
-		InventoryData.instance.GetEnemyByType(Enemy.Type.HelicopterApache).prefabs[0].GetComponent<RotateToTarget>().maxAngle = 5f;
-		SetEnemies(0.5f, Enemy.Type.HelicopterApache);
-		PlayStage();
-
-		RunUntil(() => EnemyManager.instance.GetEnemiesInScene().Length > 0);
-		Run(1f / 30f);
-		EnemyHelicopter helicopter = Find<EnemyHelicopter>();
+		// Stage 1-3's heavy helicopter, which tilts 5 degrees at most.
+		PlayCampaignStage(3);
+		EnemyHelicopter helicopter = null;
+		RunUntil(() => (helicopter = Find<EnemyHelicopter>()) != null, 120f);
 		Animator graph = helicopter.GetComponent<Animator>();
 		RunUntil(() => graph.GetCurrentAnimatorStateInfo(0).IsName("Warning"), 10f);
 		Assert.InRange(Mathf.DeltaAngle(0f, helicopter.transform.eulerAngles.z), -5f, 0f);
