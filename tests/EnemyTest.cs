@@ -68,19 +68,28 @@ public class EnemyTest : GameTest
 		return _enemies.Find(e => e.type == Enemy.Type.SoldierPistol);
 	}
 
-	/// <summary>From a new start, a player at level 3 plays the special event's hard stage (full difficulty): its
-	/// jeeps, then its helicopter; runs until the helicopter comes.</summary>
-	EnemyHelicopter PlayHelicopter()
+	/// <summary>From a new start, a saved player at level 3 plays the special event's stage of the Play button
+	/// chosen (the hard one at full difficulty: its jeeps, then its helicopter).</summary>
+	void PlayEventStage(Func<UISpecialEventInfoPanel, UIButtonPlay> play)
 	{
 		EnterMenu();
 		PlayerStats.instance.level = 3;
 		Click(MenuManager.instance.home.transform, "ButtonEvents");
 		Click(Find<UISpecialEventButton>().button);
 		UISpecialEventInfoPanel info = ((UIEvents)MenuManager.instance.events).specialEventInfo;
-		Click(info.buttonPlayHard.button.button);
-		Click(info.dpsPopup.buttonPlay.button.button);
+		Click(play(info).button.button);
+		if (info.dpsPopup.gameObject.activeSelf)
+		{
+			Click(info.dpsPopup.buttonPlay.button.button);
+		}
 		RunUntil(() => InScene("Game") && GameManager.instance != null);
 		StartPlaying();
+	}
+
+	/// <summary>Plays the event's hard stage until its helicopter comes.</summary>
+	EnemyHelicopter PlayHelicopter()
+	{
+		PlayEventStage(info => info.buttonPlayHard);
 		RunUntil(() => Find<EnemyHelicopter>() != null, 60f);
 		return Find<EnemyHelicopter>();
 	}
@@ -223,15 +232,8 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void RandomSquadronsAreMadeOfTheStageGroups()
 	{
-		OpenMenu();
-		Stage().spawnType = StageData.SpawnType.RandomSquadron;
-		Stage().numRandomSquadrons = 3;
-		Stage().enemies = new List<StageEnemyGroup>
-		{
-			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 2, length = 6, isNewSquadron = true },
-			new StageEnemyGroup { type = Enemy.Type.PrisionerTruck, num = 1, length = 4, isNewSquadron = true }
-		};
-		PlayStage();
+		// The event's normal stage: three squadrons, each its two jeeps or its soldier.
+		PlayEventStage(info => info.buttonPlayNormal);
 		Assert.Equal(3, EnemyManager.instance.GetNumSquadrons());
 		int total = EnemyManager.instance.GetNumRemainingEnemies();
 
@@ -240,7 +242,7 @@ public class EnemyTest : GameTest
 		for (int i = 0; i < 3; i++)
 		{
 			List<Enemy.Type> squadron = _enemies.FindAll(s => s.squadron == i).ConvertAll(s => s.type);
-			Assert.True(squadron.Count == 2 && squadron.TrueForAll(t => t == Enemy.Type.Jeep) || squadron.Count == 1 && squadron[0] == Enemy.Type.PrisionerTruck, string.Join(",", squadron));
+			Assert.True(squadron.Count == 2 && squadron.TrueForAll(t => t == Enemy.Type.Jeep) || squadron.Count == 1 && squadron[0] == Enemy.Type.SoldierPistol, string.Join(",", squadron));
 		}
 	}
 
@@ -543,19 +545,12 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void RandomSquadronsJoinGroupsWhenTheStageHasMoreGroupsThanSquadrons()
 	{
-		OpenMenu();
-		Stage().spawnType = StageData.SpawnType.RandomSquadron;
-		Stage().numRandomSquadrons = 1;
-		Stage().enemies = new List<StageEnemyGroup>
-		{
-			new StageEnemyGroup { type = Enemy.Type.Jeep, num = 1, length = 4, isNewSquadron = true },
-			new StageEnemyGroup { type = Enemy.Type.PrisionerTruck, num = 1, length = 4, isNewSquadron = true }
-		};
-		PlayStage();
+		// The event's easy stage: its two groups of jeeps (two, one) in one squadron.
+		PlayEventStage(info => info.buttonPlayEasy);
 		Assert.Equal(1, EnemyManager.instance.GetNumSquadrons());
-		Assert.Equal(2, EnemyManager.instance.GetNumRemainingEnemies());
+		Assert.Equal(3, EnemyManager.instance.GetNumRemainingEnemies());
 		RunWatching(() => _squadronsCleared == 1);
-		Assert.Equal(2, _enemies.Count);
+		Assert.Equal(3, _enemies.Count);
 	}
 
 	[Fact]
