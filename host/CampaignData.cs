@@ -64,16 +64,11 @@ public static class CampaignData
 		specialEvent.stageEasy = EventStage(specialEvent, "Easy", 1, 1, 40, 0f, Enemy.Type.Jeep);
 		specialEvent.stageNormal = EventStage(specialEvent, "Normal", 3, 2, 50, 0.5f, Enemy.Type.SoldierPistol);
 		specialEvent.stageHard = EventStage(specialEvent, "Hard", 5, 3, 150, 1f, Enemy.Type.HelicopterApache);
-		// The easy and normal stages' groups come in random squadrons: all in one, and three of them.
-		RandomSquadrons(specialEvent.stageEasy, 1);
-		RandomSquadrons(specialEvent.stageNormal, 3);
+		// The easy stage is won by killing its three jeeps; the normal stage's groups come picked at random, two in one squadron.
+		specialEvent.stageNormal.spawnType = StageData.SpawnType.RandomSquadron;
+		specialEvent.stageNormal.numRandomSquadrons = 1;
+		specialEvent.stageEasy.specialEvent.mission = CreateMission(typeof(MissionKillEnemies), MissionData.MissionCategory.KillEnemies, "MissionKillEnemies", 3, null);
 		return specialEvent;
-	}
-
-	static void RandomSquadrons(StageData stage, int squadrons)
-	{
-		stage.spawnType = StageData.SpawnType.RandomSquadron;
-		stage.numRandomSquadrons = squadrons;
 	}
 
 	/// <summary>An event stage: complete it to win; two squadrons, jeeps then the given enemies.</summary>

@@ -68,21 +68,10 @@ public class EnemyTest : GameTest
 		return _enemies.Find(e => e.type == Enemy.Type.SoldierPistol);
 	}
 
-	/// <summary>From a new start, a saved player at level 3 plays the special event's stage of the Play button
-	/// chosen (the hard one at full difficulty: its jeeps, then its helicopter).</summary>
+	/// <summary>Enters the special event's stage of the Play button chosen (see GameTest) and plays it.</summary>
 	void PlayEventStage(Func<UISpecialEventInfoPanel, UIButtonPlay> play)
 	{
-		EnterMenu();
-		PlayerStats.instance.level = 3;
-		Click(MenuManager.instance.home.transform, "ButtonEvents");
-		Click(Find<UISpecialEventButton>().button);
-		UISpecialEventInfoPanel info = ((UIEvents)MenuManager.instance.events).specialEventInfo;
-		Click(play(info).button.button);
-		if (info.dpsPopup.gameObject.activeSelf)
-		{
-			Click(info.dpsPopup.buttonPlay.button.button);
-		}
-		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		EnterEventStage(play);
 		StartPlaying();
 	}
 
@@ -230,20 +219,17 @@ public class EnemyTest : GameTest
 	}
 
 	[Fact]
-	public void RandomSquadronsAreMadeOfTheStageGroups()
+	public void RandomSquadronsAreMadeOfGroupsPickedFromTheStageAsManyAsItHasPerSquadron()
 	{
-		// The event's normal stage: three squadrons, each its two jeeps or its soldier.
+		// The event's normal stage: two groups (two jeeps, a soldier) for one squadron: two picks.
 		PlayEventStage(info => info.buttonPlayNormal);
-		Assert.Equal(3, EnemyManager.instance.GetNumSquadrons());
+		Assert.Equal(1, EnemyManager.instance.GetNumSquadrons());
 		int total = EnemyManager.instance.GetNumRemainingEnemies();
 
-		RunWatching(() => _squadronsCleared == 3, 60f);
+		RunWatching(() => _squadronsCleared == 1, 60f);
 		Assert.Equal(total, _enemies.Count);
-		for (int i = 0; i < 3; i++)
-		{
-			List<Enemy.Type> squadron = _enemies.FindAll(s => s.squadron == i).ConvertAll(s => s.type);
-			Assert.True(squadron.Count == 2 && squadron.TrueForAll(t => t == Enemy.Type.Jeep) || squadron.Count == 1 && squadron[0] == Enemy.Type.SoldierPistol, string.Join(",", squadron));
-		}
+		string squadron = string.Join(",", _enemies.ConvertAll(s => s.type));
+		Assert.Contains(squadron, new[] { "Jeep,Jeep,Jeep,Jeep", "Jeep,Jeep,SoldierPistol", "SoldierPistol,Jeep,Jeep", "SoldierPistol,SoldierPistol" });
 	}
 
 	[Fact]
@@ -540,17 +526,6 @@ public class EnemyTest : GameTest
 			Assert.InRange(_enemies[i].distance, start + 5f + 4f * i, start + 9f + 4f * i);
 		}
 		Assert.Empty(EnemyManager.instance.GetEnemiesInScene());
-	}
-
-	[Fact]
-	public void RandomSquadronsJoinGroupsWhenTheStageHasMoreGroupsThanSquadrons()
-	{
-		// The event's easy stage: its two groups of jeeps (two, one) in one squadron.
-		PlayEventStage(info => info.buttonPlayEasy);
-		Assert.Equal(1, EnemyManager.instance.GetNumSquadrons());
-		Assert.Equal(3, EnemyManager.instance.GetNumRemainingEnemies());
-		RunWatching(() => _squadronsCleared == 1);
-		Assert.Equal(3, _enemies.Count);
 	}
 
 	[Fact]

@@ -57,6 +57,23 @@ public abstract partial class GameTest
 		Input.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), true);
 	}
 
+	/// <summary>From a new start, a saved player at level 3 enters the special event's stage of the Play button
+	/// chosen (easy: kill its three jeeps; normal: jeeps and a soldier; hard, at full difficulty: its jeeps, then its helicopter).</summary>
+	protected void EnterEventStage(System.Func<UISpecialEventInfoPanel, UIButtonPlay> play)
+	{
+		EnterMenu();
+		PlayerStats.instance.level = 3;
+		Click(MenuManager.instance.home.transform, "ButtonEvents");
+		Click(Object.FindObjectOfType<UISpecialEventButton>().button);
+		UISpecialEventInfoPanel info = ((UIEvents)MenuManager.instance.events).specialEventInfo;
+		Click(play(info).button.button);
+		if (info.dpsPopup.gameObject.activeSelf)
+		{
+			Click(info.dpsPopup.buttonPlay.button.button);
+		}
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+	}
+
 	/// <summary>From the start panel's tap, walks stage 1-1's tutorial step by step until the level plays.</summary>
 	protected void WalkTutorial()
 	{

@@ -176,18 +176,20 @@ public class LevelTest : GameTest
 	[Fact]
 	public void TheHUDShowsTheMainMissionsProgress()
 	{
-		// The stage's kill mission (two) as its main one.
-		Stage().campaign.mission1 = Stage().campaign.mission2;
-		StartLevel();
+		// The event's easy stage: kill its three jeeps.
+		EnterEventStage(info => info.buttonPlayEasy);
+		Run(0.6f);
+		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		RunUntil(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
 		Land();
 		HoldScreen();
 		CanvasHUD hud = CanvasHUD.GetHUD();
 		Assert.False(hud.missionRemainingTime.gameObject.activeSelf);
 		Assert.True(hud.missionKillEnemies.gameObject.activeInHierarchy);
-		Assert.Equal("0/2", hud.missionKillEnemies.textRemainingEnemies.text);
+		Assert.Equal("0/3", hud.missionKillEnemies.textRemainingEnemies.text);
 		RunHitting(() => GameManager.instance.GetNumKills() == 1);
 		Run(0.01f);
-		Assert.Equal("1/2", hud.missionKillEnemies.textRemainingEnemies.text);
+		Assert.Equal("1/3", hud.missionKillEnemies.textRemainingEnemies.text);
 	}
 
 	[Fact]
