@@ -29,6 +29,12 @@ public static class EnemyWorld
 		Add(inv, Enemy.Type.SurpriseBoxWood, Enemy.GroupType.Earth, 1f, Stay(Body<EnemySurpriseBox>("SurpriseBox", new Vector2(1f, 1f), 4f, Enemy.DestroyExplosionType.TerrainSmall), 12f, 4f).transform);
 		Add(inv, Enemy.Type.ExplosiveCan, Enemy.GroupType.Earth, 1f, Stay(Body<EnemyExplosiveCan>("ExplosiveCan", new Vector2(1f, 1.5f), 4f, Enemy.DestroyExplosionType.TerrainSmall), 10f, 4f).transform);
 		Add(inv, Enemy.Type.ElectricFence, Enemy.GroupType.Earth, 1f, CreateElectricFencePrefab());
+		// Things, not soldiers: neither a kill nor a mercy.
+		foreach (EnemyData thing in inv.enemies.FindAll(e => e.type == Enemy.Type.SurpriseBoxWood || e.type == Enemy.Type.ExplosiveCan || e.type == Enemy.Type.ElectricFence))
+		{
+			thing.countAsKill = false;
+			thing.countAsMercy = false;
+		}
 		Add(inv, Enemy.Type.TruckMine, Enemy.GroupType.EarthStay, 1f, CreateTruckMinePrefab());
 		Add(inv, Enemy.Type.BoatInflatable, Enemy.GroupType.WaterStay, 1f, CreateIdleFirePrefab("BoatInflatable", 2f, Enemy.DestroyExplosionType.WaterSmall, 13f, typeof(EnemyBoatInflatableIdle), typeof(EnemyBoatInflatableFire)));
 		Add(inv, Enemy.Type.SoldierMine, Enemy.GroupType.EarthStay, 1f, CreateIdleFirePrefab("SoldierMine", 3f, Enemy.DestroyExplosionType.Blood, 12f, typeof(EnemySoldierMineIdle), typeof(EnemySoldierMineFire)));

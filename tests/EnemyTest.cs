@@ -619,16 +619,13 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void AnEnemyThatCountsNeitherAsKillNorAsMercyLeavesNoRecord()
 	{
-		OpenMenu();
-		EnemyData jeep = InventoryData.instance.GetEnemyByType(Enemy.Type.Jeep);
-		jeep.countAsKill = false;
-		jeep.countAsMercy = false;
-		PlayStage();
-		RunUntil(() => ShootableEnemies().Length == 2);
-		Blast(BigBlast(), ShootableEnemies()[0]);
+		// Stage 1-3's first squadron: its box, blown up, and its can and fence, left behind, are things; only its soldier, left behind, counts.
+		PlayCampaignStage(3);
+		RunWatching(() => ShootableEnemies().Length > 0);
+		Blast(BigBlast(), _enemies[0].enemy);
 		RunWatching(() => _squadronsCleared == 1);
 		Assert.Equal(0, GameManager.instance.GetNumKills());
-		Assert.Equal(0, GameManager.instance.GetNumMercies());
+		Assert.Equal(1, GameManager.instance.GetNumMercies());
 	}
 
 	[Fact]
