@@ -589,28 +589,28 @@ public class EnemyTest : GameTest
 	}
 
 	[Fact]
-	public void AFixedWeaponFiredAtThePlayerOnContactAimsAtHimAndAContactDuringTheBurstFiresNoOther()
+	public void AWeaponFiredOnContactAimsAtThePlayerAndAContactDuringTheBurstFiresNoOther()
 	{
-		OpenMenu();
-		AddSoldier<EnemyWeaponSourceFixed>(Enemy.Type.SoldierPistolPro, w =>
+		// Stage 1-3's mine truck: its mine fires at the player who touches its trigger.
+		PlayCampaignStage(3);
+		EnemyShotWeaponOnContact contact = null;
+		RunUntil(() => (contact = Find<EnemyShotWeaponOnContact>()) != null && contact.GetComponentInParent<HorizontalStayMovement>().IsMovedIn, 60f);
+		List<Gun> shots = new List<Gun>();
+		Func<bool> mineShots = () =>
 		{
-			w.weaponData.autoFire = false;
-			w.gameObject.AddComponent<EnemyShotWeaponOnContact>().weapon = w;
-		});
-		SetEnemies(0.5f, Enemy.Type.SoldierPistolPro);
-		PlayStage();
-
-		RunUntil(() => ShootableEnemies().Length == 1);
-		Watch(1f);
-		Assert.Empty(_shots);
-		EnemyShotWeaponOnContact contact = Find<EnemyShotWeaponOnContact>();
+			shots.AddRange(Array.FindAll(Object.FindObjectsOfType<Gun>(), g => g.enemyGun && !shots.Contains(g) && Vector2.Distance(g.transform.position, contact.weapon.transform.position) < 0.01f));
+			return false;
+		};
+		float end = Time.time + 1f;
+		RunUntil(() => mineShots() || Time.time >= end, 2f);
+		Assert.Empty(shots);
 		Vector2 player = Mambo.GetPlayer().GetPositionToTargetByEnemy();
 		contact.gameObject.SendMessage("OnTriggerStay2D", Runner().gunCollider);
-		RunWatching(() => _shots.Count == 1);
+		RunUntil(() => mineShots() || shots.Count == 1);
 		contact.gameObject.SendMessage("OnTriggerStay2D", Runner().gunCollider);
-		RunWatching(() => !contact.weapon.IsFiringBurst());
-		Assert.Equal(3, _shots.Count);
-		foreach (Gun shot in _shots)
+		RunUntil(() => mineShots() || !contact.weapon.IsFiringBurst());
+		Assert.Equal(3, shots.Count);
+		foreach (Gun shot in shots)
 		{
 			Assert.True(Vector2.Distance(player, shot.targetPosition) < 0.01f);
 		}
