@@ -313,29 +313,24 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void ASpriteAimWeaponShowsTheSpriteNearestThePlayerAndFiresAlongIt()
 	{
-		OpenMenu();
-		Sprite[] sprites = { GameScene.BlankSprite(), GameScene.BlankSprite(), GameScene.BlankSprite() };
-		AddSoldier<EnemyWeaponSourceSpriteAim>(Enemy.Type.SoldierPistolShielded, w =>
+		// Stage 1-3's flamethrower parachutist: its aim at 180, 225 or 270 degrees.
+		PlayCampaignStage(3);
+		EnemyWeaponSourceSpriteAim rifle = null;
+		RunUntil(() => (rifle = Find<EnemyWeaponSourceSpriteAim>()) != null, 90f);
+		Gun shot = null;
+		Vector2 toPlayer = Vector2.zero;
+		RunUntil(() =>
 		{
-			w.spriteRenderer = w.gameObject.AddComponent<SpriteRenderer>();
-			w.aimSprites.AddRange(sprites);
-			w.aimAngles.AddRange(new[] { 180f, 200f, 250f });
-			w.aimSourcePositions.AddRange(new[] { new Vector2(-1f, 0f), new Vector2(-1f, -0.3f), new Vector2(-0.5f, -1f) });
+			shot = Array.Find(Object.FindObjectsOfType<Gun>(), g => g.enemyGun && Vector2.Distance(g.transform.position, rifle.transform.TransformPoint(rifle.aimSourcePositions[rifle.GetAimIndex()])) < 0.01f);
+			toPlayer = Mambo.GetPlayer().GetPositionToTargetByEnemy() - (Vector2)rifle.transform.position;
+			return shot != null;
 		});
-		SetEnemies(0.5f, Enemy.Type.SoldierPistolShielded);
-		PlayStage();
-
-		// The player is down and left of the rifle, nearer 200 degrees than 180 or 250.
-		RunWatching(() => _shots.Count == 1);
-		EnemyWeaponSourceSpriteAim rifle = Find<EnemyWeaponSourceSpriteAim>();
-		Vector2 toPlayer = Mambo.GetPlayer().GetPositionToTargetByEnemy() - (Vector2)rifle.transform.position;
 		float angle = Mathf.Atan2(toPlayer.y, toPlayer.x) * Mathf.Rad2Deg;
-		Assert.True(Mathf.Abs(Mathf.DeltaAngle(200f, angle)) < Mathf.Abs(Mathf.DeltaAngle(180f, angle)));
-		Assert.Equal(1, rifle.GetAimIndex());
-		Assert.Same(sprites[1], rifle.spriteRenderer.sprite);
-		Assert.True(Vector2.Distance(rifle.transform.TransformPoint(new Vector2(-1f, -0.3f)), _shots[0].transform.position) < 0.01f);
-		Vector2 along200 = new Vector2(Mathf.Cos(200f * Mathf.Deg2Rad), Mathf.Sin(200f * Mathf.Deg2Rad));
-		Assert.True(Vector2.Distance(along200, Direction(_shots[0])) < 0.01f);
+		int nearest = rifle.aimAngles.FindIndex(a => rifle.aimAngles.TrueForAll(b => Mathf.Abs(Mathf.DeltaAngle(a, angle)) <= Mathf.Abs(Mathf.DeltaAngle(b, angle))));
+		Assert.Equal(nearest, rifle.GetAimIndex());
+		Assert.Same(rifle.aimSprites[nearest], rifle.spriteRenderer.sprite);
+		float aim = rifle.aimAngles[nearest] * Mathf.Deg2Rad;
+		Assert.True(Vector2.Distance(new Vector2(Mathf.Cos(aim), Mathf.Sin(aim)), Direction(shot)) < 0.01f);
 	}
 
 	[Fact]
