@@ -393,7 +393,8 @@ public static class EnemyWorld
 		skeleton.Bones.Add(new Bone("footBack", hip) { X = 0.5f, Y = -3f });
 		foreach (string side in new[] { "Front", "Back" })
 		{
-			Bone arm = new Bone("arm" + side, hip) { X = -0.5f, Y = 1f };
+			// The back arm's shoulder sits a little behind and above the front one's.
+			Bone arm = new Bone("arm" + side, hip) { X = side == "Front" ? -0.5f : -0.2f, Y = side == "Front" ? 1f : 1.3f };
 			skeleton.Bones.Add(arm);
 			skeleton.Bones.Add(new Bone("hand" + side, arm) { X = -1.5f });
 			skeleton.Bones.Add(new Bone("constraintArm" + side, hip) { X = -2f, Y = 1f });

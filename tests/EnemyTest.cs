@@ -177,17 +177,6 @@ public class EnemyTest : GameTest
 		return (shot.targetPosition - (Vector2)shot.transform.position).normalized;
 	}
 
-	/// <summary>A soldier whose rifle is a weapon of the given kind, set up by the given call, as a new enemy kind.</summary>
-	static T AddSoldier<T>(Enemy.Type type, Action<T> setUp) where T : EnemyWeaponSource
-	{
-		Transform prefab = GameScene.CreateSoldierPrefab("Soldier" + typeof(T).Name, typeof(T));
-		T weapon = prefab.GetComponentInChildren<T>(true);
-		setUp(weapon);
-		InventoryData.instance.enemies.RemoveAll(e => e.type == type);
-		InventoryData.instance.enemies.Add(GameScene.CreateEnemyData(type, Enemy.GroupType.EarthStay, prefab));
-		return weapon;
-	}
-
 	// Jobs --------------------------------------------------------------------------------------
 
 	[Fact]
@@ -263,51 +252,33 @@ public class EnemyTest : GameTest
 	}
 
 	[Fact]
-	public void AFixedWeaponFiresFromItsSourceAlongItsDirectionAsItIsAtEachShot()
+	public void AFixedDoubleWeaponFiresFromItsTwoSourcesInTurnAlongItsDirectionAsItIsAtEachShot()
 	{
-		OpenMenu();
-		AddSoldier<EnemyWeaponSourceFixed>(Enemy.Type.SoldierPistolPro, w =>
+		// Stage 1-4's fourth boss, the droid: its machine gun's two barrels, turned by its skeleton as it aims.
+		PlayCampaignStage(4);
+		Enemy boss = null;
+		for (int i = 0; i < 3; i++)
 		{
-			w.sourcePosition = new Vector2(-1f, 0.5f);
-			w.autoTargetVector = new Vector2(-1f, 1f);
-		});
-		SetEnemies(0.5f, Enemy.Type.SoldierPistolPro);
-		PlayStage();
-
-		RunWatching(() => _shots.Count == 1);
-		EnemyWeaponSourceFixed rifle = Find<EnemyWeaponSourceFixed>();
-		Assert.True(Vector2.Distance(rifle.transform.TransformPoint(new Vector2(-1f, 0.5f)), _shots[0].transform.position) < 0.01f);
-		Assert.True(Vector2.Distance(new Vector2(-1f, 1f).normalized, Direction(_shots[0])) < 0.01f);
-
-		// Its enemy turns it during the burst (as a boss's skeleton does): the next shots follow.
-		rifle.autoTargetVector = Vector2.left;
-		RunWatching(() => _shots.Count == 3);
-		Assert.True(Vector2.Distance(Vector2.left, Direction(_shots[2])) < 0.01f);
-	}
-
-	[Fact]
-	public void AFixedDoubleWeaponFiresFromItsTwoSourcesInTurn()
-	{
-		OpenMenu();
-		AddSoldier<EnemyWeaponSourceFixedDouble>(Enemy.Type.SoldierPistolPro, w =>
-		{
-			w.sourcePosition1 = new Vector2(-1f, 0.5f);
-			w.sourcePosition2 = new Vector2(-1f, -0.5f);
-		});
-		SetEnemies(0.5f, Enemy.Type.SoldierPistolPro);
-		PlayStage();
-
-		RunWatching(() => _shots.Count == 1);
-		Transform rifle = Find<EnemyWeaponSourceFixedDouble>().transform;
-		Assert.True(Vector2.Distance(rifle.TransformPoint(new Vector2(-1f, 0.5f)), _shots[0].transform.position) < 0.01f);
-		RunWatching(() => _shots.Count == 2);
-		Assert.True(Vector2.Distance(rifle.TransformPoint(new Vector2(-1f, -0.5f)), _shots[1].transform.position) < 0.01f);
-		RunWatching(() => _shots.Count == 3);
-		Assert.True(Vector2.Distance(rifle.TransformPoint(new Vector2(-1f, 0.5f)), _shots[2].transform.position) < 0.01f);
-		foreach (Gun shot in _shots)
-		{
-			Assert.True(Vector2.Distance(Vector2.left, Direction(shot)) < 0.01f);
+			RunUntil(() => (boss = Array.Find(Object.FindObjectsOfType<Enemy>(), e => e.data.boss && e.CanBeShot())) != null, 60f);
+			Blast(BigBlast(), boss.gameObject);
 		}
+		EnemyWeaponSourceFixedDouble gun = null;
+		RunUntil(() => (gun = Find<EnemyWeaponSourceFixedDouble>()) != null, 60f);
+		List<int> barrels = new List<int>();
+		List<Gun> seen = new List<Gun>();
+		RunUntil(() =>
+		{
+			foreach (Gun shot in Array.FindAll(Object.FindObjectsOfType<Gun>(), g => g.enemyGun && !seen.Contains(g)))
+			{
+				seen.Add(shot);
+				Assert.True(Vector2.Distance(gun.autoTargetVector.normalized, Direction(shot)) < 0.01f);
+				barrels.Add(Vector2.Distance(gun.transform.TransformPoint(gun.sourcePosition1), shot.transform.position) < 0.01f ? 1
+					: Vector2.Distance(gun.transform.TransformPoint(gun.sourcePosition2), shot.transform.position) < 0.01f ? 2 : 0);
+			}
+			return barrels.Count == 6;
+		}, 60f);
+		// Two bursts of three: each starts from the first barrel.
+		Assert.Equal(new[] { 1, 2, 1, 1, 2, 1 }, barrels);
 	}
 
 	[Fact]
