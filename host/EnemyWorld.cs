@@ -55,6 +55,11 @@ public static class EnemyWorld
 			Squadron(Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence, Enemy.Type.SoldierPistol),
 			Squadron(Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine),
 			Squadron(Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook)));
+		// 1-3's second mission: kill two enemies on foot.
+		StageMission onFoot = region.GetStageByOrder(3).campaign.mission2 = CreateMission(typeof(MissionKillEnemiesOnVehicle), MissionData.MissionCategory.KillEnemies, "MissionKillEnemiesOnVehicle", (int)VehicleData.Type.OnFoot, new CurrencyPrice(CurrencyData.Type.Gold, 5));
+		onFoot.data.arg1Type = MissionData.MissionArgType.Vehicle;
+		onFoot.data.arg2Type = MissionData.MissionArgType.Quantity;
+		onFoot.arg2 = 2;
 		region.stages.Add(CreateStage(4, CreateMission(typeof(MissionKillBoss), MissionData.MissionCategory.Boss, "MissionKillBoss", 1, new CurrencyPrice(CurrencyData.Type.Money, 300)),
 			Squadron(Enemy.Type.BossTank), Squadron(Enemy.Type.BossZeppelin), Squadron(Enemy.Type.BossKillerWhale),
 			Squadron(Enemy.Type.BossDroid), Squadron(Enemy.Type.BossAirbus), Squadron(Enemy.Type.BossAircraftCarrier)));

@@ -307,32 +307,28 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void KillsAreRecordedWithTheEnemyTheVehicleAndTheGrenadeForTheMissionsAndTheStatistics()
 	{
-		OpenMenu();
-		Stage().campaign.mission2 = GameScene.CreateMission(typeof(MissionKillEnemiesByGrenade), MissionData.MissionCategory.KillEnemies, "MissionKillEnemiesByGrenade", 1, new CurrencyPrice(CurrencyData.Type.Gold, 5));
-		Stage().campaign.mission3 = GameScene.CreateMission(typeof(MissionKillEnemiesOnVehicle), MissionData.MissionCategory.KillEnemies, "MissionKillEnemiesOnVehicle", (int)VehicleData.Type.OnFoot, new CurrencyPrice(CurrencyData.Type.Gold, 5));
-		Stage().campaign.mission3.data.arg1Type = MissionData.MissionArgType.Vehicle;
-		Stage().campaign.mission3.data.arg2Type = MissionData.MissionArgType.Quantity;
-		Stage().campaign.mission3.arg2 = 2;
-		PlayStage();
+		// Stage 1-3: kill two enemies on foot, kill one by grenade.
+		PlayCampaignStage(3);
 
-		// One jeep blown up by an explosion, the other by the player's grenade.
-		RunUntil(() => ShootableEnemies().Length == 2);
-		GameObject[] jeeps = ShootableEnemies();
-		Blast(BigBlast(), jeeps[0]);
+		// Its first soldier blown up by an explosion, the mine soldier after him by the player's grenade.
+		RunWatching(() => Array.Exists(ShootableEnemies(), e => e.GetComponent<Enemy>().data.type == Enemy.Type.SoldierPistol), 60f);
+		Blast(BigBlast(), Soldier().enemy);
 		Run(0.1f);
 		Assert.False(GameManager.instance.subMission1.isComplete);
 		Assert.False(GameManager.instance.subMission2.isComplete);
+		GameObject mine = null;
+		RunWatching(() => (mine = Array.Find(ShootableEnemies(), e => e.GetComponent<Enemy>().data.type == Enemy.Type.SoldierMine)) != null, 60f);
 		CanvasHUD.GetHUD().grenadeButton.button.onClick.Invoke();
 		Gun grenade = null;
 		RunUntil(() => (grenade = Array.Find(Object.FindObjectsOfType<Gun>(), g => g.isGrenadeGun)) != null, 1f);
-		Blast(grenade, jeeps[1]);
+		Blast(grenade, mine);
 		Run(0.1f);
 		Assert.True(GameManager.instance.subMission1.isComplete);
 		Assert.True(GameManager.instance.subMission2.isComplete);
 
-		// The third jeep drives away: a mercy. The runner is then shot dead and refuses the second
-		// chance: the statistics of the level count both for the jeep.
-		RunUntil(() => GameManager.instance.GetNumMercies() == 1);
+		// The boat drives away: a mercy. The runner is then shot dead and refuses the second
+		// chance: the statistics of the level count both.
+		RunUntil(() => GameManager.instance.GetNumMercies() > 0 && !Array.Exists(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Enemy>().data.type == Enemy.Type.BoatInflatable), 60f);
 		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
 		shot.enemyGun = true;
 		shot.firePower = 1000;
@@ -340,8 +336,9 @@ public class EnemyTest : GameTest
 		Run(0.2f);
 		Click(Find<SecondChanceHUD>().panel, "Refuse");
 		RunUntil(() => InScene("Menu"));
-		Assert.Equal(2, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.Jeep).kills);
-		Assert.Equal(1, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.Jeep).mercies);
+		Assert.Equal(1, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.SoldierPistol).kills);
+		Assert.Equal(1, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.SoldierMine).kills);
+		Assert.Equal(1, PlayerStats.instance.GetEnemyStatistics(Enemy.Type.BoatInflatable).mercies);
 	}
 
 	[Fact]
