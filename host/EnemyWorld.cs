@@ -22,7 +22,12 @@ public static class EnemyWorld
 		Add(inv, Enemy.Type.JetpackBasic, Enemy.GroupType.Air, 1f, CreateJetpackPrefab());
 		Add(inv, Enemy.Type.SubmarineRocket, Enemy.GroupType.WaterStay, 1f, CreateSubmarinePrefab());
 		Add(inv, Enemy.Type.ParachutistBasic, Enemy.GroupType.Air, 1f, CreateParachutistPrefab());
-		Add(inv, Enemy.Type.SoldierPistolPro, Enemy.GroupType.EarthStay, 1f, CreateSoldierPrefab("SoldierPro", typeof(EnemyWeaponSource)));
+		Transform pro = CreateSoldierPrefab("SoldierPro", typeof(EnemyWeaponSource));
+		Add(inv, Enemy.Type.SoldierPistolPro, Enemy.GroupType.EarthStay, 1f, pro);
+		// The pros' heavy rifle: slow shots, one pro bursting at a time.
+		EnemyWeaponData heavy = pro.GetComponentInChildren<EnemyWeaponSource>(true).weaponData;
+		heavy.isGlobalBurst = true;
+		heavy.fireRate = 0.5f;
 		Add(inv, Enemy.Type.BossAircraftCarrierPlaneHarrier, Enemy.GroupType.AirPassthrough, 1f, CreatePlanePrefab("Harrier", 6f, 10));
 		Add(inv, Enemy.Type.PlaneDoomsday, Enemy.GroupType.AirPassthrough, 5f, CreatePlanePrefab("PlaneDoomsday", 3f, 1000));
 
@@ -53,7 +58,7 @@ public static class EnemyWorld
 		RegionData region = inv.GetRegionByOrder(1);
 		region.stages.Add(CreateStage(3, CreateMission(typeof(MissionCompleteStageOnTime), MissionData.MissionCategory.Time, "MissionCompleteStageOnTime", 40, new CurrencyPrice(CurrencyData.Type.Money, 150)),
 			Squadron(Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence, Enemy.Type.SoldierPistol),
-			Squadron(Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine),
+			Squadron(Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine, Enemy.Type.SoldierPistolPro, Enemy.Type.SoldierPistolPro),
 			Squadron(Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook)));
 		// 1-3's second mission: kill two enemies on foot.
 		StageMission onFoot = region.GetStageByOrder(3).campaign.mission2 = CreateMission(typeof(MissionKillEnemiesOnVehicle), MissionData.MissionCategory.KillEnemies, "MissionKillEnemiesOnVehicle", (int)VehicleData.Type.OnFoot, new CurrencyPrice(CurrencyData.Type.Gold, 5));

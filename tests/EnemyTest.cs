@@ -106,19 +106,6 @@ public class EnemyTest : GameTest
 		}
 	}
 
-	/// <summary>Gives the stage one squadron of these enemies, one of each, at the given difficulty, coming
-	/// once the runner has landed from his parachute (3.5 s, some 12 units).</summary>
-	static void SetEnemies(float difficulty, params Enemy.Type[] types)
-	{
-		Stage().startOffset = 15;
-		Stage().difficulty = difficulty;
-		Stage().enemies = new List<StageEnemyGroup>();
-		foreach (Enemy.Type type in types)
-		{
-			Stage().enemies.Add(new StageEnemyGroup { type = type, num = 1, length = 2, isNewSquadron = Stage().enemies.Count == 0 });
-		}
-	}
-
 	/// <summary>Runs frames until the condition holds, noting each enemy and enemy shot as it appears.</summary>
 	void RunWatching(Func<bool> condition, float seconds = 30f)
 	{
@@ -447,9 +434,9 @@ public class EnemyTest : GameTest
 			}
 			return _enemies.Exists(s => s.type == Enemy.Type.PlaneDoomsday) && GameManager.instance.mainMission.isFailed;
 		}, 120f);
-		Assert.Equal(new[] { Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence, Enemy.Type.SoldierPistol, Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine,
+		Assert.Equal(new[] { Enemy.Type.SurpriseBoxWood, Enemy.Type.ExplosiveCan, Enemy.Type.ElectricFence, Enemy.Type.SoldierPistol, Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine, Enemy.Type.SoldierPistolPro, Enemy.Type.SoldierPistolPro,
 			Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook, Enemy.Type.PlaneDoomsday }, _enemies.ConvertAll(s => s.type));
-		Assert.Equal(new HashSet<Enemy.Type> { Enemy.Type.SoldierPistol, Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine, Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook }, fired);
+		Assert.Equal(new HashSet<Enemy.Type> { Enemy.Type.SoldierPistol, Enemy.Type.BoatInflatable, Enemy.Type.SoldierMine, Enemy.Type.SoldierBayonet, Enemy.Type.TruckMine, Enemy.Type.SoldierPistolPro, Enemy.Type.PlaneB52, Enemy.Type.ParachutistFlameThrower, Enemy.Type.HelicopterChinook }, fired);
 		Assert.True(Runner().healthBar.health < health);
 	}
 
@@ -533,21 +520,19 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void WeaponsSharingAGlobalBurstNeverFireTogether()
 	{
-		OpenMenu();
-		// Slow shots: without the global burst, two soldiers' bursts of 1.5 s would overlap.
-		EnemyWeaponData rifle = InventoryData.instance.GetEnemyByType(Enemy.Type.SoldierPistol).prefabs[0].GetComponentInChildren<EnemyWeaponSource>(true).weaponData;
-		rifle.isGlobalBurst = true;
-		rifle.fireRate = 0.5f;
-		SetEnemies(0.5f, Enemy.Type.SoldierPistol);
-		Stage().enemies[0].num = 2;
-		PlayStage();
-		RunWatching(() => _enemies.Count == 2 && _shots.Count > 0);
-		bool together = false;
+		// Stage 1-3's two pros: their heavy rifle's slow bursts (1.5 s) would overlap without the global burst.
+		PlayCampaignStage(3);
+		List<Seen> pros = null;
+		RunWatching(() => (pros = _enemies.FindAll(e => e.type == Enemy.Type.SoldierPistolPro)).Count == 2, 60f);
+		EnemyWeaponSource[] rifles = Array.ConvertAll(pros.ToArray(), p => p.enemy.GetComponentInChildren<EnemyWeaponSource>());
+		bool fired = false, together = false;
 		RunWatching(() =>
 		{
-			together |= Array.TrueForAll(Object.FindObjectsOfType<EnemyWeaponSource>(), w => w.IsFiringBurst()) && _enemies.TrueForAll(e => e.enemy != null);
-			return _squadronsCleared == 1;
-		});
+			fired |= Array.Exists(rifles, w => w != null && w.IsFiringBurst());
+			together |= Array.TrueForAll(rifles, w => w != null && w.IsFiringBurst());
+			return Array.Exists(rifles, w => w == null);
+		}, 60f);
+		Assert.True(fired);
 		Assert.False(together);
 	}
 
