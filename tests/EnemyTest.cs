@@ -28,27 +28,6 @@ public class EnemyTest : GameTest
 	readonly List<float> _shotTimes = new List<float>();
 	int _squadronsCleared;
 
-	static StageData Stage()
-	{
-		return InventoryData.instance.GetRegionByOrder(1).GetStageByOrder(1);
-	}
-
-	/// <summary>Starts the program up to the menu, where the stage can be set up.</summary>
-	void OpenMenu()
-	{
-		EnterMenu();
-	}
-
-	/// <summary>From the menu, a player who has won the stage (past its tutorial) replays it: taps Campaign,
-	/// the stage and Play, and starts playing.</summary>
-	void PlayStage()
-	{
-		Stage().GetCampaignProgress().mission1Completed = true;
-		Click(MenuManager.instance.home.transform, "ButtonCampaign");
-		PlayStage(Stage());
-		StartPlaying();
-	}
-
 	/// <summary>From a new start, enters region 1's stage of that order (the ones before it, or up to won, won) and plays it.</summary>
 	void PlayCampaignStage(int order, int won = 0)
 	{
@@ -169,8 +148,7 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void TheStageSquadronsComeInOrderByDistanceAndEachClearedOneIsAnnounced()
 	{
-		OpenMenu();
-		PlayStage();
+		PlayCampaignStage(1, 2);
 		float start = Terrain2D.GetTerrain2D().distance;
 		Assert.Equal(2, EnemyManager.instance.GetNumSquadrons());
 
@@ -348,8 +326,7 @@ public class EnemyTest : GameTest
 	[Fact]
 	public void AJeepComesInToItsPlaceStaysThenLeavesAndIsGone()
 	{
-		OpenMenu();
-		PlayStage();
+		PlayCampaignStage(1, 2);
 
 		RunUntil(() => EnemyManager.instance.GetEnemiesInScene().Length > 0);
 		Run(1f / 30f);
