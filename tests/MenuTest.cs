@@ -100,9 +100,9 @@ public class MenuTest : GameTest
 	[Fact]
 	public void PickingAnItemInTheListAndTappingEquipEquipsAndSavesIt()
 	{
-		PlayerItemData second = InventoryData.instance.GetItemByIdent("TrunkSecond");
-		second.stats[0].blueprints = 0;
 		EnterMenu();
+		PlayerItemData second = InventoryData.instance.GetItemByIdent("TrunkSecond");
+		second.GetProgress().locked = false;
 		Click(Menu.home.transform, "ButtonArmory");
 		Click(Armory.categoriesRoot, "CategoryTrunk");
 		UIItemInfoPanel info = Armory.itemsRoot.GetComponentInChildren<UIItemInfoPanel>();
