@@ -292,13 +292,17 @@ public class MenuTest : GameTest
 		Click(Menu.header.backButton);
 		Assert.Empty(UIArmory.restrictions);
 
-		// The stage form's weapon button, then the end of the upgrade's stats animation.
+		// The stage form's weapon button, then the weapon's upgrade: at the end of its stats animation.
+		PlayerStats.instance.currencyMoney = 450;
+		InventoryData.instance.defaultWeapon.GetProgress().blueprintsCollected = 3;
 		Click(Menu.home.transform, "ButtonCampaign");
 		Click(Object.FindObjectOfType<UIStageButton>().button);
 		Click(((UICampaign)Menu.campaign).stageInfo.transform, "Weapon");
 		AssertShowing(MenuManager.Type.ArmoryWeapon, Armory);
-		EventManager.instance.onUpgradeItemStatsAnimationFinished.Invoke();
-		Run(0.5f);
+		UIItemInfoPanel info = Armory.itemsRoot.GetComponentInChildren<UIItemInfoPanel>();
+		Click(info.upgradeCompleteButton.button);
+		Click(info.upgradePanel.buttonUpgrade.button);
+		RunUntil(() => Menu.GetCurrentMenu() == MenuManager.Type.Campaign);
 		AssertShowing(MenuManager.Type.Campaign, Menu.campaign);
 		Assert.False(UIArmory.comesFromStagePanelToUpgradeWeapon);
 		Assert.Null(UIArmory.stageFromPanel);
