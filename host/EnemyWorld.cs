@@ -109,21 +109,6 @@ public static class EnemyWorld
 
 	// Parts -------------------------------------------------------------------------------------
 
-	/// <summary>An enemy of that class with a blank sprite and a box of that size, at that height, and its death's explosion.</summary>
-	public static T Body<T>(string name, Vector2 size, float y, Enemy.DestroyExplosionType explosion) where T : Enemy
-	{
-		GameObject go = Engine.CreatePrefab(name);
-		go.tag = "Enemy";
-		go.layer = LayerMask.NameToLayer("Enemy");
-		go.transform.position = new Vector3(0f, y, 0f);
-		go.AddComponent<SpriteRenderer>().sprite = BlankSprite();
-		go.AddComponent<BoxCollider2D>().size = size;
-		T enemy = go.AddComponent<T>();
-		enemy.destroyExplosionType = explosion;
-		enemy.autoHealthBarOffset = new Vector2(0f, size.y);
-		return enemy;
-	}
-
 	/// <summary>Comes in from the right to x, stays the given seconds and leaves.</summary>
 	static HorizontalStayMovement Stay(Component enemy, float x, float stay)
 	{
@@ -175,11 +160,6 @@ public static class EnemyWorld
 		{
 			controller.AddTrigger(states[i - 1], char.ToLower(states[i][0]) + states[i].Substring(1), states[i]);
 		}
-	}
-
-	public static AudioClip BlankClip()
-	{
-		return AudioClip.Create("Blank", 44100, 1, 44100, false);
 	}
 
 	// Enemies -----------------------------------------------------------------------------------
@@ -234,7 +214,7 @@ public static class EnemyWorld
 		EnemyWeaponContact contact = fence.gameObject.AddComponent<EnemyWeaponContact>();
 		contact.weapon = CreateRifleData();
 		contact.weapon.firePower = 20;
-		contact.audioClipOnHit = BlankClip();
+		contact.audioClipOnHit = BlankClip("Blank");
 		Stay(fence, 11f, 5f);
 		return fence.transform;
 	}
@@ -354,7 +334,7 @@ public static class EnemyWorld
 		whale.gunCollider = whale.weaponSource.gameObject.AddComponent<BoxCollider2D>();
 		whale.headSpriteRenderer = Child(whale.gameObject, "Head").gameObject.AddComponent<SpriteRenderer>();
 		whale.headSprites = new[] { BlankSprite(), BlankSprite(), BlankSprite() };
-		whale.audioClipRoar = BlankClip();
+		whale.audioClipRoar = BlankClip("Blank");
 		RuntimeAnimatorController controller = Controller(whale.gameObject, nameof(EnemyBossKillerWhale), typeof(EnemyBossKillerWhaleEmerge), typeof(EnemyBossKillerWhaleFireWarning),
 			typeof(EnemyBossKillerWhaleFire), typeof(EnemyBossKillerWhaleInmmerse), typeof(EnemyBossKillerWhaleJumpWarning), typeof(EnemyBossKillerWhaleJump), typeof(EnemyBossKillerWhaleParachutist));
 		// In turn, each state's trigger "<State>Finished" leading to the next.
@@ -380,9 +360,9 @@ public static class EnemyWorld
 		droid.footFrontNode = Child(droid.gameObject, "FootFront");
 		droid.footBackNode = Child(droid.gameObject, "FootBack");
 		droid.footFrontAudioSource = droid.footFrontNode.gameObject.AddComponent<AudioSource>();
-		droid.footFrontAudioSource.clip = BlankClip();
+		droid.footFrontAudioSource.clip = BlankClip("Blank");
 		droid.footBackAudioSource = droid.footBackNode.gameObject.AddComponent<AudioSource>();
-		droid.footBackAudioSource.clip = BlankClip();
+		droid.footBackAudioSource.clip = BlankClip("Blank");
 		droid.audioSourceFireWarning = droid.gameObject.AddComponent<AudioSource>();
 		droid.droidRigidBody2D = droid.gameObject.AddComponent<Rigidbody2D>();
 		droid.weaponSourceMachineGun = Weapon<EnemyWeaponSourceFixedDouble>(Child(droid.gameObject, "MachineGun").gameObject, false);
@@ -444,9 +424,9 @@ public static class EnemyWorld
 		EnemyBossAircraftCarrierTakeOff takeOff = carrier.aircraftSpawner.gameObject.AddComponent<EnemyBossAircraftCarrierTakeOff>();
 		takeOff.flame = Child(takeOff.gameObject, "Flame");
 		takeOff.doorAnimator = carrier.transform.Find("Door").GetComponent<Animator>();
-		takeOff.audioClipTakeOff = BlankClip();
-		takeOff.audioClipDoorOpen = BlankClip();
-		takeOff.audioClipDoorClose = BlankClip();
+		takeOff.audioClipTakeOff = BlankClip("Blank");
+		takeOff.audioClipDoorOpen = BlankClip("Blank");
+		takeOff.audioClipDoorClose = BlankClip("Blank");
 		Stay(carrier, 12f, BOSS_STAY);
 		return carrier.transform;
 	}

@@ -115,17 +115,10 @@ public static class GameScene
 	/// </summary>
 	public static Transform CreateJeepPrefab()
 	{
-		GameObject jeep = Engine.CreatePrefab("Jeep");
-		jeep.tag = "Enemy";
-		jeep.layer = LayerMask.NameToLayer("Enemy");
-		jeep.transform.position = new Vector3(0f, 4f, 0f);
-		jeep.AddComponent<SpriteRenderer>().sprite = BlankSprite();
-		BoxCollider2D collider = jeep.AddComponent<BoxCollider2D>();
-		collider.size = new Vector2(2f, 1f);
-		collider.offset = new Vector2(0f, 0.5f);
-		Enemy enemy = jeep.AddComponent<Enemy>();
-		enemy.destroyExplosionType = Enemy.DestroyExplosionType.TerrainSmall;
+		Enemy enemy = Body<Enemy>("Jeep", new Vector2(2f, 1f), 4f, Enemy.DestroyExplosionType.TerrainSmall);
+		enemy.GetComponent<BoxCollider2D>().offset = new Vector2(0f, 0.5f);
 		enemy.autoHealthBarOffset = new Vector2(0f, 1.5f);
+		GameObject jeep = enemy.gameObject;
 		HorizontalStayMovement movement = jeep.AddComponent<HorizontalStayMovement>();
 		movement.marginX = 3f;
 		movement.movementX = 14f;
@@ -140,17 +133,10 @@ public static class GameScene
 	/// </summary>
 	public static Transform CreateSoldierPrefab(string name, Type weaponType)
 	{
-		GameObject soldier = Engine.CreatePrefab(name);
-		soldier.tag = "Enemy";
-		soldier.layer = LayerMask.NameToLayer("Enemy");
-		soldier.transform.position = new Vector3(0f, 3f, 0f);
-		soldier.AddComponent<SpriteRenderer>().sprite = BlankSprite();
-		BoxCollider2D collider = soldier.AddComponent<BoxCollider2D>();
-		collider.size = new Vector2(1f, 2f);
-		collider.offset = new Vector2(0f, 1f);
-		Enemy enemy = soldier.AddComponent<Enemy>();
-		enemy.destroyExplosionType = Enemy.DestroyExplosionType.Blood;
+		Enemy enemy = Body<Enemy>(name, new Vector2(1f, 2f), 3f, Enemy.DestroyExplosionType.Blood);
+		enemy.GetComponent<BoxCollider2D>().offset = new Vector2(0f, 1f);
 		enemy.autoHealthBarOffset = new Vector2(0f, 2.5f);
+		GameObject soldier = enemy.gameObject;
 		HorizontalStayMovement movement = soldier.AddComponent<HorizontalStayMovement>();
 		movement.marginX = 2f;
 		movement.movementX = 12f;
@@ -197,17 +183,10 @@ public static class GameScene
 	/// <summary>A truck that comes in as the jeep does carrying a prisoner jail (one of EntityManager's).</summary>
 	public static Transform CreatePrisionerTruckPrefab()
 	{
-		GameObject truck = Engine.CreatePrefab("PrisionerTruck");
-		truck.tag = "Enemy";
-		truck.layer = LayerMask.NameToLayer("Enemy");
-		truck.transform.position = new Vector3(0f, 4f, 0f);
-		truck.AddComponent<SpriteRenderer>().sprite = BlankSprite();
-		BoxCollider2D collider = truck.AddComponent<BoxCollider2D>();
-		collider.size = new Vector2(3f, 1.5f);
-		collider.offset = new Vector2(0f, 0.75f);
-		EnemyPrisionerJail enemy = truck.AddComponent<EnemyPrisionerJail>();
-		enemy.destroyExplosionType = Enemy.DestroyExplosionType.TerrainSmall;
+		EnemyPrisionerJail enemy = Body<EnemyPrisionerJail>("PrisionerTruck", new Vector2(3f, 1.5f), 4f, Enemy.DestroyExplosionType.TerrainSmall);
+		enemy.GetComponent<BoxCollider2D>().offset = new Vector2(0f, 0.75f);
 		enemy.autoHealthBarOffset = new Vector2(0f, 2f);
+		GameObject truck = enemy.gameObject;
 		enemy.jailContainer = Child(truck, "JailContainer");
 		HorizontalStayMovement movement = truck.AddComponent<HorizontalStayMovement>();
 		movement.marginX = 3f;
@@ -231,14 +210,8 @@ public static class GameScene
 	/// </summary>
 	public static Transform CreateHelicopterPrefab()
 	{
-		GameObject go = Engine.CreatePrefab("Helicopter");
-		go.tag = "Enemy";
-		go.layer = LayerMask.NameToLayer("Enemy");
-		go.AddComponent<SpriteRenderer>().sprite = BlankSprite();
-		go.AddComponent<BoxCollider2D>().size = new Vector2(3f, 1.5f);
-		EnemyHelicopter helicopter = go.AddComponent<EnemyHelicopter>();
-		helicopter.destroyExplosionType = Enemy.DestroyExplosionType.AirBig;
-		helicopter.autoHealthBarOffset = new Vector2(0f, 1.5f);
+		EnemyHelicopter helicopter = Body<EnemyHelicopter>("Helicopter", new Vector2(3f, 1.5f), 0f, Enemy.DestroyExplosionType.AirBig);
+		GameObject go = helicopter.gameObject;
 		helicopter.acceleration = new RangeFloat(4f, 8f);
 		helicopter.maxVelocity = new RangeFloat(3f, 5f);
 		helicopter.fireLockTime = new RangeFloat(0.5f, 1f);
@@ -396,7 +369,7 @@ public static class GameScene
 	public static ItemCoin CreateCoinPrefab()
 	{
 		ItemCoin item = VehicleWorld.CreateItemPrefab<ItemCoin>("ItemCoin");
-		item.audioClipsPicked = new List<AudioClip> { VehicleWorld.BlankClip("CoinPicked") };
+		item.audioClipsPicked = new List<AudioClip> { BlankClip("CoinPicked") };
 		return item;
 	}
 
@@ -764,6 +737,27 @@ public static class GameScene
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(parent.transform, false);
 		return child.transform;
+	}
+
+	/// <summary>An enemy of that class with a blank sprite and a box of that size, at that height, and its death's explosion.</summary>
+	public static T Body<T>(string name, Vector2 size, float y, Enemy.DestroyExplosionType explosion) where T : Enemy
+	{
+		GameObject go = Engine.CreatePrefab(name);
+		go.tag = "Enemy";
+		go.layer = LayerMask.NameToLayer("Enemy");
+		go.transform.position = new Vector3(0f, y, 0f);
+		go.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+		go.AddComponent<BoxCollider2D>().size = size;
+		T enemy = go.AddComponent<T>();
+		enemy.destroyExplosionType = explosion;
+		enemy.autoHealthBarOffset = new Vector2(0f, size.y);
+		return enemy;
+	}
+
+	/// <summary>Missing sound: a blank one-second clip.</summary>
+	public static AudioClip BlankClip(string name)
+	{
+		return AudioClip.Create(name, 44100, 1, 44100, false);
 	}
 
 	/// <summary>Missing art: a blank 100 x 100 sprite (one unit) with its pivot in the middle.</summary>

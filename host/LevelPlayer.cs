@@ -16,7 +16,7 @@ public static class LevelPlayer
 		shot.gameObject.AddComponent<SpriteRenderer>().sprite = GameScene.BlankSprite();
 		shot.GetComponent<Gun>().speed = 30f;
 		Transform burst = Engine.CreatePrefab("WeaponBurst").transform;
-		AudioClip fire = EnemyWorld.BlankClip();
+		AudioClip fire = GameScene.BlankClip("Blank");
 		foreach (WeaponData weapon in inv.weapons)
 		{
 			weapon.fireAction = WeaponData.FireAction.Automatic;

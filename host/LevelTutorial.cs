@@ -107,7 +107,7 @@ public static class LevelTutorial
 	/// <summary>A still enemy, 2 by 1 units, of its own data.</summary>
 	static T TutorialEnemy<T>(string name, Enemy.Type type) where T : Enemy
 	{
-		T enemy = EnemyWorld.Body<T>(name, new Vector2(2f, 1f), 0f, Enemy.DestroyExplosionType.TerrainSmall);
+		T enemy = GameScene.Body<T>(name, new Vector2(2f, 1f), 0f, Enemy.DestroyExplosionType.TerrainSmall);
 		CreateEnemyData(type, Enemy.GroupType.EarthStay, enemy.transform);
 		return enemy;
 	}

@@ -112,12 +112,6 @@ public static class VehicleWorld
 
 	// Sound ---------------------------------------------------------------------------------------
 
-	/// <summary>Missing sound: a blank one-second clip.</summary>
-	public static AudioClip BlankClip(string name)
-	{
-		return AudioClip.Create(name, 44100, 1, 44100, false);
-	}
-
 	/// <summary>Gives the audio manager a blank clip for each of its pieces of music and effects.</summary>
 	public static void AddClips(AudioManager audioManager)
 	{
