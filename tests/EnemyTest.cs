@@ -80,7 +80,7 @@ public class EnemyTest : GameTest
 			MamboVehicleOnFoot runner = GetComponent<MamboVehicleOnFoot>();
 			if (!runner.onFloor && runner.animator.GetCurrentAnimatorStateInfo(0).IsName("Run"))
 			{
-				runner.terrainCollider.gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
+				Land();
 			}
 		}
 	}
@@ -294,10 +294,7 @@ public class EnemyTest : GameTest
 		// The boat drives away: a mercy. The runner is then shot dead and refuses the second
 		// chance: the statistics of the level count both.
 		RunUntil(() => GameManager.instance.GetNumMercies() > 0 && !Array.Exists(EnemyManager.instance.GetEnemiesInScene(), e => e.GetComponent<Enemy>().data.type == Enemy.Type.BoatInflatable), 60f);
-		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
-		shot.enemyGun = true;
-		shot.firePower = 1000;
-		shot.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		Shoot(Runner().gunCollider, 1000);
 		Run(0.2f);
 		Click(Find<SecondChanceHUD>().panel, "Refuse");
 		RunUntil(() => InScene("Menu"));

@@ -12,10 +12,28 @@ public abstract partial class GameTest
 		return (MamboVehicleOnFoot)Mambo.GetPlayer().vehicle;
 	}
 
-	/// <summary>The runner's feet touch the terrain.</summary>
+	/// <summary>The player's vehicle touches the terrain.</summary>
 	protected static void Land()
 	{
-		Runner().terrainCollider.gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
+		Mambo.GetPlayer().vehicle.GetComponentInChildren<MamboTerrainCollider>().gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
+	}
+
+	/// <summary>An enemy's shot of that power touches the collider.</summary>
+	protected static void Shoot(Collider2D target, int firePower)
+	{
+		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
+		shot.enemyGun = true;
+		shot.firePower = firePower;
+		shot.gameObject.SendMessage("OnTriggerEnter2D", target);
+	}
+
+	/// <summary>Holds the screen until the base goal reaches the runner, who touches it.</summary>
+	protected void ReachGoal()
+	{
+		HoldScreen();
+		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
+		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
+		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
 	}
 
 	/// <summary>The player's explosion touches the enemy.</summary>

@@ -33,19 +33,7 @@ public class LevelTest : GameTest
 	/// <summary>An enemy's shot of that power touches the runner.</summary>
 	static void ShootPlayer(int firePower)
 	{
-		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
-		shot.enemyGun = true;
-		shot.firePower = firePower;
-		shot.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
-	}
-
-	/// <summary>Holds the screen until the base goal reaches the runner, who touches it.</summary>
-	void ReachGoal()
-	{
-		HoldScreen();
-		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
-		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
-		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		Shoot(Runner().gunCollider, firePower);
 	}
 
 	static GameObject[] ShootableEnemies()

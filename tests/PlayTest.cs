@@ -30,13 +30,9 @@ public class PlayTest : GameTest
 			WalkTutorial();
 		}
 		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
-		MamboVehicleOnFoot runner = Runner();
-		runner.terrainCollider.gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
-		Input.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), true);
-		BaseGoal goal = Find<BaseGoal>();
-		RunUntil(() => goal.transform.position.x <= runner.transform.position.x);
+		Land();
+		ReachGoal();
 		Input.SetMouse(Vector3.zero, false);
-		goal.gameObject.SendMessage("OnTriggerEnter2D", runner.gunCollider);
 	}
 
 	/// <summary>Wins the campaign stage being played and taps through its victory and experience back to the menu.</summary>

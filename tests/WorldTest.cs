@@ -28,15 +28,6 @@ public class WorldTest : GameTest
 		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 	}
 
-	/// <summary>An enemy's shot of that power touches the collider.</summary>
-	static void Shoot(Collider2D target, int firePower)
-	{
-		Gun shot = Object.Instantiate(GunManager.instance.gunDummy).GetComponent<Gun>();
-		shot.enemyGun = true;
-		shot.firePower = firePower;
-		shot.gameObject.SendMessage("OnTriggerEnter2D", target);
-	}
-
 	/// <summary>Once a change of vehicle and its slow motion are over, an enemy's shot of that power touches the player's vehicle.</summary>
 	void ShootPlayer(int firePower)
 	{
@@ -59,12 +50,6 @@ public class WorldTest : GameTest
 		Enemy enemy = null;
 		RunUntil(() => (enemy = System.Array.Find(Object.FindObjectsOfType<Enemy>(), e => e.data.type == type && e.CanBeShot())) != null);
 		Blast(enemy.gameObject);
-	}
-
-	/// <summary>The vehicle touches the terrain.</summary>
-	static void Land()
-	{
-		Player().vehicle.GetComponentInChildren<MamboTerrainCollider>().gameObject.SendMessage("OnTriggerEnter2D", Terrain2D.GetTerrain2D().polygonCollider);
 	}
 
 	/// <summary>Breaks the next surprise box; the player touches the pick-up it drops.</summary>
@@ -168,7 +153,7 @@ public class WorldTest : GameTest
 
 		// A pursuit: the target comes once the distance is run, and is met when it is destroyed.
 		Play(8);
-		Input.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), true);
+		HoldScreen();
 		ClearUntil(() => MainMission().isComplete);
 		Assert.True(Terrain2D.GetTerrain2D().distance >= 15f);
 		Assert.Null(EnemyManager.instance.GetPursuitTarget());
