@@ -766,27 +766,3 @@ public static class GameScene
 		return Sprite.Create(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f));
 	}
 }
-
-/// <summary>
-/// The HUD's victory animation as the scene holds it: on victory it shows the victory screen,
-/// whose animator plays the flash; the flash's clip ends with the event OnFlashFinished.
-/// </summary>
-public class HUDAnimation : MonoBehaviour
-{
-	public VictoryHUD victoryHUD;
-
-	private void OnEnable()
-	{
-		EventManager.instance.onGameVictory.AddListener(OnGameVictory);
-	}
-
-	private void OnDisable()
-	{
-		EventManager.instance.onGameVictory.RemoveListener(OnGameVictory);
-	}
-
-	private void OnGameVictory()
-	{
-		victoryHUD.gameObject.SetActive(true);
-	}
-}

@@ -90,10 +90,9 @@ public static class LevelTutorial
 	/// <summary>A step's text, off until the step shows it.</summary>
 	static Transform Text(TutorialStep step, string name)
 	{
-		Transform text = Child(step.gameObject, name);
-		text.gameObject.AddComponent<Text>();
+		Text text = Child(step.gameObject, name).gameObject.AddComponent<Text>();
 		text.gameObject.SetActive(false);
-		return text;
+		return text.transform;
 	}
 
 	static Transform WaitText()

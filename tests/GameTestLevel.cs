@@ -92,9 +92,14 @@ public abstract partial class GameTest
 		RunUntil(() => InScene("Game") && GameManager.instance != null);
 	}
 
-	/// <summary>From the start panel's tap, walks stage 1-1's tutorial step by step until the level plays.</summary>
+	/// <summary>From the start panel's tap, walks stage 1-1's tutorial step by step until the level plays; each
+	/// step's text shows while the step waits for the player and hides when it ends.</summary>
 	protected void WalkTutorial()
 	{
+		TutorialHUD tutorial = Object.FindObjectOfType<TutorialHUD>();
+		GameObject jumpText = tutorial.GetComponentInChildren<TutorialStepJump>(true).textRoot.gameObject;
+		GameObject rollText = tutorial.GetComponentInChildren<TutorialStepRoll>(true).textRoot.gameObject;
+		TutorialStepTouchScreen touch = tutorial.GetComponentInChildren<TutorialStepTouchScreen>(true);
 		RunUntil(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
 		Land();
 
@@ -107,6 +112,7 @@ public abstract partial class GameTest
 		trigger.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
 		Run(0.5f);
 		Assert.True(GameManager.instance.IsBulletTimeEnabled());
+		Assert.True(jumpText.activeInHierarchy);
 		Swipe(140f);
 		Assert.Equal(1, Mambo.GetPlayer().jumps);
 		Land();
@@ -115,16 +121,25 @@ public abstract partial class GameTest
 		TutorialGun shot = null;
 		Terrain2D terrain = Terrain2D.GetTerrain2D();
 		RunUntil(() => (shot = Object.FindObjectOfType<TutorialGun>()) != null && shot.transform.position.y <= terrain.GetHeight(shot.transform.position.x));
+		Assert.False(jumpText.activeInHierarchy);
+		Assert.False(rollText.activeInHierarchy);
 		shot.gameObject.SendMessage("OnTriggerEnter2D", terrain.polygonCollider);
+		Assert.True(rollText.activeInHierarchy);
 		Swipe(-140f);
 		Assert.Equal(1, Mambo.GetPlayer().rolls);
 
 		// Touch the screen: the runner speeds up to the buoy.
 		BuoyCollider buoy = null;
 		RunUntil(() => (buoy = Object.FindObjectOfType<BuoyCollider>()) != null);
+		Run(0.1f);
+		Assert.False(rollText.activeInHierarchy);
+		Assert.True(touch.notTouching.gameObject.activeInHierarchy && !touch.touching.gameObject.activeInHierarchy);
 		HoldScreen();
+		Run(0.1f);
+		Assert.True(touch.touching.gameObject.activeInHierarchy && !touch.notTouching.gameObject.activeInHierarchy);
 		RunUntil(() => Mambo.GetPlayer().transform.position.x >= buoy.transform.position.x);
 		buoy.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		Assert.False(touch.touching.gameObject.activeInHierarchy);
 
 		// Bullseye: the weapon shoots it. Grenade: the button throws one at the truck.
 		EnemyTutorialTruck truck = null;
