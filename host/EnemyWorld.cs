@@ -1,4 +1,4 @@
-// The level's other enemies and its bosses (with the enemies they call in) and the stages that bring them: 1-3 and 1-4, made in code as Unity's assets would hold them.
+// The level's other enemies and its bosses (with the enemies they call in) and the stages that bring them: 1-3, 1-4 and region 1's endless last stage, made in code as Unity's assets would hold them.
 using System;
 using System.Collections.Generic;
 using Spine;
@@ -9,7 +9,7 @@ using static GameScene;
 /// <summary>
 /// Gives the inventory every enemy and boss the level's code names, and region 1's stages 1-3 (the
 /// enemies, against the clock, the doomsday plane when time runs out) and 1-4 (the bosses, one
-/// squadron each, and a Boss mission).
+/// squadron each, and a Boss mission), and region 1's last stage, endless.
 /// </summary>
 public static class EnemyWorld
 {
@@ -68,6 +68,20 @@ public static class EnemyWorld
 		region.stages.Add(CreateStage(4, CreateMission(typeof(MissionKillBoss), MissionData.MissionCategory.Boss, "MissionKillBoss", 1, new CurrencyPrice(CurrencyData.Type.Money, 300)),
 			Squadron(Enemy.Type.BossTank), Squadron(Enemy.Type.BossZeppelin), Squadron(Enemy.Type.BossKillerWhale),
 			Squadron(Enemy.Type.BossDroid), Squadron(Enemy.Type.BossAirbus), Squadron(Enemy.Type.BossAircraftCarrier)));
+	}
+
+	/// <summary>
+	/// Region 1's last stage, endless: a jeep, a soldier or a helicopter after the other, picked by
+	/// weight as the player runs; its main mission never completes, so it goes on until the player
+	/// dies or leaves.
+	/// </summary>
+	public static void AddEndlessStage(InventoryData inv)
+	{
+		RegionData region = inv.GetRegionByOrder(1);
+		StageData stage = CreateStage(region.stages.Count + 1, CreateMission(typeof(MissionCompleteStage), MissionData.MissionCategory.Standard, "MissionCompleteStage", 0, new CurrencyPrice(CurrencyData.Type.Money, 100)),
+			Squadron(Enemy.Type.Jeep), Squadron(Enemy.Type.SoldierPistol), Squadron(Enemy.Type.HelicopterApache));
+		stage.spawnType = StageData.SpawnType.Endless;
+		region.stages.Add(stage);
 	}
 
 	static EnemyData Add(InventoryData inv, Enemy.Type type, Enemy.GroupType group, float healthFactor, Transform prefab)

@@ -112,6 +112,7 @@ public static class GameWorld
 		CampaignData.AddTo(inv);
 		VehicleWorld.AddToInventory(inv);
 		ShopData.AddToInventory(inv);
+		EnemyWorld.AddEndlessStage(inv);
 		return inv;
 	}
 

@@ -173,6 +173,25 @@ public class EnemyTest : GameTest
 	}
 
 	[Fact]
+	public void TheEndlessStageKeepsPickingAnEnemyFurtherOnAsThePlayerRunsAndNeverEnds()
+	{
+		PlayCampaignStage(InventoryData.instance.GetRegionByOrder(1).stages.Find(s => s.spawnType == StageData.SpawnType.Endless).campaign.order);
+		// Each enemy is blasted as soon as it can be shot; the next pick comes further on.
+		RunWatching(() =>
+		{
+			Array.ForEach(ShootableEnemies(), enemy => Blast(BigBlast(), enemy));
+			return _enemies.Count == 6;
+		}, 120f);
+		for (int i = 1; i < _enemies.Count; i++)
+		{
+			Assert.True(_enemies[i].distance > _enemies[i - 1].distance);
+		}
+		Assert.Contains(_enemies, s => s.type != _enemies[0].type);
+		Assert.False(GameManager.instance.mainMission.isComplete);
+		Assert.Equal(GameManager.State.Play, GameManager.instance.GetCurrentState());
+	}
+
+	[Fact]
 	public void RandomSquadronsAreMadeOfGroupsPickedFromTheStageAsManyAsItHasPerSquadron()
 	{
 		// The event's normal stage: two groups (two jeeps, a soldier) for one squadron: two picks.
