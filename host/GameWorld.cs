@@ -111,6 +111,7 @@ public static class GameWorld
 		GameScene.AddToInventory(inv);
 		CampaignData.AddTo(inv);
 		VehicleWorld.AddToInventory(inv);
+		MissionStages.AddToInventory(inv);
 		ShopData.AddToInventory(inv);
 		return inv;
 	}

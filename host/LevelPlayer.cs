@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public static class LevelPlayer
 {
-	/// <summary>Every weapon fires automatically shots that fly 30 units a second.</summary>
+	/// <summary>Every weapon fires, by itself, shots that fly 30 units a second; the basic rifle is automatic, the veteran one semi-automatic.</summary>
 	public static void SetUpWeapons(InventoryData inv)
 	{
 		Transform shot = GameScene.CreateGunPrefab("WeaponShot", 0.1f);
@@ -26,6 +26,8 @@ public static class LevelPlayer
 			weapon.burst = burst;
 			weapon.audioClipOnFire = fire;
 		}
+		// The veteran rifle fires one shot a pull.
+		inv.weapons[1].fireAction = WeaponData.FireAction.Semiautomatic;
 	}
 
 	/// <summary>

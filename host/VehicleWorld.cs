@@ -58,7 +58,7 @@ public static class VehicleWorld
 	/// A stage of region 1 as stage 1-1 is set up, with no tutorial, starting on the vehicle; the
 	/// main mission and the enemies given replace 1-1's.
 	/// </summary>
-	static StageData CreateStage(int order, VehicleData.Type startVehicle, StageMission mission1, params StageEnemyGroup[] enemies)
+	public static StageData CreateStage(int order, VehicleData.Type startVehicle, StageMission mission1, params StageEnemyGroup[] enemies)
 	{
 		StageData stage = ScriptableObject.CreateInstance<StageData>();
 		stage.name = "Stage1-" + order;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -10,6 +11,15 @@ public abstract partial class GameTest
 	protected static MamboVehicleOnFoot Runner()
 	{
 		return (MamboVehicleOnFoot)Mambo.GetPlayer().vehicle;
+	}
+
+	/// <summary>From a new start and the menu, plays stage 1-order: taps the start panel; the runner comes down by parachute.</summary>
+	protected void Play(int order)
+	{
+		Restart();
+		EnterCampaignStage(order);
+		Run(0.6f);
+		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 	}
 
 	/// <summary>The player's vehicle touches the terrain.</summary>
@@ -27,13 +37,13 @@ public abstract partial class GameTest
 		shot.gameObject.SendMessage("OnTriggerEnter2D", target);
 	}
 
-	/// <summary>Holds the screen until the base goal reaches the runner, who touches it.</summary>
+	/// <summary>Holds the screen until the base goal reaches the player, whose vehicle touches it.</summary>
 	protected void ReachGoal()
 	{
 		HoldScreen();
 		BaseGoal goal = Object.FindObjectOfType<BaseGoal>();
 		RunUntil(() => goal.transform.position.x <= Mambo.GetPlayer().transform.position.x);
-		goal.gameObject.SendMessage("OnTriggerEnter2D", Runner().gunCollider);
+		goal.gameObject.SendMessage("OnTriggerEnter2D", Mambo.GetPlayer().vehicle.GetComponentInChildren<BoxCollider2D>());
 	}
 
 	/// <summary>The player's explosion touches the enemy.</summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -17,15 +16,6 @@ public class WorldTest : GameTest
 	static Mambo Player()
 	{
 		return Mambo.GetPlayer();
-	}
-
-	/// <summary>From the menu, plays stage 1-order: taps the start panel; the runner comes down by parachute.</summary>
-	void Play(int order)
-	{
-		Restart();
-		EnterCampaignStage(order);
-		Run(0.6f);
-		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 	}
 
 	/// <summary>Once a change of vehicle and its slow motion are over, an enemy's shot of that power touches the player's vehicle.</summary>
