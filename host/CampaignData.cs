@@ -3,13 +3,13 @@ using UnityEngine;
 using static GameScene;
 
 /// <summary>
-/// The rest of "Data/Inventory" the menu plays: the campaign's second stage, the special event with a
-/// stage per difficulty, and the player's ranks. Each stage is complete, as its asset would be:
-/// missions, scenery and enemies.
+/// The rest of "Data/Inventory" the menu plays: the campaign's second stage, two special events with a
+/// stage per difficulty, and the player's ranks with their rewards. Each stage is complete, as its asset
+/// would be: missions, scenery and enemies.
 /// </summary>
 public static class CampaignData
 {
-	/// <summary>Completes stage 1-2 and adds the event and the ranks.</summary>
+	/// <summary>Completes stage 1-2 and adds the events and the ranks.</summary>
 	public static void AddTo(InventoryData inv)
 	{
 		StageData stage = inv.GetRegionByOrder(1).GetStageByOrder(2);
@@ -23,7 +23,14 @@ public static class CampaignData
 			new StageEnemyGroup { type = Enemy.Type.PrisionerTruck, num = 1, length = 5, isNewSquadron = true }
 		};
 
-		inv.specialEvents.Add(CreateSpecialEvent(inv.defaultWeapon, inv.weapons[1]));
+		SpecialEventData event1 = CreateSpecialEvent("Event1", 3, inv.defaultWeapon, inv.weapons[1]);
+		// The easy stage is won by killing its three jeeps; the normal stage's groups come picked at random, two in one squadron.
+		event1.stageNormal.spawnType = StageData.SpawnType.RandomSquadron;
+		event1.stageNormal.numRandomSquadrons = 1;
+		event1.stageEasy.specialEvent.mission = CreateMission(typeof(MissionKillEnemies), MissionData.MissionCategory.KillEnemies, "MissionKillEnemies", 3, null);
+		inv.specialEvents.Add(event1);
+		// Event 2 asks for the second weapon, which a new player has still to unlock.
+		inv.specialEvents.Add(CreateSpecialEvent("Event2", 4, inv.weapons[1], inv.armors[1]));
 
 		for (int level = 1; level <= 5; level++)
 		{
@@ -33,23 +40,28 @@ public static class CampaignData
 			range.icon = BlankSprite();
 			// The experience that takes the player from the rank below to this one.
 			range.experience = new[] { 0, 50, 50, 200, 500 }[level - 1];
+			// The gold a level-up to this rank gives.
+			if (level > 1)
+			{
+				range.currencyRewards.Add(new CurrencyPrice(CurrencyData.Type.Gold, new[] { 0, 10, 20, 30, 50 }[level - 1]));
+			}
 			inv.ranges.Add(range);
 		}
 	}
 
 	/// <summary>
-	/// Event 1, open from level 3, played with the default weapon: an easy, a normal and a hard stage
-	/// (harder ones are harder, cost more energy, want more DPS and give more of the mystery prizes: money, gold
-	/// and blueprints of the second weapon).
+	/// A special event open from the given level, played with the given weapon: an easy, a normal and a hard
+	/// stage (harder ones are harder, cost more energy, want more DPS and give more of the mystery prizes: money,
+	/// gold and blueprints of the prize).
 	/// </summary>
-	static SpecialEventData CreateSpecialEvent(WeaponData weapon, WeaponData prize)
+	static SpecialEventData CreateSpecialEvent(string ident, int playerLevelToUnlock, WeaponData weapon, PlayerItemData prize)
 	{
 		SpecialEventData specialEvent = ScriptableObject.CreateInstance<SpecialEventData>();
-		specialEvent.ident = "Event1";
-		specialEvent.keyName = "Event1";
-		specialEvent.keyDescription = "Event1Description";
-		specialEvent.playerLevelToUnlock = 3;
-		specialEvent.preview = Engine.CreatePrefab("Event1Preview").transform;
+		specialEvent.ident = ident;
+		specialEvent.keyName = ident;
+		specialEvent.keyDescription = ident + "Description";
+		specialEvent.playerLevelToUnlock = playerLevelToUnlock;
+		specialEvent.preview = Engine.CreatePrefab(ident + "Preview").transform;
 		RestrictionData restriction = ScriptableObject.CreateInstance<RestrictionData>();
 		restriction.restrictionType = RestrictionData.RestrictionType.Weapon;
 		restriction.weapon = weapon;
@@ -64,10 +76,6 @@ public static class CampaignData
 		specialEvent.stageEasy = EventStage(specialEvent, "Easy", 1, 1, 40, 0f, Enemy.Type.Jeep);
 		specialEvent.stageNormal = EventStage(specialEvent, "Normal", 3, 2, 50, 0.5f, Enemy.Type.SoldierPistol);
 		specialEvent.stageHard = EventStage(specialEvent, "Hard", 5, 3, 150, 1f, Enemy.Type.HelicopterApache);
-		// The easy stage is won by killing its three jeeps; the normal stage's groups come picked at random, two in one squadron.
-		specialEvent.stageNormal.spawnType = StageData.SpawnType.RandomSquadron;
-		specialEvent.stageNormal.numRandomSquadrons = 1;
-		specialEvent.stageEasy.specialEvent.mission = CreateMission(typeof(MissionKillEnemies), MissionData.MissionCategory.KillEnemies, "MissionKillEnemies", 3, null);
 		return specialEvent;
 	}
 

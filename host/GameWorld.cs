@@ -72,6 +72,11 @@ public static class GameWorld
 		}
 		// The warehouse and the belt open at level 3; reaching it, the game shows the belt's tutorial.
 		inv.GetCrateByType(CrateData.Type.Classic).playerLevelToUnlock = 3;
+		// The better crates open free less often; the epic one is for level 5.
+		inv.GetCrateByType(CrateData.Type.Premium).playerLevelToUnlock = 3;
+		inv.GetCrateByType(CrateData.Type.Premium).freeCrateIntervalInMinutes = 480;
+		inv.GetCrateByType(CrateData.Type.Epic).playerLevelToUnlock = 5;
+		inv.GetCrateByType(CrateData.Type.Epic).freeCrateIntervalInMinutes = 960;
 		inv.cratesConveyorBeltFirstSequence = new List<CrateData.CrateConveyorBeltTimeSequence>();
 		inv.cratesConveyorBeltNormalSequence = new List<CrateData.Type> { CrateData.Type.Classic };
 

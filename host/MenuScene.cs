@@ -291,7 +291,8 @@ public static partial class MenuScene
 		return panel;
 	}
 
-	/// <summary>The pack form the shop's packs open: the pack's icon, its contents in rows and the buy buttons.</summary>
+	/// <summary>The pack form the shop's packs open: the pack's icon, its contents in rows and the buy buttons; and the
+	/// prompt its close opens at an offer's last chance (Interested, Not interested or the back key).</summary>
 	static UIPackShopInfo PackShopInfo(Transform forms)
 	{
 		UIPackShopInfo info = Hidden<UIPackShopInfo>(forms, "PackShopInfo");
@@ -311,6 +312,10 @@ public static partial class MenuScene
 		info.morePacksButton.button.onClick.AddPersistentListener(info.OnShowMoreOffersButtonClicked);
 		info.limitedTimeOfferRoot = Node(t, "LimitedTimeOffer");
 		info.limitedTimeOfferLeftText = Label(info.limitedTimeOfferRoot, "Left");
+		info.lastChancePrompt = Hidden<UIPackShopLastChancePrompt>(forms, "PackShopLastChance");
+		info.lastChancePrompt.packShopInfo = info;
+		Add<Button>(info.lastChancePrompt.transform, "Interested").onClick.AddPersistentListener(info.lastChancePrompt.OnInterestedButtonClicked);
+		BackKeyButton(info.lastChancePrompt.transform, "NotInterested").onClick.AddPersistentListener(info.lastChancePrompt.OnNotInterestedButtonClicked);
 		return info;
 	}
 

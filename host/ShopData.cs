@@ -7,8 +7,8 @@ using static GameScene;
 /// <summary>
 /// What the game's assets hold for the menu's spending jobs, made in code: the currencies' colours
 /// and icons and money's gold rate, the rarities' colours, the stat table, each item's upgrade
-/// levels and second skin, and the store's products (their prices registered with the store, as
-/// its console holds them); and the prefab of a crate's opening.
+/// levels and second skin, and the store's products (a limited-time pack among them; their prices
+/// registered with the store, as its console holds them); and the prefab of a crate's opening.
 /// </summary>
 public static class ShopData
 {
@@ -62,6 +62,15 @@ public static class ShopData
 		starter.pack.gold = 100;
 		starter.pack.money = 1000;
 		starter.pack.blueprints.Add(Blueprint.CreatePlayerItemBlueprint(inv.weapons[1], 3));
+		// Reaching the top rank opens its three days at half price.
+		IAPData limited = AddProduct(inv, "PackLimited", IAPData.Type.Pack, 0, 4.99m, icon);
+		limited.playerLevelToUnlock = 5;
+		limited.isLimitedTimeOffer = true;
+		limited.limitedTimeOfferDuration = 3 * 24 * 3600;
+		limited.canBePurchasedMultipleTimes = false;
+		limited.pack.gold = 300;
+		limited.pack.money = 5000;
+		limited.pack.blueprints.Add(Blueprint.CreatePlayerItemBlueprint(inv.armors[1], 5));
 	}
 
 	/// <summary>

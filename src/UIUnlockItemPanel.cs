@@ -147,11 +147,11 @@ public class UIUnlockItemPanel : MonoBehaviour {
 			this._readyToUnlockItems.RemoveAt (0);
 
 			PlayerStats.PlayerItemProgress progress = item.GetProgress ();
-			progress.locked = false;
-			progress.isNew = true;
 			// Removes exactly the amount that made the item ready, so any extra blueprints stay
 			// collected.
 			progress.RemoveBlueprints (progress.GetUpgradeBlueprintsRequired ());
+			progress.locked = false;
+			progress.isNew = true;
 
 			EventManager.instance.onPlayerItemUnlockedEvent.Invoke (item);
 		}

@@ -157,6 +157,35 @@ public abstract partial class GameTest : IDisposable
 		return cards.Sum(card => card.blueprint.quantity);
 	}
 
+	/// <summary>Taps Claim on each currency reward the rewards show in turn; returns what they showed.</summary>
+	protected List<string> ClaimCurrencies()
+	{
+		UICurrencyRewardPanel panel = UIPendingRewards.instance.currencyRewardPanel;
+		List<string> shown = new List<string>();
+		while (panel.gameObject.activeInHierarchy)
+		{
+			RunUntil(() => panel.graphicsRoot.gameObject.activeSelf);
+			shown.Add(panel.rewardQuantityText.text);
+			Click(panel.transform, "Claim");
+			Run(0.1f);
+		}
+		return shown;
+	}
+
+	/// <summary>In a development build, from Home: Settings, the developer screen's LevelUp, the experience's Continue and
+	/// the new rank's gold claimed.</summary>
+	protected void LevelUpOnTheDeveloperScreen()
+	{
+		Click(MenuManager.instance.home.transform, "ButtonSettings");
+		UISettings settings = MenuManager.instance.formsRoot.GetComponentInChildren<UISettings>();
+		Click(settings.buttonDeveloper);
+		Click(settings.panelDeveloper, "LevelUp");
+		UILevelExperienceRewardPanel experience = null;
+		RunUntil(() => (experience = UnityEngine.Object.FindObjectOfType<UILevelExperienceRewardPanel>()) != null && experience.buttonContinue.gameObject.activeInHierarchy);
+		Click(experience.buttonContinue);
+		ClaimCurrencies();
+	}
+
 	/// <summary>A tap on a button (it must be on screen and interactable), then half a second of the game.</summary>
 	protected void Click(Button button)
 	{

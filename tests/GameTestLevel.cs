@@ -81,15 +81,22 @@ public abstract partial class GameTest
 	{
 		EnterMenu();
 		PlayerStats.instance.level = 3;
-		Click(MenuManager.instance.home.transform, "ButtonEvents");
-		Click(Object.FindObjectOfType<UISpecialEventButton>().button);
-		UISpecialEventInfoPanel info = ((UIEvents)MenuManager.instance.events).specialEventInfo;
-		Click(play(info).button.button);
+		UISpecialEventInfoPanel info = TapEventPlay(InventoryData.instance.specialEvents[0], play);
 		if (info.dpsPopup.gameObject.activeSelf)
 		{
 			Click(info.dpsPopup.buttonPlay.button.button);
 		}
 		RunUntil(() => InScene("Game") && GameManager.instance != null);
+	}
+
+	/// <summary>From Home, taps Events, the event's button and the Play button chosen on its form; returns the form.</summary>
+	protected UISpecialEventInfoPanel TapEventPlay(SpecialEventData specialEvent, System.Func<UISpecialEventInfoPanel, UIButtonPlay> play)
+	{
+		Click(MenuManager.instance.home.transform, "ButtonEvents");
+		Click(System.Array.Find(Object.FindObjectsOfType<UISpecialEventButton>(), b => b.data == specialEvent).button);
+		UISpecialEventInfoPanel info = ((UIEvents)MenuManager.instance.events).specialEventInfo;
+		Click(play(info).button.button);
+		return info;
 	}
 
 	/// <summary>From the start panel's tap, walks stage 1-1's tutorial step by step until the level plays.</summary>

@@ -73,6 +73,7 @@ public class LevelTest : GameTest
 		UILevelExperienceRewardPanel experience = null;
 		RunUntil(() => (experience = Object.FindObjectOfType<UILevelExperienceRewardPanel>()) != null && experience.buttonContinue.gameObject.activeInHierarchy);
 		experience.buttonContinue.onClick.Invoke();
+		ClaimCurrencies();
 		Assert.Equal(2, ClaimCards());
 		RunUntil(() => InScene("Menu"));
 		Assert.Equal(1, PlayerStats.instance.playerStatistics.gamesVictory);

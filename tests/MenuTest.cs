@@ -29,6 +29,18 @@ public class MenuTest : GameTest
 			.Select(card => card.GetComponent<UIScrollItem>().item).ToArray();
 	}
 
+	static SpecialEventData SecondEvent => InventoryData.instance.specialEvents[1];
+
+	/// <summary>A saved player at the second event's level taps its easy Play: the weapon it asks for is
+	/// locked, so its restrictions popup shows.</summary>
+	UIRestrictionsPopUp PlaySecondEvent()
+	{
+		PlayerStats.instance.level = SecondEvent.playerLevelToUnlock;
+		UIRestrictionsPopUp popup = TapEventPlay(SecondEvent, info => info.buttonPlayEasy).restrictionsPopup;
+		Assert.True(popup.gameObject.activeSelf);
+		return popup;
+	}
+
 	static void AssertShowing(MenuManager.Type type, UIMenu screen)
 	{
 		Assert.Equal(type, Menu.GetCurrentMenu());
@@ -79,13 +91,7 @@ public class MenuTest : GameTest
 	public void ACategoryLoadsItsItemsIntoTheArmoryListAndTheRestrictionsAreShown()
 	{
 		EnterMenu();
-		// A stage that asks for the second weapon, as the stage panel hands it on before the armory.
-		RestrictionData restriction = ScriptableObject.CreateInstance<RestrictionData>();
-		restriction.restrictionType = RestrictionData.RestrictionType.Weapon;
-		restriction.weapon = (WeaponData)InventoryData.instance.GetItemByIdent("WeaponSecond");
-		UIArmory.restrictions.Add(restriction);
-
-		Click(Menu.home.transform, "ButtonArmory");
+		Click(PlaySecondEvent().buttonArmory);
 		Assert.True(Armory.categoriesRoot.gameObject.activeSelf);
 		Click(Armory.categoriesRoot, "CategoryTrunk");
 
@@ -93,8 +99,34 @@ public class MenuTest : GameTest
 		Assert.False(Armory.categoriesRoot.gameObject.activeSelf);
 		Assert.Equal(InventoryData.instance.trunks.ToArray(), ListedItems());
 		UIRestrictionRow row = Assert.Single(Armory.armoryRestrictions.restrictionsContainer.GetComponentsInChildren<UIRestrictionRow>());
-		Assert.Same(restriction, row.restriction);
+		Assert.Same(SecondEvent.restrictions[0], row.restriction);
 		Assert.True(row.crossIcon.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AnEventsLockedWeaponLeadsToTheArmoryAndOnceItIsEquippedTheEventPlays()
+	{
+		EnterMenu();
+		UIRestrictionsPopUp popup = PlaySecondEvent();
+		Assert.False(popup.buttonEquip.gameObject.activeSelf);
+		Click(popup.buttonArmory);
+		AssertShowing(MenuManager.Type.Armory, Armory);
+		UIRestrictionRow row = Assert.Single(Armory.armoryRestrictions.restrictionsContainer.GetComponentsInChildren<UIRestrictionRow>());
+		PlayerItemData weapon = row.restriction.weapon;
+		Assert.True(row.crossIcon.gameObject.activeSelf);
+
+		// The player has unlocked the weapon since; equipped, it meets the event's restriction.
+		weapon.GetProgress().locked = false;
+		Click(Armory.categoriesRoot, "CategoryWeapon");
+		Click(Armory.itemsScroll.scroll.content.GetComponentsInChildren<UIScrollItem>().First(card => card.item == weapon).GetComponent<Button>());
+		Click(Armory.itemsRoot.GetComponentInChildren<UIItemInfoPanel>().equipButton.button);
+		Assert.Same(weapon, PlayerStats.instance.equippedWeapon.item);
+		Click(Menu.header.backButton);
+		Click(Menu.header.backButton);
+		UISpecialEventInfoPanel info = ((UIEvents)Menu.events).specialEventInfo;
+		Click(info.buttonPlayEasy.button.button);
+		RunUntil(() => InScene("Game") && GameManager.instance != null);
+		Assert.Same(SecondEvent.stageEasy, GameManager.instance.stage);
 	}
 
 	[Fact]
@@ -284,13 +316,13 @@ public class MenuTest : GameTest
 	public void TheArmoryKeepsTheStagesRestrictionsUntilLeftAndAWeaponUpgradeReturnsToTheStage()
 	{
 		EnterMenu();
-		UIArmory.restrictions.Add(ScriptableObject.CreateInstance<RestrictionData>());
-		Click(Menu.home.transform, "ButtonArmory");
+		Click(PlaySecondEvent().buttonArmory);
 		Click(Armory.categoriesRoot, "CategoryWeapon");
 		Click(Menu.header.backButton);
 		Assert.True(Armory.armoryRestrictions.gameObject.activeSelf);
 		Click(Menu.header.backButton);
 		Assert.Empty(UIArmory.restrictions);
+		Click(Menu.header.homeButton);
 
 		// The stage form's weapon button, then the weapon's upgrade: at the end of its stats animation.
 		PlayerStats.instance.currencyMoney = 450;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,8 +36,9 @@ public class PlayTest : GameTest
 		Input.SetMouse(Vector3.zero, false);
 	}
 
-	/// <summary>Wins the campaign stage being played and taps through its victory and experience back to the menu.</summary>
-	void WinCampaignStage()
+	/// <summary>Wins the campaign stage being played and taps through its victory, experience and rewards back to the
+	/// menu; returns the currency rewards shown (a new rank's).</summary>
+	List<string> WinCampaignStage()
 	{
 		WinLevel();
 		VictoryCampaignHUD victory = null;
@@ -45,16 +47,18 @@ public class PlayTest : GameTest
 		UILevelExperienceRewardPanel experience = Find<UILevelExperienceRewardPanel>();
 		RunUntil(() => experience.buttonContinue.gameObject.activeInHierarchy);
 		Click(experience.buttonContinue);
+		List<string> currencies = ClaimCurrencies();
 		if (UIPendingRewards.instance.blueprintRewardPanel.gameObject.activeInHierarchy)
 		{
 			ClaimCards(); // 1-1's kill mission, done by the tutorial's targets.
 		}
 		RunUntil(() => InScene("Menu") && MenuManager.instance != null);
 		Run(1.5f);
+		return currencies;
 	}
 
 	[Fact]
-	public void CampaignStagesArePlayedForEnergyAndAVictoryLevelsUpAndTheCampaignAndBeltTutorialsFollow()
+	public void CampaignStagesArePlayedForEnergyAndAVictoryLevelsUpPayingEachRanksGoldAndTheCampaignAndBeltTutorialsFollow()
 	{
 		EnterMenu();
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
@@ -63,8 +67,10 @@ public class PlayTest : GameTest
 
 		PlayStage(Stage(1));
 		Assert.Equal(9, PlayerStats.instance.currencyEnergy);
-		WinCampaignStage();
+		// Its experience takes the player through ranks 2 and 3, each showing and paying its gold.
+		Assert.Equal(new[] { "Gold 10", "Gold 20" }, WinCampaignStage());
 		Assert.Equal(3, PlayerStats.instance.level);
+		Assert.Equal(5 + 30, PlayerStats.instance.currencyGold); // and the kill mission's 5
 
 		// The campaign tutorial shows over Home: each step's prompt and the button it waits for, ending on the next stage's form.
 		UITutorial step = null;

@@ -106,12 +106,7 @@ public class ServicesTest : GameTest
 	{
 		Environment.SetEnvironmentVariable("GAME_DEVELOPMENT_BUILD", "1");
 		EnterMenu();
-		UISettings settings = OpenSettings();
-		Click(settings.buttonDeveloper);
-		Click(settings.panelDeveloper, "LevelUp");
-		UILevelExperienceRewardPanel experience = null;
-		RunUntil(() => (experience = UnityEngine.Object.FindObjectOfType<UILevelExperienceRewardPanel>()) != null && experience.buttonContinue.gameObject.activeInHierarchy);
-		Click(experience.buttonContinue);
+		LevelUpOnTheDeveloperScreen();
 		UIReviewGamePanelInteractive review = MenuManager.instance.reviewGamePanel;
 		Run(1f);
 		Assert.True(review.gameObject.activeSelf);
@@ -186,16 +181,14 @@ public class ServicesTest : GameTest
 	public void TheReminderNeedsACooldownAndWaitsForTheSlowestUnlockedCrate()
 	{
 		StartGame();
+		// The premium crate's level: the epic crate (960 minutes) is still locked.
+		PlayerStats.instance.level = InventoryData.instance.GetCrateByType(CrateData.Type.Premium).playerLevelToUnlock;
 		log.Clear();
 		Engine.ApplicationPause(true);
 		Engine.ApplicationPause(false);
 		Assert.DoesNotContain(log, IsScheduled);
 
-		InventoryData inv = InventoryData.instance;
-		inv.GetCrateByType(CrateData.Type.Premium).freeCrateIntervalInMinutes = 480;
-		inv.GetCrateByType(CrateData.Type.Epic).freeCrateIntervalInMinutes = 960;
-		inv.GetCrateByType(CrateData.Type.Epic).playerLevelToUnlock = PlayerStats.instance.level + 1;
-		foreach (CrateData crate in inv.crates)
+		foreach (CrateData crate in InventoryData.instance.crates)
 		{
 			crate.ResetTimeForNextFreeCrate();
 		}

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -72,7 +73,7 @@ public class SpendingTest : GameTest
 	}
 
 	[Fact]
-	public void CraftingTheBlueprintsALockedItemLacksSpendsScrapAndShowsThem()
+	public void CraftingTheBlueprintsALockedItemLacksSpendsScrapShowsThemAndItsUnlockTakesThem()
 	{
 		EnterMenu();
 		CurrencyManager.instance.AddCurrency(CurrencyData.Type.Scrap, 6000);
@@ -86,6 +87,9 @@ public class SpendingTest : GameTest
 		Assert.Equal(1000, Player.currencyScrap);
 		Assert.Empty(Player.pendingRewards);
 		Assert.Equal(5, Item("ArmorSecond").GetProgress().blueprintsCollected);
+		Click(UIPendingRewards.instance.unlockItemPanel.transform, "Claim");
+		Assert.False(Item("ArmorSecond").GetProgress().locked);
+		Assert.Equal(0, Item("ArmorSecond").GetProgress().blueprintsCollected);
 	}
 
 	[Fact]
@@ -152,6 +156,46 @@ public class SpendingTest : GameTest
 
 		Assert.False(offer.gameObject.activeSelf);
 		Assert.Equal(MenuManager.Type.Shop, Menu.GetCurrentMenu());
+	}
+
+	[Fact]
+	public void TheLimitedPackIsOfferedAtItsRankForItsWindowUnpaidAndGoesWithItsLastChance()
+	{
+		Environment.SetEnvironmentVariable("GAME_DEVELOPMENT_BUILD", "1");
+		EnterMenu();
+		IAPData pack = InventoryData.instance.iaps.Find(iap => iap.isLimitedTimeOffer);
+		// A saved player a rank below the pack's levels up on the developer screen; the level-up offers it.
+		Player.level = pack.playerLevelToUnlock - 1;
+		LevelUpOnTheDeveloperScreen();
+		UIPackShopInfo offer = Menu.packShopInfoPanel;
+		RunUntil(() => offer.gameObject.activeSelf);
+		Assert.Same(pack, offer.packData);
+		Assert.Equal("Offer ends in 2 days", offer.limitedTimeOfferLeftText.text);
+		Assert.False(offer.buyButton.gameObject.activeSelf);
+		Click(offer.buyButtonOffer.button);
+		Assert.True(offer.gameObject.activeSelf);
+		Assert.Contains("[IAPManager] OnPurchaseFailed", log);
+		Assert.Empty(Player.purchasedIAPs);
+		Click(offer.transform, "Close");
+
+		// The header's message leads to the shop, whose card counts down.
+		UIMessage message = Menu.header.messagesScroll.scroll.content.GetComponentsInChildren<UIMessage>().Single(m => m.textMessage.text == "Special offers available!");
+		Click(message.GetComponent<Button>());
+		UIShopItem card = ((UIShop)Menu.shop).scroll.content.GetComponentsInChildren<UIShopItem>().Single(item => item.data == pack);
+		Assert.Equal("Offer ends in 2 days", card.limitedTimeOfferLeftText.text);
+
+		// The window over (the player's saved timer ran out), the next start offers it a last time; declined, it is gone.
+		Player.SetDateTrigger(pack.ident, DateTime.Now.AddSeconds(-1));
+		log.Clear();
+		Player.Save();
+		RunUntil(() => log.Contains("[SaveGameManager] Local data saved"));
+		Restart();
+		EnterMenu();
+		Assert.Equal("Last chance!", Menu.packShopInfoPanel.limitedTimeOfferLeftText.text);
+		UIPackShopLastChancePrompt lastChance = Menu.packShopInfoPanel.lastChancePrompt;
+		Assert.Equal(pack.ident, lastChance.iap.ident);
+		Click(lastChance.transform, "NotInterested");
+		Assert.DoesNotContain(OpenShop().scroll.content.GetComponentsInChildren<UIShopItem>(), item => item.data.isLimitedTimeOffer);
 	}
 
 	[Fact]
