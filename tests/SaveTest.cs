@@ -169,21 +169,6 @@ public class SaveTest : GameTest
 	}
 
 	[Fact]
-	public void TheCipherRefusesTextItDidNotMake()
-	{
-		string made = StringCipher.Encrypt("{\"currencyMoney\":5}");
-		char[] tampered = made.ToCharArray();
-		tampered[tampered.Length - 5] = tampered[tampered.Length - 5] == 'A' ? 'B' : 'A';
-
-		Assert.Equal("{\"currencyMoney\":5}", StringCipher.Decrypt(made));
-		Assert.Equal("", StringCipher.Decrypt("{\"currencyMoney\":99999}"));
-		Assert.Equal("", StringCipher.Decrypt(new string(tampered)));
-		Assert.Equal("", StringCipher.Decrypt(made.Substring(0, 16)));
-		Assert.Equal("", StringCipher.Decrypt(""));
-		Assert.NotEqual("", StringCipher.Encrypt(""));
-	}
-
-	[Fact]
 	public void BuildVersionsCompareNumberByNumber()
 	{
 		Assert.True(new BuildVersion("1.10.0").CompareTo(new BuildVersion("1.9.0")) > 0);

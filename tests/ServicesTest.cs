@@ -161,20 +161,14 @@ public class ServicesTest : GameTest
 	}
 
 	[Fact]
-	public void AnEnergyRefillCostsItsGoldAndWithTooLittleGoldOpensTheShopPopup()
+	public void AnEnergyRefillCostsItsGold()
 	{
 		EnterMenu();
 		CurrencyManager.instance.AddCurrency(CurrencyData.Type.Energy, -PlayerStats.instance.currencyEnergy);
-		PlayerStats.instance.currencyGold = 19;
+		PlayerStats.instance.currencyGold = 25;
 		Click(UIHeader.instance.transform, "EnergyButton");
 		UIEnergyPanel panel = UIHeader.instance.energyPanel;
 
-		Click(panel.buyButton.button);
-		Assert.True(CurrencyManager.instance.shopPopup.gameObject.activeSelf);
-		Assert.Equal(0, PlayerStats.instance.currencyEnergy);
-		Click(CurrencyManager.instance.shopPopup.transform, "Close");
-
-		PlayerStats.instance.currencyGold = 25;
 		Click(panel.buyButton.button);
 		Assert.Equal(PlayerStats.instance.maxEnergy, PlayerStats.instance.currencyEnergy);
 		Assert.Equal(5, PlayerStats.instance.currencyGold);

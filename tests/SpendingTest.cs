@@ -51,24 +51,37 @@ public class SpendingTest : GameTest
 	}
 
 	[Fact]
-	public void WithTooLittleMoneyTheUpgradeOffersAConversionAndClosingItSpendsNothing()
+	public void WithTooLittleMoneyTheUpgradeOffersAConversionOfTheGoldRoundedUpAndSendsToTheShopWhenGoldIsShort()
 	{
 		EnterMenu();
 		PlayerItemData armor = Item("ArmorDefault");
 		Player.currencyMoney = 100;
-		Player.currencyGold = 50;
+		Player.currencyGold = 20;
 		armor.GetProgress().blueprintsCollected = 3;
-
 		UIItemUpgradePanel panel = OpenItem(armor);
+
+		// Closed, the conversion spends nothing.
 		Click(panel.buttonUpgrade.button);
 		Assert.True(Conversion.gameObject.activeSelf);
 		Click(Conversion.transform, "Close");
-
 		Assert.False(Conversion.gameObject.activeSelf);
-		Assert.Equal(1, armor.GetProgress().level);
 		Assert.Equal(3, armor.GetProgress().blueprintsCollected);
+
+		// 450 money at 20 a gold piece: 22.5, so 23 gold.
+		Click(panel.buttonUpgrade.button);
+		Assert.Equal(23, Conversion.currencyFromQuantity);
+		Click(Conversion.buttonCurrency.button);
+		Assert.True(ShopPopup.gameObject.activeSelf);
+		Assert.Equal(20, Player.currencyGold);
 		Assert.Equal(100, Player.currencyMoney);
-		Assert.Equal(50, Player.currencyGold);
+		Assert.Equal(1, armor.GetProgress().level);
+
+		Player.currencyGold = 30;
+		Click(panel.buttonUpgrade.button);
+		Click(Conversion.buttonCurrency.button);
+		Assert.Equal(7, Player.currencyGold);
+		Assert.Equal(100 + 23 * 20 - 450, Player.currencyMoney);
+		Assert.Equal(2, armor.GetProgress().level);
 	}
 
 	[Fact]
@@ -253,33 +266,6 @@ public class SpendingTest : GameTest
 	}
 
 	// Rules the jobs rest on ---------------------------------------------------------------------
-
-	[Fact]
-	public void AConversionAsksTheGoldRoundedUpAndSendsToTheShopWhenGoldIsShort()
-	{
-		EnterMenu();
-		PlayerItemData armor = Item("ArmorDefault");
-		Player.currencyMoney = 100;
-		Player.currencyGold = 20;
-		armor.GetProgress().blueprintsCollected = 3;
-		UIItemUpgradePanel panel = OpenItem(armor);
-
-		// 450 money at 20 a gold piece: 22.5, so 23 gold.
-		Click(panel.buttonUpgrade.button);
-		Assert.Equal(23, Conversion.currencyFromQuantity);
-		Click(Conversion.buttonCurrency.button);
-		Assert.True(ShopPopup.gameObject.activeSelf);
-		Assert.Equal(20, Player.currencyGold);
-		Assert.Equal(100, Player.currencyMoney);
-		Assert.Equal(1, armor.GetProgress().level);
-
-		Player.currencyGold = 30;
-		Click(panel.buttonUpgrade.button);
-		Click(Conversion.buttonCurrency.button);
-		Assert.Equal(7, Player.currencyGold);
-		Assert.Equal(100 + 23 * 20 - 450, Player.currencyMoney);
-		Assert.Equal(2, armor.GetProgress().level);
-	}
 
 	[Fact]
 	public void AGoldPriceTheBalanceCannotPayOpensTheShopPopupAndSpendsNothing()
