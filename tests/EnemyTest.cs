@@ -35,11 +35,24 @@ public class EnemyTest : GameTest
 		StartPlaying();
 	}
 
-	/// <summary>Plays stage 1-3, at half difficulty, up to its first squadron's soldier, the one enemy there that fires.</summary>
+	/// <summary>Plays stage 1-3, at half difficulty, up to its first squadron's soldier, the one enemy there that fires; the runner has landed.</summary>
 	void PlaySoldier()
 	{
 		PlayCampaignStage(3);
+		RunToLanding();
 		RunWatching(() => _enemies.Exists(e => e.type == Enemy.Type.SoldierPistol));
+	}
+
+	/// <summary>Plays stage 1-4, blasting that many of its bosses in turn as each can be shot.</summary>
+	void PlayBossesPast(int bosses)
+	{
+		PlayCampaignStage(4);
+		for (int i = 0; i < bosses; i++)
+		{
+			Enemy boss = null;
+			RunUntil(() => (boss = Array.Find(Object.FindObjectsOfType<Enemy>(), e => e.data.boss && e.CanBeShot())) != null, 60f);
+			Blast(BigBlast(), boss.gameObject);
+		}
 	}
 
 	Seen Soldier()
@@ -54,35 +67,28 @@ public class EnemyTest : GameTest
 		StartPlaying();
 	}
 
-	/// <summary>Plays the event's hard stage until its helicopter comes.</summary>
+	/// <summary>Plays the event's hard stage, the runner landed, until its helicopter comes.</summary>
 	EnemyHelicopter PlayHelicopter()
 	{
 		PlayEventStage(info => info.buttonPlayHard);
+		RunToLanding();
 		RunUntil(() => Find<EnemyHelicopter>() != null, 60f);
 		return Find<EnemyHelicopter>();
 	}
 
-	/// <summary>Taps the start panel and runs until the level plays; the runner lands from his parachute.</summary>
+	/// <summary>Taps the start panel: the level plays and the runner comes down by parachute.</summary>
 	void StartPlaying()
 	{
 		Run(0.6f);
-		Find<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
-		RunUntil(() => GameManager.instance.GetCurrentState() == GameManager.State.Play);
-		Runner().gameObject.AddComponent<Feet>();
+		Click(Find<MissionStartPanelHUD>().GetComponent<Button>());
 		EventManager.instance.onEnemySquadronCleared.AddListener(() => _squadronsCleared++);
 	}
 
-	/// <summary>The physics engine's part: the runner's feet touch the terrain once his parachute has landed him.</summary>
-	class Feet : MonoBehaviour
+	/// <summary>Runs, noting enemies, until the parachute sets the runner down; he touches the terrain.</summary>
+	void RunToLanding()
 	{
-		void Update()
-		{
-			MamboVehicleOnFoot runner = GetComponent<MamboVehicleOnFoot>();
-			if (!runner.onFloor && runner.animator.GetCurrentAnimatorStateInfo(0).IsName("Run"))
-			{
-				Land();
-			}
-		}
+		RunWatching(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
+		Land();
 	}
 
 	/// <summary>Runs frames until the condition holds, noting each enemy and enemy shot as it appears.</summary>
@@ -220,13 +226,7 @@ public class EnemyTest : GameTest
 	public void AFixedDoubleWeaponFiresFromItsTwoSourcesInTurnAlongItsDirectionAsItIsAtEachShot()
 	{
 		// Stage 1-4's fourth boss, the droid: its machine gun's two barrels, turned by its skeleton as it aims.
-		PlayCampaignStage(4);
-		Enemy boss = null;
-		for (int i = 0; i < 3; i++)
-		{
-			RunUntil(() => (boss = Array.Find(Object.FindObjectsOfType<Enemy>(), e => e.data.boss && e.CanBeShot())) != null, 60f);
-			Blast(BigBlast(), boss.gameObject);
-		}
+		PlayBossesPast(3);
 		EnemyWeaponSourceFixedDouble gun = null;
 		RunUntil(() => (gun = Find<EnemyWeaponSourceFixedDouble>()) != null, 60f);
 		List<int> barrels = new List<int>();
@@ -283,7 +283,7 @@ public class EnemyTest : GameTest
 		Assert.False(GameManager.instance.subMission2.isComplete);
 		GameObject mine = null;
 		RunWatching(() => (mine = Array.Find(ShootableEnemies(), e => e.GetComponent<Enemy>().data.type == Enemy.Type.SoldierMine)) != null, 60f);
-		CanvasHUD.GetHUD().grenadeButton.button.onClick.Invoke();
+		Click(CanvasHUD.GetHUD().grenadeButton.button);
 		Gun grenade = null;
 		RunUntil(() => (grenade = Array.Find(Object.FindObjectsOfType<Gun>(), g => g.isGrenadeGun)) != null, 1f);
 		Blast(grenade, mine);
@@ -461,14 +461,17 @@ public class EnemyTest : GameTest
 		RunWatching(() => _shots.Count == 1);
 		Assert.InRange(_shotTimes[0] - Soldier().time, 1f, 1.25f + 1f / 30f + 0.01f);
 
-		EnemyWeaponSource rifle = Find<EnemyWeaponSource>();
-		rifle.canAutoFire = false;
-		RunWatching(() => !rifle.IsFiringBurst());
-		int fired = _shots.Count;
-		Watch(2.5f);
-		Assert.Equal(fired, _shots.Count);
-		rifle.canAutoFire = true;
-		RunWatching(() => _shots.Count > fired, 2f);
+		// Stage 1-4's fifth boss, the airbus: its machine gun holds its fire while its ramp is open, and fires again once it is shut.
+		Restart();
+		PlayBossesPast(4);
+		EnemyBossAirbus airbus = null;
+		RunUntil(() => (airbus = Find<EnemyBossAirbus>()) != null, 60f);
+		EnemyWeaponSource gun = airbus.weaponMachineGun;
+		RunUntil(() => airbus.ramp.eulerAngles.z > 59f, 30f);
+		Run(0.1f);
+		RunUntil(() => !gun.IsFiringBurst(), 1f);
+		RunUntil(() => { Assert.False(gun.IsFiringBurst()); return airbus.ramp.eulerAngles.z < 1f; }, 20f);
+		RunUntil(() => gun.IsFiringBurst(), 3f);
 	}
 
 	[Fact]
@@ -567,6 +570,7 @@ public class EnemyTest : GameTest
 	{
 		// Stage 1-3's heavy helicopter, which tilts 5 degrees at most.
 		PlayCampaignStage(3);
+		RunToLanding();
 		EnemyHelicopter helicopter = null;
 		RunUntil(() => (helicopter = Find<EnemyHelicopter>()) != null, 120f);
 		Animator graph = helicopter.GetComponent<Animator>();

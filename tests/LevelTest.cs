@@ -26,7 +26,7 @@ public class LevelTest : GameTest
 	{
 		EnterCampaignStage(1, 2);
 		Run(0.6f);
-		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 		RunUntil(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
 	}
 
@@ -69,10 +69,10 @@ public class LevelTest : GameTest
 		VictoryCampaignHUD victory = null;
 		RunUntil(() => (victory = Object.FindObjectOfType<VictoryCampaignHUD>()) != null && victory.nextButton.gameObject.activeInHierarchy);
 		Assert.Equal(money + 150, PlayerStats.instance.currencyMoney);
-		victory.nextButton.onClick.Invoke();
+		Click(victory.nextButton);
 		UILevelExperienceRewardPanel experience = null;
 		RunUntil(() => (experience = Object.FindObjectOfType<UILevelExperienceRewardPanel>()) != null && experience.buttonContinue.gameObject.activeInHierarchy);
-		experience.buttonContinue.onClick.Invoke();
+		Click(experience.buttonContinue);
 		Assert.Equal(2, ClaimCards());
 		RunUntil(() => InScene("Menu"));
 		Assert.Equal(1, PlayerStats.instance.playerStatistics.gamesVictory);
@@ -167,7 +167,7 @@ public class LevelTest : GameTest
 		// The event's easy stage: kill its three jeeps.
 		EnterEventStage(info => info.buttonPlayEasy);
 		Run(0.6f);
-		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 		RunUntil(() => Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
 		Land();
 		HoldScreen();
@@ -209,7 +209,7 @@ public class LevelTest : GameTest
 	{
 		StartLevel();
 		RunUntil(() => ShootableEnemies().Length == 2);
-		CanvasHUD.GetHUD().grenadeButton.button.onClick.Invoke();
+		Click(CanvasHUD.GetHUD().grenadeButton.button);
 		Gun grenade = null;
 		RunUntil(() => (grenade = System.Array.Find(Object.FindObjectsOfType<Gun>(), g => g.isGrenadeGun)) != null, 1f);
 		foreach (GameObject enemy in ShootableEnemies())
@@ -294,7 +294,7 @@ public class LevelTest : GameTest
 		Click(MenuManager.instance.home.transform, "ButtonCampaign");
 		PlayStage(Stage());
 		Run(0.6f);
-		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 		Land();
 		HoldScreen();
 
@@ -312,7 +312,7 @@ public class LevelTest : GameTest
 		Assert.True(victory.missionHUD3.rewardedMark.gameObject.activeSelf);
 		Assert.Equal(money + 2, PlayerStats.instance.currencyMoney);
 		Assert.Equal(gold, PlayerStats.instance.currencyGold);
-		victory.nextButton.onClick.Invoke();
+		Click(victory.nextButton);
 		RunUntil(() => InScene("Menu"));
 
 		Restart();
@@ -328,7 +328,7 @@ public class LevelTest : GameTest
 		Run(0.6f);
 		Engine.ApplicationPause(true);
 		Assert.Equal(GameManager.State.Init, GameManager.instance.GetCurrentState());
-		Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>().onClick.Invoke();
+		Click(Object.FindObjectOfType<MissionStartPanelHUD>().GetComponent<Button>());
 		WalkTutorial();
 
 		GameManager.instance.EnableBulletTime(3f);
@@ -342,7 +342,7 @@ public class LevelTest : GameTest
 		Run(5f);
 		Assert.Equal(played, GameManager.instance.elapsedPlayedTime);
 
-		pause.transform.Find("Resume").GetComponent<Button>().onClick.Invoke();
+		Click(pause.transform, "Resume");
 		Assert.False(pause.gameObject.activeSelf);
 		Assert.Equal(GameManager.State.Play, GameManager.instance.GetCurrentState());
 		Assert.Equal(GameManager.instance.GetBulletTimeScale(), Time.timeScale);

@@ -173,7 +173,7 @@ public class WorldTest : GameTest
 		Assert.Equal(21, health.health);
 		PickUp<ItemHealth>();
 		Assert.Equal(25, health.health);
-		CanvasHUD.GetHUD().grenadeButton.button.onClick.Invoke();
+		Click(CanvasHUD.GetHUD().grenadeButton.button);
 		RunUntil(() => body.grenadeSlot.numGrenades == 2, 1f);
 		PickUp<ItemGrenade>();
 		Assert.Equal(3, body.grenadeSlot.numGrenades);
