@@ -148,6 +148,8 @@ public class CrateData : ScriptableObject
         {
             lootedCrate.Add(crateLoot.lootBlueprint(this.minRarityLoot));
         }
+        // A roll finds nothing once no eligible item is left.
+        lootedCrate.RemoveAll(blueprint => blueprint == null);
 
         // Find out if we need to ensure a minimum rarity.
         RarityData.Type highestRarity = RarityData.Type.Common;
@@ -168,6 +170,7 @@ public class CrateData : ScriptableObject
             lootedCrate.Add(crateLoot.lootBlueprint(this.minRarityLoot));
         }
 
+        lootedCrate.RemoveAll(blueprint => blueprint == null);
         // Shuffle the list of blueprints.
         lootedCrate.Shuffle();
 

@@ -149,7 +149,7 @@ public class CrateLoot
 
         }
 
-        if (blueprint == null)
+        if (blueprint == null && items.Count > 0)
         {
             blueprint = Blueprint.CreatePlayerItemBlueprint(items[Random.Range(0, items.Count)], 1);
         }
