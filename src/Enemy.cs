@@ -222,10 +222,10 @@ public class Enemy : MonoBehaviour
         float healthMultiplier = 1;
 
         // For a pursuit target, value holds a health multiplier, for example "2.5". float.Parse
-        // throws if the text is not a number, and it uses the current culture.
+        // throws if the text is not a number, and it uses the invariant culture.
         if (extraData != null && extraData.type == ExtraData.Type.PursuitTarget)
         {
-            healthMultiplier = float.Parse(extraData.value);
+            healthMultiplier = float.Parse(extraData.value, System.Globalization.CultureInfo.InvariantCulture);
             var targetHUD = Instantiate(EnemyManager.instance.inGameTargetHUD, CanvasHUD.GetHUD().inGameHUDContainer);
             targetHUD.targetTransform = transform;
         }
