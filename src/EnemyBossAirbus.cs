@@ -8,25 +8,26 @@ public class EnemyBossAirbus : Enemy
     public EnemyWeaponSource weaponBarrel;
     public EnemyWeaponSource weaponMachineGun;
 
+    private Coroutine spawnRoutine;
+    private Coroutine rampRoutine;
+    private Coroutine rampStepRoutine;
+
     protected override void Start()
     {
         base.Start();
 
-        StartCoroutine(RampCoroutine());
-        StartCoroutine(SpawnEnemiesCoroutine());
+        rampRoutine = StartCoroutine(RampCoroutine());
+        spawnRoutine = StartCoroutine(SpawnEnemiesCoroutine());
     }
 
     protected override void OnDestroyByHits()
     {
         base.OnDestroyByHits();
 
-        // These stop by name, so they only affect coroutines that were started by name. Start
-        // launches its routines through IEnumerator calls.
-        StopCoroutine("SpawnEnemiesCoroutine");
-        StopCoroutine("RampCoroutine");
-        StopCoroutine("OpenRampCoroutine");
-        StopCoroutine("ThrowBarrelCoroutine");
-        StopCoroutine("CloseRampCoroutine");
+        // These stop the routines through the handles kept when they were started.
+        if (spawnRoutine != null) StopCoroutine(spawnRoutine);
+        if (rampRoutine != null) StopCoroutine(rampRoutine);
+        if (rampStepRoutine != null) StopCoroutine(rampStepRoutine);
     }
 
     IEnumerator SpawnEnemiesCoroutine()
@@ -72,9 +73,12 @@ public class EnemyBossAirbus : Enemy
         // cycles.
         while (healthBar.health > 0)
         {
-            yield return StartCoroutine(OpenRampCoroutine());
-            yield return StartCoroutine(ThrowBarrelCoroutine());
-            yield return StartCoroutine(CloseRampCoroutine());
+            rampStepRoutine = StartCoroutine(OpenRampCoroutine());
+            yield return rampStepRoutine;
+            rampStepRoutine = StartCoroutine(ThrowBarrelCoroutine());
+            yield return rampStepRoutine;
+            rampStepRoutine = StartCoroutine(CloseRampCoroutine());
+            yield return rampStepRoutine;
         }
     }
 
