@@ -15,7 +15,7 @@ public class EnemyBossTankAim : StateMachineBehaviour
 
         // Steps the turret toward -18 degrees at 10 degrees per second; DeltaAngle keeps the check
         // correct when eulerAngles reports the angle as 342.
-        if (Mathf.Abs(Mathf.DeltaAngle(rot.z, -18)) > Mathf.Epsilon)
+        if (Mathf.Abs(Mathf.DeltaAngle(rot.z, -18)) > Time.deltaTime * 10f)
         {
             rot.z = Mathf.MoveTowardsAngle(rot.z, -18, Time.deltaTime * 10f);
             _tank.aimRoot.transform.localRotation = Quaternion.Euler(rot);
