@@ -14,18 +14,18 @@ public class EnemyPrisionerJail : Enemy
     {
         // The jail is built before base.Start so it exists before the base setup runs.
         var prisionerJailPrefab = EntityManager.instance.prisionerJails[Random.Range(0, EntityManager.instance.prisionerJails.Count)];
+        _jail = Instantiate(prisionerJailPrefab);
 
         // The override applies only when the flag is on and a layer name is set. Otherwise the
         // jail keeps its own layers.
         if (overrideJailSortingLayer && overrideJailSortingLayerName.Length > 0)
         {
-            var renderers = prisionerJailPrefab.GetComponentsInChildren<SpriteRenderer>();
+            var renderers = _jail.GetComponentsInChildren<SpriteRenderer>();
             for (int i = 0; i < renderers.Length; i++)
             {
                 renderers[i].sortingLayerName = overrideJailSortingLayerName;
             }
         }
-        _jail = Instantiate(prisionerJailPrefab);
         _jail.transform.SetParent(jailContainer);
         _jail.transform.localPosition = Vector3.zero;
 
