@@ -87,15 +87,15 @@ public class EnemyWeaponData : ScriptableObject
         if (this.autoFire == true)
         {
             return
-                this.burstRate.Lerp(minus) *
                 this.shotsPerBurst.Lerp(difficulty) *
-                this.firePower;
+                this.firePower /
+                this.burstRate.Lerp(minus);
         }
 
         // Non-auto weapons use a fixed 3 to 6 factor in place of the burst rate.
         return
-            Mathf.Lerp(3.0f, 6.0f, minus) *
             this.shotsPerBurst.Lerp(difficulty) *
-            this.firePower;
+            this.firePower /
+            Mathf.Lerp(3.0f, 6.0f, minus);
     }
 }
