@@ -505,7 +505,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void ResumeBulletTime() {
-		if (!IsBulletTimeEnabled() && _bulletTimeRemaining > 0f) {
+		if (IsBulletTimeEnabled()) {
 			SetTimeScale(BULLET_TIME_SCALE);
 			AudioManager.instance.bulletTimeMixerSnapshot.TransitionTo(0.01f);
 		}
