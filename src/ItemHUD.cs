@@ -39,10 +39,10 @@ public class ItemHUD : MonoBehaviour
                 foreground.DOKill();
                 _lastSequence.Kill ();
 
-                // Reparent next to the background at its sibling index so the icon draws in its
-                // old place in the layout.
+                // Reparent next to the background, just after it in sibling order, so the icon draws
+                // over it in its old place in the layout.
                 foreground.transform.SetParent (background.transform.parent, true);
-                foreground.transform.SetSiblingIndex (background.transform.GetSiblingIndex ());
+                foreground.transform.SetSiblingIndex (background.transform.GetSiblingIndex () + 1);
                 foreground.transform.position = background.transform.position;
                 foreground.transform.rotation = Quaternion.identity;
 
