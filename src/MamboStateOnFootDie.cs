@@ -19,7 +19,7 @@ public class MamboStateOnFootDie : MamboStateOnFootMachineBehaviour
 
         // Both rates bring their value to zero in STOP_TIME. A speed of 4 falls by 5 per second.
         _parallaxStopFactor = _vehicle.autoParallaxSpeed / STOP_TIME;
-        _velocityStopFactor = _vehicle.velocity.x / STOP_TIME;
+        _velocityStopFactor = Mathf.Abs(_vehicle.autoMovementVelocityX) / STOP_TIME;
         _dieAnimationPlayed = false;
         _player.transform.rotation = Quaternion.identity;
 

@@ -101,6 +101,10 @@ public class LevelTest : GameTest
 		Assert.True(Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("PreDie"));
 		Click(Object.FindObjectOfType<SecondChanceHUD>().panel, "Refuse");
 		RunUntil(() => GameManager.instance.IsPlayerDead(), 1f);
+		// The body's run slows down as it falls.
+		float running = Mathf.Abs(Runner().autoMovementVelocityX);
+		Run(0.3f);
+		Assert.True(Mathf.Abs(Runner().autoMovementVelocityX) < running);
 		RunUntil(() => InScene("Loading"), 10f);
 		Assert.Equal(MenuManager.Type.Campaign, MenuManager.welcomeMenu);
 		Assert.Same(Stage(), UICampaign.welcomeStage);
