@@ -51,7 +51,7 @@ public class MamboStateOnFootParachute : MamboStateOnFootMachineBehaviour
 
         _elapsed += Time.deltaTime;
         // t reaches 1 at 3.5 s. The sinusoidal ease-out slows the descent near the end.
-        float t = Easing.Sinusoidal.Out(_elapsed / MamboStateOnFootParachute.duration);
+        float t = Easing.Sinusoidal.Out(Mathf.Clamp01(_elapsed / MamboStateOnFootParachute.duration));
         Vector2 pos = Vector2.Lerp(_fromPosition, _toPosition, t);
 
         // Last frame's horizontal speed is kept for the hand-off on exit.

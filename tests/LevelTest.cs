@@ -258,6 +258,13 @@ public class LevelTest : GameTest
 		Click(panel.GetComponent<Button>());
 		Assert.Equal(GameManager.State.Play, GameManager.instance.GetCurrentState());
 		Assert.Null(Object.FindObjectOfType<TutorialHUD>());
+
+		// At 25 frames a second too, the parachute sets the runner down at the end of its path.
+		for (float time = 0f; !Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"); time += 1f / 25f)
+		{
+			Assert.True(time < 5f, "still under the parachute");
+			Engine.Frame(1f / 25f);
+		}
 	}
 
 	[Fact]
