@@ -2,6 +2,7 @@ using UnityEngine;
 public class MamboStateTrunkReloadPut : MamboTrunkStateMachineBehaviour
 {
 	private float _audioReloadPutRemainingTime;
+	private bool _putDone;
 
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
@@ -21,6 +22,7 @@ public class MamboStateTrunkReloadPut : MamboTrunkStateMachineBehaviour
 		// Cleared on entry so a loop request from the previous cartridge can't re-trigger this
 		// state.
 		animator.SetBool("putAnotherOne", false);
+		_putDone = false;
 	}
 
 	public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
@@ -46,7 +48,12 @@ public class MamboStateTrunkReloadPut : MamboTrunkStateMachineBehaviour
 		{
 			return;
 		}
-		// Until the state changes, this runs on every update once the time has passed.
+		// This runs once per entry, on the first update after the time has passed.
+		if (_putDone)
+		{
+			return;
+		}
+		_putDone = true;
 		if (_player.body.weaponData.reloadOneByOne)
 		{
 			// One-by-one adds a cartridge. "putAnotherOne" loops back for the next one while below
