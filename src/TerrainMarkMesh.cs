@@ -103,8 +103,8 @@ public class TerrainMarkMesh : MonoBehaviour
                             indices[elementIdx++] = vertexIdx;
                             indices[elementIdx++] = vertexIdx + 1;
                             indices[elementIdx++] = vertexIdx + 2;
-                            indices[elementIdx++] = vertexIdx + 1;
                             indices[elementIdx++] = vertexIdx + 2;
+                            indices[elementIdx++] = vertexIdx + 1;
                             indices[elementIdx++] = vertexIdx + 3;
                         }
 
@@ -130,7 +130,8 @@ public class TerrainMarkMesh : MonoBehaviour
                     // This runs inside the per-mark loop, so the arrays are assigned on every
                     // pass. Only the last assignment, made after every mark is written, holds the
                     // complete geometry.
-                    Mesh msh = new Mesh();
+                    Mesh msh = meshFilter.mesh;
+                    msh.Clear();
                     msh.vertices = vertices;
                     msh.uv = uv;
                     msh.triangles = indices;

@@ -197,8 +197,16 @@ public class WorldTest : GameTest
 
 		BlastNext(Enemy.Type.Jeep);
 		Run(0.1f);
-		// A bomb's hole: a strip of eight quads laid along the terrain.
-		Assert.Equal(18, Terrain2D.GetTerrain2D().terrainMarkMesh.meshFilter.mesh.vertices.Length);
+		// A bomb's hole: a strip of eight quads laid along the terrain, every triangle wound the same way.
+		Mesh marks = Terrain2D.GetTerrain2D().terrainMarkMesh.meshFilter.mesh;
+		Vector3[] vertices = marks.vertices;
+		int[] triangles = marks.triangles;
+		Assert.Equal(18, vertices.Length);
+		for (int i = 0; i < triangles.Length; i += 3)
+		{
+			Vector3 a = vertices[triangles[i]], b = vertices[triangles[i + 1]], c = vertices[triangles[i + 2]];
+			Assert.True((b.x - a.x) * (c.y - a.y) - (b.y - a.y) * (c.x - a.x) < 0f);
+		}
 	}
 
 	[Fact]

@@ -3,6 +3,13 @@ namespace UnityEngine
 {
 	public sealed class MeshFilter : Component
 	{
-		public Mesh mesh;
+		private Mesh _mesh;
+
+		/// <summary>As in Unity, reading it with no mesh assigned makes and assigns a new one.</summary>
+		public Mesh mesh
+		{
+			get { return _mesh != null ? _mesh : _mesh = new Mesh(); }
+			set { _mesh = value; }
+		}
 	}
 }
