@@ -27,7 +27,7 @@ public class TweenScaleLoop : Tween
     /// </summary>
     void OnEnable()
     {
-        if (_sequence!=null && !_sequence.IsActive())
+        if (_sequence!=null && _sequence.IsActive() && !_sequence.IsPlaying())
         {
             _sequence.Play();
 
