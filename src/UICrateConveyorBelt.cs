@@ -64,6 +64,11 @@ public class UICrateConveyorBelt : MonoBehaviour, ICurrencySpender
 	private void OnDisable()
 	{
 		EventManager.instance.onVideoRewardSuccessEvent.RemoveListener(OnVideoRewardSuccessEvent);
+
+		// Disabling stops the halving animation, so show the real remaining time again.
+		_useCutHalfAnimationRemainingTime = false;
+		remainingAdditive.gameObject.SetActive(false);
+		arrowsAdditive.gameObject.SetActive(false);
 	}
 
 	private void Update()
