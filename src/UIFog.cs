@@ -20,6 +20,6 @@ public class UIFog : MonoBehaviour
 		_offsetX = Mathf.Repeat(_offsetX - Time.deltaTime * _width * 0.1f, _width);
 
 		fog1.localPosition = new Vector3(_offsetX, fog1.localPosition.y, fog1.localPosition.z);
-		fog2.localPosition = new Vector3(_offsetX, fog2.localPosition.y, fog2.localPosition.z);
+		fog2.localPosition = new Vector3(_offsetX - _width, fog2.localPosition.y, fog2.localPosition.z);
 	}
 }
