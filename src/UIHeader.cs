@@ -96,7 +96,7 @@ public class UIHeader : MonoBehaviour
 		{
 			if (delay > 0)
 			{
-				DOTween.Sequence().AppendInterval(delay).Append(transform.DOMove(_showPosition, 0.5f));
+				DOTween.Sequence().AppendInterval(delay).Append(transform.DOMove(_showPosition, 0.5f)).SetTarget(transform);
 			}
 			else
 			{
@@ -117,7 +117,7 @@ public class UIHeader : MonoBehaviour
 		{
 			if (delay > 0)
 			{
-				DOTween.Sequence().AppendInterval(delay).Append(transform.DOMove(_hidePosition, 0.5f));
+				DOTween.Sequence().AppendInterval(delay).Append(transform.DOMove(_hidePosition, 0.5f)).SetTarget(transform);
 			}
 			else
 			{

@@ -28,6 +28,14 @@ namespace DG.Tweening
 			return t;
 		}
 
+		/// <summary>The object the tween is killed by (DOKill on that object).</summary>
+		public static T SetTarget<T>(this T t, object target) where T : Tween
+		{
+			if (t == null || !t.active) return t;
+			t.target = target;
+			return t;
+		}
+
 		/// <summary>Called once when the tween has played all its loops.</summary>
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
 		{
