@@ -39,6 +39,7 @@ public class UIItemStats : MonoBehaviour {
     {
         // The upgrade sound stops whenever the stats are hidden.
         audioSourceUpgrade.Stop();
+        isRunningAnimation = false;
     }
 
     private void UpdateStats()
