@@ -92,20 +92,29 @@ public class UIItemsScroll : MonoBehaviour, IBeginDragHandler
         EventManager.instance.onItemScrollClicked.AddListener(OnItemScrollClickedEvent);
         // The first snap relax after enabling is silent. Later ones play the selection sound.
         _firstItemRelaxed = false;
-        scrollSnap.onScrollRectSnapRelaxed.AddListener(OnScrollRectSnapRelaxed);
+        if (scrollSnap != null)
+        {
+            scrollSnap.onScrollRectSnapRelaxed.AddListener(OnScrollRectSnapRelaxed);
+        }
     }
 
     public void OnDisable()
     {
         EventManager.instance.onItemScrollClicked.RemoveListener(OnItemScrollClickedEvent);
-        scrollSnap.onScrollRectSnapRelaxed.RemoveListener(OnScrollRectSnapRelaxed);
+        if (scrollSnap != null)
+        {
+            scrollSnap.onScrollRectSnapRelaxed.RemoveListener(OnScrollRectSnapRelaxed);
+        }
         // This also drops any pending centering or scroll animation.
         StopAllCoroutines();
     }
 
     private void OnItemScrollClickedEvent(UIScrollItem item)
     {
-        scrollSnap.ScrollToChild(item.transform);
+        if (scrollSnap != null)
+        {
+            scrollSnap.ScrollToChild(item.transform);
+        }
     }
 
     private void OnScrollRectSnapRelaxed(int index, Transform child)
@@ -122,7 +131,19 @@ public class UIItemsScroll : MonoBehaviour, IBeginDragHandler
 
     private int GetNumActiveScrollItems()
     {
-        return scrollSnap.GetNumActiveChildren();
+        if (scrollSnap != null)
+        {
+            return scrollSnap.GetNumActiveChildren();
+        }
+        int count = 0;
+        foreach (Transform child in scroll.content)
+        {
+            if (child.gameObject.activeSelf)
+            {
+                count++;
+            }
+        }
+        return count;
     }
 
     public void CenterToItem(PlayerItemData item, bool animate = true)
