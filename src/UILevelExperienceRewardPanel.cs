@@ -50,6 +50,7 @@ public class UILevelExperienceRewardPanel : MonoBehaviour
         else
         {
             // With nothing pending only the close button is offered.
+            buttonClose.gameObject.SetActive(true);
             buttonContinue.gameObject.SetActive(false);
         }
     }
