@@ -43,6 +43,7 @@ public class UIPlayerPrefToggleLocalNotification : UIPlayerPrefToggle
         if (_checkPermissions && NotificationManager.IsRegisteredForNotifications())
         {
             _toggle.isOn = true;
+            OnValueChanged(true);
         }
     }
 }
