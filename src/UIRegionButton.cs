@@ -82,11 +82,13 @@ public class UIRegionButton : MonoBehaviour
 
     private IEnumerator Unlock()
     {
-        // After one second the button becomes clickable. The faded alpha and hidden footer set
-        // above stay as they are.
+        // After one second the button becomes clickable and is drawn unlocked.
         yield return new WaitForSeconds(1f);
         unlockAnimation.gameObject.SetActive(true);
         button.interactable = true;
+        canvasGroup.alpha = 1f;
+        footer.gameObject.SetActive(true);
+        lockedRoot.gameObject.SetActive(false);
     }
 
     public void OnClick()
