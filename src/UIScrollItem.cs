@@ -208,6 +208,8 @@ public class UIScrollItem : MonoBehaviour
                 WeaponData weapon = _item as WeaponData;
                 textAmmo.text = weapon.ammo.GetLocalizedName();
                 imageAmmo.sprite = weapon.ammo.icon;
+                textAmmo.enabled = true;
+                imageAmmo.enabled = true;
 
                 textSubtype.text = weapon.GetFireActionLocalizedName();
                 textSubtype.color = weapon.GetFireActionTextColor();
@@ -220,8 +222,7 @@ public class UIScrollItem : MonoBehaviour
             }
             else
             {
-                // Ammo widgets are disabled here but never re-enabled in the weapon branch, so a
-                // reused card keeps them hidden.
+                // Ammo widgets are disabled here and re-enabled in the weapon branch.
                 textAmmo.enabled = false;
                 imageAmmo.enabled = false;
 

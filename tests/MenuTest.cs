@@ -149,6 +149,11 @@ public class MenuTest : GameTest
 		Assert.False(info.equipButton.gameObject.activeSelf);
 		Assert.True(info.equippedButton.gameObject.activeSelf);
 		Assert.True(card.GetComponent<UIScrollItem>().imageEquiped.gameObject.activeSelf);
+
+		// The weapons' list, on the same cards, shows each weapon's ammo.
+		Click(Menu.header.backButton);
+		Click(Armory.categoriesRoot, "CategoryWeapon");
+		Assert.All(Armory.itemsScroll.scroll.content.GetComponentsInChildren<UIScrollItem>(), weaponCard => Assert.True(weaponCard.textAmmo.enabled && weaponCard.imageAmmo.enabled));
 		Run(1f);
 		Restart();
 		EnterMenu();
