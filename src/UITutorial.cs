@@ -122,13 +122,11 @@ public class UITutorial : MonoBehaviour {
 		SaveGameManager.isTutorialActive = false;
 
 		// Sequence
-		if (this.overrideTargetAnimation != null) {
-			if (this._dotSequence != null) {
-				// Kill(true) completes the tween first. The scale is still reset explicitly right
-				// after.
-				this._dotSequence.Kill (true);
-				this._dotSequence = null;
-			}
+		if (this.overrideTargetAnimation != null && this._dotSequence != null) {
+			// Kill(true) completes the tween first. The scale is still reset explicitly right
+			// after.
+			this._dotSequence.Kill (true);
+			this._dotSequence = null;
 			this.overrideTargetAnimation.localScale = this._targetAnimationOriginalScale;
 
 			// Restore target animator
