@@ -154,6 +154,9 @@ public class VerticalStayMovement : MonoBehaviour
 
     void FinishedCallback()
     {
-        Destroy(gameObject);
+        if (destroyOnFinish)
+        {
+            Destroy(gameObject);
+        }
     }
 }
