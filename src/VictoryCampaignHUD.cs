@@ -80,9 +80,10 @@ public class VictoryCampaignHUD : MonoBehaviour {
 			RegionData nextRegion = InventoryData.instance.GetRegionByOrder (region.order + 1);
 			StageData nextStage = region.GetStageByOrder (stage.campaign.order + 1);
 			// This reads progress before this run, because the mission1Completed flag is set
-			// further down. The region counts as finished only on its last stage while the main
-			// mission is not yet recorded as complete, so this check must stay above that block.
-			if (nextStage == null && !progress.mission1Completed) {
+			// further down. The region counts as finished only on its last stage when the main
+			// mission is complete in this run but not yet recorded as complete, so this check must
+			// stay above that block.
+			if (nextStage == null && !progress.mission1Completed && gameManager.mainMission.isComplete) {
 				_regionCompleted = true;
 				// The unlock is queued only when a following region exists.
 				if(nextRegion != null) PlayerStats.instance.pendingUnlockRegion = nextRegion.order;
