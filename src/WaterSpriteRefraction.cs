@@ -59,6 +59,12 @@ public class WaterSpriteRefraction : MonoBehaviour
 
             sprite = sprites[index];
             index = (index + 1) % sprites.Length;
+
+            if (sprite)
+            {
+                BuildMesh();
+                meshRenderer.material.SetTexture("_MainTex", sprite.texture);
+            }
         }
 
         if (sprite)
