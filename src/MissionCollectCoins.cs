@@ -10,9 +10,9 @@ public class MissionCollectCoins : Mission
 
 	private void Update()
 	{
-		GameManager instance = GameManager.instance;
+		GameManager gameManager = GameManager.instance;
 		// Compares the current money, not coins picked this run, and stays complete once reached.
-		isComplete |= instance.money >= _numCoins;
-		_progressionText = $": {instance.money}/{_numCoins}";
+		isComplete |= gameManager.money >= _numCoins;
+		_progressionText = $": {gameManager.money}/{_numCoins}";
 	}
 }

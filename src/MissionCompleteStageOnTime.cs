@@ -7,13 +7,13 @@ public class MissionCompleteStageOnTime : Mission
 
 	private void Update()
 	{
-		GameManager instance = GameManager.instance;
-		int num = EnemyManager.instance.GetNumRemainingEnemies();
-		int num2 = EnemyManager.instance.GetEnemiesInScene().Length;
-		bool num3 = instance.missionRemainingTime <= 0f;
+		GameManager gameManager = GameManager.instance;
+		int numEnemies = EnemyManager.instance.GetNumRemainingEnemies();
+		int numEnemiesInScene = EnemyManager.instance.GetEnemiesInScene().Length;
+		bool outOfTime = gameManager.missionRemainingTime <= 0f;
 		// Time running out blocks completion. It fails only if the goal wasn't already complete,
 		// since the latch is checked first.
-		isComplete |= (num == 0 && num2 == 0 && !num3);
-		isFailed |= (!isComplete && num3);
+		isComplete |= (numEnemies == 0 && numEnemiesInScene == 0 && !outOfTime);
+		isFailed |= (!isComplete && outOfTime);
 	}
 }

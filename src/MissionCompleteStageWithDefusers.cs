@@ -12,15 +12,15 @@ public class MissionCompleteStageWithDefusers : Mission
 
 	private void Update()
 	{
-		GameManager instance = GameManager.instance;
-		int num = EnemyManager.instance.GetNumRemainingEnemies();
-		int num2 = EnemyManager.instance.GetEnemiesInScene().Length;
-		int num3 = EntityManager.instance.GetItemDefusersInScene().Length;
+		GameManager gameManager = GameManager.instance;
+		int numEnemies = EnemyManager.instance.GetNumRemainingEnemies();
+		int numEnemiesInScene = EnemyManager.instance.GetEnemiesInScene().Length;
+		int numItemDefusersInScene = EntityManager.instance.GetItemDefusersInScene().Length;
 		// Clearing the stage completes the goal only with enough defusers picked up.
-		isComplete |= (num == 0 && num2 == 0 && instance.defusers >= _numDefusers);
+		isComplete |= (numEnemies == 0 && numEnemiesInScene == 0 && gameManager.defusers >= _numDefusers);
 		// Fails once the stage is clear, no defuser items remain, and the count is short, e.g. 2/3
 		// with none left.
-		isFailed |= (num == 0 && num2 == 0 && num3 == 0 && instance.defusers < _numDefusers);
-		_progressionText = $": {instance.defusers}/{_numDefusers}";
+		isFailed |= (numEnemies == 0 && numEnemiesInScene == 0 && numItemDefusersInScene == 0 && gameManager.defusers < _numDefusers);
+		_progressionText = $": {gameManager.defusers}/{_numDefusers}";
 	}
 }

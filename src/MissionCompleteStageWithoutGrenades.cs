@@ -3,10 +3,10 @@ public class MissionCompleteStageWithoutGrenades : Mission
 {
 	private void Update()
 	{
-		GameManager instance = GameManager.instance;
-		bool num = instance.IsGameFinishedWithVictory();
-		int grenadeShots = instance.grenadeShots;
-		isComplete |= (num && grenadeShots == 0);
+		GameManager gameManager = GameManager.instance;
+		bool victory = gameManager.IsGameFinishedWithVictory();
+		int grenadeShots = gameManager.grenadeShots;
+		isComplete |= (victory && grenadeShots == 0);
 		// Fails on the first grenade shot, even before the stage ends.
 		isFailed |= (grenadeShots > 0);
 	}

@@ -26,11 +26,11 @@ public class MissionDistanceLessThan : Mission
 
 	private void Update()
 	{
-		int num = Mathf.FloorToInt(Terrain2D.GetTerrain2D().distance);
+		int travelled = Mathf.FloorToInt(Terrain2D.GetTerrain2D().distance);
 		// The HUD shows distance left, clamped at 0, e.g. 500 − floor(320.7) = 180.
-		int num2 = Mathf.Max(0, _distance - num);
-		_progressionText = $": {num2}";
+		int remaining = Mathf.Max(0, _distance - travelled);
+		_progressionText = $": {remaining}";
 		// Reaching the limit exactly is allowed; going past it fails.
-		isFailed |= (num > _distance);
+		isFailed |= (travelled > _distance);
 	}
 }

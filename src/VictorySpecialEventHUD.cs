@@ -31,12 +31,12 @@ public class VictorySpecialEventHUD : MonoBehaviour {
 		}
 
 		// Capped at the list size so keys[i] stays in range, e.g. 3 prizes from 2 rewards gives 2.
-		int num = Mathf.Min (stage.specialEvent.numPrizes, stage.specialEvent.specialEvent.misteryRewards.Count);
+		int numPrizes = Mathf.Min (stage.specialEvent.numPrizes, stage.specialEvent.specialEvent.misteryRewards.Count);
 
-		// Shuffled indices pick num distinct rewards with no repeats.
+		// Shuffled indices pick numPrizes distinct rewards with no repeats.
 		keys.Shuffle ();
 
-		for (int i = 0; i<num; i++) {
+		for (int i = 0; i<numPrizes; i++) {
 			playerStats.safeMisteryPendingRewards.Add (PlayerStats.misteryPendingRewards[keys[i]]);
 		}
 			
