@@ -6,18 +6,18 @@ public class TutorialGun : MonoBehaviour
 
 	private void Start()
 	{
-		Vector3 vector = Mambo.GetPlayer().transform.position;
+		Vector3 playerPosition = Mambo.GetPlayer().transform.position;
 		// The direction is fixed at spawn toward where the player was; it never re-aims.
-		_direction = (Vector2)(vector - base.transform.position).normalized;
-		Camera main = Camera.main;
+		_direction = (Vector2)(playerPosition - base.transform.position).normalized;
+		Camera camera = Camera.main;
 		// Adds a 2-unit margin around the view, e.g. size 5 and aspect 1.5 give a 19 × 14 rect. It
 		// is computed once from the camera's position at Start.
-		float num = 2f;
-		float num2 = main.orthographicSize;
-		float num3 = num2 * main.aspect;
-		num2 += num;
-		num3 += num;
-		_screenBoundsRect = new Rect(main.transform.position.x - num3, main.transform.position.y - num2, num3 * 2f, num2 * 2f);
+		float margin = 2f;
+		float halfHeight = camera.orthographicSize;
+		float halfWidth = halfHeight * camera.aspect;
+		halfHeight += margin;
+		halfWidth += margin;
+		_screenBoundsRect = new Rect(camera.transform.position.x - halfWidth, camera.transform.position.y - halfHeight, halfWidth * 2f, halfHeight * 2f);
 	}
 
 	private void Update()

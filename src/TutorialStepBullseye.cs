@@ -32,26 +32,26 @@ public class TutorialStepBullseye : TutorialStep
 	{
 		_tutorialCount++;
 		EnemyTutorialBullseye enemyTutorialBullseye = UnityEngine.Object.Instantiate<EnemyTutorialBullseye>(bullseyePrefab);
-		float num = 0f;
-		float num2 = 0f;
+		float x = 0f;
+		float y = 0f;
 		if (verticalOffsetType == OffsetVerticalType.TerrainMax)
 		{
 			// Height is offset.y above the terrain's highest point.
-			num2 = Terrain2D.GetTerrain2D().terrainMaxHeight + offset.y;
+			y = Terrain2D.GetTerrain2D().terrainMaxHeight + offset.y;
 		}
 		switch (horizontalOffsetType)
 		{
 		case OffsetHorizontalType.ScreenLeft:
 			// ScreenLeft uses offset.x directly as the world x.
-			num = offset.x;
+			x = offset.x;
 			break;
 		case OffsetHorizontalType.ScreenRight:
 			// ScreenRight measures back from twice the width value, e.g. width 8 and offset 3 give
 			// x = 13.
-			num = GameCamera.instance.GetCamera().GetOrtographicSizeWidth() * 2f - offset.x;
+			x = GameCamera.instance.GetCamera().GetOrtographicSizeWidth() * 2f - offset.x;
 			break;
 		}
-		enemyTutorialBullseye.transform.position = new Vector3(num, num2, 0f);
+		enemyTutorialBullseye.transform.position = new Vector3(x, y, 0f);
 	}
 
 	private void Update()
@@ -59,8 +59,8 @@ public class TutorialStepBullseye : TutorialStep
 		if (!_deltaDNASent)
 		{
 			// Analytics go out on the first touch seen while this step runs, once per step.
-			bool enabled = ScreenTouchManager.instance.IsTouchingScreen();
-			if (enabled)
+			bool touching = ScreenTouchManager.instance.IsTouchingScreen();
+			if (touching)
 			{
 				switch (_tutorialCount)
 				{

@@ -14,12 +14,12 @@ public class TutorialStepEnableOnFootVehicleParams : TutorialStep
 	{
 		// Without the on-foot component the flags are skipped, but the step still advances after
 		// the delay.
-		MamboVehicleOnFoot component = ((Component)Mambo.GetPlayer().vehicle).GetComponent<MamboVehicleOnFoot>();
-		if (component != null)
+		MamboVehicleOnFoot onFoot = Mambo.GetPlayer().vehicle.GetComponent<MamboVehicleOnFoot>();
+		if (onFoot != null)
 		{
-			component.canRun = canRun;
-			component.canJump = canJump;
-			component.canRoll = canRoll;
+			onFoot.canRun = canRun;
+			onFoot.canJump = canJump;
+			onFoot.canRoll = canRoll;
 		}
 		StartCoroutine(GoNextStep());
 	}

@@ -12,10 +12,10 @@ public class TutorialStepGrenade : TutorialStep
 		// Starting the step shows the grenade button and its hint, and places the truck at x 13, 2
 		// units above the terrain's highest point.
 		_grenadeButton = CanvasHUD.GetHUD().grenadeButton;
-		((Component)_grenadeButton).gameObject.SetActive(true);
-		((Component)_grenadeButton.tutorial).gameObject.SetActive(true);
+		_grenadeButton.gameObject.SetActive(true);
+		_grenadeButton.tutorial.gameObject.SetActive(true);
 		EnemyTutorialTruck enemyTutorialTruck = UnityEngine.Object.Instantiate<EnemyTutorialTruck>(enemyPrefab);
-		((Component)enemyTutorialTruck).transform.position = new Vector3(13f, Terrain2D.GetTerrain2D().terrainMaxHeight + 2f, 0f);
+		enemyTutorialTruck.transform.position = new Vector3(13f, Terrain2D.GetTerrain2D().terrainMaxHeight + 2f, 0f);
 	}
 
 	private void OnEnable()
@@ -31,9 +31,9 @@ public class TutorialStepGrenade : TutorialStep
 		// Stops a pending button re-enable, leaves the button hidden but interactable, and refills
 		// grenades so tutorial throws don't carry over.
 		StopAllCoroutines();
-		((Component)_grenadeButton).gameObject.SetActive(false);
-		((Component)_grenadeButton.tutorial).gameObject.SetActive(false);
-		((Selectable)_grenadeButton.button).interactable = true;
+		_grenadeButton.gameObject.SetActive(false);
+		_grenadeButton.tutorial.gameObject.SetActive(false);
+		_grenadeButton.button.interactable = true;
 		GrenadeSlot grenadeSlot = Mambo.GetPlayer().vehicle.GetGrenadeSlot();
 		grenadeSlot.numGrenades = grenadeSlot.maxGrenades;
 	}
@@ -44,8 +44,8 @@ public class TutorialStepGrenade : TutorialStep
 	/// </summary>
 	private void OnGrenadeButtonClick()
 	{
-		((Component)_grenadeButton.tutorial).gameObject.SetActive(false);
-		((Selectable)_grenadeButton.button).interactable = false;
+		_grenadeButton.tutorial.gameObject.SetActive(false);
+		_grenadeButton.button.interactable = false;
 		DeltaDNAManager.SendFTUE("Tutorial_Granade");
 		StartCoroutine(ActivateButton());
 	}
@@ -54,8 +54,8 @@ public class TutorialStepGrenade : TutorialStep
 	{
 		// Scaled seconds, so slow motion lengthens the lockout.
 		yield return new WaitForSeconds(3f);
-		((Component)_grenadeButton.tutorial).gameObject.SetActive(true);
-		((Selectable)_grenadeButton.button).interactable = true;
+		_grenadeButton.tutorial.gameObject.SetActive(true);
+		_grenadeButton.button.interactable = true;
 	}
 
 	private void OnEnemyTutorialTruckDestroyed()

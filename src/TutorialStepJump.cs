@@ -19,7 +19,7 @@ public class TutorialStepJump : TutorialStep
 		// The fence is what the player must jump; the wait text lives under the HUD until the
 		// trigger.
 		UnityEngine.Object.Instantiate<Transform>(electricFencePrefab);
-		_waitText = UnityEngine.Object.Instantiate<Transform>(waitTextPrefab, ((Component)CanvasHUD.GetHUD()).transform);
+		_waitText = UnityEngine.Object.Instantiate<Transform>(waitTextPrefab, CanvasHUD.GetHUD().transform);
 	}
 
 	private void OnEnable()
@@ -41,14 +41,14 @@ public class TutorialStepJump : TutorialStep
 		if (!_triggered)
 		{
 			_triggered = true;
-			((Component)Mambo.GetPlayer().vehicle).GetComponent<MamboVehicleOnFoot>().canJump = true;
-			((Component)Mambo.GetPlayer().vehicle).GetComponent<MamboVehicleOnFoot>().verticalJumpOnly = true;
+			Mambo.GetPlayer().vehicle.GetComponent<MamboVehicleOnFoot>().canJump = true;
+			Mambo.GetPlayer().vehicle.GetComponent<MamboVehicleOnFoot>().verticalJumpOnly = true;
 			EnableSlowMotion();
-			((Component)textRoot).gameObject.SetActive(true);
+			textRoot.gameObject.SetActive(true);
 			// Null-checked because a second trigger must not destroy it again.
 			if (_waitText != null)
 			{
-				UnityEngine.Object.Destroy(((Component)_waitText).gameObject);
+				UnityEngine.Object.Destroy(_waitText.gameObject);
 				_waitText = null;
 			}
 		}
@@ -62,7 +62,7 @@ public class TutorialStepJump : TutorialStep
 		{
 			_jumped = true;
 			DisableSlowMotion();
-			((Component)Mambo.GetPlayer().vehicle).GetComponent<MamboVehicleOnFoot>().verticalJumpOnly = false;
+			Mambo.GetPlayer().vehicle.GetComponent<MamboVehicleOnFoot>().verticalJumpOnly = false;
 			DeltaDNAManager.SendFTUE("Tutorial_Jump");
 			StartCoroutine(Finish());
 		}

@@ -16,10 +16,10 @@ public class TutorialStepRoll : TutorialStep
 
 	private void Start()
 	{
-		Transform transform = UnityEngine.Object.Instantiate<Transform>(shooterPrefab);
+		Transform shooter = UnityEngine.Object.Instantiate<Transform>(shooterPrefab);
 		// The shooter spawns at x 10, 3 units above the terrain's highest point.
-		transform.position = new Vector3(10f, Terrain2D.GetTerrain2D().terrainMaxHeight + 3f, 0f);
-		_waitText = UnityEngine.Object.Instantiate<Transform>(waitTextPrefab, ((Component)CanvasHUD.GetHUD()).transform);
+		shooter.position = new Vector3(10f, Terrain2D.GetTerrain2D().terrainMaxHeight + 3f, 0f);
+		_waitText = UnityEngine.Object.Instantiate<Transform>(waitTextPrefab, CanvasHUD.GetHUD().transform);
 	}
 
 	private void OnEnable()
@@ -41,12 +41,12 @@ public class TutorialStepRoll : TutorialStep
 		if (!_triggered)
 		{
 			_triggered = true;
-			((Component)Mambo.GetPlayer().vehicle).GetComponent<MamboVehicleOnFoot>().canRoll = true;
+			Mambo.GetPlayer().vehicle.GetComponent<MamboVehicleOnFoot>().canRoll = true;
 			EnableSlowMotion();
-			((Component)textRoot).gameObject.SetActive(true);
+			textRoot.gameObject.SetActive(true);
 			if (_waitText != null)
 			{
-				UnityEngine.Object.Destroy(((Component)_waitText).gameObject);
+				UnityEngine.Object.Destroy(_waitText.gameObject);
 				_waitText = null;
 			}
 		}
@@ -69,7 +69,7 @@ public class TutorialStepRoll : TutorialStep
 		yield return new WaitForSeconds(0.2f);
 		// The dodge effect appears at the player 0.2 s after the roll; the step advances 0.5 s
 		// later.
-		UnityEngine.Object.Instantiate<Transform>(SfxManager.instance.compositeDodge).position = ((Component)Mambo.GetPlayer()).transform.position;
+		UnityEngine.Object.Instantiate<Transform>(SfxManager.instance.compositeDodge).position = Mambo.GetPlayer().transform.position;
 		yield return new WaitForSeconds(0.5f);
 		NextStep();
 		yield return null;

@@ -23,32 +23,32 @@ public class TutorialStepTouchScreen : TutorialStep
 
 	private void Start()
 	{
-		float num = 0f;
+		float x = 0f;
 		// The buoy's y is the full view height plus 3, e.g. orthographic size 5 gives 13.
-		float num2 = GameCamera.instance.GetCamera().orthographicSize * 2f + 3f;
+		float y = GameCamera.instance.GetCamera().orthographicSize * 2f + 3f;
 		switch (horizontalOffsetType)
 		{
 		case OffsetHorizontalType.ScreenLeft:
-			num = offsetX;
+			x = offsetX;
 			break;
 		case OffsetHorizontalType.ScreenRight:
 			// ScreenRight measures back from twice the width value, e.g. 8 and offsetX 2 give 14.
-			num = GameCamera.instance.GetCamera().GetOrtographicSizeWidth() * 2f - offsetX;
+			x = GameCamera.instance.GetCamera().GetOrtographicSizeWidth() * 2f - offsetX;
 			break;
 		}
-		Transform transform = UnityEngine.Object.Instantiate<Transform>(buoyPrefab);
-		transform.transform.position = new Vector3(num, num2, 0f);
+		Transform buoy = UnityEngine.Object.Instantiate<Transform>(buoyPrefab);
+		buoy.transform.position = new Vector3(x, y, 0f);
 	}
 
 	private void Update()
 	{
-		bool flag = ScreenTouchManager.instance.IsTouchingScreen();
+		bool isTouching = ScreenTouchManager.instance.IsTouchingScreen();
 		// With isTouchOk the prompt mirrors the touch. Otherwise the prompts swap, so the lesson
 		// is to let go.
 		if (isTouchOk)
 		{
-			((Component)touching).gameObject.SetActive(flag);
-			((Component)notTouching).gameObject.SetActive(!flag);
+			touching.gameObject.SetActive(isTouching);
+			notTouching.gameObject.SetActive(!isTouching);
 			// Sent on the first frame whatever the touch state, and only in the accelerate
 			// variant.
 			if (!_deltaDNASent)
@@ -59,8 +59,8 @@ public class TutorialStepTouchScreen : TutorialStep
 		}
 		else
 		{
-			((Component)touching).gameObject.SetActive(!flag);
-			((Component)notTouching).gameObject.SetActive(flag);
+			touching.gameObject.SetActive(!isTouching);
+			notTouching.gameObject.SetActive(isTouching);
 		}
 	}
 
