@@ -22,8 +22,8 @@ public class MamboStateTrunkReloadPump : MamboTrunkStateMachineBehaviour
 		// 1 s clip); clearing the flag stops repeats.
 		if (_pumpAmmo && _currentAnimationTime >= _animationTime * 0.35f)
 		{
-			Transform val = UnityEngine.Object.Instantiate<Transform>(_player.body.weaponData.ammo.sfx);
-			_player.body.SetPumpTransform(val.transform);
+			Transform shell = UnityEngine.Object.Instantiate<Transform>(_player.body.weaponData.ammo.sfx);
+			_player.body.SetPumpTransform(shell.transform);
 			_pumpAmmo = false;
 		}
 	}

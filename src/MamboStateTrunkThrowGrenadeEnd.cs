@@ -10,12 +10,12 @@ public class MamboStateTrunkThrowGrenadeEnd : MamboTrunkStateMachineBehaviour
 		{
 			// Grenade power is scaled by the stage multiplier as a percentage, e.g. power 120 ×
 			// multiplier 150 / 100 = 180.
-			int num = Mathf.RoundToInt((float)_player.body.equippedStats.grenadePower.value * (float)GameManager.instance.stage.GetEnemyHealthMultiplier(PlayerStats.instance.GetEquippedDPS()) / 100f);
-			Gun val = UnityEngine.Object.Instantiate<Gun>(_player.body.grenadeData.gun);
-			_player.body.SetGrenadeGunTransform(val.transform);
-			val.enemyGun = false;
-			val.firePower = num;
-			val.isGrenadeGun = true;
+			int firePower = Mathf.RoundToInt((float)_player.body.equippedStats.grenadePower.value * (float)GameManager.instance.stage.GetEnemyHealthMultiplier(PlayerStats.instance.GetEquippedDPS()) / 100f);
+			Gun gun = UnityEngine.Object.Instantiate<Gun>(_player.body.grenadeData.gun);
+			_player.body.SetGrenadeGunTransform(gun.transform);
+			gun.enemyGun = false;
+			gun.firePower = firePower;
+			gun.isGrenadeGun = true;
 			// Counted even in missions that forbid grenades; any shot fails the no-grenade
 			// mission.
 			GameManager.instance.grenadeShots++;
