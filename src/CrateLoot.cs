@@ -114,15 +114,15 @@ public class CrateLoot
             // Cumulative walk. rand falls in 0..odd-1, and the first item whose running sum
             // exceeds rand wins. Each item is picked in proportion to its weight.
             int rand = Random.Range(0, odd);
-            int itiOdd = 0;
+            int cumulativeOdd = 0;
             for (int i = 0; i < oddList.Count; i++)
             {
 
                 KeyValuePair<PlayerItemData, int> item = oddList[i];
 
-                itiOdd += item.Value;
+                cumulativeOdd += item.Value;
 
-                if (itiOdd > rand)
+                if (cumulativeOdd > rand)
                 {
 
                     int quantity = 1;

@@ -27,8 +27,8 @@ public class EnemyTutorialShooter : MonoBehaviour
         // After 2 s the gun source is shown and the tutorial gun spawns at it, unparented, so it
         // outlives this object. After 2 more seconds the shooter shrinks and destroys itself.
         gunSource.gameObject.SetActive(true);
-        var gunSarsk = Instantiate(tutorialGunPrefab);
-        gunSarsk.position = gunSource.position;
+        var tutorialGun = Instantiate(tutorialGunPrefab);
+        tutorialGun.position = gunSource.position;
 
         yield return new WaitForSeconds(2.0f);
 

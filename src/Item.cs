@@ -65,9 +65,9 @@ abstract public class Item : MonoBehaviour {
 
 		//Particles
 		if (trailParticles) {
-			Transform trailt = Instantiate (SfxManager.instance.particlesStar);
-			trailt.SetParent (transform, false);
-			trailt.localPosition = Vector3.zero;
+			Transform trail = Instantiate (SfxManager.instance.particlesStar);
+			trail.SetParent (transform, false);
+			trail.localPosition = Vector3.zero;
 
 		}
 		//Magnet

@@ -66,8 +66,8 @@ public class MamboVehicleJetski : MamboVehicle {
 
         // Pitch runs from 1 at minPositionX to 2 at 75% of maxPositionX and stays at 2 beyond
         // that. With min 0 and max 8, x = 3 gives 1.5.
-        float playerWidth = Mathf.InverseLerp(player.minPositionX, player.maxPositionX * 0.75f, player.transform.position.x);
-        float audioPitch = Mathf.Lerp(1f, 2f, playerWidth);
+        float playerPositionFactor = Mathf.InverseLerp(player.minPositionX, player.maxPositionX * 0.75f, player.transform.position.x);
+        float audioPitch = Mathf.Lerp(1f, 2f, playerPositionFactor);
         audioSourceEngine.pitch = audioPitch;
         splatterSpawner.gameObject.SetActive(waterCollider.onWater);
         // Loop time goes from 0.2 s at minimum auto speed to 0.05 s at maximum, so faster riding

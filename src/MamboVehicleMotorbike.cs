@@ -65,8 +65,8 @@ public class MamboVehicleMotorbike : MamboVehicle {
 
         // Pitch runs from 1 at minPositionX to 2 at 75% of maxPositionX and stays at 2 beyond
         // that.
-        float playerWidth = Mathf.InverseLerp(player.minPositionX, player.maxPositionX * 0.75f, player.transform.position.x);
-        float audioPitch = Mathf.Lerp(1f, 2f, playerWidth);
+        float playerPositionFactor = Mathf.InverseLerp(player.minPositionX, player.maxPositionX * 0.75f, player.transform.position.x);
+        float audioPitch = Mathf.Lerp(1f, 2f, playerPositionFactor);
         audioSourceEngine.pitch = audioPitch;
     }
 

@@ -997,10 +997,10 @@ public class PlayerStats
 
 	public bool IsTutorialCampaignAvailable()
 	{
-		StageCampaignProgress s0_0 = this.GetStageCampaignProgress(1, 1);
-		StageCampaignProgress s0_1 = this.GetStageCampaignProgress(1, 2);
+		StageCampaignProgress stage1_1 = this.GetStageCampaignProgress(1, 1);
+		StageCampaignProgress stage1_2 = this.GetStageCampaignProgress(1, 2);
 		// True between finishing stage 1-1 and finishing stage 1-2.
-		return (s0_0.mission1Completed && !s0_1.mission1Completed);
+		return (stage1_1.mission1Completed && !stage1_2.mission1Completed);
 	}
 
 	public bool isTutorialScrapsAvailable()

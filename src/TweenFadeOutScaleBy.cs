@@ -14,13 +14,13 @@ public class TweenFadeOutScaleBy : Tween
 		var t = transform.DOScale (transform.localScale * scaleBy, duration);
 
 
-		var _image = GetComponent<SpriteRenderer> ();
-		var t2 = _image.DOFade (0, duration);
+		var spriteRenderer = GetComponent<SpriteRenderer> ();
+		var fade = spriteRenderer.DOFade (0, duration);
 
 		if (destroyOnEnd) 
 		{
 			// Destruction is tied to the fade, which finishes with the scale.
-			t2.OnComplete (DestroyCallback);
+			fade.OnComplete (DestroyCallback);
 		}
 	}
 }
