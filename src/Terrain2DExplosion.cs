@@ -63,7 +63,7 @@ public class Terrain2DExplosion : MonoBehaviour
 
 		for (int i = 0; i < sfx.Count; ++i)
 		{
-			Transform newSfx = Instantiate(sfx[i]) as Transform;
+			Transform newSfx = Instantiate(sfx[i]);
 			newSfx.position = vEndSfx;
 			newSfx.DOMove(vEndSfx2, 5f).SetEase(Ease.Linear);
 		}

@@ -494,7 +494,7 @@ public class UIBlueprint : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 			Canvas canvas = GetComponentInParent<Canvas>();
 			if(canvas != null)
 			{
-				Transform discoverEffects = Instantiate(_rarityColor.discoverEffectsPrefab) as Transform;
+				Transform discoverEffects = Instantiate(_rarityColor.discoverEffectsPrefab);
 				// The effect is parented to the canvas rather than the card, so the card's scale
 				// and masks do not clip it.
 				discoverEffects.SetParent(canvas.transform, false);

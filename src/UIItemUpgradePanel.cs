@@ -344,7 +344,7 @@ public class UIItemUpgradePanel : UIForm
         stats.RunUpgradeAnimation(2.0f);
         UIHeader.instance.UpdateMessages();
 
-        Transform text = (Transform)Instantiate(itemUpgradedTextPrefab);
+        Transform text = Instantiate(itemUpgradedTextPrefab);
         text.SetParent(itemUpgradedContainer, false);
         text.localPosition = Vector3.zero;
 

@@ -19,7 +19,7 @@ public class UIMaxBlueprintsReached : MonoBehaviour
         // The blueprint preview appears only when a blueprint is assigned.
         if (maxBlueprintReached != null)
         {
-            UIBlueprint prefab = Instantiate(blueprintPrefab) as UIBlueprint;
+            UIBlueprint prefab = Instantiate(blueprintPrefab);
             prefab.blueprint = maxBlueprintReached;
             prefab.transform.SetParent(blueprintContainer, false);
             prefab.ShowScrapsForTutorial(maxBlueprintReached.GetScrapRewardCollected());

@@ -423,7 +423,7 @@ public class UIPreview : MonoBehaviour
         if (glowOnUnequipped && !equipment.item.GetProgress().locked && !PlayerStats.instance.IsEquipped(equipment.item, equipment.skin))
         {
             //setup equipped feedback
-            Image glowImage = GameObject.Instantiate(previewImage, previewImage.transform) as Image;
+            Image glowImage = GameObject.Instantiate(previewImage, previewImage.transform);
             // The clone copies the parent's scaled transform. Without this reset, the scale would
             // apply twice.
             glowImage.transform.localScale = Vector3.one;

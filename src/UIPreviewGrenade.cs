@@ -83,7 +83,7 @@ public class UIPreviewGrenade : MonoBehaviour
         if (glowOnUnequipped && !_item.GetProgress().locked && !PlayerStats.instance.IsEquipped(_item))
         {
             //setup equipped feedback
-            Image glowImage = GameObject.Instantiate(icon, icon.transform) as Image;
+            Image glowImage = GameObject.Instantiate(icon, icon.transform);
             glowImage.transform.localScale = Vector3.one;
             glowImage.rectTransform.pivot = new Vector2(0.5f, 0.5f);
             glowImage.rectTransform.anchorMax = Vector2.one;

@@ -26,7 +26,7 @@ public class UIRegion : MonoBehaviour
 
 			// One button is made per stage, in list order. Passing false keeps the prefab's local
 			// layout under the container.
-			UIStageButton butt = ((Transform) Instantiate(stageButtonPrefab)).GetComponent<UIStageButton>();
+			UIStageButton butt = Instantiate(stageButtonPrefab).GetComponent<UIStageButton>();
 			butt.stage = stage;
 
 			butt.transform.SetParent(stageButtonContainer, false);
