@@ -465,7 +465,6 @@ public class EnemyBossDroidJump : StateMachineBehaviour
 		Vector2 vector = middle - (Vector2)_droid.transform.position;
 		float gravity = -Physics2D.gravity.y*_droid.droidRigidBody2D.gravityScale;
 		float time = Mathf.Sqrt(2f*vector.y/gravity);
-		Vector2 vi = new Vector2(vector.x / time, time * gravity);
-		return vi;
+		return new Vector2(vector.x / time, time * gravity);
 	}
 }

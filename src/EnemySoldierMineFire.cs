@@ -5,7 +5,6 @@ public class EnemySoldierMineFire : StateMachineBehaviour
     // OnStateExit is called when a transition ends and the state machine finishes evaluating this state
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
         // Fires one burst as the state ends, like EnemyProximityFire.
-        EnemyWeaponSource _weaponSource = animator.GetComponent<EnemyWeaponSource>();
-        _weaponSource.FireOneBurst();
+        animator.GetComponent<EnemyWeaponSource>().FireOneBurst();
     }
 }

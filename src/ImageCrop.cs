@@ -14,7 +14,6 @@ public class ImageCrop : MonoBehaviour
         {
             var rt = image.GetComponent<RectTransform>();
 
-            var r = rt.rect;
             // A zero width or height would make the ratio zero or infinite.
             if (rt.rect.width > 0)
             {

@@ -51,8 +51,7 @@ public class MamboAnimationHelper : MonoBehaviour
 		{
 			// The sprite name joins the part's own sprite name with the clip prefix, so each part
 			// reads its own frames for the same clip.
-			var data = new SpriteAnimationData(partName + spriteNamePrefix, from, to, frameDelay, pyramid, "00");
-			return data;
+			return new SpriteAnimationData(partName + spriteNamePrefix, from, to, frameDelay, pyramid, "00");
         }
 	}
 

@@ -1988,8 +1988,7 @@ public class PlayerStats
 			DateTime triggerDateTime;
 			if (DateTime.TryParse(dt.date, out triggerDateTime))
 			{
-				TimeSpan diffTimeSpan = triggerDateTime - DateTime.Now;
-				return diffTimeSpan;
+				return triggerDateTime - DateTime.Now;
 			}
 		}
 

@@ -59,8 +59,7 @@ public class TutorialStepBullseye : TutorialStep
 		if (!_deltaDNASent)
 		{
 			// Analytics go out on the first touch seen while this step runs, once per step.
-			bool touching = ScreenTouchManager.instance.IsTouchingScreen();
-			if (touching)
+			if (ScreenTouchManager.instance.IsTouchingScreen())
 			{
 				switch (_tutorialCount)
 				{

@@ -11,7 +11,7 @@ public class TweenFadeOutScaleBy : Tween
 	{
 		// The target is relative to the scale at Start. The fade runs the same duration, so both
 		// end together.
-		var t = transform.DOScale (transform.localScale * scaleBy, duration);
+		transform.DOScale (transform.localScale * scaleBy, duration);
 
 
 		var spriteRenderer = GetComponent<SpriteRenderer> ();

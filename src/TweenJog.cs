@@ -11,6 +11,6 @@ public class TweenJog : Tween
     {
         // This is one hop to the local origin per 1/jumpsPerLoop of the clip, looping forever. A 1
         // s clip with 2 jumps gives 0.5 s hops.
-        var t = transform.DOLocalJump(new Vector3(0, 0, 0), jumpHeight, 1, animationClip.length / jumpsPerLoop).SetLoops(-1);
+        transform.DOLocalJump(new Vector3(0, 0, 0), jumpHeight, 1, animationClip.length / jumpsPerLoop).SetLoops(-1);
     }
 }

@@ -478,7 +478,6 @@ public class UIBlueprint : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	public void RunDiscoverAnimation()
 	{
 		RectTransform rectTransform = GetComponent<RectTransform>();
-		Vector2 initialSizeDelta = rectTransform.sizeDelta;
 
 		// Slide down mask animation
 		glowBar.transform.DOLocalMoveY(glowBar.transform.localPosition.y - rectTransform.rect.size.y, 0.8f);

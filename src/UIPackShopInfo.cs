@@ -207,8 +207,7 @@ public class UIPackShopInfo : UIForm
     private decimal TruncateDecimal(decimal value, int precision)
     {
         decimal step = (decimal)Mathf.Pow(10, precision);
-        decimal tmp = decimal.Truncate(step * value);
-        return tmp / step;
+        return decimal.Truncate(step * value) / step;
     }
 
     /// <summary>

@@ -298,8 +298,7 @@ public class UIScrollItem : MonoBehaviour
             textUpgradeBlueprints.gameObject.SetActive(progress.locked || !isMax);
             textUpgradeBlueprints.text = progress.blueprintsCollected + "/" + upgradesRequired.ToString();
 
-            float alphaValue = 1f;
-            canvasGroup.alpha = alphaValue;
+            canvasGroup.alpha = 1f;
 
             previewOutline.enabled = !progress.locked;
             // Locked items get a dim grey glow and 65% opacity on every preview; unlocked ones an

@@ -63,8 +63,7 @@ public class Water2D : MonoBehaviour
     {
         _waterHeight = Terrain2D.GetTerrain2D().terrainMinHeight - distanceFromMinTerrainHeight;
 
-        float newOrtographicSize = Camera.main.orthographicSize * 2;
-        float orthoSizeVer = newOrtographicSize;
+        float orthoSizeVer = Camera.main.orthographicSize * 2;
         float orthoSizeHor = Camera.main.aspect * orthoSizeVer;
 
         _minX = -2;

@@ -79,9 +79,7 @@ public class WaterSpriteRefraction : MonoBehaviour
             // Update uv depending on position if needed
 
             // Compute height
-            float newOrtographicSize = Camera.main.orthographicSize * 2.0f;
-
-            float screenHeight = newOrtographicSize;
+            float screenHeight = Camera.main.orthographicSize * 2.0f;
             screenHeightInv = 1.0f / screenHeight;
 
             float screenWidth = Camera.main.aspect * screenHeight;

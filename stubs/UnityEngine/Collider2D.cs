@@ -57,7 +57,6 @@ namespace UnityEngine
 		{
 			Vector3 s = transform.lossyScale;
 			float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
-			float rx = s.x != 0f ? r / Mathf.Abs(s.x) : 0f, ry = s.y != 0f ? r / Mathf.Abs(s.y) : 0f;
 			Quaternion undo = Quaternion.Inverse(transform.rotation);
 			foreach (Vector2 corner in new[] { new Vector2(-1f, -1f), new Vector2(1f, 1f) })
 			{
