@@ -154,12 +154,12 @@ public class MamboAnimationHelper : MonoBehaviour
 		// clip and its constant in step when either changes.
 		animationsTrunk.Add(new MamboAnimation("ReloadOneByOnePump", "ReloadingOneByOne", 11, 18, 1.0f/16.0f, false)); // 0.5 s.
 
-		animationsTrunk.Add(new MamboAnimation("ReloadBegin", "Reloading", 1, 5, 0.3f/5, false));
-		animationsTrunk.Add(new MamboAnimation("ReloadPut", "Reloading", 6, 8, 0.2f / 3, false));
-		animationsTrunk.Add(new MamboAnimation("ReloadEnd", "Reloading", 9, 19, 0.5f/10, false));
+		animationsTrunk.Add(new MamboAnimation("ReloadBegin", "Reloading", 1, 5, reloadBeginAnimationDuration/5, false));
+		animationsTrunk.Add(new MamboAnimation("ReloadPut", "Reloading", 6, 8, reloadPutAnimationDuration / 3, false));
+		animationsTrunk.Add(new MamboAnimation("ReloadEnd", "Reloading", 9, 19, reloadEndAnimationDuration/10, false));
 
-		animationsTrunk.Add(new MamboAnimation("PumpBegin", "ReloadingOneByOne", 20, 17, 0.12f / 4, false));
-		animationsTrunk.Add(new MamboAnimation("PumpEnd", "ReloadingOneByOne", 12, 21, 0.3f / 10, false));
+		animationsTrunk.Add(new MamboAnimation("PumpBegin", "ReloadingOneByOne", 20, 17, pumpBeginAnimationDuration / 4, false));
+		animationsTrunk.Add(new MamboAnimation("PumpEnd", "ReloadingOneByOne", 12, 21, pumpEndAnimationDuration / 10, false));
 
 		animationsTrunk.Add(new MamboAnimation("Aim", "Aiming", 1, 33, 0.05f, false));
 		// One single-frame clip per aim frame, so Aim() can hold a pose. The upper bound must stay

@@ -1803,7 +1803,7 @@ public class PlayerStats
 		{
 			this.RefreshBlackMarketBlueprints();
 			// Each refresh re-arms the trigger for the next 19:00.
-			this.SetTriggerForNextHourDayDate(_keyTimeTriggerRefreshBlackMarket, 19);
+			this.SetTriggerForNextHourDayDate(_keyTimeTriggerRefreshBlackMarket, hourRefreshBlackMarket);
 			return true;
 		}
 
@@ -2118,7 +2118,7 @@ public class PlayerStats
 		{
 			this.ResetCrateOpenings();
 			// Resets happen once a day at 19:00 local time.
-			this.SetTriggerForNextHourDayDate(_keyTimeTriggerResetCrateOpening, 19);
+			this.SetTriggerForNextHourDayDate(_keyTimeTriggerResetCrateOpening, hourResetCrateOpening);
 			return true;
 		}
 
