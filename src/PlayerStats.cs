@@ -997,10 +997,10 @@ public class PlayerStats
 
 	public bool IsTutorialCampaignAvailable()
 	{
-		StageCampaignProgress s0_0 = this.GetStageCampaignProgress(1, 1);
-		StageCampaignProgress s0_1 = this.GetStageCampaignProgress(1, 2);
+		StageCampaignProgress stage1_1 = this.GetStageCampaignProgress(1, 1);
+		StageCampaignProgress stage1_2 = this.GetStageCampaignProgress(1, 2);
 		// True between finishing stage 1-1 and finishing stage 1-2.
-		return (s0_0.mission1Completed && !s0_1.mission1Completed);
+		return (stage1_1.mission1Completed && !stage1_2.mission1Completed);
 	}
 
 	public bool isTutorialScrapsAvailable()
@@ -1803,7 +1803,7 @@ public class PlayerStats
 		{
 			this.RefreshBlackMarketBlueprints();
 			// Each refresh re-arms the trigger for the next 19:00.
-			this.SetTriggerForNextHourDayDate(_keyTimeTriggerRefreshBlackMarket, 19);
+			this.SetTriggerForNextHourDayDate(_keyTimeTriggerRefreshBlackMarket, hourRefreshBlackMarket);
 			return true;
 		}
 
@@ -1988,8 +1988,7 @@ public class PlayerStats
 			DateTime triggerDateTime;
 			if (DateTime.TryParse(dt.date, out triggerDateTime))
 			{
-				TimeSpan diffTimeSpan = triggerDateTime - DateTime.Now;
-				return diffTimeSpan;
+				return triggerDateTime - DateTime.Now;
 			}
 		}
 
@@ -2119,7 +2118,7 @@ public class PlayerStats
 		{
 			this.ResetCrateOpenings();
 			// Resets happen once a day at 19:00 local time.
-			this.SetTriggerForNextHourDayDate(_keyTimeTriggerResetCrateOpening, 19);
+			this.SetTriggerForNextHourDayDate(_keyTimeTriggerResetCrateOpening, hourResetCrateOpening);
 			return true;
 		}
 

@@ -478,7 +478,6 @@ public class UIBlueprint : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	public void RunDiscoverAnimation()
 	{
 		RectTransform rectTransform = GetComponent<RectTransform>();
-		Vector2 initialSizeDelta = rectTransform.sizeDelta;
 
 		// Slide down mask animation
 		glowBar.transform.DOLocalMoveY(glowBar.transform.localPosition.y - rectTransform.rect.size.y, 0.8f);
@@ -494,7 +493,7 @@ public class UIBlueprint : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 			Canvas canvas = GetComponentInParent<Canvas>();
 			if(canvas != null)
 			{
-				Transform discoverEffects = Instantiate(_rarityColor.discoverEffectsPrefab) as Transform;
+				Transform discoverEffects = Instantiate(_rarityColor.discoverEffectsPrefab);
 				// The effect is parented to the canvas rather than the card, so the card's scale
 				// and masks do not clip it.
 				discoverEffects.SetParent(canvas.transform, false);

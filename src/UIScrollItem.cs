@@ -208,6 +208,8 @@ public class UIScrollItem : MonoBehaviour
                 WeaponData weapon = _item as WeaponData;
                 textAmmo.text = weapon.ammo.GetLocalizedName();
                 imageAmmo.sprite = weapon.ammo.icon;
+                textAmmo.enabled = true;
+                imageAmmo.enabled = true;
 
                 textSubtype.text = weapon.GetFireActionLocalizedName();
                 textSubtype.color = weapon.GetFireActionTextColor();
@@ -220,8 +222,7 @@ public class UIScrollItem : MonoBehaviour
             }
             else
             {
-                // Ammo widgets are disabled here but never re-enabled in the weapon branch, so a
-                // reused card keeps them hidden.
+                // Ammo widgets are disabled here and re-enabled in the weapon branch.
                 textAmmo.enabled = false;
                 imageAmmo.enabled = false;
 
@@ -297,8 +298,7 @@ public class UIScrollItem : MonoBehaviour
             textUpgradeBlueprints.gameObject.SetActive(progress.locked || !isMax);
             textUpgradeBlueprints.text = progress.blueprintsCollected + "/" + upgradesRequired.ToString();
 
-            float alphaValue = 1f;
-            canvasGroup.alpha = alphaValue;
+            canvasGroup.alpha = 1f;
 
             previewOutline.enabled = !progress.locked;
             // Locked items get a dim grey glow and 65% opacity on every preview; unlocked ones an

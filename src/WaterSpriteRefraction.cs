@@ -59,6 +59,12 @@ public class WaterSpriteRefraction : MonoBehaviour
 
             sprite = sprites[index];
             index = (index + 1) % sprites.Length;
+
+            if (sprite)
+            {
+                BuildMesh();
+                meshRenderer.material.SetTexture("_MainTex", sprite.texture);
+            }
         }
 
         if (sprite)
@@ -73,9 +79,7 @@ public class WaterSpriteRefraction : MonoBehaviour
             // Update uv depending on position if needed
 
             // Compute height
-            float newOrtographicSize = Camera.main.orthographicSize * 2.0f;
-
-            float screenHeight = newOrtographicSize;
+            float screenHeight = Camera.main.orthographicSize * 2.0f;
             screenHeightInv = 1.0f / screenHeight;
 
             float screenWidth = Camera.main.aspect * screenHeight;

@@ -101,6 +101,10 @@ public class LevelTest : GameTest
 		Assert.True(Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("PreDie"));
 		Click(Object.FindObjectOfType<SecondChanceHUD>().panel, "Refuse");
 		RunUntil(() => GameManager.instance.IsPlayerDead(), 1f);
+		// The body's run slows down as it falls.
+		float running = Mathf.Abs(Runner().autoMovementVelocityX);
+		Run(0.3f);
+		Assert.True(Mathf.Abs(Runner().autoMovementVelocityX) < running);
 		RunUntil(() => InScene("Loading"), 10f);
 		Assert.Equal(MenuManager.Type.Campaign, MenuManager.welcomeMenu);
 		Assert.Same(Stage(), UICampaign.welcomeStage);
@@ -254,6 +258,13 @@ public class LevelTest : GameTest
 		Click(panel.GetComponent<Button>());
 		Assert.Equal(GameManager.State.Play, GameManager.instance.GetCurrentState());
 		Assert.Null(Object.FindObjectOfType<TutorialHUD>());
+
+		// At 25 frames a second too, the parachute sets the runner down at the end of its path.
+		for (float time = 0f; !Runner().animator.GetCurrentAnimatorStateInfo(0).IsName("Run"); time += 1f / 25f)
+		{
+			Assert.True(time < 5f, "still under the parachute");
+			Engine.Frame(1f / 25f);
+		}
 	}
 
 	[Fact]
