@@ -11,14 +11,14 @@ public class TutorialStep : MonoBehaviour
 
 	private float _bulletTimeElapsed;
 
-	private void OnEnable()
+	protected virtual void OnEnable()
 	{
 		// The flag follows enablement, so during NextStep it goes false, then true again when the
 		// next step enables.
 		SaveGameManager.isTutorialActive = true;
 	}
 
-	private void OnDisable()
+	protected virtual void OnDisable()
 	{
 		SaveGameManager.isTutorialActive = false;
 	}

@@ -18,14 +18,16 @@ public class TutorialStepGrenade : TutorialStep
 		enemyTutorialTruck.transform.position = new Vector3(13f, Terrain2D.GetTerrain2D().terrainMaxHeight + 2f, 0f);
 	}
 
-	private void OnEnable()
+	protected override void OnEnable()
 	{
+		base.OnEnable();
 		EventManager.instance.onGrenadeButtonClick.AddListener(OnGrenadeButtonClick);
 		EventManager.instance.onEnemyTutorialTruckDestroyed.AddListener(OnEnemyTutorialTruckDestroyed);
 	}
 
-	private void OnDisable()
+	protected override void OnDisable()
 	{
+		base.OnDisable();
 		EventManager.instance.onGrenadeButtonClick.RemoveListener(OnGrenadeButtonClick);
 		EventManager.instance.onEnemyTutorialTruckDestroyed.RemoveListener(OnEnemyTutorialTruckDestroyed);
 		// Stops a pending button re-enable, leaves the button hidden but interactable, and refills

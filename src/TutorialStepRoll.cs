@@ -22,14 +22,16 @@ public class TutorialStepRoll : TutorialStep
 		_waitText = UnityEngine.Object.Instantiate<Transform>(waitTextPrefab, CanvasHUD.GetHUD().transform);
 	}
 
-	private void OnEnable()
+	protected override void OnEnable()
 	{
+		base.OnEnable();
 		EventManager.instance.onTutorialPlayerTriggerEnter.AddListener(OnTutorialPlayerTriggerEnter);
 		EventManager.instance.onVehicleRoll.AddListener(OnVehicleRoll);
 	}
 
-	private void OnDisable()
+	protected override void OnDisable()
 	{
+		base.OnDisable();
 		EventManager.instance.onTutorialPlayerTriggerEnter.RemoveListener(OnTutorialPlayerTriggerEnter);
 		EventManager.instance.onVehicleRoll.RemoveListener(OnVehicleRoll);
 	}

@@ -64,13 +64,15 @@ public class TutorialStepTouchScreen : TutorialStep
 		}
 	}
 
-	private void OnEnable()
+	protected override void OnEnable()
 	{
+		base.OnEnable();
 		EventManager.instance.onBuoyPick.AddListener(OnBuoyPicked);
 	}
 
-	private void OnDisable()
+	protected override void OnDisable()
 	{
+		base.OnDisable();
 		EventManager.instance.onBuoyPick.RemoveListener(OnBuoyPicked);
 	}
 

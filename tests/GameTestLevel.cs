@@ -130,6 +130,7 @@ public abstract partial class GameTest
 		Run(0.5f);
 		Assert.True(GameManager.instance.IsBulletTimeEnabled());
 		Assert.True(jumpText.activeInHierarchy);
+		Assert.True(SaveGameManager.isTutorialActive);
 		Swipe(140f);
 		Assert.Equal(1, Mambo.GetPlayer().jumps);
 		Land();
