@@ -66,7 +66,7 @@ public class ScrollRectBlueprintShowRoom : MonoBehaviour, IBeginDragHandler, IEn
                     layoutSpacing = layout.spacing;
                 }
                 
-                if (scroll.normalizedPosition.y < 0)
+                if (scroll.normalizedPosition.y > 1)
                 {
                     RectTransform rt = scroll.content.GetChild(scroll.content.childCount - 1).GetComponent<RectTransform>();
                     float itemSize = rt.rect.size.y;
@@ -77,9 +77,9 @@ public class ScrollRectBlueprintShowRoom : MonoBehaviour, IBeginDragHandler, IEn
                     // position is shifted back by that amount in normalized units and the view
                     // does not jump.
                     float offset = (itemSize + layoutSpacing) / dist.y;
-                    scroll.normalizedPosition = new Vector2(scroll.normalizedPosition.x, scroll.normalizedPosition.y + offset);
+                    scroll.normalizedPosition = new Vector2(scroll.normalizedPosition.x, scroll.normalizedPosition.y - offset);
                 }
-                else if(scroll.normalizedPosition.y > 1)
+                else if(scroll.normalizedPosition.y < 0)
                 {
                     RectTransform rt = scroll.content.GetChild(0).GetComponent<RectTransform>();
                     float itemSize = rt.rect.size.y;
@@ -87,7 +87,7 @@ public class ScrollRectBlueprintShowRoom : MonoBehaviour, IBeginDragHandler, IEn
                     IncreaseIndices();
                     rt.GetComponent<UIBlueprint>().blueprint = Blueprint.CreatePlayerItemBlueprint(_randomizedItems[_rightItemIndex], 1);
                     float offset = (itemSize + layoutSpacing) / dist.y;
-                    scroll.normalizedPosition = new Vector2(scroll.normalizedPosition.x, scroll.normalizedPosition.y - offset);
+                    scroll.normalizedPosition = new Vector2(scroll.normalizedPosition.x, scroll.normalizedPosition.y + offset);
                 }
             }
             else if (scroll.horizontal && dist.x > 0)
